@@ -1,0 +1,25 @@
+using ZenbeFen.Frameworks.GenericUI.Commands;
+using ZenbeFen.Frameworks.GenericUI.Core;
+using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkLayer;
+using SDKTYPELIBLib;
+
+namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Commands
+{
+	public class SdkDtmCloseUserInterfaceCommand : SdkCommandBase, IDtmCloseUserInterfaceCommand
+	{
+		#region Construcion
+		internal SdkDtmCloseUserInterfaceCommand(SdkDtmBridgeBase dtmBridge)
+			: base(dtmBridge)
+		{
+		}
+		#endregion
+
+		#region GuiCommandBase Memebers
+		protected override void ExecuteImpl()
+		{
+			// Finish is not called here; completion must come from elsewhere.
+			DtmBridge.SdkManager.DestroyModule(DtmBridge.SdkModuleID);
+		}
+		#endregion
+	} // eof class
+} // eof namespace

@@ -1,0 +1,46 @@
+using ZenbeFen.GenericUI.Presentation.Components;
+using ZenbeFen.GenericUI.EddDataTypes;
+using ZenbeFen.GenericUI.EddEntities;
+using ZenbeFen.GenericUI.Logic.EddEntities;
+using CoDIA.Infrastructure.DesignByContract;
+
+
+namespace ZenbeFen.GenericUI.Logic.Components
+{
+	public class EddManagedImageItem : EddManagedEntityItem, IEddManagedImageItem
+	{
+		public EddManagedImageItem(IEddEntityMenuItem menuItem, EddManagedMenuItem parentItem) : base(menuItem, parentItem)
+		{
+		}
+
+		protected sealed override IEddEntity CreateEntity()
+		{
+			return new EddImage(MenuItem.EntityRef, MenuItem.MenuQualifiers, ParentItemInternal.Entity);
+		}
+
+		protected sealed override bool IsValidEntityType(IEddEntityMenuItem menuItem)
+		{
+			DbC.RequireParameterNotNull(this, menuItem);
+			// Only Image entries pass; a null menuItem fails the contract check first.
+			return menuItem.EntityRef.EntityType == EddEntityType.Image;
+		}
+
+		public sealed override IEddPresentationComponent CreatePresentation()
+		{
+			return new EddImagePresentationComponent(this);
+		}
+
+		protected EddManagedMenuItem ParentItemInternal
+		{
+			// The direct cast throws InvalidCastException if ParentItem is not an
+			// EddManagedMenuItem.
+			get { return (EddManagedMenuItem)ParentItem; }
+		}
+
+		public EddImage Entity
+		{
+			// Yields null rather than throwing when the stored entity is not an EddImage.
+			get { return GetEntity() as EddImage; }
+		}
+	}
+}

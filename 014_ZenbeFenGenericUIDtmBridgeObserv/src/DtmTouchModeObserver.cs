@@ -1,0 +1,33 @@
+using System;
+using ZenbeFen.GenericUI.Observers;
+
+namespace ZenbeFen.GenericUI.DtmBridge.Observers
+{
+    #region DtmTouchModeObserver
+
+    public class DtmTouchModeObserver : ObserverBridgeBase, IDtmTouchModeObserver
+    {
+        #region Public
+
+        public DtmTouchModeObserver(IObserver concreteObserver)
+            : base(concreteObserver)
+        {
+        }
+
+        /// <summary>
+        /// Unboxes the wrapped value, which must be a boxed bool; a null value throws
+        /// NullReferenceException.
+        /// </summary>
+        public bool Value
+        {
+            get
+            {
+                return (bool)Observer.Value;
+            }
+        }
+
+        #endregion
+    }
+
+    #endregion
+}

@@ -1,0 +1,33 @@
+using ZenbeFen.GenericUI.DtmDataTypes;
+using ZenbeFen.GenericUI.Observers;
+
+namespace ZenbeFen.GenericUI.DtmBridge.Observers
+{
+    #region DtmUserInfoObserver
+
+    public class DtmUserInfoObserver : ObserverBridgeBase, IDtmUserInfoObserver
+    {
+        #region Public
+
+        public DtmUserInfoObserver(IObserver concreteObserver)
+            : base(concreteObserver)
+        {
+        }
+
+        /// <summary>
+        /// Direct cast of the wrapped value: null passes through, and any other type throws
+        /// InvalidCastException.
+        /// </summary>
+        public IDtmUserInfo Value
+        {
+            get
+            {
+                return (IDtmUserInfo)(Observer.Value);
+            }
+        }
+
+        #endregion
+    }
+
+    #endregion
+}

@@ -1,0 +1,30 @@
+using System;
+using ZenbeFen.GenericUI.Observers;
+
+namespace ZenbeFen.GenericUI.DtmBridge.Observers
+{
+    #region EddCycleTimeObserver
+    public class EddCycleTimeObserver : ObserverBridgeBase, IEddCycleTimeObserver
+    {
+        #region Public
+
+        public EddCycleTimeObserver(IObserver concreteObserver)
+            : base(concreteObserver)
+        {
+        }
+
+        /// <summary>
+        /// Unboxing needs a boxed int exactly; a boxed long, a boxed short or null throws.
+        /// </summary>
+        public int Value
+        {
+            get
+            {
+                return (int)(Observer.Value);
+            }
+        }
+
+        #endregion
+    }
+    #endregion
+}

@@ -1,0 +1,33 @@
+using System;
+using ZenbeFen.GenericUI.Observers;
+
+namespace ZenbeFen.GenericUI.DtmBridge.Observers
+{
+    #region EddEditFormatObserver
+
+    public class EddEditFormatObserver : ObserverBridgeBase, IEddEditFormatObserver
+    {
+        #region Public
+
+        public EddEditFormatObserver(IObserver concreteObserver)
+            : base(concreteObserver)
+        {
+        }
+
+        /// <summary>
+        /// Direct cast: null stays null, and a non-string value throws InvalidCastException; no
+        /// formatting happens here.
+        /// </summary>
+        public string Value
+        {
+            get
+            {
+                return (string)(Observer.Value);
+            }
+        }
+
+        #endregion
+    }
+
+    #endregion
+}

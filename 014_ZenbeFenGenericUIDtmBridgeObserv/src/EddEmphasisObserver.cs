@@ -1,0 +1,31 @@
+using System;
+using ZenbeFen.GenericUI.Observers;
+
+namespace ZenbeFen.GenericUI.DtmBridge.Observers
+{
+    #region EddEmphasisObserver
+    public class EddEmphasisObserver : ObserverBridgeBase, IEddEmphasisObserver
+    {
+        #region Public
+
+        public EddEmphasisObserver(IObserver concreteObserver)
+            : base(concreteObserver)
+        {
+        }
+
+        /// <summary>
+        /// Unboxes the wrapped value, which must be a boxed bool; a null value throws
+        /// NullReferenceException.
+        /// </summary>
+        public bool Value
+        {
+            get
+            {
+                return (bool)(Observer.Value);
+            }
+        }
+
+        #endregion
+    }
+    #endregion
+}

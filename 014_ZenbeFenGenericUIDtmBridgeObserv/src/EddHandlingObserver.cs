@@ -1,0 +1,34 @@
+using System;
+using ZenbeFen.GenericUI.EddDataTypes;
+using ZenbeFen.GenericUI.Observers;
+
+namespace ZenbeFen.GenericUI.DtmBridge.Observers
+{
+    #region EddHandlingObserver
+
+    public class EddHandlingObserver : ObserverBridgeBase, IEddHandlingObserver
+    {
+        #region Public
+
+        public EddHandlingObserver(IObserver concreteObserver)
+            : base(concreteObserver)
+        {
+        }
+
+        /// <summary>
+        /// Unboxes the wrapped value as one EddHandlingFlags value, with the flags combined; a null
+        /// value throws NullReferenceException.
+        /// </summary>
+        public EddHandlingFlags Value
+        {
+            get
+            {
+                return (EddHandlingFlags)(Observer.Value);
+            }
+        }
+
+        #endregion
+    }
+
+    #endregion
+}

@@ -1,0 +1,29 @@
+using System;
+using ZenbeFen.GenericUI.EddDataTypes;
+using ZenbeFen.GenericUI.Observers;
+
+namespace ZenbeFen.GenericUI.DtmBridge.Observers
+{
+    #region EddImageLinkObserver
+    public class EddImageLinkObserver : ObserverBridgeBase, IEddImageLinkObserver
+    {
+        #region Public
+
+        public EddImageLinkObserver(IObserver concreteObserver)
+            : base(concreteObserver)
+        {
+        }
+
+        public IEddEntityRef Value
+        {
+            get
+            {
+                // Uses as, so a value of any other type gives null instead of throwing.
+                return Observer.Value as IEddEntityRef;
+            }
+        }
+
+        #endregion
+    }
+    #endregion
+}

@@ -1,0 +1,31 @@
+using ZenbeFen.GenericUI.EddDataTypes;
+using ZenbeFen.GenericUI.Observers;
+
+namespace ZenbeFen.GenericUI.DtmBridge.Observers
+{
+    #region EddMembersObserver
+
+    public class EddMembersObserver : ObserverBridgeBase, IEddMembersObserver
+    {
+        #region Public
+
+        public EddMembersObserver(IObserver concreteObserver)
+            : base(concreteObserver)
+        {
+        }
+
+        public IEddMember[] Value
+        {
+            get
+            {
+                // Direct array cast: null passes through as null, and any other array type throws
+                // InvalidCastException.
+                return (IEddMember[])(Observer.Value);
+            }
+        }
+
+        #endregion
+    }
+
+    #endregion
+}

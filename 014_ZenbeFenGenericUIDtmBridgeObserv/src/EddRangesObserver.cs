@@ -1,0 +1,32 @@
+using System;
+using ZenbeFen.GenericUI.EddDataTypes;
+using ZenbeFen.GenericUI.Observers;
+
+namespace ZenbeFen.GenericUI.DtmBridge.Observers
+{
+    #region EddRangesObserver
+
+    public class EddRangesObserver : ObserverBridgeBase, IEddRangesObserver
+    {
+        #region Public
+
+        public EddRangesObserver(IObserver concreteObserver)
+            : base(concreteObserver)
+        {
+        }
+
+        public IEddRangeInterval[] Value
+        {
+            get
+            {
+                // Direct array cast: null passes through as null, and any other array type throws
+                // InvalidCastException.
+                return (IEddRangeInterval[])(Observer.Value);
+            }
+        }
+
+        #endregion
+    }
+
+    #endregion
+}

@@ -1,0 +1,30 @@
+using System;
+using ZenbeFen.GenericUI.EddDataTypes;
+using ZenbeFen.GenericUI.Observers;
+
+namespace ZenbeFen.GenericUI.DtmBridge.Observers
+{
+    #region EddSizeObserver
+    public class EddSizeObserver : ObserverBridgeBase, IEddSizeObserver
+    {
+        #region Public
+
+        public EddSizeObserver(IObserver concreteObserver)
+            : base(concreteObserver)
+        {
+        }
+
+        public IEddSize Value
+        {
+            get
+            {
+                // Direct cast: null passes through, and a value not implementing IEddSize throws
+                // InvalidCastException.
+                return (IEddSize)(Observer.Value);
+            }
+        }
+
+        #endregion
+    }
+    #endregion
+}

@@ -1,0 +1,29 @@
+using System;
+using ZenbeFen.GenericUI.Observers;
+
+namespace ZenbeFen.GenericUI.DtmBridge.Observers
+{
+    #region EddStatusHelpObserver
+    public class EddStatusHelpObserver : ObserverBridgeBase, IEddStatusHelpObserver
+    {
+        #region Public
+
+        public EddStatusHelpObserver(IObserver concreteObserver)
+            : base(concreteObserver)
+        {
+        }
+
+        public string Value
+        {
+            get
+            {
+                // Direct cast: null stays null, and a non-string value throws
+                // InvalidCastException.
+                return (string)(Observer.Value);
+            }
+        }
+
+        #endregion
+    }
+    #endregion
+}

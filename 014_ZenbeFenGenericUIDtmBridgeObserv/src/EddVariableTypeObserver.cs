@@ -1,0 +1,32 @@
+using System;
+using ZenbeFen.GenericUI.EddDataTypes;
+using ZenbeFen.GenericUI.Observers;
+
+namespace ZenbeFen.GenericUI.DtmBridge.Observers
+{
+    #region EddVariableTypeObserver
+
+    public class EddVariableTypeObserver : ObserverBridgeBase, IEddVariableTypeObserver
+    {
+        #region Public
+
+        public EddVariableTypeObserver(IObserver concreteObserver)
+            : base(concreteObserver)
+        {
+        }
+
+        public IEddVariableType Value
+        {
+            get
+            {
+                // Direct cast: null passes through, and a value not implementing IEddVariableType
+                // throws InvalidCastException.
+                return (IEddVariableType)(Observer.Value);
+            }
+        }
+
+        #endregion
+    }
+
+    #endregion
+}

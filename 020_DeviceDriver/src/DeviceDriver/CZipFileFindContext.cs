@@ -1,0 +1,50 @@
+using CoDIA.Infrastructure.DesignByContract;
+using ICSharpCode.SharpZipLib.Zip;
+using System.Collections;
+using System.Text.RegularExpressions;
+
+namespace DeviceDriver
+{
+	/// <summary>
+	/// Walks archive entries and stops at the next one whose name matches the pattern for its kind.
+	/// </summary>
+	internal class CZipFileFindContext
+	{
+		private Regex _FileNameSearchPattern;
+
+		private Regex _DirectoryNameSearchPattern;
+
+		private IEnumerator _CurrentEntry;
+
+		public CZipFileEntryInfo CurrentEntry
+		{
+			get
+			{
+				return _CurrentEntry.Current as CZipFileEntryInfo;
+			}
+		}
+
+		/// <summary>
+		/// Returns false once the enumerator is exhausted without a match; CurrentEntry then
+		/// reflects the last entry visited, not a match.
+		/// </summary>
+		public bool MoveNext()
+		{
+			bool result = false;
+			while (_CurrentEntry.MoveNext())
+			{
+				CZipFileEntryInfo zipFileEntryInfo = CurrentEntry;
+				DbC.Assert(this, zipFileEntryInfo != null, "MoveNext(): CurrentEntry is no CZipFileEntryInfo");
+				// Directories and files are tested against separate patterns, so a file name never
+				// matches the directory pattern.
+				Regex regex = zipFileEntryInfo.IsDirectory ? _DirectoryNameSearchPattern : _FileNameSearchPattern;
+				if (regex.IsMatch(zipFileEntryInfo.FileName))
+				{
+					result = true;
+					break;
+				}
+			}
+			return result;
+		}
+	}
+}

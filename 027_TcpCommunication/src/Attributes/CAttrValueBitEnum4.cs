@@ -1,0 +1,28 @@
+using System;
+
+using Types;
+
+namespace TcpCommunication.Attributes
+{
+	[Serializable]
+	public class CAttrValueBitEnum4 : CAttrValueSingleValueBase, IAttrValueBitEnum4
+	{
+		/// <summary>
+		/// Copies the boxed value out of the source; the source must not be null.
+		/// </summary>
+		public CAttrValueBitEnum4(IAttrValueBitEnum4 value) : base (value.GetValueAnyType())
+		{
+		}
+
+		public CAttrValueBitEnum4(uint value) :
+			base (value)
+		{
+		}
+
+		public uint GetValue()
+		{
+			// A direct unbox, so it throws unless the stored object is exactly a uint.
+			return (uint) this._value;
+		}
+	}
+}

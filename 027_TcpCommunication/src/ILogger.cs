@@ -1,0 +1,8 @@
+namespace TcpCommunication
+{
+    public interface ILogger
+    {
+        bool Enabled { get; }
+        void Log(string text);
+    }
+}
