@@ -463,16 +463,66 @@ namespace DeviceModelManager
                     else
                     {
                         _dmmServer.Send(new DeviceDriverLoaded(false, ds.ErrorNumber, ds.ErrorInfoText, ds.DdId, ds.HostUri), _startingProxy.ConnectionId);
-                        ChangeBindState(BindState.Connect);
+                        ChangeBindState(BindState.Idle);
                         _startingProxy = null;
                     }
                 }
                 else
                 {
                     _dmmServer.Send(new DeviceDriverLoaded(false, ds.ErrorNumber, ds.ErrorInfoText, ds.DdId, ds.HostUri), _startingProxy.ConnectionId);
-                    ChangeBindState(BindState.Connect);
+                    ChangeBindState(BindState.Idle);
                     _startingProxy = null;
                 }
+            }
+            else
+            {
+                UnhandledCommandError(command);
+            }
+        }
+
+        /// <summary>
+        /// The instance runs and its client connects to the host. The load ends when the client
+        /// confirms it: the confirmation is answered, a failed load is shut down on its host, and
+        /// the state returns to Idle so that the next waiting load request is taken.
+        /// </summary>
+        private void ExecuteCommandInStateConnect(BaseCommand command)
+        {
+            if (command is CommunicationConnect)
+            {
+                ExecuteCommandConnect(command);
+            }
+            else if (command is CommunicationDisconnect)
+            {
+                // The load ends when its client or the host of its instance goes away.
+                object connection = _connections[command.ConnectionId];
+                if ((_startingProxy == null) || (command.ConnectionId == _startingProxy.ConnectionId)
+                    || (connection == _startingProxy.HostProcess))
+                {
+                    ChangeBindState(BindState.Idle);
+                    _startingProxy = null;
+                }
+                ExecuteCommandDisconnect(command);
+            }
+            else if (command is DeviceDriverFinished)
+            {
+                DDHostProcess hostProcess = _connections[command.ConnectionId] as DDHostProcess;
+                if (hostProcess == null)
+                {
+                    Log("Host not found in DeviceDriverFinished for connection " + command.ConnectionId.ToString() + "   number of connections= " + _connections.Count);
+                    return;
+                }
+                ShutDownDeviceDriver(hostProcess, ((DeviceDriverFinished)command).DdId);
+            }
+            else if (command is ConfirmDeviceDriverLoad)
+            {
+                ConfirmDeviceDriverLoad cdl = (ConfirmDeviceDriverLoad)command;
+                _dmmServer.Send(new DeviceDriverLoadConfirmed(), command.ConnectionId);
+                if (!cdl.Success && (_startingProxy != null))
+                {
+                    ShutDownDeviceDriver(_startingProxy.HostProcess, cdl.DdId);
+                }
+                ChangeBindState(BindState.Idle);
+                _startingProxy = null;
             }
             else
             {
@@ -654,7 +704,7 @@ namespace DeviceModelManager
         }
 
         /// <summary>
-        /// Returns the first host in table order that is under all limits; a limit on allocations
+        /// Returns the first host of the catalogue entry in table order that is under all limits; a limit on allocations
         /// of zero or less means no limit. Example: with an instance limit of 4, a host running 3
         /// instances can still be chosen, one running 4 cannot.
         /// </summary>
@@ -669,7 +719,8 @@ namespace DeviceModelManager
                     if (host != null)
                     {
                         // first match wins
-                        if ((host.NumberOfDDs < _config.HostLimitDeviceDriverInstances)
+                        if ((host.Location == cat)
+                        && (host.NumberOfDDs < _config.HostLimitDeviceDriverInstances)
                         && (host.MemoryUsage < _config.HostLimitDeviceDriverMemory)
                         && ((_config.HostLimitDeviceDriverAllocations <= 0) || (host.AllocationCount < _config.HostLimitDeviceDriverAllocations)))
                         {
