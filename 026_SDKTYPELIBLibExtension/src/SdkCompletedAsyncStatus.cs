@@ -238,16 +238,14 @@ namespace SDKTYPELIBLib.Extension
 
                 switch(status)
                 {
-                    case enumSDKAsyncStatus.eSDKAS_Done:
-                    // Unstarted and Started also count as done, so only InProgress and values
-                    // outside this list keep Wait() blocked.
-                    case enumSDKAsyncStatus.eSDKAS_Unstarted:
-                    case enumSDKAsyncStatus.eSDKAS_Started:
-                    case enumSDKAsyncStatus.eSDKAS_Cancelled:
-                    case enumSDKAsyncStatus.eSDKAS_Error:
+                    case enumSDKAsyncStatus.SDKAsyncStatusSuccess:
+                    case enumSDKAsyncStatus.SDKAsyncStatusCancelled:
+                    case enumSDKAsyncStatus.SDKAsyncStatusFailed:
                         // done
                         doneState = true;
                         break;
+                    case enumSDKAsyncStatus.SDKAsyncStatus_Nothing:
+                    case enumSDKAsyncStatus.eSDKAS_Started:
                     case enumSDKAsyncStatus.eSDKAS_InProgress:
                         break;
                     // Any status value not listed here is treated as not done.

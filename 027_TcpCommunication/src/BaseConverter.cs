@@ -2,7 +2,7 @@ namespace TcpCommunication
 {
     using System;
     using System.Text;
-    using TcpCommunication.SDK;
+    using global::TcpCommunication.SDK;
 
     ///	<summary>
     ///	A data converter that is used to encode the network communication
@@ -808,82 +808,82 @@ namespace TcpCommunication
                     returnType = null;
                     break;
                 case TransportType.ValueIndex1:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueIndex1);
+                    returnType = typeof(Types.IAttrValueIndex1);
                     break;
                 case TransportType.ValueIndex2:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueIndex2);
+                    returnType = typeof(Types.IAttrValueIndex2);
                     break;
                 case TransportType.ValueIndex3:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueIndex3);
+                    returnType = typeof(Types.IAttrValueIndex3);
                     break;
                 case TransportType.ValueIndex4:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueIndex4);
+                    returnType = typeof(Types.IAttrValueIndex4);
                     break;
                 case TransportType.BitEnum1:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueBitEnum1);
+                    returnType = typeof(Types.IAttrValueBitEnum1);
                     break;
                 case TransportType.BitEnum2:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueBitEnum2);
+                    returnType = typeof(Types.IAttrValueBitEnum2);
                     break;
                 case TransportType.BitEnum3:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueBitEnum3);
+                    returnType = typeof(Types.IAttrValueBitEnum3);
                     break;
                 case TransportType.BitEnum4:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueBitEnum4);
+                    returnType = typeof(Types.IAttrValueBitEnum4);
                     break;
                 case TransportType.Enum1:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueEnum1);
+                    returnType = typeof(Types.IAttrValueEnum1);
                     break;
                 case TransportType.Enum2:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueEnum2);
+                    returnType = typeof(Types.IAttrValueEnum2);
                     break;
                 case TransportType.Enum3:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueEnum3);
+                    returnType = typeof(Types.IAttrValueEnum3);
                     break;
                 case TransportType.Enum4:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueEnum4);
+                    returnType = typeof(Types.IAttrValueEnum4);
                     break;
                 case TransportType.Int1:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueSignedInteger1);
+                    returnType = typeof(Types.IAttrValueSignedInteger1);
                     break;
                 case TransportType.Int2:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueSignedInteger2);
+                    returnType = typeof(Types.IAttrValueSignedInteger2);
                     break;
                 case TransportType.Int3:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueSignedInteger3);
+                    returnType = typeof(Types.IAttrValueSignedInteger3);
                     break;
                 case TransportType.Int4:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueSignedInteger4);
+                    returnType = typeof(Types.IAttrValueSignedInteger4);
                     break;
                 case TransportType.UInt1:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueUnsignedInteger1);
+                    returnType = typeof(Types.IAttrValueUnsignedInteger1);
                     break;
                 case TransportType.UInt2:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueUnsignedInteger2);
+                    returnType = typeof(Types.IAttrValueUnsignedInteger2);
                     break;
                 case TransportType.UInt3:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueUnsignedInteger3);
+                    returnType = typeof(Types.IAttrValueUnsignedInteger3);
                     break;
                 case TransportType.UInt4:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueUnsignedInteger4);
+                    returnType = typeof(Types.IAttrValueUnsignedInteger4);
                     break;
                 case TransportType.StringPackedAscii:
-                    returnType = typeof(TcpCommunication.Types.IParamValueStringPackedAscii);
+                    returnType = typeof(Types.IParamValueStringPackedAscii);
                     break;
                 case TransportType.StringAscii:
-                    returnType = typeof(TcpCommunication.Types.IParamValueStringAscii);
+                    returnType = typeof(Types.IParamValueStringAscii);
                     break;
                 case TransportType.ValueReal4:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueReal4);
+                    returnType = typeof(Types.IAttrValueReal4);
                     break;
                 case TransportType.ValueReal8:
-                    returnType = typeof(TcpCommunication.Types.IAttrValueReal8);
+                    returnType = typeof(Types.IAttrValueReal8);
                     break;
                 case TransportType.ValueDate:
-                    returnType = typeof(TcpCommunication.Types.IParamValueDate);
+                    returnType = typeof(Types.IParamValueDate);
                     break;
                 case TransportType.ValueTimeValue:
-                    returnType = typeof(TcpCommunication.Types.IParamValueTimeValue);
+                    returnType = typeof(Types.IParamValueTimeValue);
                     break;
             }
             return returnType;
@@ -900,107 +900,107 @@ namespace TcpCommunication
 
             if (data != null)
             {
-                if (data == typeof(TcpCommunication.Types.IParamValueStringPackedAscii))
+                if (data == typeof(Types.IParamValueStringPackedAscii))
                 {
                     transportType = TransportType.StringPackedAscii;
                 }
-                else if (data == typeof(TcpCommunication.Types.IParamValueStringAscii))
+                else if (data == typeof(Types.IParamValueStringAscii))
                 {
                     transportType = TransportType.StringAscii;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueIndex1))
+                else if (data == typeof(Types.IAttrValueIndex1))
                 {
                     transportType = TransportType.ValueIndex1;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueIndex2))
+                else if (data == typeof(Types.IAttrValueIndex2))
                 {
                     transportType = TransportType.ValueIndex2;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueIndex3))
+                else if (data == typeof(Types.IAttrValueIndex3))
                 {
                     transportType = TransportType.ValueIndex3;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueIndex4))
+                else if (data == typeof(Types.IAttrValueIndex4))
                 {
                     transportType = TransportType.ValueIndex4;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueBitEnum1))
+                else if (data == typeof(Types.IAttrValueBitEnum1))
                 {
                     transportType = TransportType.BitEnum1;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueBitEnum2))
+                else if (data == typeof(Types.IAttrValueBitEnum2))
                 {
                     transportType = TransportType.BitEnum2;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueBitEnum3))
+                else if (data == typeof(Types.IAttrValueBitEnum3))
                 {
                     transportType = TransportType.BitEnum3;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueBitEnum4))
+                else if (data == typeof(Types.IAttrValueBitEnum4))
                 {
                     transportType = TransportType.BitEnum4;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueEnum1))
+                else if (data == typeof(Types.IAttrValueEnum1))
                 {
                     transportType = TransportType.Enum1;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueEnum2))
+                else if (data == typeof(Types.IAttrValueEnum2))
                 {
                     transportType = TransportType.Enum2;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueEnum3))
+                else if (data == typeof(Types.IAttrValueEnum3))
                 {
                     transportType = TransportType.Enum3;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueEnum4))
+                else if (data == typeof(Types.IAttrValueEnum4))
                 {
                     transportType = TransportType.Enum4;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueSignedInteger1))
+                else if (data == typeof(Types.IAttrValueSignedInteger1))
                 {
                     transportType = TransportType.Int1;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueSignedInteger2))
+                else if (data == typeof(Types.IAttrValueSignedInteger2))
                 {
                     transportType = TransportType.Int2;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueSignedInteger3))
+                else if (data == typeof(Types.IAttrValueSignedInteger3))
                 {
                     transportType = TransportType.Int3;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueSignedInteger4))
+                else if (data == typeof(Types.IAttrValueSignedInteger4))
                 {
                     transportType = TransportType.Int4;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueUnsignedInteger1))
+                else if (data == typeof(Types.IAttrValueUnsignedInteger1))
                 {
                     transportType = TransportType.UInt1;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueUnsignedInteger2))
+                else if (data == typeof(Types.IAttrValueUnsignedInteger2))
                 {
                     transportType = TransportType.UInt2;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueUnsignedInteger3))
+                else if (data == typeof(Types.IAttrValueUnsignedInteger3))
                 {
                     transportType = TransportType.UInt3;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueUnsignedInteger4))
+                else if (data == typeof(Types.IAttrValueUnsignedInteger4))
                 {
                     transportType = TransportType.UInt4;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueReal4))
+                else if (data == typeof(Types.IAttrValueReal4))
                 {
                     transportType = TransportType.ValueReal4;
                 }
-                else if (data == typeof(TcpCommunication.Types.IAttrValueReal8))
+                else if (data == typeof(Types.IAttrValueReal8))
                 {
                     transportType = TransportType.ValueReal8;
                 }
-                else if (data == typeof(TcpCommunication.Types.IParamValueDate))
+                else if (data == typeof(Types.IParamValueDate))
                 {
                     transportType = TransportType.ValueDate;
                 }
-                else if (data == typeof(TcpCommunication.Types.IParamValueTimeValue))
+                else if (data == typeof(Types.IParamValueTimeValue))
                 {
                     transportType = TransportType.ValueTimeValue;
                 }

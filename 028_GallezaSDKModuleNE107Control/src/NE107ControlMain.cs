@@ -316,7 +316,7 @@ namespace Galleza.SDKModule.NE107Control
                 _ModuleId,
                 2,
                 _NE107CategoryTLO,
-                enumSDKStdAttributeObserver.SDKStdAttributeObserverValue,
+                enumSDKStdAttributeObserver.sdkobsVarValue,
                 enumSDKAccessType.SDKAccessTypeRead);
             _NE107CategoryValueObserver.OnObserverUpdate += new SDKObserverIO.ObserverUpdateHandle(this._NE107CategoryValueObserver_OnObserverUpdate);
             _NE107CategoryValueObserver.InitializeObserver();
@@ -337,7 +337,7 @@ namespace Galleza.SDKModule.NE107Control
                 _ModuleId,
                 4,
                 _NE107IndicatorTLO,
-                enumSDKStdAttributeObserver.SDKStdAttributeObserverValue,
+                enumSDKStdAttributeObserver.sdkobsVarValue,
                 enumSDKAccessType.SDKAccessTypeRead);
             _NE107IndicatorValueObserver.OnObserverUpdate += new SDKObserverIO.ObserverUpdateHandle(this._NE107IndicatorValueObserver_OnObserverUpdate);
             _NE107IndicatorValueObserver.InitializeObserver();

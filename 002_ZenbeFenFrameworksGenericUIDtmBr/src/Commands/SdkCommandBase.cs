@@ -65,8 +65,8 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Commands
 			GuiException resultException = null;
 			switch (newStatus)
 			{
-				case enumSDKAsyncStatus.SDKAsyncStatus_Cancelled:
-				case enumSDKAsyncStatus.SDKAsyncStatus_Error:
+				case enumSDKAsyncStatus.SDKAsyncStatusCancelled:
+				case enumSDKAsyncStatus.SDKAsyncStatusFailed:
 				// Nothing, Cancelled and Error all end the command with an exception; SDK error
 				// text is preferred over the generic message.
 				case enumSDKAsyncStatus.SDKAsyncStatus_Nothing:
@@ -82,14 +82,14 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Commands
 					resultException = new GuiException(message);
 					Finish(new GuiCommandFinishedEventArgs(resultException));
 					break;
-				case enumSDKAsyncStatus.SDKAsyncStatus_InProgress:
+				case enumSDKAsyncStatus.eSDKAS_InProgress:
 				// Intermediate states do not finish the command; a later status change must.
 				case enumSDKAsyncStatus.SDKAsyncStatus_Reaction:
 					// Still in progresss.
 					break;
 				case enumSDKAsyncStatus.SDKAsyncStatus_Compound:
 				// Compound is treated as success, like Success.
-				case enumSDKAsyncStatus.SDKAsyncStatus_Success:
+				case enumSDKAsyncStatus.SDKAsyncStatusSuccess:
 					Finish(GuiCommandFinishedEventArgs.Success);
 					break;
 				// Any status value not listed finishes with an error rather than leaving the

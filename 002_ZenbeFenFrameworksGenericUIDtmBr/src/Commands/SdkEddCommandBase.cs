@@ -38,7 +38,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Commands
 			var accessType = context.GetAccessType();
 			// Any access type other than READ maps to read-write.
 			enumSDKAccessType sdkAccessType = (accessType == EddDataTypes.EddAccessType.READ) ?
-				enumSDKAccessType.SDKAccessType_READ : enumSDKAccessType.SDKAccessType_READ_WRITE;
+				enumSDKAccessType.SDKAccessTypeRead : enumSDKAccessType.SDKAccessType_READ_WRITE;
 			return GetSdkObjectID(context.EntityName, sdkAccessType);
 		}
 
@@ -49,7 +49,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Commands
 			if (sdkAccessType == (enumSDKAccessType)(-1))
 			{
 				sdkAccessType = (DtmBridge.GuiConfiguration.DtmSettings.RootMenuAccess == EddDataTypes.EddAccessType.READ) ?
-				     enumSDKAccessType.SDKAccessType_READ : enumSDKAccessType.SDKAccessType_READ_WRITE;
+				     enumSDKAccessType.SDKAccessTypeRead : enumSDKAccessType.SDKAccessType_READ_WRITE;
 			}
 			var sdkObjectId = DtmBridge.SdkManager.GetObjectID(sdkAccessType, entityName);
 			// A missing ID is only logged; callers must check for null and finish the command

@@ -267,7 +267,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
 
 		public SdkGridVectorsObserver(IEddEntity parentEntity, ObserverManagerBase manager, ISDKObserver sdkObserver, IEddVector[] initialValue, ISynchronizeInvoke synchronizeInvokeProvider, IDtmBridge dtmBridge)
 			: base(manager,
-				  enumSDKStdAttributeObserver.CMM_ATTR_DD_GRIDVECTORS,
+				  enumSDKStdAttributeObserver.sdkobsGridGridCtrl,
 				  sdkObserver,
 				  initialValue,
 				  synchronizeInvokeProvider)
@@ -732,7 +732,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
 
 		public SdkImageDataObserver(ObserverManagerBase manager, ISDKObserver sdkObserver, object initialValue, ISynchronizeInvoke synchronizeInvokeProvider)
 			: base(manager,
-				  enumSDKStdAttributeObserver.CMM_ATTR_DD_ITEM_IMAGE_DATA,
+				  enumSDKStdAttributeObserver.sdkobsImageData,
 				  sdkObserver,
 				  initialValue,
 				  synchronizeInvokeProvider)

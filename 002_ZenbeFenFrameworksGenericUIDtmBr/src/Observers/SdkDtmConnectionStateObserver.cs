@@ -98,12 +98,12 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
                 DtmConnectionState observedConnectionState;
                 switch (sdkConnectionState)
                 {
-                    case SDK.enumSDKConnectionState.enumSDK_DTMConnectionStateOffline:
+                    case SDK.enumSDKConnectionState.SDKConnectionStateDisconnected:
                         // The SDK's offline state maps to NotConnected, not to the Disconnected
                         // value used as the initial state.
                         observedConnectionState = DtmConnectionState.NotConnected;
                         break;
-                    case SDK.enumSDKConnectionState.enumSDK_DTMConnectionStateConnected:
+                    case SDK.enumSDKConnectionState.SDKConnectionStateConnected:
                         observedConnectionState = DtmConnectionState.Connected;
                         break;
                     case SDK.enumSDKConnectionState.enumSDK_DTMConnectionStateConnecting:

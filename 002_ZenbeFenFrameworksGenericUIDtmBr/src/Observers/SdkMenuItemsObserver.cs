@@ -20,7 +20,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers {
         // --- Construction
 
         internal SdkMenuItemsObserver(SdkObserverManager observerManager, EddAccessType accessType, ISDKObserver sdkMenuItemsObserver, IEddMenuItem[] initialValue, System.ComponentModel.ISynchronizeInvoke synchronizeInvokeProvider)
-            : base(observerManager, enumSDKStdAttributeObserver.enumSDK_MENU_ITEM_LIST, sdkMenuItemsObserver, initialValue, synchronizeInvokeProvider) {
+            : base(observerManager, enumSDKStdAttributeObserver.sdkobsProcMenuitems, sdkMenuItemsObserver, initialValue, synchronizeInvokeProvider) {
             _AccessType = accessType;
             _ObserverManager = observerManager;
             // Every native update is routed through ParseNativeValueToEddMenuItemArray, which

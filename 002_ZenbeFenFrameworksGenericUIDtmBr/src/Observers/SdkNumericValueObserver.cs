@@ -52,7 +52,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers {
                 try {
                     if (arguments.NativeValue is ISDKDDObjectReference) {
                         var nativeValue = (ISDKDDObjectReference)arguments.NativeValue;
-                        if (nativeValue.Type == enumSDKDDObjectType.enumSDK_EDD_OBJECT_VARIABLE) {
+                        if (nativeValue.Type == enumSDKDDObjectType.enumSDKDDObjectType_VARIABLE) {
                             // The previous referenced observer is unhooked before disposal, so a
                             // stale variable cannot push values after the reference has moved.
                             if (null != _ReferencedValueObserver) {
@@ -62,8 +62,8 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers {
                             }
 
                             var sdkObjectObserver = _ObserverManager.GetSdkObjectObserver(nativeValue.Name, _AccessType);
-                            var sdkObserver = _ObserverManager.GetSdkAttributeObserver(sdkObjectObserver, enumSDKStdAttributeObserver.enumSDK_VARIABLE_VALUE);
-                            _ReferencedValueObserver = new SdkNumericValueObserver(_ObserverManager, _AccessType, enumSDKStdAttributeObserver.enumSDK_VARIABLE_VALUE, sdkObserver, null, _ObserverManager.SynchronizeInvokeProvider);
+                            var sdkObserver = _ObserverManager.GetSdkAttributeObserver(sdkObjectObserver, enumSDKStdAttributeObserver.sdkobsVarValue);
+                            _ReferencedValueObserver = new SdkNumericValueObserver(_ObserverManager, _AccessType, enumSDKStdAttributeObserver.sdkobsVarValue, sdkObserver, null, _ObserverManager.SynchronizeInvokeProvider);
                             _ReferencedValueObserver.ValueChanged += OnReferencedValueObserver_ValueChanged;
                             _ReferencedValueObserver.Enabled = true;
                         }

@@ -179,10 +179,10 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
             {
                 case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_Caption:
                 case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_DDItemNameVariable:
-                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_Label:
+                case enumSDKStdAttributeObserver.sdkobsCommonLabel:
                 case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LabelNumber:
                 case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_Minimum:
-                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_Units:
+                case enumSDKStdAttributeObserver.sdkobsVarUnit:
                     AssingParseNativeValueMethod(ParseNativeValueToString);
                     break;
 
@@ -191,37 +191,37 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
                     AssingParseNativeValueMethod(ParseNativeValueToBoolean);
                     break;
 
-                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_IntegralDisplayItemArray:
+                case enumSDKStdAttributeObserver.sdkobsVarDispitems:
                     AssingParseNativeValueMethod(ParseNativeValueToEddEditDisplayItemArray);
                     break;
 
-                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_ValueList:
+                case enumSDKStdAttributeObserver.sdkobsVarEnumitems:
                     AssingParseNativeValueMethod(ParseNativeValueToEddEnumItemArray);
                     break;
 
-                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_Handling:
+                case enumSDKStdAttributeObserver.sdkobsVarHandlingflag:
                     AssingParseNativeValueMethod(ParseNativeValueToEddHandlingFlags);
                     break;
 
-                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_Orientation:
+                case enumSDKStdAttributeObserver.sdkobsGridOrientation:
                     AssingParseNativeValueMethod(ParseNativeValueToEddOrientation);
                     break;
 
-                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_RangeIntervals:
+                case enumSDKStdAttributeObserver.sdkobsVarRanges:
                     AssingParseNativeValueMethod(ParseNativeValueToEddRangeIntervalArray);
                     break;
 
-                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_EntityStatus:
+                case enumSDKStdAttributeObserver.sdkobsVarState:
                     AssingParseNativeValueMethod(ParseNativeValueToEddEntityStatus);
                     break;
 
-                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_XAxisRef:
+                case enumSDKStdAttributeObserver.sdkobsCmdAxisRef:
                 case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_YAxisRef:
-                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_XVarRef:
+                case enumSDKStdAttributeObserver.sdkobsVarRef:
                     AssingParseNativeValueMethod(ParseNativeValueToEddEntityRef);
                     break;
 
-                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_XAxisScaling:
+                case enumSDKStdAttributeObserver.sdkobsAxisScaling:
                     AssingParseNativeValueMethod(ParseNativeValueToEddAxisScalingType);
                     break;
 
@@ -230,15 +230,15 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
                     AssingParseNativeValueMethod(ParseNativeValueToInteger);
                     break;
 
-                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_Color:
+                case enumSDKStdAttributeObserver.sdkobsGraphLinecolor:
                     AssingParseNativeValueMethod(ParseNativeValueToColor);
                     break;
 
-                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LineType:
+                case enumSDKStdAttributeObserver.sdkobsGraphLinetype:
                     AssingParseNativeValueMethod(ParseNativeValueToEddLineType);
                     break;
 
-                case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_Members:
+                case enumSDKStdAttributeObserver.sdkobsProcCollMembers:
                     AssingParseNativeValueMethod(ParseNativeValueToEddMemberArray);
                     break;
 

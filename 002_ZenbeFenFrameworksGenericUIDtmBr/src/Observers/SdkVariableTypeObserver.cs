@@ -44,7 +44,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
 
 		/// <include file="IManagedObserver.cs.xml" path='managedObserverDoc/managedObserverMembers/constructorDeclaration/constructor[@name="constructor_1"]/*' />
 		internal SdkVariableTypeObserver(ObserverManagerBase manager, ISDKObserver sdkTypeObserver, object initialValue, IEddRangesObserver rangesObserver, ISynchronizeInvoke synchronizeInvokeProvider, EddVariableValueFormatSettings formatSettings)
-			: base(manager, enumSDKStdAttributeObserver.enumSDKStdMetaDataType, sdkTypeObserver, initialValue, synchronizeInvokeProvider)
+			: base(manager, enumSDKStdAttributeObserver.sdkobsVarType, sdkTypeObserver, initialValue, synchronizeInvokeProvider)
 		{
 			// The parser is assigned before the ranges handler is attached, so native values are
 			// parsed to EddVariableType from the start.

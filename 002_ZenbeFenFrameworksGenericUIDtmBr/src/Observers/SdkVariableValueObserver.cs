@@ -46,7 +46,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
 		/// <include file="IManagedObserver.cs.xml" path='managedObserverDoc/managedObserverMembers/constructorDeclaration/constructor[@name="constructor_1"]/*' />
 		internal SdkVariableValueObserver(ObserverManagerBase manager, ISDKObserver sdkValueObserver, 
 			IEddVariableValue initialValue, IEddVariableTypeObserver variableTypeObserver, StringCollection paddedEddDataTypes, ISynchronizeInvoke synchronizeInvokeProvider, EddVariableValueFormatSettings formatSettings)
-			: base(manager, enumSDKStdAttributeObserver.enumSDKStdDataValue, sdkValueObserver, initialValue, synchronizeInvokeProvider)
+			: base(manager, enumSDKStdAttributeObserver.sdkobsVarValue, sdkValueObserver, initialValue, synchronizeInvokeProvider)
 		{
 			// This is set before the parser is assigned, because CreateEddVariableValue reads it
 			// when formatting.

@@ -26,7 +26,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
 	public class SdkWaveFormKeyPointsObserver : SdkWaveFormPointsObserver
 	{
 		public SdkWaveFormKeyPointsObserver( ObserverManagerBase manager, ISDKObserver sdkObserver, IEddWaveFormPoint[] initialValue, ISynchronizeInvoke synchronizeInvokeProvider, IDtmBridge dtmBridge )
-			: base( manager, enumSDKStdAttributeObserver.sdkDisplayVariableKeyPoints, sdkObserver, initialValue, synchronizeInvokeProvider, dtmBridge )
+			: base( manager, enumSDKStdAttributeObserver.sdkobsGraphKeypoints, sdkObserver, initialValue, synchronizeInvokeProvider, dtmBridge )
 		{
 		}
 	}

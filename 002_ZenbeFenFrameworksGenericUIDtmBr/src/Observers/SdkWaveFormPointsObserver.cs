@@ -296,7 +296,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
             {
                 ISDKDDObjectReference reference = (ISDKDDObjectReference) coordinate;
                 
-                if (reference.Type == enumSDKDDObjectType.enumSDKVariable && !GuiHelper.IsNullOrEmptyString(reference.Name) && _DtmBridge != null && !((IDisposedProperty) _DtmBridge).IsDisposed)
+                if (reference.Type == enumSDKDDObjectType.enumSDKDDObjectType_VARIABLE && !GuiHelper.IsNullOrEmptyString(reference.Name) && _DtmBridge != null && !((IDisposedProperty) _DtmBridge).IsDisposed)
                 {
                     CoordinateVariable variable = new CoordinateVariable(reference.Name);
                     // The handler is attached before Initialize, so a value change raised during

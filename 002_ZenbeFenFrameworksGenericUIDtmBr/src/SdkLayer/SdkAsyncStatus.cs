@@ -16,9 +16,9 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkLayer
 		#region Variables and Defaults
 
 		/// <summary>
-		/// A new status object always starts in sdkASInit.
+		/// A new status object always starts in SDKAsyncStatus_Nothing.
 		/// </summary>
-		private const enumSDKAsyncStatus _DefaultAsyncStatus = enumSDKAsyncStatus.sdkASInit;
+		private const enumSDKAsyncStatus _DefaultAsyncStatus = enumSDKAsyncStatus.SDKAsyncStatus_Nothing;
 
 		private object _OwnerData;
 		private enumSDKAsyncStatus _Status;

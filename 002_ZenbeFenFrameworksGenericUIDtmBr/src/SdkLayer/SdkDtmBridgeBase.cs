@@ -25,7 +25,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkLayer
 	{
 		#region Variables and Defaults
 
-		private const enumSDKConnectionState _DefaultSdkConnectionState = enumSDKConnectionState.sdkCSOffline;
+		private const enumSDKConnectionState _DefaultSdkConnectionState = enumSDKConnectionState.SDKConnectionStateDisconnected;
 		private const string _DefaultSdkLanguage = "en";
 
 		private ISDKManager _SdkManager;

@@ -149,7 +149,7 @@ namespace SDKTYPELIBLib.Extension.TriggerUpDownload
 				case enumSDKAsyncStatus.SDKAsyncStatusSuccess:
 				case enumSDKAsyncStatus.SDKAsyncStatusSuccessWithErrorMessage:
 					// Successed
-                    _TriggerDownloadFinishedCallback(true, sender.Result.ToString());
+                    _TriggerDownloadFinishedCallback(true, Convert.ToString(sender.Result));
 					break;
 				case enumSDKAsyncStatus.SDKAsyncStatusFailed:
 				case enumSDKAsyncStatus.SDKAsyncStatusCancelled:
@@ -170,7 +170,7 @@ namespace SDKTYPELIBLib.Extension.TriggerUpDownload
 				case enumSDKAsyncStatus.SDKAsyncStatusSuccess:
 				case enumSDKAsyncStatus.SDKAsyncStatusSuccessWithErrorMessage:
 					// Successed
-					_CancelUDLFinishedCallback(true, sender.Result.ToString());
+					_CancelUDLFinishedCallback(true, Convert.ToString(sender.Result));
 					break;
 				case enumSDKAsyncStatus.SDKAsyncStatusFailed:
 					// Failed

@@ -1,6 +1,6 @@
 using System;
 
-using TcpCommunication.Types;
+using Types;
 
 namespace TcpCommunication.Attributes
 {

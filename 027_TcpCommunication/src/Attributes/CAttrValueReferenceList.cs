@@ -1,7 +1,7 @@
 using System;
 
 using DeviceDriverAccess;
-using TcpCommunication.Types;
+using Types;
 
 namespace TcpCommunication.Attributes
 {

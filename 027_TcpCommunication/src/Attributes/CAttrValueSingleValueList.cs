@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 using DeviceDriverAccess;
-using TcpCommunication.Types;
+using Types;
 
 namespace TcpCommunication.Attributes
 {

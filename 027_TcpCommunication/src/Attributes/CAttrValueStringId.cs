@@ -1,6 +1,6 @@
 using System;
 
-using TcpCommunication.Types;
+using Types;
 
 // So far String Id deliver a string and a hash value for the attribute value
 // and the length is set to ((Hasvalue + 1) * size_of(char)). But some servers (OPC-UA)

@@ -1,5 +1,5 @@
 using System;
-using TcpCommunication.Types;
+using Types;
 
 namespace TcpCommunication.Attributes
 {

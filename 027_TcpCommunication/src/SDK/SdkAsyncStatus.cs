@@ -1,6 +1,5 @@
 using System;
 using SDKTYPELIBLib;
-using BaseConverter = TcpCommunication.Converter.BaseConverter;
 
 namespace TcpCommunication.SDK
 {

@@ -1,6 +1,5 @@
 using System;
 using SDKTYPELIBLib;
-using BaseConverter=TcpCommunication.Converter.BaseConverter;
 namespace TcpCommunication.SDK
 {
   /// <summary>
@@ -68,7 +67,7 @@ namespace TcpCommunication.SDK
         BaseConverter.SerializeObject(_requestData),
         BaseConverter.SerializeObject(_errorCode),
         BaseConverter.SerializeObject(_replyData),
-        BaseConverter.SerializeInt32(_status),
+        BaseConverter.SerializeInt32(_deviceStatus),
         BaseConverter.SerializeSDKAsyncStatus(this, AsyncStatusObjectId));
     }
 
@@ -113,7 +112,7 @@ namespace TcpCommunication.SDK
         // The message carries device status, error code and reply data, so these should be set
         // before the final status is assigned.
         if (_status != (int)enumSDKAsyncStatus.SDK_ASYNC_STATUS_DATA_TO_SEND &&
-            _status != (int)enumSDKAsyncStatus.SDK_ASYNC_STATUS_IN_PROGRESS
+            _status != (int)enumSDKAsyncStatus.eSDKAS_InProgress
             && _sendMessage != null)
         {
           //SDKAsyncStatus has been changed in device.
