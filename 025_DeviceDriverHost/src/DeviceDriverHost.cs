@@ -5,7 +5,7 @@ using System.Text;
 using DMMCommunication;
 using DMMCommunication.Command;
 using DeviceDriverAccess;
-using Types=DeviceDriverAccess.Types;
+using ILogger = TcpCommunication.ILogger;
 using TcpCommunication;
 using TcpCommunication.Attributes;
 
@@ -91,7 +91,7 @@ namespace DeviceDriverHost
 		private void TcpClientConnectionStateChanged(TcpClientServer.ConnectionState newState, int connectionId)
 		{
 			// Losing the link is treated as the end of the session, and the host shuts down.
-			if( newState == TcpClientServer.ConnectionState.Unlinked)
+			if( newState == TcpClientServer.ConnectionState.Disconnected)
 				ShutDown();
 		}
 
@@ -106,14 +106,14 @@ namespace DeviceDriverHost
 			// fields in the exact order the sender wrote them.
 			int offset = 0;
 			TcpMessageType mt = BaseConverter.DeserializeMessageType(message, ref offset);
-			Priority prio = BaseConverter.DeserializePriority(message, ref offset);
+			BaseConverter.Priority prio = BaseConverter.DeserializePriority(message, ref offset);
 			int replyId = BaseConverter.DeserializeReplyId(message, ref offset);
 
 			switch(mt)
 			{
 
 #region Attribute access -------------------------------------------------------------
-				case TcpMessageType.StartObserve:
+				case TcpMessageType.ISimpleObserveStartObserve:
 				{	
 					int localObjectId = BaseConverter.DeserializeInt32(message, ref offset);
 					Types.eOnOfflineIdx onOffline = (Types.eOnOfflineIdx)BaseConverter.DeserializeInt8(message, ref offset);
@@ -137,7 +137,7 @@ namespace DeviceDriverHost
 				}
 					break;
 
-				case TcpMessageType.TriggerObserve:
+				case TcpMessageType.ISimpleObserveTriggerObserve:
 				{
 					int localObjectId = BaseConverter.DeserializeInt32(message, ref offset);
 					Types.eOnOfflineIdx onOffline = (Types.eOnOfflineIdx)BaseConverter.DeserializeInt8(message, ref offset);
@@ -152,7 +152,7 @@ namespace DeviceDriverHost
 				}
 					break;
 
-				case TcpMessageType.StopObserve:
+				case TcpMessageType.ISimpleObserveStopObserve:
                 {
 					int localObjectId = BaseConverter.DeserializeInt32(message, ref offset);
 					Types.eOnOfflineIdx onOffline = (Types.eOnOfflineIdx)BaseConverter.DeserializeInt8(message, ref offset);
@@ -170,7 +170,7 @@ namespace DeviceDriverHost
 
 #endregion
 #region Control Management -----------------------------------------------------------
-				case TcpMessageType.ValueMenuItemSetValue:
+				case TcpMessageType.IControlManagementValueMenuItemSetValue:
 				{
 					int localObjectId = BaseConverter.DeserializeInt32(message, ref offset);
 					Types.eOnOfflineIdx onOffline = (Types.eOnOfflineIdx)BaseConverter.DeserializeInt8(message, ref offset);
@@ -195,7 +195,7 @@ namespace DeviceDriverHost
 				}
 					break;
 
-				case TcpMessageType.AnyMenuItemEnterScope:
+				case TcpMessageType.IControlManagementAnyMenuItemEnterScope:
 				{
 					int localObjectId = BaseConverter.DeserializeInt32(message, ref offset);
 					Types.eOnOfflineIdx onOffline = (Types.eOnOfflineIdx)BaseConverter.DeserializeInt8(message, ref offset);
@@ -215,7 +215,7 @@ namespace DeviceDriverHost
 					SendMessage(data);
 				}
 					break;
-				case TcpMessageType.MethodMenuItemExecute:
+				case TcpMessageType.IControlManagementMethodMenuItemExecute:
 				{
 					int localObjectId = BaseConverter.DeserializeInt32(message, ref offset);
 					Types.eOnOfflineIdx onOffline = (Types.eOnOfflineIdx)BaseConverter.DeserializeInt8(message, ref offset);
@@ -233,7 +233,7 @@ namespace DeviceDriverHost
 					SendMessage(data);
 				}
 					break;
-				case TcpMessageType.AnyMenuItemExitScope:
+				case TcpMessageType.IControlManagementAnyMenuItemExitScope:
 				{
 					int localObjectId = BaseConverter.DeserializeInt32(message, ref offset);
 					Types.eOnOfflineIdx onOffline = (Types.eOnOfflineIdx)BaseConverter.DeserializeInt8(message, ref offset);
@@ -253,7 +253,7 @@ namespace DeviceDriverHost
 					break;
 #endregion
 #region Driver Management ------------------------------------------------------------
-                case TcpMessageType.StartDeviceDriver:
+                case TcpMessageType.IDriverManagementStartDeviceDriver:
                 {
                     ((IDriverManagement)_deviceDriver).StartDeviceDriver();
 
@@ -261,7 +261,7 @@ namespace DeviceDriverHost
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.StopDeviceDriver:
+                case TcpMessageType.IDriverManagementStopDeviceDriver:
                 {
                     ((IDriverManagement)_deviceDriver).StopDeviceDriver();
 
@@ -269,7 +269,15 @@ namespace DeviceDriverHost
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.PerformUploadFromDevice:
+                case TcpMessageType.IDriverManagementCancelUpDownload:
+                    // Sent without a reply id: nothing waits for an answer.
+                    ((IDriverManagement)_deviceDriver).CancelUpDownload();
+                    break;
+                case TcpMessageType.IDriverManagementStopTransactionCreation:
+                    // Sent without a reply id: nothing waits for an answer.
+                    ((IDriverManagement)_deviceDriver).StopTransactionCreation();
+                    break;
+                case TcpMessageType.IDriverManagementPerformUploadFromDevice:
                 {
                     bool retVal = ((IDriverManagement)_deviceDriver).PerformUploadFromDevice();
 
@@ -278,14 +286,14 @@ namespace DeviceDriverHost
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.CreatePersistency:
+                case TcpMessageType.IDriverManagementCreatePersistency:
                 {
                     byte[][] data = { BaseConverter.MessageHeader(message),
 									BaseConverter.SerializeObject(((IDriverManagement)_deviceDriver).CreatePersistency()) };
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.ReadPersistency:
+                case TcpMessageType.IDriverManagementReadPersistency:
                 {
                     byte[][] data = { BaseConverter.MessageHeader(message),
 									BaseConverter.SerializeBool(
@@ -297,7 +305,7 @@ namespace DeviceDriverHost
 
 #endregion
 #region Device Type Iface ------------------------------------------------------------
-                case TcpMessageType.ManufacturerId:
+                case TcpMessageType.IDeviceTypeManufacturerId:
                 {
                     byte[][] data = { BaseConverter.MessageHeader(message),
 									BaseConverter.SerializeUInt32(((IDeviceType)_deviceDriver).ManufacturerId) };
@@ -305,7 +313,7 @@ namespace DeviceDriverHost
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.ClassificationName:
+                case TcpMessageType.IDeviceTypeClassificationName:
                 {
                     byte[][] data = { BaseConverter.MessageHeader(message),
 									BaseConverter.SerializeString(((IDeviceType)_deviceDriver).ClassificationName) };
@@ -313,7 +321,7 @@ namespace DeviceDriverHost
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.SubDeviceType:
+                case TcpMessageType.IDeviceTypeSubDeviceType:
                 {
                     byte[][] data = { BaseConverter.MessageHeader(message),
 									BaseConverter.SerializeString(((IDeviceType)_deviceDriver).SubDeviceType) };
@@ -321,7 +329,7 @@ namespace DeviceDriverHost
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.VendorName:
+                case TcpMessageType.IDeviceTypeVendorName:
                 {
                     byte[][] data = { BaseConverter.MessageHeader(message),
 									BaseConverter.SerializeString(((IDeviceType)_deviceDriver).VendorName) };
@@ -329,7 +337,7 @@ namespace DeviceDriverHost
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.Information:
+                case TcpMessageType.IDeviceTypeInformation:
                 {
                     byte[][] data = { BaseConverter.MessageHeader(message),
 									BaseConverter.SerializeString(((IDeviceType)_deviceDriver).Information) };
@@ -337,7 +345,7 @@ namespace DeviceDriverHost
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.DeviceName:
+                case TcpMessageType.IDeviceTypeDeviceName:
                 {
                     byte[][] data = { BaseConverter.MessageHeader(message),
 									BaseConverter.SerializeString(((IDeviceType)_deviceDriver).DeviceName) };
@@ -345,7 +353,7 @@ namespace DeviceDriverHost
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.ClassificationId:
+                case TcpMessageType.IDeviceTypeClassificationId:
                 {
                     byte[][] data = { BaseConverter.MessageHeader(message),
 									BaseConverter.SerializeInt32(((IDeviceType)_deviceDriver).ClassificationId) };
@@ -353,7 +361,7 @@ namespace DeviceDriverHost
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.DeviceTypeId:
+                case TcpMessageType.IDeviceTypeDeviceTypeId:
                 {
                     byte[][] data = { BaseConverter.MessageHeader(message),
 									BaseConverter.SerializeUInt32(((IDeviceType)_deviceDriver).DeviceTypeId) };
@@ -361,7 +369,7 @@ namespace DeviceDriverHost
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.DDRevisionId:
+                case TcpMessageType.IDeviceTypeDDRevisionId:
                 {
                     byte[][] data = { BaseConverter.MessageHeader(message),
 									BaseConverter.SerializeUInt32(((IDeviceType)_deviceDriver).DDRevisionId) };
@@ -369,7 +377,7 @@ namespace DeviceDriverHost
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.CompileDate:
+                case TcpMessageType.IDeviceTypeCompileDate:
                 {
                     byte[][] data = { BaseConverter.MessageHeader(message),
 									BaseConverter.SerializeDateTime(((IDeviceType)_deviceDriver).CompileDate) };
@@ -378,7 +386,7 @@ namespace DeviceDriverHost
                 }
                 break;
 
-                case TcpMessageType.DeviceRevisionId:
+                case TcpMessageType.IDeviceTypeDeviceRevisionId:
                 {
                     byte[][] data = { BaseConverter.MessageHeader(message),
 									BaseConverter.SerializeUInt32(((IDeviceType)_deviceDriver).DeviceRevisionId) };
@@ -387,7 +395,7 @@ namespace DeviceDriverHost
                 }
                 break;
 
-                case TcpMessageType.DeviceTypeVersion:
+                case TcpMessageType.IDeviceTypeDeviceTypeVersion:
                 {
                     byte[][] data = { BaseConverter.MessageHeader(message),
 									BaseConverter.SerializeString(((IDeviceType)_deviceDriver).DeviceTypeVersion) };
@@ -397,7 +405,7 @@ namespace DeviceDriverHost
                 break;
 #endregion
 #region Attribute ID Table -----------------------------------------------------------------
-                case TcpMessageType.GetTLOKind:
+                case TcpMessageType.IAttributeIDTableGetTLOKind:
                 {
                     Types.eTLOKind kind = ((IAttributeIDTable)_deviceDriver).GetTLOKind(BaseConverter.DeserializeInt16(message, ref offset));
                     byte[][] data = { BaseConverter.MessageHeader(message),
@@ -406,7 +414,7 @@ namespace DeviceDriverHost
                 }
                 break;
 
-                case TcpMessageType.GetTLOId:
+                case TcpMessageType.IAttributeIDTableGetTLOId:
                 {
                     Int16 id = ((IAttributeIDTable)_deviceDriver).GetTLOId(BaseConverter.DeserializeString(message, ref offset));
                     byte[][] data = { BaseConverter.MessageHeader(message),
@@ -415,7 +423,7 @@ namespace DeviceDriverHost
                 }
                 break;
 
-                case TcpMessageType.GetTLOName:
+                case TcpMessageType.IAttributeIDTableGetTLOName:
                 {
                     string name = ((IAttributeIDTable)_deviceDriver).GetTLOName(BaseConverter.DeserializeInt16(message, ref offset));
                     byte[][] data = { BaseConverter.MessageHeader(message),
@@ -424,7 +432,7 @@ namespace DeviceDriverHost
                 }
                 break;
 
-                case TcpMessageType.GetTLOAttributeId:
+                case TcpMessageType.IAttributeIDTableGetTLOAttributeId:
                 {
                     // The two Int16 arguments are read left to right, first the object id and then
                     // the attribute, matching the wire order. C# guarantees this order of argument
@@ -438,7 +446,7 @@ namespace DeviceDriverHost
 
 #endregion
 #region SDKModule -----------------------------------------------------------
-                case TcpMessageType.ModuleOnConnectionStatusChange:
+                case TcpMessageType.ISDKModuleOnConnectionStatusChange:
                 {
                     string deviceId = BaseConverter.DeserializeString(message, ref offset);
                     SDKTYPELIBLib.enumSDKConnectionState state = (SDKTYPELIBLib.enumSDKConnectionState)BaseConverter.DeserializeInt8(message, ref offset);
@@ -449,7 +457,7 @@ namespace DeviceDriverHost
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.ModuleOnLanguageIDChange:
+                case TcpMessageType.ISDKModuleOnLanguageIDChange:
                 {
                     string language_ID = BaseConverter.DeserializeString(message, ref offset);
                     ((SDKTYPELIBLib.ISDKModule)_deviceDriver).OnLanguageIDChange(language_ID);
@@ -458,7 +466,7 @@ namespace DeviceDriverHost
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.ModuleInitialize:
+                case TcpMessageType.ISDKModuleInitialize:
                 {
                     string userDBName       = BaseConverter.DeserializeString(message, ref offset);
                     int langId              = BaseConverter.DeserializeInt32(message, ref offset);
@@ -476,7 +484,7 @@ namespace DeviceDriverHost
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.ModuleSetPersistentData:
+                case TcpMessageType.ISDKModuleSetPersistentData:
                 {
                     ((SDKTYPELIBLib.ISDKModule)_deviceDriver).SetPersistentData(BaseConverter.DeserializeObject(message, ref offset));
 
@@ -485,21 +493,21 @@ namespace DeviceDriverHost
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.ModuleGetPersistentData:
+                case TcpMessageType.ISDKModuleGetPersistentData:
                 {
                     byte[][] data = { BaseConverter.MessageHeader(message),
 									BaseConverter.SerializeObject(((SDKTYPELIBLib.ISDKModule)_deviceDriver).GetPersistentData()) };
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.ModuleQueryDisconnect:
+                case TcpMessageType.ISDKModuleQueryDisconnect:
                 {
                     byte[][] data = { BaseConverter.MessageHeader(message),
 									BaseConverter.SerializeInt8((sbyte)((SDKTYPELIBLib.ISDKModule)_deviceDriver).QueryDisconnect()) };
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.ModuleDisconnect:
+                case TcpMessageType.ISDKModuleDisconnect:
                 {
                     ((SDKTYPELIBLib.ISDKModule)_deviceDriver).Disconnect();
                     byte[][] data = { BaseConverter.MessageHeader(message) };
@@ -509,7 +517,7 @@ namespace DeviceDriverHost
                     ShutDown();
                 }
                 break;
-                case TcpMessageType.ModuleLockGUI:
+                case TcpMessageType.ISDKModuleLockGUI:
                 {
                     ((SDKTYPELIBLib.ISDKModule)_deviceDriver).LockGUI();
 
@@ -517,7 +525,7 @@ namespace DeviceDriverHost
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.ModuleUnlockGUI:
+                case TcpMessageType.ISDKModuleUnlockGUI:
                 {
                     ((SDKTYPELIBLib.ISDKModule)_deviceDriver).UnlockGUI();
 
@@ -525,7 +533,7 @@ namespace DeviceDriverHost
                     SendMessage(data);
                 }
                 break;
-                case TcpMessageType.ModuleQueryDestroyModule:
+                case TcpMessageType.ISDKModuleQueryDestroyModule:
                 {
                     byte[][] data = { BaseConverter.MessageHeader(message),
 									BaseConverter.SerializeInt8(
@@ -537,17 +545,18 @@ namespace DeviceDriverHost
 
 #endregion
 #region SDKManager -----------------------------------------------------------
-                case TcpMessageType.ManagerStartResult:
-                case TcpMessageType.ManagerGetPersistentDataResult:
-                case TcpMessageType.ManagerAttributeListResult:
-                case TcpMessageType.ManagerHandleEventResult:
+                case TcpMessageType.ISDKManagerDDProcessing:
+                case TcpMessageType.ISDKManagerCreateCommunicationObject:
+                case TcpMessageType.ISDKManagerGetObjectID:
+                case TcpMessageType.ISDKManagerDDInformation:
+                case TcpMessageType.ISDKUserInteractionPrivateDialogEnabled:
                     // These replies answer calls this host made to the manager. The waiting caller
                     // is released through the wait pool, and no reply is sent back.
                     _waitPool.Trigger(message);
                     break;
 #endregion
 #region Async status ---------------------------------------------------------
-                case TcpMessageType.StatusChanged:
+                case TcpMessageType.ISDKAsyncStatusSetStatus:
                 {
                     // For status and protocol messages the reply id carries the local object id
                     // that was handed out earlier. A missing entry means the object was already
@@ -560,10 +569,10 @@ namespace DeviceDriverHost
                         // Each of these statuses ends the async operation, so no further updates
                         // are expected. The status object is released from the local table. Any
                         // other status keeps it registered for later StatusChanged messages.
-                        if(    statusCode == SDKTYPELIBLib.enumSDKAsyncStatus.eAsyncFINISHED
-                            || statusCode == SDKTYPELIBLib.enumSDKAsyncStatus.eAsyncABORTED
-                            || statusCode == SDKTYPELIBLib.enumSDKAsyncStatus.eAsyncCANCELED
-                            || statusCode == SDKTYPELIBLib.enumSDKAsyncStatus.eAsyncNOTREADY
+                        if(    statusCode == SDKTYPELIBLib.enumSDKAsyncStatus.SDKAsyncStatusSuccess
+                            || statusCode == SDKTYPELIBLib.enumSDKAsyncStatus.SDKAsyncStatusFailed
+                            || statusCode == SDKTYPELIBLib.enumSDKAsyncStatus.SDKAsyncStatusCancelled
+                            || statusCode == SDKTYPELIBLib.enumSDKAsyncStatus.SDKAsyncStatus_Nothing
                             || statusCode == SDKTYPELIBLib.enumSDKAsyncStatus.eAsyncREJECTED)
                             RemoveLocalObject(replyId);
                     }
@@ -571,7 +580,7 @@ namespace DeviceDriverHost
                   break;
 #endregion
 #region Protocol -------------------------------------------------------------
-                case TcpMessageType.ProtocolResult:
+                case TcpMessageType.ISDKHProtocolStatus:
                 {
                     SDKTYPELIBLib.ISDKHProtocol protocol = (SDKTYPELIBLib.ISDKHProtocol)GetLocalObject(replyId);
                     if( protocol != null )
@@ -592,12 +601,7 @@ namespace DeviceDriverHost
                     break;
 #endregion
 #region List of Device Types -------------------------------------------------------------                
-                // GetItem is likewise a reply to a pending request, and it wakes the waiter in the
-                // wait pool.
-                case TcpMessageType.GetItem: _waitPool.Trigger(message);
-                    break;
-
-                case TcpMessageType.GetList:
+                case TcpMessageType.DeviceDriverAccessGetEnumerator:
                 {
                     ArrayList blocks = new ArrayList();
                     blocks.Add(BaseConverter.MessageHeader(message));
@@ -634,7 +638,7 @@ namespace DeviceDriverHost
 #endregion
 #region Ping -------------------------------------------------------------                
                 
-                case TcpMessageType.Ping:
+                case TcpMessageType.Connect:
                 {
                     BaseConverter.DeserializeInt32(message, ref offset);
                     // The ping is echoed byte for byte, including its header. The payload value is
@@ -644,7 +648,7 @@ namespace DeviceDriverHost
                 }
                     break;
 
-                case TcpMessageType.PingReply:
+                case TcpMessageType.KeepAlive:
                     break;
 #endregion
                 // Unknown message types get no reply, so a client waiting on one will not be

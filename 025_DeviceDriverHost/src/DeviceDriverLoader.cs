@@ -6,6 +6,7 @@ using DeviceDriverConfiguration;
 using DMMCommunication;
 using DMMCommunication.Command;
 using TcpCommunication;
+using ILogger = TcpCommunication.ILogger;
 
 namespace DeviceDriverHost
 {

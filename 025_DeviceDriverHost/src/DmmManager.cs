@@ -5,6 +5,7 @@ using System.Threading;
 using System.IO;
 
 using TcpCommunication;
+using ILogger = TcpCommunication.ILogger;
 using DMMCommunication;
 using DMMCommunication.Command;
 

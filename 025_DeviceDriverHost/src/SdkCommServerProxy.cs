@@ -52,7 +52,7 @@ namespace DeviceDriverHost
             IDeviceDriverHost host = Host;
             byte[][] messageData = new byte[][]
             {
-                BaseConverter.SerializeMessageType(TcpMessageType.SdkCommServer_AsynchronousTransaction), 
+                BaseConverter.SerializeMessageType(TcpMessageType.ISDKCommServerAsynchronousTransaction), 
                	BaseConverter.SerializePriority(BaseConverter.Priority.Normal),
                 BaseConverter.SerializeReplyId(RemoteSdkCommServerId), 
                 SdkHProtocol.GetSdkHProtocol((ISDKHProtocol)Data, dataId, pAsyncStatus, pAsyncStatusId).SerializeTelralorProtocol()

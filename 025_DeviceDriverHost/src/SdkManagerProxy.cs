@@ -39,7 +39,7 @@ namespace DeviceDriverHost
 
                     byte[][] messageData = new byte[][]
                     {
-                        BaseConverter.SerializeMessageType(TcpMessageType.SdkManager_GetDDProcessing), 
+                        BaseConverter.SerializeMessageType(TcpMessageType.ISDKManagerDDProcessing), 
                         BaseConverter.SerializePriority(BaseConverter.Priority.Normal), 
                         BaseConverter.SerializeReplyId(waiterIndex),
                         BaseConverter.SerializeInt32(RemoteObjectIdSDKManager)
@@ -73,7 +73,7 @@ namespace DeviceDriverHost
 
             byte[][] messageData = new byte[][]
             {
-                BaseConverter.SerializeMessageType(TcpMessageType.SdkManager_CreateComServer),
+                BaseConverter.SerializeMessageType(TcpMessageType.ISDKManagerCreateCommunicationObject),
                 BaseConverter.SerializePriority(BaseConverter.Priority.Normal),
                 BaseConverter.SerializeReplyId(waiterIndex),
                 BaseConverter.SerializeInt32(RemoteObjectIdSDKManager),
@@ -103,7 +103,7 @@ namespace DeviceDriverHost
 
             byte[][] messageData = new byte[][]
             {
-                BaseConverter.SerializeMessageType(TcpMessageType.SdkManager_GetObjectID),
+                BaseConverter.SerializeMessageType(TcpMessageType.ISDKManagerGetObjectID),
                 BaseConverter.SerializePriority(BaseConverter.Priority.Normal),
                 BaseConverter.SerializeReplyId(waiterIndex),
                 BaseConverter.SerializeInt32(RemoteObjectIdSDKManager),
@@ -121,7 +121,7 @@ namespace DeviceDriverHost
 
             // Fields are read in the same order as they are written, first an Int8 access mode and
             // then an Int32 id.
-            SdkDDObjectID result = new SdkDDObjectID(
+            SdkDDObjectID result = (null == resultData) ? null : new SdkDDObjectID(
                 (enumSDKAccessType)BaseConverter.DeserializeInt8(resultData, ref dataIndex),
                 BaseConverter.DeserializeInt32(resultData, ref dataIndex));
 
@@ -136,7 +136,7 @@ namespace DeviceDriverHost
 
                 byte[][] messageData = new byte[][]
                 {
-                    BaseConverter.SerializeMessageType(TcpMessageType.SdkManager_DDInformation),
+                    BaseConverter.SerializeMessageType(TcpMessageType.ISDKManagerDDInformation),
                     BaseConverter.SerializePriority(BaseConverter.Priority.Normal),
                     BaseConverter.SerializeReplyId(waiterIndex),
                     BaseConverter.SerializeInt32(RemoteObjectIdSDKManager),
@@ -150,7 +150,7 @@ namespace DeviceDriverHost
 
                 // Fields are read in a fixed order: an Int32, four strings, then two Int32 values.
                 // It has to match the sender's layout exactly.
-                SdkDDInformation result = new SdkDDInformation(
+                SdkDDInformation result = (null == resultData) ? null : new SdkDDInformation(
                     BaseConverter.DeserializeInt32(resultData, ref dataIndex),
                     BaseConverter.DeserializeString(resultData, ref dataIndex),
                     BaseConverter.DeserializeString(resultData, ref dataIndex),
@@ -203,7 +203,7 @@ namespace DeviceDriverHost
 
             byte[][] messageData = new byte[][]
             {
-                BaseConverter.SerializeMessageType(TcpMessageType.SdkOnlineRequest_RequestOnlineConnection),
+                BaseConverter.SerializeMessageType(TcpMessageType.ISDKOnlineRequestRequestOnlineConnection),
                 BaseConverter.SerializePriority(BaseConverter.Priority.Normal), 
                 BaseConverter.SerializeReplyId(RemoteObjectIdSDKManager),
                 BaseConverter.SerializeString(bstrModuleId),
@@ -225,7 +225,7 @@ namespace DeviceDriverHost
             // Sent without waiting for a reply, addressed to the remote manager id.
             byte[][] messageData = new byte[][]
             {
-                BaseConverter.SerializeMessageType(TcpMessageType.SdkUserInteraction_ProgressBar),
+                BaseConverter.SerializeMessageType(TcpMessageType.ISDKUserInteractionProgressBar),
                 BaseConverter.SerializePriority(BaseConverter.Priority.Normal), 
                 BaseConverter.SerializeReplyId(RemoteObjectIdSDKManager),
                 BaseConverter.SerializeString(moduleID),
@@ -242,7 +242,7 @@ namespace DeviceDriverHost
         {
             byte[][] messageData = new byte[][]
             {
-                BaseConverter.SerializeMessageType(TcpMessageType.SdkUserInteraction_ErrorMessage),
+                BaseConverter.SerializeMessageType(TcpMessageType.ISDKUserInteractionErrorMessage),
                 BaseConverter.SerializePriority(BaseConverter.Priority.Normal), 
                 BaseConverter.SerializeReplyId(RemoteObjectIdSDKManager),
                 BaseConverter.SerializeString(moduleID),
@@ -259,7 +259,7 @@ namespace DeviceDriverHost
 
             byte[][] messageData = new byte[][]
             {
-                BaseConverter.SerializeMessageType(TcpMessageType.SdkUserInteraction_PrivateDialogEnabled),
+                BaseConverter.SerializeMessageType(TcpMessageType.ISDKUserInteractionPrivateDialogEnabled),
                 BaseConverter.SerializePriority(BaseConverter.Priority.Normal),
                 BaseConverter.SerializeReplyId(waiterIndex),
                 BaseConverter.SerializeInt32(RemoteObjectIdSDKManager)
@@ -272,7 +272,7 @@ namespace DeviceDriverHost
             byte[] resultData = _host.Waiter.WaitFinal(waiterIndex);
             int dataIndex = 6;
 
-            bool result = BaseConverter.DeserializeBool(resultData, ref dataIndex);
+            bool result = (null != resultData) && BaseConverter.DeserializeBool(resultData, ref dataIndex);
 
             return result; 
         }

@@ -34,7 +34,7 @@ namespace DeviceDriverHost
             IDeviceDriverHost pHost = _host;
             byte[][] messageData = new byte[][]
             {
-                BaseConverter.SerializeMessageType(TcpMessageType.TChangeScopeCallback_Notification),
+                BaseConverter.SerializeMessageType(TcpMessageType.DeviceDriverAccessTypesTChangeScopeCallback),
                 BaseConverter.SerializePriority(BaseConverter.Priority.Normal), 
                 BaseConverter.SerializeReplyId(_remoteObjectId),
                 BaseConverter.SerializeInt32((int)status)

@@ -30,12 +30,12 @@ namespace DeviceDriverHost
         /// Sends the attribute value followed by the flags, the attribute and the status as Int32
         /// values. The receiver must read them in this same order.
         /// </summary>
-        public void ObserverCallBack(DeviceDriverAccess.Types.IAttributeValueBase value, Types.tAttributeFlags enAttrflags, Types.tParamFlags enParamflags, int Attr, Types.eOnOfflineIdx enStatus)
+        public void ObserverCallBack(Types.IAttributeValueBase value, Types.tAttributeFlags enAttrflags, Types.tParamFlags enParamflags, int Attr, Types.eOnOfflineIdx enStatus)
         {
             IDeviceDriverHost pHost = _host;
             byte[][] messageData = new byte[][]
             {
-                BaseConverter.SerializeMessageType(TcpMessageType.TObserverCallBack_Notification),
+                BaseConverter.SerializeMessageType(TcpMessageType.DeviceDriverAccessTypesTObserverCallBack),
                 BaseConverter.SerializePriority(BaseConverter.Priority.Normal), 
                 BaseConverter.SerializeReplyId(_remoteObjectId),
                 CAttributeValueBase.Serialize(value, _host.DeviceDriver, enStatus),

@@ -25,8 +25,8 @@ namespace DeviceDriverHost
             // Block order is the wire layout the receiver parses: type, priority, reply id, value,
             // flags, attribute, status. Status is sent twice, also inside the serialized value.
             this._host.SendMessage(
-                BaseConverter.SerializeMessageType(TcpMessageType.CALLBACK_RESP),
-                BaseConverter.SerializePriority(BaseConverter.Priority.LOW),
+                BaseConverter.SerializeMessageType(TcpMessageType.DeviceDriverAccessTypesTSetValueCallBack),
+                BaseConverter.SerializePriority(BaseConverter.Priority.Normal),
                 BaseConverter.SerializeReplyId(this._remoteObjectId), 
                 CAttributeValueBase.Serialize(value, this._host.DeviceDriver, enStatus), 
                 BaseConverter.SerializeInt32((int)enFlags),

@@ -157,21 +157,21 @@ public class WaitPool
 	{
 		byte[] replyValue = WaitFinal(waitId);
 		int pos = 6;
-		return BaseConverter.DeserializeString(replyValue, ref pos);
+		return (null == replyValue) ? null : BaseConverter.DeserializeString(replyValue, ref pos);
 	}
 
 	public int WaitInt32(int waitId)
 	{
 		byte[] replyValue = WaitFinal(waitId);
 		int pos = 6;
-		return BaseConverter.DeserializeInt32(replyValue, ref pos);
+		return (null == replyValue) ? 0 : BaseConverter.DeserializeInt32(replyValue, ref pos);
 	}
 
 	public uint WaitUInt32(int waitId)
 	{
 		byte[] replyValue = WaitFinal(waitId);
 		int pos = 6;
-		return BaseConverter.DeserializeUInt32(replyValue, ref pos);
+		return (null == replyValue) ? 0 : BaseConverter.DeserializeUInt32(replyValue, ref pos);
 	}
 }
 }

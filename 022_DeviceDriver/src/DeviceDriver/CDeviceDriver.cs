@@ -7,7 +7,7 @@ using System.Reflection;
 using TcpCommunication;
 using TcpCommunication.Attributes;
 using TcpCommunication.SDK;
-using Types = DeviceDriverAccess.Types;
+using Types;
 
 
 namespace DeviceDriver
@@ -41,7 +41,7 @@ namespace DeviceDriver
 
 
     private TcpClientServer _server = null;
-    private TcpClientServer.ConnectionState _connectionState = TcpClientServer.ConnectionState.Dead;
+    private TcpClientServer.ConnectionState _connectionState = TcpClientServer.ConnectionState.Disconnected;
     private int _connectionId = 0;
 
     private int _lastLocalObjectId = 0;
@@ -219,7 +219,7 @@ namespace DeviceDriver
           int replyId = this._waitPool.Alloc();
           bool success = this._server.Send(
             this._connectionId,
-            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.ConnectRequest),
+            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.Connect),
             TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
             TcpCommunication.BaseConverter.SerializeReplyId(replyId),
             TcpCommunication.BaseConverter.SerializeInt32(dmm.LoadedResponse.DdId));
@@ -403,7 +403,7 @@ namespace DeviceDriver
       this._connectionState = newState;
       this._connectionId = connectionId;
 
-      if (TcpClientServer.ConnectionState.Dead == this._connectionState)
+      if (TcpClientServer.ConnectionState.Disconnected == this._connectionState)
       {
         // An unexpected Dead state records error 10003 and tears down. An ordered disconnect skips
         // this.
@@ -437,46 +437,46 @@ namespace DeviceDriver
       object obj;
       switch (mType)
       {
-        case TcpMessageType.ConnectRequest:
+        case TcpMessageType.Connect:
           this._waitPool.Trigger(message);
           break;
 
         // Callbacks from Device Driver Host
-        case TcpMessageType.ObserverCallBack:
+        case TcpMessageType.DeviceDriverAccessTypesTObserverCallBack:
           {
             obj = GetLocalObject(localObjectId);
 
             TObserverCallBackHost callbackHandler = obj as TObserverCallBackHost;
             if (null != callbackHandler)
             {
-              DeviceDriverAccess.Types.tObserverCallBack cb = callbackHandler.CallBack;
+              Types.tObserverCallBack cb = callbackHandler.CallBack;
               cb
                 (CAttributeValueBase.Deserialize(message, ref currPos),
 #pragma warning disable 612, 618
-                (DeviceDriverAccess.Types.tAttributeFlags)TcpCommunication.BaseConverter.DeserializeInt32(message, ref currPos),
-                (DeviceDriverAccess.Types.tParamFlags)TcpCommunication.BaseConverter.DeserializeInt32(message, ref currPos),
+                (Types.tAttributeFlags)TcpCommunication.BaseConverter.DeserializeInt32(message, ref currPos),
+                (Types.tParamFlags)TcpCommunication.BaseConverter.DeserializeInt32(message, ref currPos),
 #pragma warning restore 612, 618
                  TcpCommunication.BaseConverter.DeserializeInt32(message, ref currPos),
-                 (DeviceDriverAccess.Types.eOnOfflineIdx)TcpCommunication.BaseConverter.DeserializeInt32(message, ref currPos));
+                 (Types.eOnOfflineIdx)TcpCommunication.BaseConverter.DeserializeInt32(message, ref currPos));
             }
           }
           break;
 
-        case TcpMessageType.SetValueCallBack:
+        case TcpMessageType.DeviceDriverAccessTypesTSetValueCallBack:
           {
             obj = GetLocalObject(localObjectId);
 
             TSetValueCallBackHost callbackHandler = obj as TSetValueCallBackHost;
             if (null != callbackHandler)
             {
-              DeviceDriverAccess.Types.tSetValueCallBack cb = callbackHandler.CallBack;
+              Types.tSetValueCallBack cb = callbackHandler.CallBack;
               cb
                 (CAttributeValueBase.Deserialize(message, ref currPos),
 #pragma warning disable 612, 618
-                 (DeviceDriverAccess.Types.tParamFlags)TcpCommunication.BaseConverter.DeserializeInt32(message, ref currPos),
+                 (Types.tParamFlags)TcpCommunication.BaseConverter.DeserializeInt32(message, ref currPos),
 #pragma warning restore 612, 618
                  TcpCommunication.BaseConverter.DeserializeInt32(message, ref currPos),
-                 (DeviceDriverAccess.Types.eOnOfflineIdx)TcpCommunication.BaseConverter.DeserializeInt32(message, ref currPos));
+                 (Types.eOnOfflineIdx)TcpCommunication.BaseConverter.DeserializeInt32(message, ref currPos));
 
               // Set-value and scope callbacks are one-shot, so the handler is removed after the
               // first call. Observer handlers stay until StopObserve.
@@ -485,15 +485,15 @@ namespace DeviceDriver
           }
           break;
 
-        case TcpMessageType.ChangeScopeCallback:
+        case TcpMessageType.DeviceDriverAccessTypesTChangeScopeCallback:
           {
             obj = GetLocalObject(localObjectId);
 
             TChangeScopeCallbackHost callbackHandler = obj as TChangeScopeCallbackHost;
             if (null != callbackHandler)
             {
-              DeviceDriverAccess.Types.eChangeScopeStatus status =
-                (DeviceDriverAccess.Types.eChangeScopeStatus)
+              Types.eChangeScopeStatus status =
+                (Types.eChangeScopeStatus)
                 TcpCommunication.BaseConverter.DeserializeInt32(message, ref currPos);
 
               Log("DeviceDriverAccessTypesTChangeScopeCallback(" + callbackHandler._attributeId + ", " + status + ")");
@@ -506,15 +506,15 @@ namespace DeviceDriver
           }
           break;
 
-        case TcpMessageType.MethodExecCallBack:
+        case TcpMessageType.DeviceDriverAccessTypesTMethodExecCallBack:
           {
             obj = GetLocalObject(localObjectId);
 
             TMethodExecCallBackHost callbackHandler = obj as TMethodExecCallBackHost;
             if (null != callbackHandler)
             {
-              DeviceDriverAccess.Types.eMethodExecStatus status =
-                 (DeviceDriverAccess.Types.eMethodExecStatus)
+              Types.eMethodExecStatus status =
+                 (Types.eMethodExecStatus)
                TcpCommunication.BaseConverter.DeserializeInt32(message, ref currPos);
 
               Log("DeviceDriverAccessTypesTMethodExecCallBackHost(" + callbackHandler._attributeId + ", " + status + ")");
@@ -528,65 +528,65 @@ namespace DeviceDriver
           break;
 
         // Replies from Device Driver Host
-        case TcpMessageType.StartObserveRequest:
-        case TcpMessageType.TriggerObserveRequest:
-        case TcpMessageType.StopObserveRequest:
+        case TcpMessageType.ISimpleObserveStartObserve:
+        case TcpMessageType.ISimpleObserveTriggerObserve:
+        case TcpMessageType.ISimpleObserveStopObserve:
           this._waitPool.Trigger(message);
           break;
 
-        case TcpMessageType.MethodMenuItemExecuteRequest:
-        case TcpMessageType.AnyMenuItemEnterScopeRequest:
-        case TcpMessageType.AnyMenuItemExitScopeRequest:
-        case TcpMessageType.ValueMenuItemSetValueRequest:
+        case TcpMessageType.IControlManagementMethodMenuItemExecute:
+        case TcpMessageType.IControlManagementAnyMenuItemEnterScope:
+        case TcpMessageType.IControlManagementAnyMenuItemExitScope:
+        case TcpMessageType.IControlManagementValueMenuItemSetValue:
           this._waitPool.Trigger(message);
           break;
 
-        case TcpMessageType.StartDeviceDriverRequest:
-        case TcpMessageType.ReadPersistencyRequest:
-        case TcpMessageType.PerformUploadFromDeviceRequest:
-        case TcpMessageType.StopDeviceDriverRequest:
-        case TcpMessageType.CreatePersistencyRequest:
+        case TcpMessageType.IDriverManagementStartDeviceDriver:
+        case TcpMessageType.IDriverManagementReadPersistency:
+        case TcpMessageType.IDriverManagementPerformUploadFromDevice:
+        case TcpMessageType.IDriverManagementStopDeviceDriver:
+        case TcpMessageType.IDriverManagementCreatePersistency:
           this._waitPool.Trigger(message);
           break;
 
-        case TcpMessageType.GetManufacturerIdRequest:
-        case TcpMessageType.GetClassificationNameRequest:
-        case TcpMessageType.GetSubDeviceTypeRequest:
-        case TcpMessageType.GetVendorNameRequest:
-        case TcpMessageType.GetInformationRequest:
-        case TcpMessageType.GetDeviceNameRequest:
-        case TcpMessageType.GetClassificationIdRequest:
-        case TcpMessageType.GetDeviceTypeIdRequest:
-        case TcpMessageType.GetDDRevisionIdRequest:
-        case TcpMessageType.GetCompileDateRequest:
-        case TcpMessageType.GetDeviceRevisionIdRequest:
-        case TcpMessageType.GetDeviceTypeVersionRequest:
+        case TcpMessageType.IDeviceTypeManufacturerId:
+        case TcpMessageType.IDeviceTypeClassificationName:
+        case TcpMessageType.IDeviceTypeSubDeviceType:
+        case TcpMessageType.IDeviceTypeVendorName:
+        case TcpMessageType.IDeviceTypeInformation:
+        case TcpMessageType.IDeviceTypeDeviceName:
+        case TcpMessageType.IDeviceTypeClassificationId:
+        case TcpMessageType.IDeviceTypeDeviceTypeId:
+        case TcpMessageType.IDeviceTypeDDRevisionId:
+        case TcpMessageType.IDeviceTypeCompileDate:
+        case TcpMessageType.IDeviceTypeDeviceRevisionId:
+        case TcpMessageType.IDeviceTypeDeviceTypeVersion:
           this._waitPool.Trigger(message);
           break;
 
-        case TcpMessageType.GetTLOKindRequest:
-        case TcpMessageType.GetTLOIdRequest:
-        case TcpMessageType.GetTLONameRequest:
-        case TcpMessageType.GetTLOAttributeIdRequest:
+        case TcpMessageType.IAttributeIDTableGetTLOKind:
+        case TcpMessageType.IAttributeIDTableGetTLOId:
+        case TcpMessageType.IAttributeIDTableGetTLOName:
+        case TcpMessageType.IAttributeIDTableGetTLOAttributeId:
           this._waitPool.Trigger(message);
           break;
 
-        case TcpMessageType.OnConnectionStatusChangeRequest:
-        case TcpMessageType.UnlockGUIRequest:
-        case TcpMessageType.QueryDestroyModuleRequest:
-        case TcpMessageType.DisconnectRequest:
-        case TcpMessageType.SetPersistentDataRequest:
-        case TcpMessageType.OnQueryDisconnectRequest:
-        case TcpMessageType.InitializeRequest:
-        case TcpMessageType.GetPersistentDataRequest:
-        case TcpMessageType.OnLanguageIDChangeRequest:
-        case TcpMessageType.LockGUIRequest:
+        case TcpMessageType.ISDKModuleOnConnectionStatusChange:
+        case TcpMessageType.ISDKModuleUnlockGUI:
+        case TcpMessageType.ISDKModuleQueryDestroyModule:
+        case TcpMessageType.ISDKModuleDisconnect:
+        case TcpMessageType.ISDKModuleSetPersistentData:
+        case TcpMessageType.ISDKModuleQueryDisconnect:
+        case TcpMessageType.ISDKModuleInitialize:
+        case TcpMessageType.ISDKModuleGetPersistentData:
+        case TcpMessageType.ISDKModuleOnLanguageIDChange:
+        case TcpMessageType.ISDKModuleLockGUI:
           this._waitPool.Trigger(message);
           break;
 
         // SDK messages from Device Driver Host
 
-        case TcpMessageType.CreateCommunicationObject:
+        case TcpMessageType.ISDKManagerCreateCommunicationObject:
           {
             SDKTYPELIBLib.ISDKManager sdkManager = GetLocalObject(
               TcpCommunication.BaseConverter.DeserializeInt32(message, ref currPos)) as SDKTYPELIBLib.ISDKManager;
@@ -599,14 +599,14 @@ namespace DeviceDriver
           }
           break;
 
-        case TcpMessageType.GetObjectIdFromXmlDeviceFetcher:
+        case TcpMessageType.ISDKManagerGetObjectID:
           {
             SDKTYPELIBLib.ISDKManager sdkManager = GetLocalObject(
               TcpCommunication.BaseConverter.DeserializeInt32(message, ref currPos)) as SDKTYPELIBLib.ISDKManager;
 
             SDKTYPELIBLib.ISDKDDObjectID sdkId =
               sdkManager.GetObjectID(
-              (SDKTYPELIBLib.enumSDKAccessType)TcpCommunication.BaseConverter.DeserializeInt32(message, ref currPos),
+              (SDKTYPELIBLib.enumSDKAccessType)TcpCommunication.BaseConverter.DeserializeInt8(message, ref currPos),
               TcpCommunication.BaseConverter.DeserializeString(message, ref currPos));
 
             SendMessageToHost(
@@ -616,7 +616,7 @@ namespace DeviceDriver
           }
           break;
 
-        case TcpMessageType.GetDDProcessingObject:
+        case TcpMessageType.ISDKManagerDDProcessing:
           {
             SDKTYPELIBLib.ISDKManager sdkManager = GetLocalObject(
               TcpCommunication.BaseConverter.DeserializeInt32(message, ref currPos)) as SDKTYPELIBLib.ISDKManager;
@@ -629,7 +629,7 @@ namespace DeviceDriver
           }
           break;
 
-        case TcpMessageType.GetDDInformation:
+        case TcpMessageType.ISDKManagerDDInformation:
           {
             SDKTYPELIBLib.ISDKManager sdkManager = GetLocalObject(
               TcpCommunication.BaseConverter.DeserializeInt32(message, ref currPos)) as SDKTYPELIBLib.ISDKManager;
@@ -653,7 +653,7 @@ namespace DeviceDriver
           }
           break;
 
-        case TcpMessageType.RequestOnlineConnection:
+        case TcpMessageType.ISDKOnlineRequestRequestOnlineConnection:
           {
             SDKTYPELIBLib.ISDKOnlineRequest sdk =
               (SDKTYPELIBLib.ISDKOnlineRequest)GetLocalObject(localObjectId);
@@ -682,7 +682,7 @@ namespace DeviceDriver
           }
           break;
 
-        case TcpMessageType.ProgressBar:
+        case TcpMessageType.ISDKUserInteractionProgressBar:
           {
             SDKTYPELIBLib.ISDKUserInteraction sdk =
               (SDKTYPELIBLib.ISDKUserInteraction)GetLocalObject(localObjectId);
@@ -698,7 +698,7 @@ namespace DeviceDriver
           }
           break;
 
-        case TcpMessageType.ErrorMessage:
+        case TcpMessageType.ISDKUserInteractionErrorMessage:
           {
             SDKTYPELIBLib.ISDKUserInteraction sdk =
               (SDKTYPELIBLib.ISDKUserInteraction)GetLocalObject(localObjectId);
@@ -712,7 +712,7 @@ namespace DeviceDriver
           }
           break;
 
-        case TcpMessageType.PrivateDialogEnabled:
+        case TcpMessageType.ISDKUserInteractionPrivateDialogEnabled:
           {
             bool bEnabled = false;
 
@@ -731,7 +731,7 @@ namespace DeviceDriver
           }
           break;
 
-        case TcpMessageType.AsynchronousTransaction:
+        case TcpMessageType.ISDKCommServerAsynchronousTransaction:
           {
             SdkHProtocol hProtocol = SdkHProtocol.DeserializeTelralorProtocol(
               message,
@@ -749,15 +749,15 @@ namespace DeviceDriver
           }
           break;
 
-        case TcpMessageType.GetTLOEnumeratorRequest:
+        case TcpMessageType.DeviceDriverAccessGetEnumerator:
           this._waitPool.Trigger(message);
           break;
 
         // ignored messages
-        case TcpMessageType.CommunicationObjectReleased:
+        case TcpMessageType.Undefined:
           break;
 
-        case TcpMessageType.ConnectReply:
+        case TcpMessageType.KeepAlive:
           break;
 
         default:
@@ -867,7 +867,7 @@ namespace DeviceDriver
     private int FindCallBackInRemoteObjects(
         int attr,
         Types.eOnOfflineIdx enOnOffline,
-        DeviceDriverAccess.Types.tObserverCallBack observer)
+        Types.tObserverCallBack observer)
     {
       int localObjectId = 0;
 
@@ -952,7 +952,10 @@ namespace DeviceDriver
         // parser in this class.
         int currPos = 6;
 
-        bSuccess = TcpCommunication.BaseConverter.DeserializeBool(response, ref currPos);
+        if (null != response)
+        {
+          bSuccess = TcpCommunication.BaseConverter.DeserializeBool(response, ref currPos);
+        }
       }
       return bSuccess;
     }
@@ -975,7 +978,10 @@ namespace DeviceDriver
         byte[] response = this._waitPool.WaitFinal(replyId);
         int currPos = 6;
 
-        result = TcpCommunication.BaseConverter.DeserializeObject(response, ref currPos);
+        if (null != response)
+        {
+          result = TcpCommunication.BaseConverter.DeserializeObject(response, ref currPos);
+        }
       }
 
       // _alive is tested again after the wait. If the link broke during the request, the possibly
@@ -993,21 +999,21 @@ namespace DeviceDriver
     }
 
     #region ISimpleObserve implementation
-    public DeviceDriverAccess.Types.IAttributeValueBase StartObserve(
+    public Types.IAttributeValueBase StartObserve(
       int attr,
       Types.eOnOfflineIdx enOnOffline,
       Types.tObserverCallBack observer,
-      out DeviceDriverAccess.Types.tAttributeFlags enAttrflags,
-      out DeviceDriverAccess.Types.tParamFlags enParamflags)
+      out Types.tAttributeFlags enAttrflags,
+      out Types.tParamFlags enParamflags)
     {
-      DeviceDriverAccess.Types.IAttributeValueBase result = null;
+      Types.IAttributeValueBase result = null;
 
       if (this._alive)
       {
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.StartObserveRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.ISimpleObserveStartObserve),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId),
           TcpCommunication.BaseConverter.SerializeInt32(attr),
@@ -1018,13 +1024,18 @@ namespace DeviceDriver
 
         byte[] response = this._waitPool.WaitFinal(replyId);
         int currPos = 6;
+        enAttrflags = 0;
+        enParamflags = 0;
 
+        if (null != response)
+        {
 #pragma warning disable 612, 618
-        enAttrflags = (DeviceDriverAccess.Types.tAttributeFlags)TcpCommunication.BaseConverter.DeserializeInt32(response, ref currPos);
-        enParamflags = (DeviceDriverAccess.Types.tParamFlags)TcpCommunication.BaseConverter.DeserializeInt32(response, ref currPos);
+          enAttrflags = (Types.tAttributeFlags)TcpCommunication.BaseConverter.DeserializeInt32(response, ref currPos);
+          enParamflags = (Types.tParamFlags)TcpCommunication.BaseConverter.DeserializeInt32(response, ref currPos);
 #pragma warning restore 612, 618
 
-        result = CAttributeValueBase.Deserialize(response, ref currPos);
+          result = CAttributeValueBase.Deserialize(response, ref currPos);
+        }
       }
       else
       {
@@ -1041,20 +1052,20 @@ namespace DeviceDriver
       return result;
     }
 
-    public DeviceDriverAccess.Types.IAttributeValueBase TriggerObserve(
+    public Types.IAttributeValueBase TriggerObserve(
       int attr,
       Types.eOnOfflineIdx onOffline,
-      out DeviceDriverAccess.Types.tAttributeFlags enAttrflags,
-      out DeviceDriverAccess.Types.tParamFlags enParamflags)
+      out Types.tAttributeFlags enAttrflags,
+      out Types.tParamFlags enParamflags)
     {
-      DeviceDriverAccess.Types.IAttributeValueBase result = null;
+      Types.IAttributeValueBase result = null;
 
       if (this._alive)
       {
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.TriggerObserveRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.ISimpleObserveTriggerObserve),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId),
           TcpCommunication.BaseConverter.SerializeInt32(attr),
@@ -1062,13 +1073,18 @@ namespace DeviceDriver
 
         byte[] response = this._waitPool.WaitFinal(replyId);
         int currPos = 6;
+        enAttrflags = 0;
+        enParamflags = 0;
 
+        if (null != response)
+        {
 #pragma warning disable 612, 618
-        enAttrflags = (DeviceDriverAccess.Types.tAttributeFlags)TcpCommunication.BaseConverter.DeserializeInt32(response, ref currPos);
-        enParamflags = (DeviceDriverAccess.Types.tParamFlags)TcpCommunication.BaseConverter.DeserializeInt32(response, ref currPos);
+          enAttrflags = (Types.tAttributeFlags)TcpCommunication.BaseConverter.DeserializeInt32(response, ref currPos);
+          enParamflags = (Types.tParamFlags)TcpCommunication.BaseConverter.DeserializeInt32(response, ref currPos);
 #pragma warning restore 612, 618
 
-        result = CAttributeValueBase.Deserialize(response, ref currPos);
+          result = CAttributeValueBase.Deserialize(response, ref currPos);
+        }
       }
       else
       {
@@ -1082,12 +1098,12 @@ namespace DeviceDriver
     /// The interface overload taking an observer returns no value and zero flags without contacting
     /// the host.
     /// </summary>
-    DeviceDriverAccess.Types.IAttributeValueBase DeviceDriverAccess.ISimpleObserve.TriggerObserve(
+    Types.IAttributeValueBase DeviceDriverAccess.ISimpleObserve.TriggerObserve(
       int attr,
-      DeviceDriverAccess.Types.eOnOfflineIdx onOffline,
-      DeviceDriverAccess.Types.tObserverCallBack observer,
-      out DeviceDriverAccess.Types.tAttributeFlags enAttrflags,
-      out DeviceDriverAccess.Types.tParamFlags enParamflags)
+      Types.eOnOfflineIdx onOffline,
+      Types.tObserverCallBack observer,
+      out Types.tAttributeFlags enAttrflags,
+      out Types.tParamFlags enParamflags)
     {
       enAttrflags = (Types.tAttributeFlags)0;
       enParamflags = (Types.tParamFlags)0;
@@ -1097,7 +1113,7 @@ namespace DeviceDriver
     public void StopObserve(
       int attr,
       Types.eOnOfflineIdx onOffline,
-      DeviceDriverAccess.Types.tObserverCallBack observer)
+      Types.tObserverCallBack observer)
     {
       if (this._alive)
       {
@@ -1111,7 +1127,7 @@ namespace DeviceDriver
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.StopObserveRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.ISimpleObserveStopObserve),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId),
           TcpCommunication.BaseConverter.SerializeInt32(attr),
@@ -1134,15 +1150,15 @@ namespace DeviceDriver
     /// <param name="callback">Call back interface; parameter can be NULL</param>
     public void MethodMenuItemExecute(
       int item,
-      DeviceDriverAccess.Types.eOnOfflineIdx idx,
-      DeviceDriverAccess.Types.tMethodExecCallBack callback)
+      Types.eOnOfflineIdx idx,
+      Types.tMethodExecCallBack callback)
     {
       if (this._alive)
       {
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.MethodMenuItemExecuteRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IControlManagementMethodMenuItemExecute),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId),
           TcpCommunication.BaseConverter.SerializeInt32(item),
@@ -1157,7 +1173,7 @@ namespace DeviceDriver
       {
         // While dead, the callback is completed at once with Rejected, so callers waiting for
         // completion proceed.
-        callback(DeviceDriverAccess.Types.eMethodExecStatus.Rejected);
+        callback(Types.eMethodExecStatus.Rejected);
       }
     }
 
@@ -1174,14 +1190,14 @@ namespace DeviceDriver
     public void AnyMenuItemEnterScope(
       int item,
       Types.eOnOfflineIdx idx,
-      DeviceDriverAccess.Types.tChangeScopeCallback callback)
+      Types.tChangeScopeCallback callback)
     {
       if (this._alive)
       {
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.AnyMenuItemEnterScopeRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IControlManagementAnyMenuItemEnterScope),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId),
           TcpCommunication.BaseConverter.SerializeInt32(item),
@@ -1195,7 +1211,7 @@ namespace DeviceDriver
       else if (null != callback)
       {
         // While dead, scope callers receive Error immediately.
-        callback(DeviceDriverAccess.Types.eChangeScopeStatus.Error);
+        callback(Types.eChangeScopeStatus.Error);
       }
     }
 
@@ -1209,14 +1225,14 @@ namespace DeviceDriver
     public void AnyMenuItemExitScope(
       int item,
       Types.eOnOfflineIdx idx,
-      DeviceDriverAccess.Types.tChangeScopeCallback callback)
+      Types.tChangeScopeCallback callback)
     {
       if (this._alive)
       {
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.AnyMenuItemExitScopeRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IControlManagementAnyMenuItemExitScope),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId),
           TcpCommunication.BaseConverter.SerializeInt32(item),
@@ -1229,7 +1245,7 @@ namespace DeviceDriver
       }
       else if (null != callback)
       {
-        callback(DeviceDriverAccess.Types.eChangeScopeStatus.Error);
+        callback(Types.eChangeScopeStatus.Error);
       }
     }
 
@@ -1242,9 +1258,9 @@ namespace DeviceDriver
     /// <param name="callback">Call back interface; parameter can be NULL</param>
     public void ValueMenuItemSetValue(
       int item,
-      DeviceDriverAccess.Types.eOnOfflineIdx idx,
+      Types.eOnOfflineIdx idx,
       object value,
-      DeviceDriverAccess.Types.tSetValueCallBack callback)
+      Types.tSetValueCallBack callback)
     {
       if (this._alive)
       {
@@ -1260,7 +1276,7 @@ namespace DeviceDriver
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.ValueMenuItemSetValueRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IControlManagementValueMenuItemSetValue),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId),
           TcpCommunication.BaseConverter.SerializeInt32(item),
@@ -1285,7 +1301,7 @@ namespace DeviceDriver
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.StartDeviceDriverRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IDriverManagementStartDeviceDriver),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId));
 
@@ -1298,7 +1314,7 @@ namespace DeviceDriver
       if (this._alive)
       {
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.CancelUpDownloadRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IDriverManagementCancelUpDownload),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(0));
       }
@@ -1307,7 +1323,7 @@ namespace DeviceDriver
     public bool ReadPersistency(
       object Data)
     {
-      return this.SetPersistentData(Data, TcpMessageType.ReadPersistencyRequest);
+      return this.SetPersistentData(Data, TcpMessageType.IDriverManagementReadPersistency);
     }
 
     public bool PerformUploadFromDevice(
@@ -1328,14 +1344,17 @@ namespace DeviceDriver
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.PerformUploadFromDeviceRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IDriverManagementPerformUploadFromDevice),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId));
 
         byte[] response = this._waitPool.WaitFinal(replyId);
         int currPos = 6;
 
-        bSuccess = TcpCommunication.BaseConverter.DeserializeBool(response, ref currPos);
+        if (null != response)
+        {
+          bSuccess = TcpCommunication.BaseConverter.DeserializeBool(response, ref currPos);
+        }
       }
       return bSuccess;
     }
@@ -1347,7 +1366,7 @@ namespace DeviceDriver
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.StopDeviceDriverRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IDriverManagementStopDeviceDriver),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId));
 
@@ -1365,7 +1384,7 @@ namespace DeviceDriver
       if (this._alive)
       {
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.StopTransactionCreationRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IDriverManagementStopTransactionCreation),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(0));
 
@@ -1374,7 +1393,7 @@ namespace DeviceDriver
 
     public object CreatePersistency()
     {
-      return this.GetPersistentData(TcpMessageType.CreatePersistencyRequest);
+      return this.GetPersistentData(TcpMessageType.IDriverManagementCreatePersistency);
     }
 
     public void TransactionEnd(object s)
@@ -1414,8 +1433,8 @@ namespace DeviceDriver
           int replyId = this._waitPool.Alloc();
 
           this.SendMessageToHost(
-            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.GetManufacturerIdRequest),
-            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Low),
+            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IDeviceTypeManufacturerId),
+            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
             TcpCommunication.BaseConverter.SerializeReplyId(replyId));
 
           // Catalogue getters use Low priority. The typed Wait helpers parse the reply body.
@@ -1436,8 +1455,8 @@ namespace DeviceDriver
           int replyId = this._waitPool.Alloc();
 
           this.SendMessageToHost(
-            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.GetClassificationNameRequest),
-            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Low),
+            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IDeviceTypeClassificationName),
+            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
             TcpCommunication.BaseConverter.SerializeReplyId(replyId));
 
           result = this._waitPool.WaitString(replyId);
@@ -1457,8 +1476,8 @@ namespace DeviceDriver
           int replyId = this._waitPool.Alloc();
 
           this.SendMessageToHost(
-            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.GetSubDeviceTypeRequest),
-            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Low),
+            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IDeviceTypeSubDeviceType),
+            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
             TcpCommunication.BaseConverter.SerializeReplyId(replyId));
 
           result = this._waitPool.WaitString(replyId);
@@ -1478,8 +1497,8 @@ namespace DeviceDriver
           int replyId = this._waitPool.Alloc();
 
           this.SendMessageToHost(
-            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.GetVendorNameRequest),
-            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Low),
+            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IDeviceTypeVendorName),
+            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
             TcpCommunication.BaseConverter.SerializeReplyId(replyId));
 
           result = this._waitPool.WaitString(replyId);
@@ -1499,8 +1518,8 @@ namespace DeviceDriver
           int replyId = this._waitPool.Alloc();
 
           this.SendMessageToHost(
-            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.GetInformationRequest),
-            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Low),
+            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IDeviceTypeInformation),
+            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
             TcpCommunication.BaseConverter.SerializeReplyId(replyId));
 
           result = this._waitPool.WaitString(replyId);
@@ -1520,8 +1539,8 @@ namespace DeviceDriver
           int replyId = this._waitPool.Alloc();
 
           this.SendMessageToHost(
-            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.GetDeviceNameRequest),
-            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Low),
+            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IDeviceTypeDeviceName),
+            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
             TcpCommunication.BaseConverter.SerializeReplyId(replyId));
 
           result = this._waitPool.WaitString(replyId);
@@ -1541,8 +1560,8 @@ namespace DeviceDriver
           int replyId = this._waitPool.Alloc();
 
           this.SendMessageToHost(
-            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.GetClassificationIdRequest),
-            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Low),
+            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IDeviceTypeClassificationId),
+            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
             TcpCommunication.BaseConverter.SerializeReplyId(replyId));
 
           result = this._waitPool.WaitInt32(replyId);
@@ -1562,8 +1581,8 @@ namespace DeviceDriver
           int replyId = this._waitPool.Alloc();
 
           this.SendMessageToHost(
-            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.GetDeviceTypeIdRequest),
-            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Low),
+            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IDeviceTypeDeviceTypeId),
+            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
             TcpCommunication.BaseConverter.SerializeReplyId(replyId));
 
           result = this._waitPool.WaitUInt32(replyId);
@@ -1583,8 +1602,8 @@ namespace DeviceDriver
           int replyId = this._waitPool.Alloc();
 
           this.SendMessageToHost(
-            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.GetDDRevisionIdRequest),
-            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Low),
+            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IDeviceTypeDDRevisionId),
+            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
             TcpCommunication.BaseConverter.SerializeReplyId(replyId));
 
           result = this._waitPool.WaitUInt32(replyId);
@@ -1605,14 +1624,17 @@ namespace DeviceDriver
           int replyId = this._waitPool.Alloc();
 
           this.SendMessageToHost(
-            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.GetCompileDateRequest),
-            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Low),
+            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IDeviceTypeCompileDate),
+            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
             TcpCommunication.BaseConverter.SerializeReplyId(replyId));
 
           byte[] response = this._waitPool.WaitFinal(replyId);
           int currPos = 6;
 
-          result = TcpCommunication.BaseConverter.DeserializeDateTime(response, ref currPos);
+          if (null != response)
+          {
+            result = TcpCommunication.BaseConverter.DeserializeDateTime(response, ref currPos);
+          }
         }
         return result;
       }
@@ -1629,8 +1651,8 @@ namespace DeviceDriver
           int replyId = this._waitPool.Alloc();
 
           this.SendMessageToHost(
-            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.GetDeviceRevisionIdRequest),
-            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Low),
+            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IDeviceTypeDeviceRevisionId),
+            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
             TcpCommunication.BaseConverter.SerializeReplyId(replyId));
 
           result = this._waitPool.WaitUInt32(replyId);
@@ -1650,8 +1672,8 @@ namespace DeviceDriver
           int replyId = this._waitPool.Alloc();
 
           this.SendMessageToHost(
-            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.GetDeviceTypeVersionRequest),
-            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Low),
+            TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IDeviceTypeDeviceTypeVersion),
+            TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
             TcpCommunication.BaseConverter.SerializeReplyId(replyId));
 
           result = this._waitPool.WaitString(replyId);
@@ -1792,18 +1814,21 @@ namespace DeviceDriver
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.GetTLOKindRequest),
-          TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Low),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IAttributeIDTableGetTLOKind),
+          TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId),
           TcpCommunication.BaseConverter.SerializeInt16(TLO));
 
         byte[] response = this._waitPool.WaitFinal(replyId);
         int currPos = 6;
 
-        result = (Types.eTLOKind)
-          TcpCommunication.BaseConverter.DeserializeInt8(
-          response,
-          ref currPos);
+        if (null != response)
+        {
+          result = (Types.eTLOKind)
+            TcpCommunication.BaseConverter.DeserializeInt8(
+            response,
+            ref currPos);
+        }
 
         // Unknown results are not cached, so a later call asks the host again.
         if (Types.eTLOKind.Unknown != result)
@@ -1831,15 +1856,18 @@ namespace DeviceDriver
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.GetTLOIdRequest),
-          TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Low),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IAttributeIDTableGetTLOId),
+          TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId),
           TcpCommunication.BaseConverter.SerializeString(TLOName));
 
         byte[] response = this._waitPool.WaitFinal(replyId);
         int currPos = 6;
 
-        result = TcpCommunication.BaseConverter.DeserializeInt16(response, ref currPos);
+        if (null != response)
+        {
+          result = TcpCommunication.BaseConverter.DeserializeInt16(response, ref currPos);
+        }
 
         // Id 0 is treated as "not found" and is not cached.
         if (0 != result)
@@ -1866,15 +1894,18 @@ namespace DeviceDriver
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.GetTLONameRequest),
-          TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Low),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IAttributeIDTableGetTLOName),
+          TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId),
           TcpCommunication.BaseConverter.SerializeInt16(TLO));
 
         byte[] response = this._waitPool.WaitFinal(replyId);
         int currPos = 6;
 
-        result = TcpCommunication.BaseConverter.DeserializeString(response, ref currPos);
+        if (null != response)
+        {
+          result = TcpCommunication.BaseConverter.DeserializeString(response, ref currPos);
+        }
 
         if (null != result &&
           0 < result.Length)
@@ -1915,7 +1946,7 @@ namespace DeviceDriver
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.OnConnectionStatusChangeRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.ISDKModuleOnConnectionStatusChange),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId),
           TcpCommunication.BaseConverter.SerializeString(BusID),
@@ -1932,7 +1963,7 @@ namespace DeviceDriver
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.UnlockGUIRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.ISDKModuleUnlockGUI),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId));
 
@@ -1951,7 +1982,7 @@ namespace DeviceDriver
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.QueryDestroyModuleRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.ISDKModuleQueryDestroyModule),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId),
           TcpCommunication.BaseConverter.SerializeString(moduleID));
@@ -1959,8 +1990,11 @@ namespace DeviceDriver
         byte[] response = this._waitPool.WaitFinal(replyId);
         int currPos = 6;
 
-        result = (SDKTYPELIBLib.enumSDKQueryDisconnectResult)
-          TcpCommunication.BaseConverter.DeserializeInt8(response, ref currPos);
+        if (null != response)
+        {
+          result = (SDKTYPELIBLib.enumSDKQueryDisconnectResult)
+            TcpCommunication.BaseConverter.DeserializeInt8(response, ref currPos);
+        }
       }
       return result;
     }
@@ -1976,7 +2010,7 @@ namespace DeviceDriver
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.DisconnectRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.ISDKModuleDisconnect),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId));
 
@@ -1990,7 +2024,7 @@ namespace DeviceDriver
     public void SetPersistentData(
       object varData)
     {
-      this.SetPersistentData(varData, TcpMessageType.SetPersistentDataRequest);
+      this.SetPersistentData(varData, TcpMessageType.ISDKModuleSetPersistentData);
     }
 
     public SDKTYPELIBLib.enumSDKQueryDisconnectResult QueryDisconnect()
@@ -2002,14 +2036,17 @@ namespace DeviceDriver
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.OnQueryDisconnectRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.ISDKModuleQueryDisconnect),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId));
 
         byte[] response = this._waitPool.WaitFinal(replyId);
         int currPos = 6;
 
-        result = (SDKTYPELIBLib.enumSDKQueryDisconnectResult)TcpCommunication.BaseConverter.DeserializeInt8(response, ref currPos);
+        if (null != response)
+        {
+          result = (SDKTYPELIBLib.enumSDKQueryDisconnectResult)TcpCommunication.BaseConverter.DeserializeInt8(response, ref currPos);
+        }
       }
       return result;
     }
@@ -2045,7 +2082,7 @@ namespace DeviceDriver
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.InitializeRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.ISDKModuleInitialize),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId),
           TcpCommunication.BaseConverter.SerializeString(moduleID),
@@ -2066,7 +2103,7 @@ namespace DeviceDriver
 
     public object GetPersistentData()
     {
-      return this.GetPersistentData(TcpMessageType.GetPersistentDataRequest);
+      return this.GetPersistentData(TcpMessageType.ISDKModuleGetPersistentData);
     }
 
     public void OnLanguageIDChange(
@@ -2077,7 +2114,7 @@ namespace DeviceDriver
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.OnLanguageIDChangeRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.ISDKModuleOnLanguageIDChange),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId),
           TcpCommunication.BaseConverter.SerializeString(bstrNewLanguageID));
@@ -2099,7 +2136,7 @@ namespace DeviceDriver
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.LockGUIRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.ISDKModuleLockGUI),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId));
 
@@ -2118,14 +2155,14 @@ namespace DeviceDriver
         int replyId = this._waitPool.Alloc();
 
         this.SendMessageToHost(
-          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.GetTLOEnumeratorRequest),
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.DeviceDriverAccessGetEnumerator),
           TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
           TcpCommunication.BaseConverter.SerializeReplyId(replyId));
 
         byte[] response = this._waitPool.WaitFinal(replyId);
         int currPos = 6;
 
-        int nElements = TcpCommunication.BaseConverter.DeserializeInt32(response, ref currPos);
+        int nElements = (null != response) ? TcpCommunication.BaseConverter.DeserializeInt32(response, ref currPos) : 0;
 
         ArrayList enumerationList = new ArrayList();
 

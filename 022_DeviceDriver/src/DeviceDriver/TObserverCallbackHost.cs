@@ -17,6 +17,14 @@ namespace DeviceDriver
             _observerCallBack = observer;            
         }
 
+        /// <summary>
+        /// True when this host was registered for the same attribute, scope and delegate.
+        /// </summary>
+        public bool IsIdentical(int attr, Types.eOnOfflineIdx enOnOffline, Types.tObserverCallBack observer)
+        {
+            return (_attributeId == attr) && (_onOffline == enOnOffline) && (_observerCallBack == observer);
+        }
+
         public Types.tObserverCallBack CallBack
         {
             get
