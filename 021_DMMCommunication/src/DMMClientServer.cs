@@ -190,7 +190,10 @@ namespace DMMCommunication
 						socket.Close();
 						socket = null;
 					}
-					else if (socket.Poll(socketPollTimeOut, SelectMode.SelectWrite) == false)
+					// A refused connect also makes the socket writable on some platforms; its error
+					// option tells it apart from a completed one.
+					else if ((socket.Poll(socketPollTimeOut, SelectMode.SelectWrite) == false)
+						|| ((int)socket.GetSocketOption(SocketOptionLevel.Socket, SocketOptionName.Error) != 0))
 					{
 						socket.Close();
 						socket = null;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using DeviceDriverAccess;
 using DeviceModelManager;
+using Types;
 using Xunit;
 
 namespace ZenbeFen.Tests
@@ -21,10 +22,52 @@ namespace ZenbeFen.Tests
         private readonly AutoResetEvent _usageChanged = new AutoResetEvent(false);
         private Server.ServerUsage _usage = Server.ServerUsage.Idle;
 
+        /// <summary>
+        /// A device description of the DD interpreter stand-in, read from the DD library below the
+        /// proxy's folder (the library path the proxy hands to the driver).
+        /// </summary>
+        public const string Description = @"<DeviceDescription ManufacturerId='0x26' DeviceTypeId='0x1234' DeviceRevision='1' DDRevision='1'
+    Vendor='Test Vendor' DeviceName='Test Transmitter' Classification='PRESSURE' Information='For tests'>
+  <Variable Name='PV' Id='1' Label='|en|Primary value|de|Primaerwert' Unit='bar' Type='Float' Value='1.25' Handling='Read' />
+  <Variable Name='UPPER_RANGE' Id='2' Label='Upper range value' Unit='bar' Type='Float' Value='10' Min='0' Max='100' />
+  <Menu Name='_DA_ROOT_MENU' Id='100' Label='Device'>
+    <Item Name='PV' Qualifier='1' />
+    <Item Name='UPPER_RANGE' Qualifier='3' />
+    <Item Name='zero_trim' />
+  </Menu>
+  <Method Name='zero_trim' Id='200' Label='Zero trim' />
+</DeviceDescription>";
+
         public ProxyChainTests()
         {
             TestSettings.NewDriversDirectory();
             TestSettings.Write(Config.DmmRegistryKeyDriversDirectory, Catalog);
+            string library = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HCF", "DDL", "Library");
+            Directory.CreateDirectory(library);
+            File.WriteAllText(Path.Combine(library, "TestDevice.xml"), Description);
+        }
+
+        /// <summary>
+        /// Counts the running host processes.
+        /// </summary>
+        public static int HostProcesses()
+        {
+            System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo("pgrep", "-fc Zalrino.DeviceModelServer.exe");
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            System.Diagnostics.Process pgrep = System.Diagnostics.Process.Start(start);
+            string count = pgrep.StandardOutput.ReadToEnd().Trim();
+            pgrep.WaitForExit();
+            return int.Parse(count);
+        }
+
+        private static void WaitUntil(Func<bool> condition)
+        {
+            for (int i = 0; i < 100 && !condition(); i++)
+            {
+                Thread.Sleep(100);
+            }
+            Assert.True(condition());
         }
 
         /// <summary>
@@ -43,7 +86,11 @@ namespace ZenbeFen.Tests
 
         public void Dispose()
         {
-            _server.Stop();
+            System.Diagnostics.Process.Start("pkill", "-f Zalrino.DeviceModelServer.exe").WaitForExit();
+            if (_server != null)
+            {
+                _server.Stop();
+            }
         }
 
         /// <summary>
@@ -53,12 +100,65 @@ namespace ZenbeFen.Tests
         {
             DeviceDriver.CDeviceDriver proxy = new DeviceDriver.CDeviceDriver();
             proxy.Initialize("Dtm1", 0, "en", sdk);
+            proxy.StartDeviceDriver();
             return proxy;
         }
 
         private static string Errors(TestSdkManager sdk)
         {
             return string.Join(";", sdk.Calls.ToArray().Where(c => ((string)c).StartsWith("ErrorMessage")));
+        }
+
+        [Fact]
+        public void ProxiesShareAHostAndItsLastDisconnectEndsIt()
+        {
+            StartManager();
+            TestSdkManager sdk = new TestSdkManager();
+            DeviceDriver.CDeviceDriver first = LoadProxy(sdk);
+            DeviceDriver.CDeviceDriver second = LoadProxy(sdk);
+            Assert.Equal("", Errors(sdk));
+            Assert.Equal(Server.ServerUsage.Busy, _usage);
+            Assert.Equal(1, HostProcesses());
+            Assert.Equal("TLO_UserLevel", first.GetTLOName(first.GetTLOId("TLO_UserLevel")));
+            Assert.Equal("TLO_UserLevel", second.GetTLOName(second.GetTLOId("TLO_UserLevel")));
+
+            first.Disconnect();
+            Assert.Equal(1, HostProcesses());
+            second.Disconnect();
+            WaitUntil(() => HostProcesses() == 0);
+            WaitUntil(() => _usage == Server.ServerUsage.Idle);
+        }
+
+        [Fact]
+        public void LostHostEndsCallsWithTheirDefaults()
+        {
+            StartManager();
+            TestSdkManager sdk = new TestSdkManager();
+            DeviceDriver.CDeviceDriver proxy = LoadProxy(sdk);
+            Assert.NotEqual(0, proxy.GetTLOId("UPPER_RANGE"));
+            System.Diagnostics.Process.Start("pkill", "-f Zalrino.DeviceModelServer.exe").WaitForExit();
+            WaitUntil(() => HostProcesses() == 0);
+            Assert.Equal(0, proxy.GetTLOId("PV"));
+            Assert.Equal(0u, proxy.DeviceTypeId);
+            Assert.Equal(eTLOKind.Unknown, proxy.GetTLOKind(1));
+        }
+
+        [Fact]
+        public void ProxyStartsTheManagerWhenNoneAnswers()
+        {
+            TestSettings.Write(DMMCommunication.Config.DmmRegistryKeyInstallPath,
+                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Zyntron.DeviceModelManager.exe"));
+            try
+            {
+                TestSdkManager sdk = new TestSdkManager();
+                DeviceDriver.CDeviceDriver proxy = LoadProxy(sdk);
+                Assert.True(Errors(sdk) == "", Errors(sdk));
+                proxy.Disconnect();
+            }
+            finally
+            {
+                System.Diagnostics.Process.Start("pkill", "-f Zyntron.DeviceModelManager.exe").WaitForExit();
+            }
         }
 
         [Fact]

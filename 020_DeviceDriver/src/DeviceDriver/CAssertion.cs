@@ -1,5 +1,4 @@
 using System.Runtime.InteropServices;
-using DeviceDriver.Util;
 using DeviceDriverAccess;
 using CoDIA.Infrastructure.DesignByContract;
 

@@ -60,7 +60,7 @@ namespace DeviceDriver
 		/// </summary>
 		public virtual tListItemFlags GetItem_Flags ( ushort ItemNo, IDeviceDriver me, eOnOfflineIdx Status ) 
 		{
-			return tListItemFlags.eListItemFlags_Default; // not required for dd4dtm      
+			return tListItemFlags.cVisible; // not required for dd4dtm      
 		}
         
 		/// <summary>

@@ -410,6 +410,12 @@ namespace DeviceDriver {
 
 	// Helper for CAttrValueBitEnumList and CAttrValueEnumList
 	public class CAttrValueEnumList : Types.IAttrValueEnumList {
+		public CAttrValueEnumList(EnumDesc[] enumDesc, System.Int16 shTloID, CDeviceDriver pDeviceDriver) {
+			_EnumDesc = enumDesc;
+			_shTloID = shTloID;
+			_DeviceDriver = pDeviceDriver;
+		}
+
 		public System.String GetItem_StringValue(System.UInt16 ItemNo) {
 			// Items are indexed by position in the array. An ItemNo beyond the end throws
 			// IndexOutOfRangeException.
@@ -426,6 +432,25 @@ namespace DeviceDriver {
 		public virtual System.UInt16 GetItemCount() {
 			System.UInt16 nRet = (System.UInt16)_EnumDesc.Length;
 			return nRet;
+		}
+
+		public virtual Types.tListItemFlags GetItem_Flags(System.UInt16 ItemNo, DeviceDriverAccess.IDeviceDriver me, Types.eOnOfflineIdx Status) {
+			Types.tListItemFlags rslt = Types.tListItemFlags.cVisible;
+			return rslt;
+		}
+
+		/// <summary>
+		/// The item's text is published as a static text TLO; its label attribute id is returned.
+		/// </summary>
+		public virtual System.Int32 GetItem_Label(System.UInt16 ItemNo) {
+			CStaticTextReference pStaticText = _DeviceDriver.GetDataset().AddStaticTextReference(_EnumDesc[ItemNo].GetStringValue());
+			System.Int32 iLabel = _DeviceDriver.GetTLOAttributeId(pStaticText.GetTLOID(), (System.Int16)Types.eTLOAttributes.attrLabel);
+			return iLabel;
+		}
+
+		public virtual System.Int32 GetItem_Help(System.UInt16 ItemNo) {
+			System.Int32 iHelp = 0;
+			return iHelp;
 		}
 
 		private bool				_bIndexAttributeInterpretation;
@@ -820,6 +845,11 @@ namespace DeviceDriver {
 			return val;
 		}
 
+		public virtual System.String GetValueString() {
+			System.String val = GetType().ToString();
+			return val;
+		}
+
 		private unsafe hCVar*		_pSDCVariable;
 		private System.Int32		_iByteSize;
 		private Types.tParamType	_entParamType;
@@ -837,15 +867,15 @@ namespace DeviceDriver {
 			[MarshalAs(UnmanagedType.U1)] bool bWritable) {
 				if(bWritable) {
 					if(bReadable) {
-						_Handling = DeviceDriver.Types.eHandling.ReadWrite;
+						_Handling = Types.eHandling.ReadWrite;
 					} else {
-						_Handling = DeviceDriver.Types.eHandling.Write;
+						_Handling = Types.eHandling.Write;
 					}
 				} else {
 					if(bReadable) {
-						_Handling = DeviceDriver.Types.eHandling.Read;
+						_Handling = Types.eHandling.Read;
 					} else {
-						_Handling = DeviceDriver.Types.eHandling.Noaccess;
+						_Handling = Types.eHandling.Noaccess;
 					}
 				}
 		}
@@ -885,6 +915,11 @@ namespace DeviceDriver {
 			return val;
 		}
 
+		public virtual System.String GetValueString() {
+			System.String val = _bValidity.ToString();
+			return val;
+		}
+
 		private bool _bValidity; 
 	}
 
@@ -918,6 +953,19 @@ namespace DeviceDriver {
 		public virtual System.UInt16 GetItemCount() {
 			System.UInt16 uType = (System.UInt16)_nSize;
 			return uType;
+		}
+
+		/// <summary>
+		/// The limits are not published as attributes of their own; 0 means none.
+		/// </summary>
+		public virtual System.Int32 GetMinimumAttributeId(System.UInt16 ItemNo) {
+			System.Int32 iAttributeId = 0;
+			return iAttributeId;
+		}
+
+		public virtual System.Int32 GetMaximumAttributeId(System.UInt16 ItemNo) {
+			System.Int32 iAttributeId = 0;
+			return iAttributeId;
 		}
 
 		private System.Int16	_shTloID;

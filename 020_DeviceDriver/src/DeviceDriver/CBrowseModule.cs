@@ -128,7 +128,7 @@ namespace DeviceDriver
 			{
 				bResultAll = true;
 
-				eHandling enHandling = eHandling.READ;
+				eHandling enHandling = eHandling.Read;
 				myEnumerator = _alObserveContexts.GetEnumerator();
 				while (myEnumerator.MoveNext())
 				{
@@ -142,7 +142,7 @@ namespace DeviceDriver
 							bResultAll = false;
 							break;
 						}
-						if (pObserveContext.GetTLOKind() == eTLOKind.TLO_VARIABLE)
+						if (pObserveContext.GetTLOKind() == eTLOKind.eTLO_Variable)
 						{
 							// Attribute index 2 is read as the handling value; it is remembered
 							// for the index 7 entries that follow in the list. This relies on the
@@ -157,7 +157,7 @@ namespace DeviceDriver
 							}
 							else if (pObserveContext.GetTLOAttributeIdx() == 7)
 							{
-								if ((enHandling & eHandling.READ) != 0)
+								if ((enHandling & eHandling.Read) != 0)
 								{
 									// A readable variable counts as finished only when it is
 									// flagged as structure not loaded.

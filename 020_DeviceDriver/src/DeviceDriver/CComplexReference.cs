@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
-using DeviceDriver.ObserverCDMEngineInterface;
 using DeviceDriverAccess;
-using DeviceDriver.Util;
 using System.Runtime.InteropServices;
 using CoDIA.Infrastructure.DesignByContract;
 

@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
-using DeviceDriver.ObserverCDMEngineInterface;
 using System.Runtime.InteropServices;
 using System.Threading;
 using DeviceDriverAccess;
-using DeviceDriver.Util;
 using CoDIA.Infrastructure.DesignByContract;
 
 namespace DeviceDriver

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using DeviceDriverAccess;
-using DeviceDriver.ObserverCDMEngineInterface;
-using DeviceDriver.Util;
 using CoDIA.Infrastructure.DesignByContract;
 
 namespace DeviceDriver
@@ -27,6 +25,17 @@ namespace DeviceDriver
         /// The dataset hosting this reference
         /// </summary>
         protected CDatasetBase _pDataset;
+
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        /// <param name="strTLOName">The TLO name of the reference</param>
+        /// <param name="pDataset">The dataset hosting this reference</param>
+        public CDataStorageReferenceBase(string strTLOName, CDatasetBase pDataset) : base(strTLOName)
+        {
+            _alComplexReferences = new ArrayList();
+            _pDataset = pDataset;
+        }
 
         /// <summary>
         /// adds a reference of the pIB to the list of observed CDataStorage Objects 

@@ -233,39 +233,33 @@ namespace DeviceDriver
 
             if (attributeValueBase != null)
             {
-                attributeValueBase.Observers += pObserver;
-                int iTLOId = GetTLOId(iAttr);
-                DataLayerLib.CTLORef tloRef = _pInterface.GetTLO(iTLOId);
-                if (tloRef != null)
+                CDataStorage pDataStorage = null;
+                if (!bTriggerOnly && AccessDataStorage(GetDataStorageId(iAttr), ref pDataStorage))
                 {
-                    DataLayerLib.eTLOKind kind = tloRef.GetKind();
-                    if (kind == DataLayerLib.eTLOKind.eVAR)
+                    pDataStorage.AddObserverCallBack(GetAttributeType(iAttr), enOnOffline, pObserver);
+                }
+                hCitemBase* pIB = GetItem(GetDataStorageId(iAttr), enOnOffline);
+                if ((pIB != null) && ((int)Module.dyc(pIB) == 1))
+                {
+                    // A variable that is not valid changes the flags reported to the
+                    // observer.
+                    if (!((hCVar*)pIB)->IsValid())
                     {
-                        DataLayerLib.CVAR telralorVAR = (DataLayerLib.CVAR)tloRef;
-                        using (_pInterface.Lock())
-                        {
-                            // A variable that is not valid changes the flags reported to the
-                            // observer. The check runs under the interface lock.
-                            if ((int)telralorVAR.IsValid() == 0)
-                            {
-                                attributeFlags = (Types.tAttributeFlags)16;
-                                attributeFlags |= (Types.tAttributeFlags)32;
-                            }
-                        }
+                        attributeFlags = (Types.tAttributeFlags)16;
+                        attributeFlags |= (Types.tAttributeFlags)32;
                     }
                 }
 
-                // DEFAULT is swapped crosswise: an offline request gets _OnLine and an online
-                // request gets _OffLine.
+                // DEFAULT becomes the flag of the addressed datastore.
                 if (penParamFlags == Types.tParamFlags.DEFAULT)
                 {
                     if (enOnOffline == Types.eOnOfflineIdx.Offline)
                     {
-                        penParamFlags = _OnLine;
+                        penParamFlags = Types.tParamFlags.OfflineDatastore;
                     }
                     else
                     {
-                        penParamFlags = _OffLine;
+                        penParamFlags = Types.tParamFlags.OnlineDatastore;
                     }
                 }
 
@@ -276,7 +270,7 @@ namespace DeviceDriver
                     penParamFlags |= (enOnOffline == Types.eOnOfflineIdx.Offline ? (Types.tParamFlags.CriticalParameterReference | Types.tParamFlags.OfflineDatastore) : (Types.tParamFlags.CriticalParameterReference | Types.tParamFlags.OnlineDatastore));
                 }
 
-                pObserver.Invoke(attributeValueBase, attributeFlags, penParamFlags, iAttr, enOnOffline);
+                pObserver?.Invoke(attributeValueBase, attributeFlags, penParamFlags, iAttr, enOnOffline);
             }
 
             return attributeValueBase;
@@ -591,13 +585,8 @@ namespace DeviceDriver
             Types.eOnOfflineIdx enOnOffline = pSDKJobStartObserve.GetOnOffline();
             Types.tParamFlags penParamFlags = pSDKJobStartObserve.GetParamFlags();
 
-            // The executor already invokes the observer once, so the call below notifies it a
-            // second time.
+            // The executor invokes the observer once with the current value.
             attributeValueBase = StartObserveInternalExecutor(iAttr, enOnOffline, pObserver, ref penParamFlags, false);
-            if ((attributeValueBase != null) && (pObserver != null))
-            {
-                pObserver(attributeValueBase, (Types.tAttributeFlags)48, penParamFlags, iAttr, enOnOffline);
-            }
         }
 
         private void SDKJobExecutorForStopObserve(CSDKJobStopObserve pSDKJobStopObserve)

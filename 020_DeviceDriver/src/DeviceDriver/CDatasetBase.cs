@@ -3,7 +3,6 @@ using System.Collections;
 using System.Threading;
 using CoDIA.Infrastructure.DesignByContract;
 using System.Runtime.InteropServices;
-using DeviceDriver.Util;
 
 namespace DeviceDriver
 {
@@ -186,7 +185,7 @@ namespace DeviceDriver
                             bStarted = true;
                             break;
                         }
-                        if (pDataStorage.GetObserverCallbackCount(Types.eOnOfflineIdx.enOffline) > 0)
+                        if (pDataStorage.GetObserverCallbackCount(Types.eOnOfflineIdx.Offline) > 0)
                         {
                             bStarted = true;
                             break;

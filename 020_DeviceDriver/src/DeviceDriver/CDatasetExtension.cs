@@ -6,10 +6,8 @@ namespace DeviceDriver
 
     using DeviceDriverConfiguration;
     using DeviceDriverAccess;
-    using DeviceDriverAccess.Infrastructure;
 	using ICSharpCode.SharpZipLib.Zip;
 
-	using BaseTypes = ZenbeFen.BaseTypes;
 
 	using EDDI = DeviceDriverAccess.HostTLOs;
 
@@ -578,7 +576,7 @@ namespace DeviceDriver
         /// </summary>
         /// <param name="tloId"></param>
         /// <returns></returns>
-        private CAttrValueRange GetMethodGUIValueRangeNumeric(short tloId)
+        private unsafe CAttrValueRange GetMethodGUIValueRangeNumeric(short tloId)
         {
             // Never returns null. When no numeric range info exists, an empty range bound to the
             // same TLO id is returned, so callers need no null check.

@@ -7,10 +7,8 @@ namespace DeviceDriver
 
     using DeviceDriverConfiguration;
     using DeviceDriverAccess;
-    using DeviceDriverAccess.Infrastructure;
     using DeviceDriverAccess.HostTLOs;
 	using DeviceDriverHostRuntime.Properties;
-	using Unsigned = ZenbeFen.Unsigned;
 
     /// <summary>
     /// equivalent to CDataset_ExtensionTLO.cpp
@@ -466,8 +464,8 @@ namespace DeviceDriver
         public Types.eTLOKind GetTLOKind(short shId)
         {
             // The method main menu is the only TLO treated as a method. Every other stored id is a
-            // variable, and an id with no data storage is eTLO_None.
-            Types.eTLOKind enTloKind = Types.eTLOKind.eTLO_None;
+            // variable, and an id with no data storage is Unknown.
+            Types.eTLOKind enTloKind = Types.eTLOKind.Unknown;
 
             if (FoundId(shId))
             {

@@ -56,7 +56,7 @@ namespace DeviceDriver
 
         public bool IsOnline
         {
-            get { return (_enOnOffline == Types.eOnOfflineIdx.OnlineIdx ? true : false); }
+            get { return (_enOnOffline == Types.eOnOfflineIdx.Online ? true : false); }
         }
 
         public void Callback(Types.eChangeScopeStatus result)

@@ -3,8 +3,6 @@ using System.Runtime.InteropServices;
 using DeviceDriverConfiguration;
 using DeviceDriverAccess;
 
-using BaseTypes = ZenbeFen.BaseTypes;
-using Specification = ApplicationSpecific.Specification;
 
 namespace DeviceDriver
 {
@@ -21,5 +19,10 @@ namespace DeviceDriver
         unsafe hCcollection* _collection;
         UInt32 _itemId;
         CDatasetBase _pDataset;
+
+        public CDataStorageReferenceProxy(string strTLOName, CDatasetBase pDataset) : base(strTLOName, pDataset)
+        {
+            _pDataset = pDataset;
+        }
 	}
 }

@@ -34,6 +34,13 @@ namespace DeviceDriver
             }
         }
         /// <summary>
+        /// The text of a tokenized wide string; the interpreter's wide strings hold Unicode text.
+        /// </summary>
+        public unsafe static string ConvertTokenizedStringToUnicode(std.ar* value)
+        {
+            return new string(Module.jvr(value));
+        }
+        /// <summary>
         /// Same as MarshalString, but with UTF-16 text for the wide stream.
         /// </summary>
         public unsafe static void MarshalStringW(string s, std.ar* os)

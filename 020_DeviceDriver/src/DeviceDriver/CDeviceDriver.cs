@@ -7,21 +7,14 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
-using DeviceDriverDefines;
 using DeviceDriverConfiguration;
 using SDKTYPELIBLib;
-using SDKTYPELIBLib.Extension.Console;
-using SDKTYPELIBLib.Extension.DeviceDriver;
-using SDKTYPELIBLib.Extension.DeviceDriverResourceSet;
-using SDKTYPELIBLib.Extension.DialogAccess;
-using SDKTYPELIBLib.Extension.DictionaryManagement;
 using SDKTYPELIBLib.Extension.Localization;
 using SDKTYPELIBLib.Extension.InterModuleCommunication;
 using ICSharpCode.SharpZipLib;
 using ZenbeFen.EddDataTypes;
 using CoDIA.Infrastructure;
 using DeviceDriverAccess;
-using UploadDownloadManager;
 
 namespace DeviceDriver
 {
@@ -399,19 +392,29 @@ namespace DeviceDriver
 						int iAttr,
 						Types.eOnOfflineIdx enOnOffline,
 						Types.tObserverCallBack pObserver,
-						ref Types.tAttributeFlags attrflags, 
-						ref Types.tParamFlags paramflags)
+						out Types.tAttributeFlags attrflags, 
+						out Types.tParamFlags paramflags)
         {
-            return StartObserveInternal(iAttr, enOnOffline, pObserver, ref attrflags, ref paramflags, false);
+            return StartObserveInternal(iAttr, enOnOffline, pObserver, out attrflags, out paramflags, false);
         }
 
         public virtual Types.IAttributeValueBase TriggerObserve(
 						int iAttr,
 						Types.eOnOfflineIdx enOnOffline,
-						ref Types.tAttributeFlags attrflags,
-                        ref Types.tParamFlags paramflags)
+						out Types.tAttributeFlags attrflags,
+                        out Types.tParamFlags paramflags)
         {
-            return StartObserveInternal(iAttr, enOnOffline, null, ref attrflags, ref paramflags, true);
+            return StartObserveInternal(iAttr, enOnOffline, null, out attrflags, out paramflags, true);
+        }
+
+        public virtual Types.IAttributeValueBase TriggerObserve(
+						int iAttr,
+						Types.eOnOfflineIdx enOnOffline,
+						Types.tObserverCallBack pObserver,
+						out Types.tAttributeFlags attrflags,
+                        out Types.tParamFlags paramflags)
+        {
+            return StartObserveInternal(iAttr, enOnOffline, pObserver, out attrflags, out paramflags, true);
         }
 
 		public virtual void StopObserve(
@@ -621,62 +624,92 @@ namespace DeviceDriver
         {
         }
 
-		public virtual UInt32 get_ManufacturerId() 
+		public virtual UInt32 ManufacturerId
         {
+            get
+            {
 			return (UInt32)_iManufactureId;
+            }
         }
 
-		public virtual string get_VendorName()
+		public virtual string VendorName
         {
+            get
+            {
 			return _strVendor;
+            }
         }
 
-		public virtual string get_DeviceName()
+		public virtual string DeviceName
         {
+            get
+            {
             return _strDeviceName;
+            }
         }
 
-		public virtual UInt32 get_DeviceTypeId() 
+		public virtual UInt32 DeviceTypeId
         {
+            get
+            {
             return (UInt32)_iDeviceTypeId;
+            }
         }
 
-        public virtual DateTime get_CompileDate()
+        public virtual DateTime CompileDate
         {
+            get
+            {
             // Returns the current time rather than a stored compile date, so the value changes on
             // every call.
             return DateTime.Now;
+            }
         }
 
-        public virtual int get_ClassificationId() 
+        public virtual int ClassificationId
         {
+            get
+            {
             return _iClassificationId;
+            }
         }
 
-        public virtual string get_ClassificationName() 
+        public virtual string ClassificationName
         {
+            get
+            {
 			return string.Empty;
+            }
         }
 
-        public virtual UInt32 get_DDRevisionId()
+        public virtual UInt32 DDRevisionId
         {
+            get
+            {
 			return (UInt32)_iDDRevision;
+            }
         }
 
-        public virtual UInt32 get_DeviceRevisionId() 
+        public virtual UInt32 DeviceRevisionId
         {
+            get
+            {
 			return (UInt32)_iDeviceRevision;
+            }
         }
 
-    	public virtual string get_DeviceTypeVersion() 
+    	public virtual string DeviceTypeVersion
         {
+            get
+            {
             return System.Reflection.Assembly.GetExecutingAssembly().
 				GetName().Version.ToString();
+            }
         }
 
         public virtual Types.eTLOKind GetTLOKind(short  shTLOId)
         {
-            Types.eTLOKind enResult  = Types.eTLOKind.enTLONone;
+            Types.eTLOKind enResult  = Types.eTLOKind.Unknown;
             if(null!=_pDatasetExtension && _pDatasetExtension.FoundId(shTLOId))
             {
                 enResult = _pDatasetExtension.GetTLOKind(shTLOId);
@@ -769,7 +802,7 @@ namespace DeviceDriver
                     this.StartOnlinePartOfDeviceDriver();
                     break;
 
-                case enumSDKConnectionState.enumSDKSDDisconnected:
+                case enumSDKConnectionState.SDKConnectionStateDisconnected:
 
                     this.StopOnlinePartOfDeviceDriver();
                     break;
@@ -871,10 +904,12 @@ namespace DeviceDriver
 						int iAttr,
 						Types.eOnOfflineIdx enOnOffline,
 						Types.tObserverCallBack pObserver,
-						ref Types.tAttributeFlags attrflags, 
-						ref Types.tParamFlags paramflags,
+						out Types.tAttributeFlags attrflags, 
+						out Types.tParamFlags paramflags,
                         [MarshalAs(UnmanagedType.U1)] bool bTriggerOnly)
         {
+            attrflags = 0;
+            paramflags = Types.tParamFlags.DEFAULT;
             Types.IAttributeValueBase internalAttribute = null;
             internalAttribute = null;
             bool bRequestOnlineConnection = false;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Microsoft.VisualC;
 
 
 
@@ -99,6 +98,8 @@ namespace DeviceDriver
 
 			// Compose this path only once
 			_DeviceNameXmlPath = System.IO.Path.Combine(dataPath, CDeviceNameOverride._DeviceNameOverrideXmlFile);
+
+			ParseXml();
 		}
 
 		//##########################################################################
@@ -126,6 +127,11 @@ namespace DeviceDriver
 		// Build a hashkey of the form "xxx--yyy" where xxx, and yyy are 
 		// strings respresenting the device's manufacturer ID and device type ID
 		//
+		private String BuildDeviceTypeHashKey(uint manufacturerId, uint deviceTypeId)
+		{
+			return String.Format("{0}--{1}", manufacturerId, deviceTypeId);
+		}
+
 		private String BuildDeviceTypeHashKey(DeviceDriverAccess.IDeviceType deviceType)
 		{
 			String HashKeyString;

@@ -26,7 +26,7 @@ namespace DeviceDriver
         public CSDKAsyncStatus()
             : base()
         {
-            // The event starts unsignalled, so a waiter blocks until set_Status reports a terminal
+            // The event starts unsignalled, so a waiter blocks until Status is set to a terminal
             // state.
             _pTransactionEvent = new AutoResetEvent(false);
         }
@@ -52,61 +52,73 @@ namespace DeviceDriver
         /// <summary>
         /// Owner data is not stored; the getter always returns null.
         /// </summary>
-        public void set_OwnerData(System.Object __unnamed000)
+        public System.Object OwnerData
         {
-        }
-
-        public System.Object get_OwnerData()
-        {
-            return null;
-        }
-
-        public void set_Status(enumSDKAsyncStatus __unnamed000)
-        {
-            _enStatus = __unnamed000;
-            // If the transmit_event has been used, signal it.
-            if ((_enStatus == enumSDKAsyncStatus.enumSDKSTAT_FINISH)
-                || (_enStatus == enumSDKAsyncStatus.enumSDKSTAT_ERROR)
-                || (_enStatus == enumSDKAsyncStatus.enumSDKSTAT_CANCEL))
+            set
             {
-                // Only the terminal states finish, error and cancel release the waiter. Because
-                // the event auto-resets, only one waiting thread is released per signal.
-                _pTransactionEvent.Set();
+            }
+            get
+            {
+                return null;
             }
         }
 
-        public enumSDKAsyncStatus get_Status()
+        public enumSDKAsyncStatus Status
         {
-            return _enStatus;
+            set
+            {
+                _enStatus = value;
+                // If the transmit_event has been used, signal it.
+                if ((_enStatus == enumSDKAsyncStatus.SDKAsyncStatusSuccess)
+                    || (_enStatus == enumSDKAsyncStatus.SDKAsyncStatusFailed)
+                    || (_enStatus == enumSDKAsyncStatus.SDKAsyncStatusCancelled))
+                {
+                    // Only the terminal states finish, error and cancel release the waiter. Because
+                    // the event auto-resets, only one waiting thread is released per signal.
+                    _pTransactionEvent.Set();
+                }
+            }
+            get
+            {
+                return _enStatus;
+            }
         }
 
-        public void set_ErrorInformation(string __unnamed000)
+        public string ErrorInformation
         {
-            _strErrorInformation = __unnamed000;
+            set
+            {
+                _strErrorInformation = value;
+            }
+            get
+            {
+                return _strErrorInformation;
+            }
         }
 
-        public string get_ErrorInformation()
+        public System.Object WorkerData
         {
-            return _strErrorInformation;
-        }
-        public void set_WorkerData(System.Object __unnamed000)
-        {
-            _oWorkerData = __unnamed000;
-        }
-
-        public System.Object get_WorkerData()
-        {
-            System.Object __retVal = _oWorkerData;
-            return __retVal;
-        }
-        public void set_Result(System.Object __unnamed000)
-        {
-            _oResult = __unnamed000;
+            set
+            {
+                _oWorkerData = value;
+            }
+            get
+            {
+                System.Object __retVal = _oWorkerData;
+                return __retVal;
+            }
         }
 
-        public System.Object get_Result()
+        public System.Object Result
         {
-            return _oResult;
+            set
+            {
+                _oResult = value;
+            }
+            get
+            {
+                return _oResult;
+            }
         }
         #endregion
     }
@@ -183,67 +195,81 @@ namespace DeviceDriver
 
         #region ISDKHProtocol implementation
 
-        public int get_Command()
+        public int Command
         {
-            return _iCommand;
+            get
+            {
+                return _iCommand;
+            }
+            set
+            {
+                _iCommand = value;
+            }
         }
 
-        public void set_Command(int __unnamed000)
+        public object RequestData
         {
-            _iCommand = __unnamed000;
+            get
+            {
+                byte[] __retVal = _abRequestData;
+                return __retVal;
+            }
+            set
+            {
+                // If the value is not a byte array, the field becomes null.
+                _abRequestData = value as byte[];
+            }
         }
 
-        public object get_RequestData()
+        public object ReplyData
         {
-            byte[] __retVal = _abRequestData;
-            return __retVal;
+            get
+            {
+                byte[] __retVal = _abReplyData;
+                return __retVal;
+            }
+            set
+            {
+                _abReplyData = value as byte[];
+            }
         }
 
-        public void set_RequestData(System.Object __unnamed000)
+        public int Status
         {
-            // If the value is not a byte array, the field becomes null.
-            _abRequestData = __unnamed000 as byte[];
+            get
+            {
+                // The status is not stored; the getter always returns 0 and the setter discards its
+                // value.
+                int status = 0;
+                return status;
+            }
+            set
+            {
+            }
         }
 
-        public object get_ReplyData()
+        public object ErrorCode
         {
-            byte[] __retVal = _abReplyData;
-            return __retVal;
+            get
+            {
+                return _pErrorCode;
+            }
+            set
+            {
+                _pErrorCode = value;
+            }
         }
 
-        public void set_ReplyData(System.Object __unnamed000)
+        public int DeviceStatus
         {
-            _abReplyData = __unnamed000 as byte[];
-        }
-
-        public int get_Status()
-        {
-            // The status is not stored; the getter always returns 0 and the setter discards its
-            // value.
-            int status = 0;
-            return status;
-        }
-        public void set_Status(int __unnamed000)
-        {
-        }
-
-        public object get_ErrorCode()
-        {
-            return _pErrorCode;
-        }
-
-        public void set_ErrorCode(System.Object __unnamed000)
-        {
-            _pErrorCode = __unnamed000;
-        }
-
-        public int get_DeviceStatus()
-        {
-            return _iDeviceStatus;
-        }
-        public void set_DeviceStatus(int __unnamed000)
-        {
-            _iDeviceStatus = __unnamed000;
+            get
+            {
+                return _iDeviceStatus;
+            }
+            set
+            {
+                _iDeviceStatus = value;
+            }
         }
         #endregion
 

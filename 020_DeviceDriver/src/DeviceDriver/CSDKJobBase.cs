@@ -12,6 +12,14 @@ namespace DeviceDriver
             _iExecutedDispose = 0;
         }
 
+        /// <summary>
+        /// A job holds no resources of its own; derived jobs release theirs here.
+        /// </summary>
+        protected virtual bool Release(bool bDisposing)
+        {
+            return true;
+        }
+
         public void Dispose()
         {
             // CompareExchange lets only the first Dispose call go on to Release, even when calls

@@ -16,6 +16,12 @@ namespace DeviceDriver
         #endregion
 
         #region "public methods"
+        public CSDKJobComputeAttributeRelations(eOnOfflineIdx enOnOfflineIdx)
+        {
+            _AttributeRelationsComputedCompleteEvent = new AutoResetEvent(false);
+            _enOnOfflineIdx = enOnOfflineIdx;
+        }
+
         public void WaitForAttributeRelationsComputed()
         {
             // Blocks with no timeout; the caller waits until the worker calls

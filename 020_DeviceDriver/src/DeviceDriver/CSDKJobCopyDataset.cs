@@ -18,6 +18,16 @@ namespace DeviceDriver
         enDirection _direction;
 
         #region "initialization methods"
+        public CSDKJobCopyDataset( IList tloIds, enDirection direction )
+        {
+            InitializeJob( tloIds, direction );
+        }
+
+        public CSDKJobCopyDataset( enDirection direction )
+        {
+            InitializeJob( null, direction );
+        }
+
         void InitializeJob( IList tloIds, enDirection direction )
         {
             // A new event per job stops a signal left over from an earlier copy from releasing

@@ -21,6 +21,13 @@ namespace DeviceDriver
         private ActionType _actionType;
         private Types.tChangeScopeCallback _callback;
 
+        public CSDKJobExecuteAction(hCitemBase* pIB, ActionType actionType, Types.tChangeScopeCallback callback)
+        {
+            _pIB = pIB;
+            _actionType = actionType;
+            _callback = callback;
+        }
+
         public hCitemBase* GetItemBase()
         {
             return _pIB;

@@ -33,6 +33,17 @@ namespace DeviceDriver
 
         #region Public Methods
         /// <summary>
+        /// Constructor
+        /// </summary>
+        public unsafe CSDKJobExecuteMethod(short shMethodId, hCmethod* pMethod, tMethodExecCallBack pMethodCallback, eOnOfflineIdx enOnOffline)
+        {
+            _shMethodId = shMethodId;
+            _pMethod = pMethod;
+            _pMethodCallback = pMethodCallback;
+            _enOnOffline = enOnOffline;
+        }
+
+        /// <summary>
         /// Returns the method id
         /// </summary>
         public short GetMethodId()

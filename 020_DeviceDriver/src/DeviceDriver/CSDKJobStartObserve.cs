@@ -32,6 +32,17 @@ namespace DeviceDriver
 
         #region Public Methods
         /// <summary>
+        /// Constructor; the job keeps its own copy of the flags.
+        /// </summary>
+        public CSDKJobStartObserve(int iAttributeId, eOnOfflineIdx enOnOffline, tObserverCallBack pObserverCallback, ref tParamFlags enParamFlags)
+        {
+            _iAttributeId = iAttributeId;
+            _enOnOffline = enOnOffline;
+            _pObserverCallback = pObserverCallback;
+            _enParamFlags = enParamFlags;
+        }
+
+        /// <summary>
         /// Returns the attribute id
         /// </summary>
         public int GetAttributeId()

@@ -27,6 +27,16 @@ namespace DeviceDriver
 
         #region Public Methods
         /// <summary>
+        /// Constructor
+        /// </summary>
+        public CSDKJobStopObserve(int iAttributeId, eOnOfflineIdx enOnOffline, tObserverCallBack pObserverCallback)
+        {
+            _iAttributeId = iAttributeId;
+            _enOnOffline = enOnOffline;
+            _pObserverCallback = pObserverCallback;
+        }
+
+        /// <summary>
         /// Returns the attribute id
         /// </summary>
         public int GetAttributeId()

@@ -32,6 +32,14 @@ namespace DeviceDriver
         #region Public Methods
 
         /// <summary>
+        /// Constructor; the TLO name is generated from the static text.
+        /// </summary>
+        public CStaticTextReference(string strStaticText) : base(GenerateTLOName(strStaticText))
+        {
+            _strStaticText = strStaticText;
+        }
+
+        /// <summary>
         /// Generates the TLO reference name from the given static text.
         /// </summary>
         /// <param name="strStaticText">

@@ -1,6 +1,5 @@
 using System;
 using SDKTYPELIBLib;
-using Types = SDKTYPELIBLib;
 using ZenbeFen.DeviceDriver.UploadDownload;
 using DeviceDriverAccess;
 using System.Windows.Forms;
@@ -13,13 +12,13 @@ namespace DeviceDriver
     /// </summary>
     public class CUploadDownloadHost : IUploadDownloadHost
     {
-        private static string _UploadMenuName;
-        private static string _DownloadMenuName;
-        private static string _PrintMenuName;
-        private static int _WaitTimeout; // in [ms]
-        private static string _cstrVarNameDatasetModified = "DatasetModified";
+        private static string _UploadMenuName = "upload_variables";
+        private static string _DownloadMenuName = "download_variables";
+        private static string _PrintMenuName = "print_variables";
+        private static int _WaitTimeout = 500; // in [ms]
+        private static string _cstrVarNameDatasetModified = "TLO_DatasetModified";
 
-        private static int _ConnectTimeout;
+        private static int _ConnectTimeout = 30000;
 
         private bool _IsOnlineRequired;
         private bool _CancelRequest;
@@ -395,8 +394,8 @@ namespace DeviceDriver
         void IUploadDownloadHost.SetDatasetModified(Types.tMethodExecCallBack callback)
         {
             // The offline id packs the TLO id into the upper 16 bits and the attribute index into
-            // the lower bits. Example: tloId 5 gives attr_valCS_Attr | 0x50000.
-            int offlineTloId = (int)eOnOfflineIdx.attr_valCS_Attr;
+            // the lower bits. Example: tloId 5 gives attrValue | 0x50000.
+            int offlineTloId = (int)Types.eTLOAttributes.attrValue;
             short tloId = 0;
             bool methodExecStarted = false;
             bool ok = true;
@@ -409,7 +408,7 @@ namespace DeviceDriver
                 if (tloId != 0)
                 {
                     offlineTloId = offlineTloId | tloId << 16;
-                    this._DeviceDriver.ValueMenuItemSetValue(offlineTloId, eOnOfflineIdx.attr_wkCS_Attr, ok, null);
+                    this._DeviceDriver.ValueMenuItemSetValue(offlineTloId, Types.eOnOfflineIdx.Offline, ok, null);
                     methodExecStarted = true;
                 }
             }
@@ -431,7 +430,7 @@ namespace DeviceDriver
             {
                 // Fallback text when the driver has no name for the id. The id is cast to short,
                 // so ids above 32767 wrap.
-                information = string.Format("Unknown parameter (TLO-Id: {0}", tloId);
+                information = string.Format("Unknown parameter (TLO-Id: {0})", tloId);
             }
 
             return information;

@@ -1,4 +1,3 @@
-using Types = SDKTYPELIBLib;
 using ZenbeFen.DeviceDriver.UploadDownload;
 using DeviceDriverAccess;
 

@@ -631,6 +631,12 @@ namespace DeviceDriver
         private int _FileHandle;
         private System.IO.MemoryStream _Stream;
 
+        public CZipFileReadContext(int fileHandle, System.IO.MemoryStream stream)
+        {
+            this._FileHandle = fileHandle;
+            this._Stream = stream;
+        }
+
         /// <summary>
         /// Safe to call twice. The stream is nulled after disposal.
         /// </summary>

@@ -16,6 +16,25 @@ namespace DeviceDriver
 
 		private IEnumerator _CurrentEntry;
 
+		/// <summary>
+		/// The search walks the given entries; * and ? of the path to find do not cross a folder.
+		/// </summary>
+		public CZipFileFindContext(string fileToFind, IEnumerator entries)
+		{
+			string pattern = WildcardToRegex(fileToFind);
+			_FileNameSearchPattern = new Regex(pattern + "$", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
+			_DirectoryNameSearchPattern = new Regex(pattern + "/$", RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
+			_CurrentEntry = entries;
+		}
+
+		/// <summary>
+		/// The start of a pattern matching a name with the wildcards * and ?.
+		/// </summary>
+		public static string WildcardToRegex(string wildcards)
+		{
+			return "^" + Regex.Escape(wildcards).Replace(@"\*", "[^/]*").Replace(@"\?", "[^/]");
+		}
+
 		public CZipFileEntryInfo CurrentEntry
 		{
 			get

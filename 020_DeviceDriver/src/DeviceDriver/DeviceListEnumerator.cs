@@ -12,7 +12,6 @@ using System.Security;
 using System.Runtime.Versioning;
 using System.Resources;
 using EDDInfrastructure;
-using Process = DeviceDriverAccess.Process;
 
 namespace DeviceDriver
 {
@@ -24,6 +23,15 @@ namespace DeviceDriver
 		#region Instance data
 		private ArrayList m_alDeviceList;
 		#endregion
+
+		/// <summary>
+		/// Constructor
+		/// </summary>
+		/// <param name="alDeviceList">the device types (IDeviceType) to enumerate</param>
+		public DeviceListEnumerator(ArrayList alDeviceList)
+		{
+			m_alDeviceList = alDeviceList;
+		}
 
 		#region IEnumerable Members
 

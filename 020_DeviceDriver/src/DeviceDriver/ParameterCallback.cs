@@ -92,8 +92,8 @@ namespace DeviceDriver
 				// Wait must be set before observing starts, because a callback may already set the
 				// final result.
 				_WaitResult = MethodDialogResult.Wait;
-				_DeviceDriver.StartObserve(_iAttributeButtonAbort, Types.eOnOfflineIdx.DS_ONLINE_IDX, OnAttributeUpdateAbort, ref tAttributeFlags, ref tParamFlags);
-				_DeviceDriver.StartObserve(_iAttributeButtonOK, Types.eOnOfflineIdx.DS_ONLINE_IDX, OnAttributeUpdateOK, ref tAttributeFlags, ref tParamFlags);
+				_DeviceDriver.StartObserve(_iAttributeButtonAbort, Types.eOnOfflineIdx.DS_ONLINE_IDX, OnAttributeUpdateAbort, out tAttributeFlags, out tParamFlags);
+				_DeviceDriver.StartObserve(_iAttributeButtonOK, Types.eOnOfflineIdx.DS_ONLINE_IDX, OnAttributeUpdateOK, out tAttributeFlags, out tParamFlags);
 				// A delay of zero waits with no timeout; an elapsed timer counts as Confirmed.
 				if (iDelay > 0)
 				{
@@ -133,7 +133,7 @@ namespace DeviceDriver
 				iAttributeValueBase = null;
 				cAttrValueEnum1Value = null;
 				result = MethodDialogResult.Wait;
-				iAttributeValueBase = _DeviceDriver.TriggerObserve(_iAttributeButtonAbort, Types.eOnOfflineIdx.DS_ONLINE_IDX, ref tAttributeFlags, ref tParamFlags);
+				iAttributeValueBase = _DeviceDriver.TriggerObserve(_iAttributeButtonAbort, Types.eOnOfflineIdx.DS_ONLINE_IDX, out tAttributeFlags, out tParamFlags);
 				cAttrValueEnum1Value = (iAttributeValueBase as CAttrValueEnum1Value);
 				if (cAttrValueEnum1Value != null && cAttrValueEnum1Value.GetValue() == 2)
 				{
@@ -141,7 +141,7 @@ namespace DeviceDriver
 				}
 				else
 				{
-					iAttributeValueBase = _DeviceDriver.TriggerObserve(_iAttributeButtonOK, Types.eOnOfflineIdx.DS_ONLINE_IDX, ref tAttributeFlags, ref tParamFlags);
+					iAttributeValueBase = _DeviceDriver.TriggerObserve(_iAttributeButtonOK, Types.eOnOfflineIdx.DS_ONLINE_IDX, out tAttributeFlags, out tParamFlags);
 					cAttrValueEnum1Value = (iAttributeValueBase as CAttrValueEnum1Value);
 					if (cAttrValueEnum1Value != null && cAttrValueEnum1Value.GetValue() == 2)
 					{

@@ -13,6 +13,14 @@ namespace DeviceDriver
         object _value;
         tSetValueCallBack _callback;
 
+        public SDKJobWriteValue(int tloAttrId, eOnOfflineIdx enOnOffline, object value, tSetValueCallBack callback)
+        {
+            _tloAttrId = tloAttrId;
+            _enOnOffline = enOnOffline;
+            _value = value;
+            _callback = callback;
+        }
+
         #region Properties
         public int TLOAttrId
         {

@@ -16,7 +16,7 @@ namespace DeviceDriver
 	public partial class WorkerThread
 	{
 		// constants
-		public const Types.tParamFlags _cParamFlagsNonSet = Types.tParamFlags.eParamFlags_NonSet;
+		public const Types.tParamFlags _cParamFlagsNonSet = Types.tParamFlags.DEFAULT;
 		/// <summary>
 		/// Retry delays in ms, indexed by error count; the array must hold
 		/// _ciMaxCountForErrorOnHandleCritParams + 1 entries, and index 4 uses _ciBodyTimeout,
