@@ -99,6 +99,7 @@ namespace ZenbeFen.Tests
 
             IAttributeValueBase value = _proxy.TriggerObserve(upperRange, eOnOfflineIdx.Offline, out attributeFlags, out paramFlags);
             Assert.Equal(20.5f, ((IAttrValueReal4)value).GetValue());
+            Assert.Equal(tAttributeFlags.OPFLAG_COPIED | tAttributeFlags.OPFLAG_NORMALIZED, attributeFlags);
 
             _proxy.StopObserve(upperRange, eOnOfflineIdx.Offline, Observer);
             _observed.Clear();

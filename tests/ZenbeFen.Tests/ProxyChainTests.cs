@@ -42,6 +42,7 @@ namespace ZenbeFen.Tests
         {
             TestSettings.NewDriversDirectory();
             TestSettings.Write(Config.DmmRegistryKeyDriversDirectory, Catalog);
+            TestSettings.Write(Config.DmmRegistryKeyHostLimitDeviceDriverInstances, Config.HostLimitDeviceDriverInstancesDefault);
             string library = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HCF", "DDL", "Library");
             Directory.CreateDirectory(library);
             File.WriteAllText(Path.Combine(library, "TestDevice.xml"), Description);
@@ -127,6 +128,21 @@ namespace ZenbeFen.Tests
             second.Disconnect();
             WaitUntil(() => HostProcesses() == 0);
             WaitUntil(() => _usage == Server.ServerUsage.Idle);
+        }
+
+        [Fact]
+        public void HostAtItsInstanceLimitIsNotReused()
+        {
+            TestSettings.Write(Config.DmmRegistryKeyHostLimitDeviceDriverInstances, 1);
+            StartManager();
+            TestSdkManager sdk = new TestSdkManager();
+            DeviceDriver.CDeviceDriver first = LoadProxy(sdk);
+            DeviceDriver.CDeviceDriver second = LoadProxy(sdk);
+            Assert.Equal("", Errors(sdk));
+            Assert.Equal(2, HostProcesses());
+            first.Disconnect();
+            second.Disconnect();
+            WaitUntil(() => HostProcesses() == 0);
         }
 
         [Fact]
