@@ -704,8 +704,8 @@ namespace DeviceModelManager
         }
 
         /// <summary>
-        /// Returns the first host of the catalogue entry in table order that is under all limits; a limit on allocations
-        /// of zero or less means no limit. Example: with an instance limit of 4, a host running 3
+        /// Returns the first host of the catalogue entry in table order that is not shutting down and
+        /// is under all limits; a limit on allocations of zero or less means no limit. Example: with an instance limit of 4, a host running 3
         /// instances can still be chosen, one running 4 cannot.
         /// </summary>
         private DDHostProcess FindAvailableHost(DDCatalogItem cat)
@@ -719,7 +719,7 @@ namespace DeviceModelManager
                     if (host != null)
                     {
                         // first match wins
-                        if ((host.Location == cat)
+                        if ((host.Location == cat) && !host.ShutsDown()
                         && (host.NumberOfDDs < _config.HostLimitDeviceDriverInstances)
                         && (host.MemoryUsage < _config.HostLimitDeviceDriverMemory)
                         && ((_config.HostLimitDeviceDriverAllocations <= 0) || (host.AllocationCount < _config.HostLimitDeviceDriverAllocations)))

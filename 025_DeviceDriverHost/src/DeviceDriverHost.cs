@@ -286,6 +286,15 @@ namespace DeviceDriverHost
                     SendMessage(data);
                 }
                 break;
+                case TcpMessageType.IDriverManagementPerformDownloadToDevice:
+                {
+                    bool retVal = ((IDriverManagement)_deviceDriver).PerformDownloadToDevice();
+
+                    byte[][] data = { BaseConverter.MessageHeader(message),
+									BaseConverter.SerializeBool(retVal) };
+                    SendMessage(data);
+                }
+                break;
                 case TcpMessageType.IDriverManagementCreatePersistency:
                 {
                     byte[][] data = { BaseConverter.MessageHeader(message),

@@ -35,6 +35,8 @@ namespace DeviceDriverHost
             {
                 DmmManager dmmManager = new DmmManager();
                 dmmManager.Run(processId);
+                // The host ends here even if a driver leaves threads or finalizers behind.
+                Environment.Exit(0);
             }
         }
     }

@@ -51,8 +51,8 @@ namespace Types
     {
         OPFLAG_COPIED = 0x1,
         OPFLAG_NORMALIZED = 0x2,
-        afRuleDirty = 0x4,
-        afStateModified = 0x8,
+        afRuleDirty = 0x20,
+        afStateModified = 0x10,
         UPDFLAG_VALUE = 0x10,
     }
 

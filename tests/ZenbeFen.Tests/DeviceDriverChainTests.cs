@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
+using System.IO;
 using System.Linq;
+using ICSharpCode.SharpZipLib.Zip;
 using System.Threading;
 using DeviceDriverAccess;
 using DeviceModelManager;
@@ -19,16 +21,71 @@ namespace ZenbeFen.Tests
         private readonly ProxyChainTests _chain = new ProxyChainTests();
         private readonly Server _server = new Server();
         private readonly TestSdkManager _sdk = new TestSdkManager();
-        private readonly DeviceDriver.CDeviceDriver _proxy;
+        private DeviceDriver.CDeviceDriver _proxy;
         private readonly ArrayList _observed = ArrayList.Synchronized(new ArrayList());
         private readonly AutoResetEvent _callback = new AutoResetEvent(false);
 
         public DeviceDriverChainTests()
         {
             Assert.True(_server.Start());
+            _sdk.Data = TestSettings.NewDriversDirectory();
+            TestSettings.Write(Config.DmmRegistryKeyDriversDirectory, ProxyChainTests.Catalog);
+            LoadProxy();
+        }
+
+        /// <summary>
+        /// Closes the proxy and waits until its host has ended, as when a DTM is closed and opened.
+        /// </summary>
+        private void ReloadProxy()
+        {
+            _proxy.Disconnect();
+            WaitUntil(() => ProxyChainTests.HostProcesses() == 0);
+            LoadProxy();
+        }
+
+        private void LoadProxy()
+        {
             _proxy = new DeviceDriver.CDeviceDriver();
             _proxy.Initialize("Dtm1", 0, "en", _sdk);
             _proxy.StartDeviceDriver();
+        }
+
+        private int ValueOf(string name)
+        {
+            return _proxy.GetTLOAttributeId(_proxy.GetTLOId(name), 7);
+        }
+
+        private string Get(string name, eOnOfflineIdx onOffline)
+        {
+            tAttributeFlags attributeFlags;
+            tParamFlags paramFlags;
+            return ((IAttrValueSingleValueBase)_proxy.TriggerObserve(ValueOf(name), onOffline, out attributeFlags, out paramFlags)).GetValueString();
+        }
+
+        private void Set(string name, eOnOfflineIdx onOffline, object value)
+        {
+            AutoResetEvent done = new AutoResetEvent(false);
+            _proxy.ValueMenuItemSetValue(ValueOf(name), onOffline, value, delegate { done.Set(); });
+            Assert.True(done.WaitOne(5000));
+        }
+
+        private static void WaitUntil(Func<bool> condition)
+        {
+            for (int i = 0; i < 300 && !condition(); i++)
+            {
+                Thread.Sleep(50);
+            }
+            Assert.True(condition());
+        }
+
+        /// <summary>
+        /// The name of a method dialog variable, as the driver declares it.
+        /// </summary>
+        private static string MethodGui(string field)
+        {
+            System.Reflection.Assembly driver = System.Reflection.Assembly.LoadFrom(
+                System.IO.Path.Combine(ProxyChainTests.Catalog, "TELRALOR", "1.0.0.0", "DT_DTMHART.dll"));
+            return (string)driver.GetType("DeviceDriver.CMethodGUIConsts").GetField(field).GetValue(null);
         }
 
         public void Dispose()
@@ -159,6 +216,107 @@ namespace ZenbeFen.Tests
             _proxy.StopObserve(0x10007, eOnOfflineIdx.Online, Observer);
             Thread.Sleep(300);
             Assert.Contains("RequestOnlineConnection:False", _sdk.Calls.ToArray());
+        }
+   
+        [Fact]
+        public void MethodShowsItsPromptsAndEndsOnOkOrAbort()
+        {
+            string status = MethodGui("_cstrVarName_MethodGUI_GUIStatus");
+            string prompt = MethodGui("_cstrVarName_MethodGUI_PromptMessage");
+            string ok = MethodGui("_cstrVarName_MethodGUI_DialogButton1");
+            ArrayList results = ArrayList.Synchronized(new ArrayList());
+            tMethodExecCallBack done = delegate(eMethodExecStatus result) { results.Add(result); };
+
+            _proxy.MethodMenuItemExecute(200 << 16, eOnOfflineIdx.Offline, done);
+            WaitUntil(() => Get(status, eOnOfflineIdx.Online) == "4");
+            Assert.Equal("Apply the process pressure for zero.", Get(prompt, eOnOfflineIdx.Online));
+            Set(ok, eOnOfflineIdx.Online, 2);
+            WaitUntil(() => Get(prompt, eOnOfflineIdx.Online) == "Zero trim done.");
+            Assert.Empty(results);
+            Set(ok, eOnOfflineIdx.Online, 2);
+            WaitUntil(() => results.Count == 1);
+            Assert.Equal(eMethodExecStatus.cmpTRUE, results[0]);
+
+            _proxy.MethodMenuItemExecute(200 << 16, eOnOfflineIdx.Offline, done);
+            WaitUntil(() => Get(status, eOnOfflineIdx.Online) == "4");
+            Set(MethodGui("_cstrVarName_MethodGUI_ButtonBarAbort"), eOnOfflineIdx.Online, 2);
+            WaitUntil(() => results.Count == 2);
+            Assert.Equal(eMethodExecStatus.cmpFALSE, results[1]);
+
+            // A variable is no method.
+            _proxy.MethodMenuItemExecute(1 << 16, eOnOfflineIdx.Offline, done);
+            WaitUntil(() => results.Count == 3);
+            Assert.Equal(eMethodExecStatus.Rejected, results[2]);
+        }
+
+        [Fact]
+        public void OfflineValuesSurviveThePersistency()
+        {
+            Set("UPPER_RANGE", eOnOfflineIdx.Offline, 42.5);
+            object data = _proxy.CreatePersistency();
+            ReloadProxy();
+            Assert.Equal("10", Get("UPPER_RANGE", eOnOfflineIdx.Offline));
+            Assert.True(_proxy.ReadPersistency(data));
+            Assert.Equal("42.5", Get("UPPER_RANGE", eOnOfflineIdx.Offline));
+            Assert.Equal("10", Get("UPPER_RANGE", eOnOfflineIdx.Online));
+        }
+
+        [Fact]
+        public void UploadCopiesTheDeviceValuesIntoTheDataset()
+        {
+            _proxy.OnConnectionStatusChange("bus", enumSDKConnectionState.SDKConnectionStateConnected);
+            Set("UPPER_RANGE", eOnOfflineIdx.Online, 55.0);
+            Assert.True(((IDriverManagement)_proxy).PerformUploadFromDevice());
+            Assert.Equal("55", Get("UPPER_RANGE", eOnOfflineIdx.Offline));
+            Assert.Equal("True", Get("TLO_DatasetModified", eOnOfflineIdx.Offline));
+        }
+
+        [Fact]
+        public void LibraryZipsAndConfigurationFilesChangeWhatTheDriverReports()
+        {
+            // The zips are encrypted with the passwords of the proxy's configuration.
+            DeviceDriverProxy.CustomDefinitions settings = new DeviceDriverProxy.CustomDefinitions();
+            string library = AppDomain.CurrentDomain.BaseDirectory;
+            string[] zips = { Path.Combine(library, "HCFLibrary.zip"), Path.Combine(library, "CustomLibrary.zip") };
+            try
+            {
+                WriteZip(zips[0], settings.DdConfiguration.ZipLibPassword, ProxyChainTests.Description.Replace("Test Transmitter", "Zipped Transmitter"));
+                WriteZip(zips[1], settings.DdConfiguration.CustomZipLibPassword, ProxyChainTests.Description.Replace("Test Transmitter", "Custom Transmitter"));
+                File.WriteAllText(Path.Combine(_sdk.Data, "DeviceNameOverride.xml"),
+                    "<DeviceOverride><Manufacturer ManufacturerId='38' NewManufacturerName='Renamed Vendor' /></DeviceOverride>");
+                ReloadProxy();
+                Assert.Equal("Custom Transmitter", _proxy.DeviceName);
+                Assert.Equal("Renamed Vendor", _proxy.VendorName);
+            }
+            finally
+            {
+                Array.ForEach(zips, File.Delete);
+            }
+        }
+
+        private static void WriteZip(string file, string password, string description)
+        {
+            using (ZipOutputStream zip = new ZipOutputStream(File.Create(file)))
+            {
+                zip.Password = password;
+                zip.PutNextEntry(new ZipEntry("HCF/DDL/Library/TestDevice.xml"));
+                byte[] data = System.Text.Encoding.UTF8.GetBytes(description);
+                zip.Write(data, 0, data.Length);
+                zip.CloseEntry();
+            }
+        }
+
+        [Fact]
+        public void ObservedCyclicVariableIsRefreshedOnItsCycle()
+        {
+            ArrayList refreshed = ArrayList.Synchronized(new ArrayList());
+            tAttributeFlags attributeFlags;
+            tParamFlags paramFlags;
+            _proxy.OnConnectionStatusChange("bus", enumSDKConnectionState.SDKConnectionStateConnected);
+            _proxy.StartObserve(ValueOf("LOOP_CURRENT"), eOnOfflineIdx.Online,
+                delegate { refreshed.Add(DateTime.Now); }, out attributeFlags, out paramFlags);
+            Thread.Sleep(2200);
+            Assert.InRange(refreshed.Count, 3, 6);
         }
     }
 }

@@ -82,6 +82,7 @@ namespace ZenbeFen.Tests
             finally
             {
                 first.Kill();
+                first.WaitForExit();
             }
         }
 

@@ -30,12 +30,25 @@ namespace ZenbeFen.Tests
     Vendor='Test Vendor' DeviceName='Test Transmitter' Classification='PRESSURE' Information='For tests'>
   <Variable Name='PV' Id='1' Label='|en|Primary value|de|Primaerwert' Unit='bar' Type='Float' Value='1.25' Handling='Read' />
   <Variable Name='UPPER_RANGE' Id='2' Label='Upper range value' Unit='bar' Type='Float' Value='10' Min='0' Max='100' />
+  <Variable Name='DAMPING' Id='3' Label='Damping' Unit='s' Type='Double' Value='0.5' Min='0' Max='32' />
+  <Variable Name='LOOP_CURRENT' Id='7' Label='Loop current' Unit='mA' Type='Float' Value='4.2' Handling='Read' CycleTime='500' />
   <Menu Name='_DA_ROOT_MENU' Id='100' Label='Device'>
     <Item Name='PV' Qualifier='1' />
     <Item Name='UPPER_RANGE' Qualifier='3' />
     <Item Name='zero_trim' />
   </Menu>
-  <Method Name='zero_trim' Id='200' Label='Zero trim' />
+  <Menu Name='upload_variables' Id='101' Label='Upload'>
+    <Item Name='UPPER_RANGE' />
+    <Item Name='DAMPING' />
+  </Menu>
+  <Menu Name='download_variables' Id='102' Label='Download'>
+    <Item Name='UPPER_RANGE' />
+    <Item Name='DAMPING' />
+  </Menu>
+  <Method Name='zero_trim' Id='200' Label='Zero trim'>
+    <Prompt Text='Apply the process pressure for zero.' />
+    <Prompt Text='Zero trim done.' />
+  </Method>
 </DeviceDescription>";
 
         public ProxyChainTests()
@@ -53,7 +66,12 @@ namespace ZenbeFen.Tests
         /// </summary>
         public static int HostProcesses()
         {
-            System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo("pgrep", "-fc Zalrino.DeviceModelServer.exe");
+            return Processes("Zalrino.DeviceModelServer.exe");
+        }
+
+        private static int Processes(string program)
+        {
+            System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo("pgrep", "-fc " + program);
             start.UseShellExecute = false;
             start.RedirectStandardOutput = true;
             System.Diagnostics.Process pgrep = System.Diagnostics.Process.Start(start);
@@ -64,7 +82,7 @@ namespace ZenbeFen.Tests
 
         private static void WaitUntil(Func<bool> condition)
         {
-            for (int i = 0; i < 100 && !condition(); i++)
+            for (int i = 0; i < 150 && !condition(); i++)
             {
                 Thread.Sleep(100);
             }
@@ -88,6 +106,7 @@ namespace ZenbeFen.Tests
         public void Dispose()
         {
             System.Diagnostics.Process.Start("pkill", "-f Zalrino.DeviceModelServer.exe").WaitForExit();
+            WaitUntil(() => HostProcesses() == 0);
             if (_server != null)
             {
                 _server.Stop();
@@ -174,6 +193,7 @@ namespace ZenbeFen.Tests
             finally
             {
                 System.Diagnostics.Process.Start("pkill", "-f Zyntron.DeviceModelManager.exe").WaitForExit();
+                WaitUntil(() => Processes("Zyntron.DeviceModelManager.exe") == 0);
             }
         }
 

@@ -18,12 +18,12 @@ namespace ZenbeFen.Tests
         private readonly WaitPool _waitPool = new WaitPool();
         private int _connectionId;
 
-        public bool Enabled
+        bool ILogger.Enabled
         {
             get { return false; }
         }
 
-        public void Log(string text)
+        void ILogger.Log(string text)
         {
         }
 

@@ -31,7 +31,9 @@ namespace ZenbeFen.Tests
         public int DeviceID { get { return 0; } }
         public string LanguageIdentifier { get { return "en"; } }
         public string DDLVersion { get { return ""; } }
-        public string DataPath { get { return ""; } }
+        /// <summary>The folder of the DTM's data (configuration and device-name override files).</summary>
+        public string Data = "";
+        public string DataPath { get { return Data; } }
         public string CompilationTime { get { return ""; } }
         public int ManufacturerID { get { return 0; } }
         public int DeviceVersion { get { return 0; } }

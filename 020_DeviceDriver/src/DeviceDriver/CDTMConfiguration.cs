@@ -316,7 +316,9 @@ namespace DeviceDriver
 			_ValidationErrorMessages = new StringBuilder();
 
 			pXml = new XmlValidatingReader(xmlDocument);
-			pXml.XmlResolver = null;
+			// A resolver that resolves nothing outside: under Mono a validating reader without one
+			// ignores its schemas.
+			pXml.XmlResolver = new System.Xml.Resolvers.XmlPreloadedResolver();
 
 			// -------------------------------------------------------
 			// Open Schema document, from which to validate

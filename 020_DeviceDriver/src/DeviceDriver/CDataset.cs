@@ -55,6 +55,14 @@ namespace DeviceDriver
         private ParameterCallback _pParameterCallback;
 
         /// <summary>
+        /// Ends the wait of a method in its dialog as terminated.
+        /// </summary>
+        public void InterruptMethodDialog()
+        {
+            _pParameterCallback.Interrupt();
+        }
+
+        /// <summary>
         /// The TLO id of a name: a DD item of the addressed device or a static text reference.
         /// The TLO gets its data storage on the first lookup. 0 if the name is unknown.
         /// </summary>
@@ -304,25 +312,21 @@ namespace DeviceDriver
             Monitor.Enter(_RefreshDynamicVariablesSyncObject);
             try
             {
-                lock (_htObservedDynamicVarIDs)
-                {
-                    alIds = new ArrayList(_htObservedDynamicVarIDs.Keys);
-                }
-                if (Environment.TickCount - _LastDynamicVariablesRefreshed < _DynamicRefreshTimeout)
-                {
-                    alIds.Clear();
-                }
-                else
+                if (Environment.TickCount - _LastDynamicVariablesRefreshed >= _DynamicRefreshTimeout)
                 {
                     _LastDynamicVariablesRefreshed = Environment.TickCount;
-                }
-                foreach (int iId in alIds)
-                {
-                    hCitemBase* pIB = GetItem(iId, enOnOffline);
-                    if (pIB != null)
+                    lock (_htObservedDynamicVarIDs)
                     {
-                        ((hCVar*)pIB)->Read();
-                        ChangeValueHandler(iId, enOnOffline, Types.tParamFlags.DEFAULT);
+                        alIds = new ArrayList(_htObservedDynamicVarIDs.Keys);
+                    }
+                    foreach (int iId in alIds)
+                    {
+                        hCitemBase* pIB = GetItem(iId, enOnOffline);
+                        if (pIB != null)
+                        {
+                            ((hCVar*)pIB)->Read();
+                            ChangeValueHandler(iId, enOnOffline, Types.tParamFlags.DEFAULT);
+                        }
                     }
                 }
             }

@@ -243,7 +243,8 @@ namespace DeviceDriver
         }
 
         /// <summary>
-        /// Stops the online part and the worker thread; the driver cannot be used afterwards.
+        /// Stops the online part, a method waiting in its dialog and the worker thread; the driver
+        /// cannot be used afterwards.
         /// </summary>
         public virtual void Disconnect()
         {
@@ -253,6 +254,7 @@ namespace DeviceDriver
                 {
                     StopOnlinePartOfDeviceDriver();
                 }
+                _pDataset.InterruptMethodDialog();
                 _pWorkerThread.StopMainWorkerThread();
                 _bDeviceDriverStarted = false;
             }

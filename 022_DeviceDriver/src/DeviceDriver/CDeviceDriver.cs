@@ -1315,7 +1315,8 @@ namespace DeviceDriver
       {
         this.SendMessageToHost(
           TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IDriverManagementCancelUpDownload),
-          TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
+          // Immediate: the host is busy with the transfer that this cancels.
+          TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Immediate),
           TcpCommunication.BaseConverter.SerializeReplyId(0));
       }
     }
@@ -1376,7 +1377,26 @@ namespace DeviceDriver
 
     public bool PerformDownloadToDevice()
     {
-      return false;  // obsolete interface function
+      bool bSuccess = false;
+
+      if (this._alive)
+      {
+        int replyId = this._waitPool.Alloc();
+
+        this.SendMessageToHost(
+          TcpCommunication.BaseConverter.SerializeMessageType(TcpMessageType.IDriverManagementPerformDownloadToDevice),
+          TcpCommunication.BaseConverter.SerializePriority(TcpCommunication.BaseConverter.Priority.Normal),
+          TcpCommunication.BaseConverter.SerializeReplyId(replyId));
+
+        byte[] response = this._waitPool.WaitFinal(replyId);
+        int currPos = 6;
+
+        if (null != response)
+        {
+          bSuccess = TcpCommunication.BaseConverter.DeserializeBool(response, ref currPos);
+        }
+      }
+      return bSuccess;
     }
 
     public void StopTransactionCreation()
