@@ -262,13 +262,32 @@ namespace ZenbeFen.Tests
         }
 
         [Fact]
-        public void UploadCopiesTheDeviceValuesIntoTheDataset()
+        public void UploadAndDownloadCopyBetweenDeviceAndDataset()
         {
             _proxy.OnConnectionStatusChange("bus", enumSDKConnectionState.SDKConnectionStateConnected);
             Set("UPPER_RANGE", eOnOfflineIdx.Online, 55.0);
-            Assert.True(((IDriverManagement)_proxy).PerformUploadFromDevice());
+            Assert.True(((IDriverManagement)_proxy).PerformUploadFromDevice(), "upload");
             Assert.Equal("55", Get("UPPER_RANGE", eOnOfflineIdx.Offline));
             Assert.Equal("True", Get("TLO_DatasetModified", eOnOfflineIdx.Offline));
+
+            Set("DAMPING", eOnOfflineIdx.Offline, 3.5);
+            // The upload gave up the online connection; the frame connects again for the download.
+            _proxy.OnConnectionStatusChange("bus", enumSDKConnectionState.SDKConnectionStateDisconnected);
+            _proxy.OnConnectionStatusChange("bus", enumSDKConnectionState.SDKConnectionStateConnected);
+            Assert.True(_proxy.PerformDownloadToDevice(), "download");
+            Assert.Equal("3.5", Get("DAMPING", eOnOfflineIdx.Online));
+
+            // Without a connection the upload waits for it; a cancel ends it with nothing copied.
+            _proxy.OnConnectionStatusChange("bus", enumSDKConnectionState.SDKConnectionStateDisconnected);
+            Set("UPPER_RANGE", eOnOfflineIdx.Online, 77.0);
+            bool uploaded = true;
+            Thread upload = new Thread(() => uploaded = ((IDriverManagement)_proxy).PerformUploadFromDevice());
+            upload.Start();
+            Thread.Sleep(700);
+            _proxy.CancelUpDownload();
+            Assert.True(upload.Join(5000));
+            Assert.False(uploaded);
+            Assert.Equal("55", Get("UPPER_RANGE", eOnOfflineIdx.Offline));
         }
 
         [Fact]

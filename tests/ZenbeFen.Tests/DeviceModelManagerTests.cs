@@ -58,23 +58,19 @@ namespace ZenbeFen.Tests
         [Fact]
         public void ManagerProgramListensAndASecondInstanceExitsAtOnce()
         {
+            // A manager of an earlier test may still be closing its listener.
+            for (int i = 0; i < 50 && Listening(); i++)
+            {
+                Thread.Sleep(100);
+            }
             Process first = StartManagerProgram();
             try
             {
-                bool listening = false;
-                for (int i = 0; i < 100 && !listening && !first.HasExited; i++)
+                for (int i = 0; i < 100 && !Listening() && !first.HasExited; i++)
                 {
-                    try
-                    {
-                        new System.Net.Sockets.TcpClient("127.0.0.1", 27485).Close();
-                        listening = true;
-                    }
-                    catch (System.Net.Sockets.SocketException)
-                    {
-                        Thread.Sleep(200);
-                    }
+                    Thread.Sleep(200);
                 }
-                Assert.True(listening);
+                Assert.True(Listening());
                 Process second = StartManagerProgram();
                 Assert.True(second.WaitForExit(15000));
                 Assert.False(first.HasExited);
@@ -83,6 +79,19 @@ namespace ZenbeFen.Tests
             {
                 first.Kill();
                 first.WaitForExit();
+            }
+        }
+
+        private static bool Listening()
+        {
+            try
+            {
+                new System.Net.Sockets.TcpClient("127.0.0.1", 27485).Close();
+                return true;
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
+                return false;
             }
         }
 

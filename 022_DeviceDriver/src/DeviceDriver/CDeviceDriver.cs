@@ -544,6 +544,7 @@ namespace DeviceDriver
         case TcpMessageType.IDriverManagementStartDeviceDriver:
         case TcpMessageType.IDriverManagementReadPersistency:
         case TcpMessageType.IDriverManagementPerformUploadFromDevice:
+        case TcpMessageType.IDriverManagementPerformDownloadToDevice:
         case TcpMessageType.IDriverManagementStopDeviceDriver:
         case TcpMessageType.IDriverManagementCreatePersistency:
           this._waitPool.Trigger(message);
