@@ -259,6 +259,13 @@ namespace ZenbeFen.Tests
             Assert.True(_proxy.ReadPersistency(data));
             Assert.Equal("42.5", Get("UPPER_RANGE", eOnOfflineIdx.Offline));
             Assert.Equal("10", Get("UPPER_RANGE", eOnOfflineIdx.Online));
+
+            // Data of another persistency version is not read.
+            byte[] other = (byte[])((byte[])data).Clone();
+            other[0] = 99;
+            Set("UPPER_RANGE", eOnOfflineIdx.Offline, 11.0);
+            _proxy.SetPersistentData(other);
+            Assert.Equal("11", Get("UPPER_RANGE", eOnOfflineIdx.Offline));
         }
 
         [Fact]
