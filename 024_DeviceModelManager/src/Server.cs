@@ -705,8 +705,9 @@ namespace DeviceModelManager
 
         /// <summary>
         /// Returns the first host of the catalogue entry in table order that is not shutting down and
-        /// is under all limits; a limit on allocations of zero or less means no limit. Example: with an instance limit of 4, a host running 3
-        /// instances can still be chosen, one running 4 cannot.
+        /// is under all limits; a limit on allocations of zero or less means no limit. Example: with
+        /// an instance limit of 4, a host running 3 instances can still be chosen, one running 4
+        /// cannot.
         /// </summary>
         private DDHostProcess FindAvailableHost(DDCatalogItem cat)
         {
