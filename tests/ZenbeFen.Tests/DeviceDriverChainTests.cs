@@ -39,7 +39,7 @@ namespace ZenbeFen.Tests
         private void ReloadProxy()
         {
             _proxy.Disconnect();
-            WaitUntil(() => ProxyChainTests.HostProcesses() == 0);
+            ProxyChainTests.WaitUntil(() => ProxyChainTests.HostProcesses() == 0);
             LoadProxy();
         }
 
@@ -67,15 +67,6 @@ namespace ZenbeFen.Tests
             AutoResetEvent done = new AutoResetEvent(false);
             _proxy.ValueMenuItemSetValue(ValueOf(name), onOffline, value, delegate { done.Set(); });
             Assert.True(done.WaitOne(5000));
-        }
-
-        private static void WaitUntil(Func<bool> condition)
-        {
-            for (int i = 0; i < 300 && !condition(); i++)
-            {
-                Thread.Sleep(50);
-            }
-            Assert.True(condition());
         }
 
         /// <summary>
@@ -228,24 +219,24 @@ namespace ZenbeFen.Tests
             tMethodExecCallBack done = delegate(eMethodExecStatus result) { results.Add(result); };
 
             _proxy.MethodMenuItemExecute(200 << 16, eOnOfflineIdx.Offline, done);
-            WaitUntil(() => Get(status, eOnOfflineIdx.Online) == "4");
+            ProxyChainTests.WaitUntil(() => Get(status, eOnOfflineIdx.Online) == "4");
             Assert.Equal("Apply the process pressure for zero.", Get(prompt, eOnOfflineIdx.Online));
             Set(ok, eOnOfflineIdx.Online, 2);
-            WaitUntil(() => Get(prompt, eOnOfflineIdx.Online) == "Zero trim done.");
+            ProxyChainTests.WaitUntil(() => Get(prompt, eOnOfflineIdx.Online) == "Zero trim done.");
             Assert.Empty(results);
             Set(ok, eOnOfflineIdx.Online, 2);
-            WaitUntil(() => results.Count == 1);
+            ProxyChainTests.WaitUntil(() => results.Count == 1);
             Assert.Equal(eMethodExecStatus.cmpTRUE, results[0]);
 
             _proxy.MethodMenuItemExecute(200 << 16, eOnOfflineIdx.Offline, done);
-            WaitUntil(() => Get(status, eOnOfflineIdx.Online) == "4");
+            ProxyChainTests.WaitUntil(() => Get(status, eOnOfflineIdx.Online) == "4");
             Set(MethodGui("_cstrVarName_MethodGUI_ButtonBarAbort"), eOnOfflineIdx.Online, 2);
-            WaitUntil(() => results.Count == 2);
+            ProxyChainTests.WaitUntil(() => results.Count == 2);
             Assert.Equal(eMethodExecStatus.cmpFALSE, results[1]);
 
             // A variable is no method.
             _proxy.MethodMenuItemExecute(1 << 16, eOnOfflineIdx.Offline, done);
-            WaitUntil(() => results.Count == 3);
+            ProxyChainTests.WaitUntil(() => results.Count == 3);
             Assert.Equal(eMethodExecStatus.Rejected, results[2]);
         }
 

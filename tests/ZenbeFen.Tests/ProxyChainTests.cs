@@ -80,7 +80,7 @@ namespace ZenbeFen.Tests
             return int.Parse(count);
         }
 
-        private static void WaitUntil(Func<bool> condition)
+        internal static void WaitUntil(Func<bool> condition)
         {
             for (int i = 0; i < 150 && !condition(); i++)
             {

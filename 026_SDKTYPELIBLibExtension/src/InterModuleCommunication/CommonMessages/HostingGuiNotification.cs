@@ -17,14 +17,6 @@ namespace SDKTYPELIBLib.Extension.InterModuleCommunication.CommonMessages
 			_HostingModuleId = hostingModuleId;
 		}
 
-		/// <summary>
-		/// The identifier of the module that hosts the GUI.
-		/// </summary>
-		public string HostingModuleId
-		{
-			get { return _HostingModuleId; }
-		}
-
 		private readonly string _HostingModuleId;
 	}
 }
