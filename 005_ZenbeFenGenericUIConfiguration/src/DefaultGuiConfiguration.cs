@@ -3,12 +3,12 @@ using System.Collections.Specialized;
 using System.Drawing;
 using System.IO;
 
-using ZenbeFen.GenericUI.Core;
-using ZenbeFen.GenericUI.DtmDataTypes;
-using ZenbeFen.GenericUI.EddDataTypes;
-using ZenbeFen.GenericUI.Presentation;
+using ZenbeFen.Frameworks.GenericUI.Core;
+using ZenbeFen.Frameworks.GenericUI.DtmDataTypes;
+using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
+using ZenbeFen.Frameworks.GenericUI.Presentation;
 
-namespace ZenbeFen.GenericUI.Configuration
+namespace ZenbeFen.Frameworks.GenericUI.Configuration
 {
     /// <summary>
     /// This class provides a default configuration. This is used when the 

@@ -1,6 +1,6 @@
 using System;
 
-namespace ZenbeFen.GenericUI.Configuration
+namespace ZenbeFen.Frameworks.GenericUI.Configuration
 {
     /// <summary>Controls Help.</summary>
 

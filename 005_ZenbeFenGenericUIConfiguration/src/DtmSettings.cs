@@ -1,10 +1,10 @@
 using System;
 using System.Globalization;
 
-using ZenbeFen.GenericUI.DtmDataTypes;
-using ZenbeFen.GenericUI.EddDataTypes;
+using ZenbeFen.Frameworks.GenericUI.DtmDataTypes;
+using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
 
-namespace ZenbeFen.GenericUI.Configuration
+namespace ZenbeFen.Frameworks.GenericUI.Configuration
 {
     /// <summary>Controls menu structure and root menu accessLevel.</summary>
 

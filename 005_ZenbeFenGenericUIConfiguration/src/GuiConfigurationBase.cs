@@ -1,9 +1,9 @@
-using ZenbeFen.GenericUI.Configuration.Common;
-using ZenbeFen.GenericUI.Core;
+using ZenbeFen.Frameworks.GenericUI.Configuration.Common;
+using ZenbeFen.Frameworks.GenericUI.Core;
 
 using CoDIA.Infrastructure.DesignByContract;
 
-namespace ZenbeFen.GenericUI.Configuration
+namespace ZenbeFen.Frameworks.GenericUI.Configuration
 {
     /// <summary>
     /// Configuration object for use with generic user interface presentation layer.

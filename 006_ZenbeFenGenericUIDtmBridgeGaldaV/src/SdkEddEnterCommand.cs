@@ -1,10 +1,10 @@
-using ZenbeFen.GenericUI.Commands;
-using ZenbeFen.GenericUI.DtmBridge.Commands;
-using ZenbeFen.GenericUI.DtmBridge.GaldaVo.SdkLayer;
-using ZenbeFen.GenericUI.EddEntities;
+using ZenbeFen.Frameworks.GenericUI.Commands;
+using ZenbeFen.Frameworks.GenericUI.DtmBridge.Commands;
+using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkLayer;
+using ZenbeFen.Frameworks.GenericUI.EddEntities;
 using SDKTYPELIBLib;
 
-namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.Commands
+namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Commands
 {
     /// <summary>
     /// Enters edit mode of the specified EDD entity: Menu, EditDisplay, Variable, Method.

@@ -1,12 +1,12 @@
-using ZenbeFen.GenericUI.Commands;
-using ZenbeFen.GenericUI.DtmBridge.GaldaVo.SdkLayer;
-using ZenbeFen.GenericUI.DtmBridge.Commands;
-using ZenbeFen.GenericUI.EddEntities;
+using ZenbeFen.Frameworks.GenericUI.Commands;
+using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkLayer;
+using ZenbeFen.Frameworks.GenericUI.DtmBridge.Commands;
+using ZenbeFen.Frameworks.GenericUI.EddEntities;
 
 using SDKTYPELIBLib;
-using ZenbeFen.GenericUI.DtmBridge.GaldaVo;
+using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo;
 
-namespace ZenbeFen.GenericUI.DtmBridge.GaldaVo.Commands
+namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Commands
 {
     public sealed class SdkEddRefreshCommand : SdkEddCommandBase, IEddRefreshCommand
     {

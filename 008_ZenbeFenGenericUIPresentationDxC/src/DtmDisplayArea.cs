@@ -7,19 +7,19 @@ using DevExpress.Utils;
 using CoDIA.Infrastructure;
 using CoDIA.Infrastructure.DesignByContract;
 using CoDIA.Infrastructure.Reflection;
-using ZenbeFen.GenericUI.Core;
-using ZenbeFen.GenericUI.Data;
-using ZenbeFen.GenericUI.Data.Commands;
-using ZenbeFen.GenericUI.DtmBridge;
-using ZenbeFen.GenericUI.DtmBridge.DtmServiceProvider;
-using ZenbeFen.GenericUI.Presentation.Components;
-using ZenbeFen.GenericUI.Presentation.Messages;
-using ZenbeFen.GenericUI.Logic.Components;
-using ZenbeFen.GenericUI.Logic.Controls;
-using ZenbeFen.GenericUI.Presentation.Controls;
-using ZenbeFen.GenericUI.Presentation.DxControls.Controls;
+using ZenbeFen.Frameworks.GenericUI.Core;
+using ZenbeFen.Frameworks.GenericUI.Data;
+using ZenbeFen.Frameworks.GenericUI.Data.Commands;
+using ZenbeFen.Frameworks.GenericUI.DtmBridge;
+using ZenbeFen.Frameworks.GenericUI.DtmBridge.DtmServiceProvider;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Messages;
+using ZenbeFen.Frameworks.GenericUI.Logic.Components;
+using ZenbeFen.Frameworks.GenericUI.Logic.Controls;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
+using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
 
-namespace ZenbeFen.GenericUI.Presentation.DxControls
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
 {
     /// <summary>
     /// Hosts the current menu page filling the area and its page navigator docked at the bottom,

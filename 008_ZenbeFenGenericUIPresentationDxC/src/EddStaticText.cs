@@ -1,10 +1,10 @@
 using System;
-using ZenbeFen.GenericUI.Presentation.DxControls.Controls;
+using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
 using DevExpress.XtraEditors;
-using ZenbeFen.GenericUI.Presentation.Controls;
-using ZenbeFen.GenericUI.Core;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
+using ZenbeFen.Frameworks.GenericUI.Core;
 
-namespace ZenbeFen.GenericUI.Presentation.DxControls
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
 {
     public class EddStaticText : GuiLabel, IEddStaticText
     {

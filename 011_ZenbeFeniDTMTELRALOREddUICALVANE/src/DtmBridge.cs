@@ -1,4 +1,4 @@
-using ZenbeFen.GenericUI.DtmBridge.GaldaVo;
+using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo;
 
 namespace ZenbeFen.iDTM_TELRALOR_EddUI_CALVANEX
 {
@@ -7,7 +7,7 @@ namespace ZenbeFen.iDTM_TELRALOR_EddUI_CALVANEX
 	/// </summary>
 	public class DtmBridge : SdkDtmBridge
 	{
-		public DtmBridge(ZenbeFen.GenericUI.Presentation.IDtmUserInterface dtmUserInterface)
+		public DtmBridge(ZenbeFen.Frameworks.GenericUI.Presentation.IDtmUserInterface dtmUserInterface)
 			: base(dtmUserInterface)
 		{
 		}

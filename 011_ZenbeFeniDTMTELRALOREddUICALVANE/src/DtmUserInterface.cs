@@ -1,8 +1,8 @@
 using System;
-using ZenbeFen.GenericUI.Logic.Components;
-using ZenbeFen.GenericUI.Presentation.Components;
-using ZenbeFen.GenericUI.DtmBridge;
-using ZenbeFen.GenericUI.Presentation.GaldaVo;
+using ZenbeFen.Frameworks.GenericUI.Logic.Components;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
+using ZenbeFen.Frameworks.GenericUI.DtmBridge;
+using ZenbeFen.Frameworks.GenericUI.Presentation.GaldaVo;
 using System.Runtime.InteropServices;
 using System.Drawing;
 

@@ -5,12 +5,12 @@ namespace ZenbeFen.iDTM_TELRALOR_EddUI_VZL_ME_001 {
 	using System.Configuration.Install;
 	using System.Runtime.InteropServices;
 
-	using ZenbeFen.GenericUI.DtmBridge;
-	using ZenbeFen.GenericUI.DtmBridge.GaldaVo;
-	using ZenbeFen.GenericUI.Presentation;
-	using ZenbeFen.GenericUI.Presentation.GaldaVo;
-	using ZenbeFen.GenericUI.Logic.Components;
-	using ZenbeFen.GenericUI.Presentation.Components;
+	using ZenbeFen.Frameworks.GenericUI.DtmBridge;
+	using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo;
+	using ZenbeFen.Frameworks.GenericUI.Presentation;
+	using ZenbeFen.Frameworks.GenericUI.Presentation.GaldaVo;
+	using ZenbeFen.Frameworks.GenericUI.Logic.Components;
+	using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
 	using System.Drawing;
 
 	#region .NET Settings
@@ -40,7 +40,7 @@ namespace ZenbeFen.iDTM_TELRALOR_EddUI_VZL_ME_001 {
 			this.DtmBridge.RegisterResourceFile(assemblyName, namespaceName+".ZenbeFen.iDTM_TELRALOR_EddUI_VZL_ME_001.Images.resources");
 		}
 
-		protected override ZenbeFen.GenericUI.Presentation.Components.IEddManagedMenuItem CreateIdentificationAreaContent() {
+		protected override ZenbeFen.Frameworks.GenericUI.Presentation.Components.IEddManagedMenuItem CreateIdentificationAreaContent() {
 
 			DtmIdentificationAreaContentManager identificationAreaManager = 
 				new DtmIdentificationAreaContentManager();

@@ -1,7 +1,7 @@
-using ZenbeFen.GenericUI.DtmDataTypes;
-using ZenbeFen.GenericUI.Observers;
+using ZenbeFen.Frameworks.GenericUI.DtmDataTypes;
+using ZenbeFen.Frameworks.GenericUI.Observers;
 
-namespace ZenbeFen.GenericUI.DtmBridge.Observers
+namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.Observers
 {
     #region DtmUserInfoObserver
 

@@ -1,7 +1,7 @@
-using ZenbeFen.GenericUI.EddDataTypes;
-using ZenbeFen.GenericUI.Observers;
+using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
+using ZenbeFen.Frameworks.GenericUI.Observers;
 
-namespace ZenbeFen.GenericUI.DtmBridge.Observers
+namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.Observers
 {
     #region EddAxisRefObserver
 

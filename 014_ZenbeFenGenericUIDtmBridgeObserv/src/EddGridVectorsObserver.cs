@@ -1,8 +1,8 @@
 using System;
-using ZenbeFen.GenericUI.EddDataTypes;
-using ZenbeFen.GenericUI.Observers;
+using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
+using ZenbeFen.Frameworks.GenericUI.Observers;
 
-namespace ZenbeFen.GenericUI.DtmBridge.Observers
+namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.Observers
 {
     #region EddGridVectorsObserver
     public class EddGridVectorsObserver : ObserverBridgeBase, IEddGridVectorsObserver

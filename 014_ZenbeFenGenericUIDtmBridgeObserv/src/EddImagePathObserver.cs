@@ -1,8 +1,8 @@
 using System;
 using System.Drawing;
-using ZenbeFen.GenericUI.Observers;
+using ZenbeFen.Frameworks.GenericUI.Observers;
 
-namespace ZenbeFen.GenericUI.DtmBridge.Observers
+namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.Observers
 {
     #region EddImagePathObserver
     public class EddImagePathObserver : ObserverBridgeBase, IEddImagePathObserver

@@ -1,9 +1,9 @@
 using System;
-using ZenbeFen.GenericUI.EddDataTypes;
-using ZenbeFen.GenericUI.Observers;
+using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
+using ZenbeFen.Frameworks.GenericUI.Observers;
 using CoDIA.Infrastructure.DesignByContract;
 
-namespace ZenbeFen.GenericUI.DtmBridge.Observers
+namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.Observers
 {
     #region EddStatusObserver
     // Class_Comment: The Status value of this observer is

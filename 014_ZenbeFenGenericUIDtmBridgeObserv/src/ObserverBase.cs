@@ -1,14 +1,14 @@
 using System;
 using System.ComponentModel;
 using System.Threading;
-using ZenbeFen.GenericUI.Core;
-using ZenbeFen.GenericUI.EddDataTypes;
-using ZenbeFen.GenericUI.Observers;
-using ZenbeFen.GenericUI.Presentation;
+using ZenbeFen.Frameworks.GenericUI.Core;
+using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
+using ZenbeFen.Frameworks.GenericUI.Observers;
+using ZenbeFen.Frameworks.GenericUI.Presentation;
 using CoDIA.Infrastructure.DesignByContract;
 using CoDIA.Infrastructure.Logging;
 
-namespace ZenbeFen.GenericUI.DtmBridge.Observers
+namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.Observers
 {
     #region ObserverBase
 

@@ -1,7 +1,7 @@
 using System;
-using ZenbeFen.GenericUI.Presentation;
+using ZenbeFen.Frameworks.GenericUI.Presentation;
 
-namespace ZenbeFen.GenericUI.DtmBridge.Observers
+namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.Observers
 {
     // Class_Comment_Old: Observer for Gui lock level.
     public sealed class RealDtmGuiLockLevelObserver : ObserverBase

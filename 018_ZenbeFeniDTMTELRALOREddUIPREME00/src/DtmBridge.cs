@@ -1,5 +1,5 @@
-using ZenbeFen.GenericUI.DtmBridge.GaldaVo;
-using ZenbeFen.GenericUI.Presentation;
+using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo;
+using ZenbeFen.Frameworks.GenericUI.Presentation;
 
 namespace ZenbeFen.iDTM_TELRALOR_EddUI_PRE_ME_001
 {

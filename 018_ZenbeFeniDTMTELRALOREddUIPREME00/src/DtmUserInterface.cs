@@ -2,11 +2,11 @@ using System;
 using System.Drawing;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using ZenbeFen.GenericUI.DtmBridge;
-using ZenbeFen.GenericUI.Logic.Components;
-using ZenbeFen.GenericUI.DtmBridge.GaldaVo;
-using ZenbeFen.GenericUI.Presentation.Components;
-using ZenbeFen.GenericUI.Presentation.GaldaVo;
+using ZenbeFen.Frameworks.GenericUI.DtmBridge;
+using ZenbeFen.Frameworks.GenericUI.Logic.Components;
+using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
+using ZenbeFen.Frameworks.GenericUI.Presentation.GaldaVo;
 
 namespace ZenbeFen.iDTM_TELRALOR_EddUI_PRE_ME_001
 {

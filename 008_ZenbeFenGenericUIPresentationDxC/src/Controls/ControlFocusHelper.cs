@@ -1,9 +1,9 @@
 using System;
 using System.Windows.Forms;
 using CoDIA.Infrastructure.DesignByContract;
-using ZenbeFen.GenericUI.Core;
+using ZenbeFen.Frameworks.GenericUI.Core;
 
-namespace ZenbeFen.GenericUI.Presentation.DxControls.Controls
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
 {
     /// <summary>
     /// Helper for capturing whether a control or one of its child controls has focus; can be used 

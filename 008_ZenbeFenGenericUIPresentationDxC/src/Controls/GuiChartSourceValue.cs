@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 
-namespace ZenbeFen.GenericUI.Presentation.DxControls.Controls
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
 {
   /// <summary>
   /// Represents the source of a value in the chart.

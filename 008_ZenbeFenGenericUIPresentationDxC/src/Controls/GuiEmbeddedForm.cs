@@ -1,4 +1,4 @@
-namespace ZenbeFen.GenericUI.Presentation.DxControls.Controls
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
 {
     using System.Windows.Forms;
 

@@ -1,11 +1,11 @@
-using ZenbeFen.GenericUI.Presentation.Components;
-using ZenbeFen.GenericUI.EddDataTypes;
-using ZenbeFen.GenericUI.EddEntities;
-using ZenbeFen.GenericUI.Logic.EddEntities;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
+using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
+using ZenbeFen.Frameworks.GenericUI.EddEntities;
+using ZenbeFen.Frameworks.GenericUI.Logic.EddEntities;
 using CoDIA.Infrastructure.DesignByContract;
 
 
-namespace ZenbeFen.GenericUI.Logic.Components
+namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 {
 	public class EddManagedImageItem : EddManagedEntityItem, IEddManagedImageItem
 	{

@@ -4,11 +4,11 @@ using System.Drawing;
 using System.IO;
 using CoDIA.Infrastructure.DesignByContract;
 using CoDIA.Infrastructure.Logging;
-using ZenbeFen.GenericUI.Data.Resources.GuiResources;
-using ZenbeFen.GenericUI.DtmBridge;
-using ZenbeFen.GenericUI.Presentation;
+using ZenbeFen.Frameworks.GenericUI.Data.Resources.GuiResources;
+using ZenbeFen.Frameworks.GenericUI.DtmBridge;
+using ZenbeFen.Frameworks.GenericUI.Presentation;
 
-namespace ZenbeFen.GenericUI.Logic.Components
+namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 {
   /// <summary>
   /// Supplies parameter-state icons cut from one horizontal strip of nine square icons; a failed

@@ -1,8 +1,8 @@
 using CoDIA.Infrastructure.DesignByContract;
-using ZenbeFen.GenericUI.Presentation;
-using ZenbeFen.GenericUI.Presentation.Messages;
+using ZenbeFen.Frameworks.GenericUI.Presentation;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Messages;
 
-namespace ZenbeFen.GenericUI.Logic.Components
+namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 {
   /// <summary>
   /// Passes every sent message to all registered clients through one multicast delegate.

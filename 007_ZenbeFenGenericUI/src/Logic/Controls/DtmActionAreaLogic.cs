@@ -1,15 +1,15 @@
 using System;
 using CoDIA.Infrastructure.DesignByContract;
 using CoDIA.Infrastructure.Logging;
-using ZenbeFen.GenericUI.Commands;
-using ZenbeFen.GenericUI.Core;
-using ZenbeFen.GenericUI.Data.Resources.GuiResources;
-using ZenbeFen.GenericUI.DtmDataTypes;
-using ZenbeFen.GenericUI.Logic.Components;
-using ZenbeFen.GenericUI.Presentation;
-using ZenbeFen.GenericUI.Presentation.Controls;
+using ZenbeFen.Frameworks.GenericUI.Commands;
+using ZenbeFen.Frameworks.GenericUI.Core;
+using ZenbeFen.Frameworks.GenericUI.Data.Resources.GuiResources;
+using ZenbeFen.Frameworks.GenericUI.DtmDataTypes;
+using ZenbeFen.Frameworks.GenericUI.Logic.Components;
+using ZenbeFen.Frameworks.GenericUI.Presentation;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
 
-namespace ZenbeFen.GenericUI.Logic.Controls
+namespace ZenbeFen.Frameworks.GenericUI.Logic.Controls
 {
   /// <summary>
   /// Builds the action bar: Close alone in online mode, otherwise Apply, Cancel and OK, and keeps

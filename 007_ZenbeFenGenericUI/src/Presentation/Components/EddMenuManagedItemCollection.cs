@@ -1,8 +1,8 @@
 using System;
 using System.Collections;
-using ZenbeFen.GenericUI.EddDataTypes;
+using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
 using CoDIA.Infrastructure.DesignByContract;
-namespace ZenbeFen.GenericUI.Presentation.Components
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.Components
 {
 	/// <summary>
 	/// Manages a collection of menu items.
