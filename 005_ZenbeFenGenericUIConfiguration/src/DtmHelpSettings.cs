@@ -19,8 +19,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Configuration
 
         public string GetHelpFile(HelpOrigin helpOrigin)
         {
-            // An origin whose value is outside 0..1 throws IndexOutOfRangeException.
-            return _HelpFiles[ (int)helpOrigin ];
+            // Context-sensitive help (a variable's help link) opens in the device's help file.
+            return _HelpFiles[ helpOrigin == HelpOrigin.ContextSensitiveHelp ? (int)HelpOrigin.Device : (int)helpOrigin ];
         }
 
         public HelpContextMode HelpContextMode

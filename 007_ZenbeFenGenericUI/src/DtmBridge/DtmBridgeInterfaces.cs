@@ -1,0 +1,82 @@
+using System;
+
+using ZenbeFen.Frameworks.GenericUI.Commands;
+using ZenbeFen.Frameworks.GenericUI.Configuration;
+using ZenbeFen.Frameworks.GenericUI.DtmDataTypes;
+using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
+using ZenbeFen.Frameworks.GenericUI.Observers;
+using ZenbeFen.Frameworks.GenericUI.Presentation;
+
+using CoDIA.Infrastructure.Localization;
+
+namespace ZenbeFen.Frameworks.GenericUI.DtmBridge
+{
+    /// <summary>
+    /// What the user interface reaches of the DTM through its bridge: configuration, resources,
+    /// DTM state, observers, commands and the control factory.
+    /// </summary>
+    public interface IDtmBridge : IDisposable
+    {
+        IDtmUserInterface DtmUserInterface { get; }
+        IGuiConfiguration GuiConfiguration { get; }
+        IResourceManager ResourceManager { get; }
+        IDtmInfo DtmInfo { get; }
+        IObserverManager ObserverManager { get; }
+        IEddCommandFactory EddCommandFactory { get; }
+        IDtmCommandFactory DtmCommandFactory { get; }
+        IGuiControlFactory GuiControlFactory { get; }
+        bool IsInitialized { get; }
+        bool IsDisposed { get; }
+        event EventHandler Initialized;
+        event EventHandler Disposing;
+        event EventHandler Disposed;
+    }
+
+    /// <summary>The values a bridge is started with (menus, access, layout, configuration files).</summary>
+    public interface IDtmBridgeInitSettings
+    {
+        string DtmRootMenu { get; }
+        string DtmIdentificationMenu { get; }
+        EddAccessType DtmDataAccessType { get; }
+        string GuiLayout { get; }
+        string DefaultGuiLayout { get; }
+        string DtmToolbarMenu { get; }
+        string DtmConfigurationFileName { get; }
+        string DtmConfigurationSchemaFileName { get; }
+        string DtmConfigurationPath { get; }
+        string ModulePath { get; }
+        FileLocator FileLocator { get; }
+    }
+
+    /// <summary>A plug-in module that the bridge hosts.</summary>
+    public interface IDtmPluginConnector
+    {
+        void Initialize(string pluginName, object plugin, string initString);
+        void Release();
+    }
+
+    /// <summary>A DTM function that the user interface can invoke.</summary>
+    public interface IDtmFunction
+    {
+    }
+}
+
+namespace ZenbeFen.Frameworks.GenericUI.Presentation
+{
+    /// <summary>Creates the controls and forms of the user interface.</summary>
+    public interface IGuiControlFactory
+    {
+        IEddMethodForm CreateEddMethodForm();
+        IEddEditDisplayForm CreateEddEditDisplayForm();
+    }
+
+    /// <summary>The form of an EDD method dialog.</summary>
+    public interface IEddMethodForm : IDisposable
+    {
+    }
+
+    /// <summary>The form of an EDD edit display.</summary>
+    public interface IEddEditDisplayForm : IDisposable
+    {
+    }
+}
