@@ -7,11 +7,10 @@ using CoDIA.Infrastructure.DesignByContract;
 using CoDIA.Infrastructure.Logging;
 
 using System.Globalization;
-using EddCustomStyle;
+using ZenbeFen.EddCustomStyle;
 using ZenbeFen.Frameworks.GenericUI;
 using ZenbeFen.Frameworks.GenericUI.Core;
 using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
-using ZenbeFen.Frameworks.GenericUI.EddTypes;
 using ZenbeFen.Frameworks.GenericUI.EddEntities;
 using ZenbeFen.Frameworks.GenericUI.Data.EddEntities;
 

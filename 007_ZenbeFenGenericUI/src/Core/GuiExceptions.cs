@@ -13,6 +13,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Core
     {
         public GuiArgumentException(string message) : base(message) { }
         public GuiArgumentException(string message, Exception innerException) : base(message, innerException) { }
+        public GuiArgumentException(string message, string paramName) : base(message + " (" + paramName + ")") { }
     }
 
     public class GuiInvalidOperationException : GuiException

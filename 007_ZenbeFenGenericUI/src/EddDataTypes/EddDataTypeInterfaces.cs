@@ -87,3 +87,13 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
         string NativeTypeCode { get; }
     }
 }
+
+namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
+{
+    /// <summary>A menu item that shows an entity.</summary>
+    public interface IEddEntityMenuItem : IEddMenuItem
+    {
+        IEddEntityRef EntityRef { get; }
+        EddMenuItemQualifiers MenuQualifiers { get; }
+    }
+}

@@ -45,7 +45,7 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
     public interface IEntityCalculationCallback
     {
         object ConvertToDisplayedValue(IEddVariable variable, object nativeValue);
-        object ConvertToDeviceValue(IEddVariable variable, object displayedValue);
+        object ConvertFromDisplayedValue(IEddVariable variable, object displayedValue);
     }
 
     /// <summary>

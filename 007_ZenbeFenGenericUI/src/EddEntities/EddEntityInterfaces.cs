@@ -1,7 +1,9 @@
 using System;
+using System.ComponentModel;
 
 using ZenbeFen.Frameworks.GenericUI.DtmBridge;
 using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
+using ZenbeFen.Frameworks.GenericUI.EddEntities.Properties;
 
 namespace ZenbeFen.Frameworks.GenericUI.EddEntities
 {
@@ -25,7 +27,11 @@ namespace ZenbeFen.Frameworks.GenericUI.EddEntities
         EddAccessType Access { get; }
     }
 
-    public interface IEddVariable : IEddEntity
+    /// <summary>A variable: an editable entity with all the observed properties of a parameter.</summary>
+    public interface IEddVariable : IEddEntity, IEditableObject, IEddLabelProperty, IEddHelpProperty, IEddValidityProperty,
+        IEddEntityStatusProperty, IEddRangesProperty, IEddEnumItemsProperty, IEddUnitProperty, IEddDisplayFormatProperty,
+        IEddEditFormatProperty, IEddStyleProperty, IEddStatusHelpProperty, IEddHelpLinkProperty, IEddParameterImageProperty,
+        IEddMenuQualifiersProperty, IEddNavigableEntity, IEddVariableValueProperty, IEddHandlingProperty
     {
     }
 
