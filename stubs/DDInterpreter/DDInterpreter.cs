@@ -52,6 +52,9 @@ internal sealed class DDDescription
     public DateTime CompileDate;
     public List<DDItem> Items = new List<DDItem>();
 
+    /// <summary>The collections, in their order: name and the item each member refers to.</summary>
+    public List<KeyValuePair<string, Dictionary<string, string>>> Collections = new List<KeyValuePair<string, Dictionary<string, string>>>();
+
     public static DDDescription Load(Stream file, DateTime compileDate)
     {
         XmlDocument document = new XmlDocument();
@@ -105,6 +108,15 @@ internal sealed class DDDescription
                 item.MenuItems.Add(new KeyValuePair<string, uint>(child.GetAttribute("Name"), Number(child, "Qualifier")));
             }
             description.Items.Add(item);
+        }
+        foreach (XmlElement element in root.SelectNodes("Collection"))
+        {
+            Dictionary<string, string> members = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            foreach (XmlElement member in element.SelectNodes("Member"))
+            {
+                members[member.GetAttribute("Name")] = member.GetAttribute("Item");
+            }
+            description.Collections.Add(new KeyValuePair<string, Dictionary<string, string>>(element.GetAttribute("Name"), members));
         }
         return description;
     }
@@ -280,6 +292,27 @@ public unsafe struct hCddbDevice
     {
         DDDevice device = DDDevice.Get(_device);
         return device.NativeItem(device.IndexOf(id));
+    }
+
+    /// <summary>
+    /// The name of the item that a path collection.index.member refers to: the member of the
+    /// index-th collection of that name in the description. Null if the path names none.
+    /// </summary>
+    public string GetMemberReference(string path)
+    {
+        string[] parts = path.Split('.');
+        int index;
+        string item = null;
+        if ((parts.Length == 3) && int.TryParse(parts[1], NumberStyles.None, CultureInfo.InvariantCulture, out index))
+        {
+            List<KeyValuePair<string, Dictionary<string, string>>> collections = Description.Collections.FindAll(
+                collection => string.Equals(collection.Key, parts[0], StringComparison.OrdinalIgnoreCase));
+            if (index < collections.Count)
+            {
+                collections[index].Value.TryGetValue(parts[2], out item);
+            }
+        }
+        return item;
     }
 
     /// <summary>Number of items of the description.</summary>

@@ -13,8 +13,8 @@ namespace DeviceDriver
 
         /// <summary>
         /// Resolves the reference string to the final item of both devices. A plain item name
-        /// resolves; members and elements do not, as the device descriptions have no collections
-        /// or arrays.
+        /// resolves; members and elements do not (the descriptions have no arrays, and a member of
+        /// a collection is looked up as the item it refers to, see CDataset.GetTLOId).
         /// </summary>
         /// <returns>True if the reference resolves</returns>
         public unsafe bool Recalculate()

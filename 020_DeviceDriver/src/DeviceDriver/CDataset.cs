@@ -63,17 +63,24 @@ namespace DeviceDriver
         }
 
         /// <summary>
-        /// The TLO id of a name: a DD item of the addressed device or a static text reference.
-        /// The TLO gets its data storage on the first lookup. 0 if the name is unknown.
+        /// The TLO id of a name: a DD item of the addressed device, a member of a collection
+        /// (collection.index.member: the id of the item it refers to, which may be a TLO of the
+        /// driver's own) or a static text reference. The TLO gets its data storage on the first
+        /// lookup. 0 if the name is unknown.
         /// </summary>
         public int GetTLOId(string strTLOName, Types.eOnOfflineIdx enOnOffline)
         {
             int iTLOId = 0;
+            string strReference = null;
             hCitemBase* pIB = GetDevice(enOnOffline)->GetItemByName(strTLOName);
             if (pIB != null)
             {
                 iTLOId = (int)Module.dyb(pIB);
                 AddId(iTLOId, strTLOName);
+            }
+            else if ((strReference = GetDevice(enOnOffline)->GetMemberReference(strTLOName)) != null)
+            {
+                iTLOId = _pDeviceDriver.GetTLOId(strReference);
             }
             else if (CStaticTextReference.IsStaticTextTLOName(strTLOName))
             {
