@@ -154,6 +154,15 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
         public IEddVariable VariableX { get; set; }
         public IEddVariable VariableY { get; set; }
 
+        /// <summary>Disposes the variables that give the coordinates.</summary>
+        public void Release()
+        {
+            if (VariableX != null) VariableX.Dispose();
+            if (VariableY != null) VariableY.Dispose();
+            VariableX = null;
+            VariableY = null;
+        }
+
         protected override string Key
         {
             get { return Join(X, Y, VariableX == null ? null : VariableX.EntityName, VariableY == null ? null : VariableY.EntityName); }
@@ -236,5 +245,64 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
 
         private readonly IEddEntityRef _EntityRef;
         private readonly EddMenuItemQualifiers _MenuQualifiers;
+    }
+}
+
+namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
+{
+    /// <summary>An item of a grid vector: a value, or the variable that gives it.</summary>
+    public class EddVectorItem : EddDataItem, IEddVectorItem
+    {
+        public object Value { get; set; }
+        public IEddVariable Variable { get; set; }
+
+        /// <summary>Disposes the variable that gives the value.</summary>
+        public void Release()
+        {
+            if (Variable != null) Variable.Dispose();
+            Variable = null;
+        }
+
+        protected override string Key
+        {
+            get { return Join(Value, Variable == null ? null : Variable.EntityName); }
+        }
+    }
+
+    /// <summary>A vector of a grid: its label (which a label observer may set later) and items.</summary>
+    public class EddVector : EddDataItem, IEddVector
+    {
+        public EddVector(string label, IEddVectorItem[] items)
+        {
+            _Label = label;
+            _Items = items;
+        }
+
+        public string Label { get { return _Label; } }
+        public IEddVectorItem[] Items { get { return _Items; } }
+
+        /// <summary>The name of the variable whose label this vector shows.</summary>
+        public string LabelObserverName { get; set; }
+
+        public void SetLabel(string label)
+        {
+            _Label = label;
+        }
+
+        protected override string Key
+        {
+            get
+            {
+                string[] items = new string[_Items.Length];
+                for (int i = 0; i < items.Length; i++)
+                {
+                    items[i] = _Items[i].ToString();
+                }
+                return Join(_Label, string.Join(",", items));
+            }
+        }
+
+        private string _Label;
+        private readonly IEddVectorItem[] _Items;
     }
 }

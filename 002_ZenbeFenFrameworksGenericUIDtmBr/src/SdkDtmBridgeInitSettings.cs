@@ -1,7 +1,6 @@
 using System;
 
 using ZenbeFen.Frameworks.GenericUI.Core;
-using ZenbeFen.Frameworks.GenericUI.DataAccess;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkLayer;
 using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
 
@@ -20,7 +19,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo
 		/// The key is spelled "AcessType" and must match the init string exactly as written.
 		/// </summary>
 		internal static readonly String _InitStringAcessTypeKey = "AcessType";
-		private static readonly EddAccessType _DefaultAcessType = EddAccessType.AccessTypeOnline;
+		private static readonly EddAccessType _DefaultAcessType = EddAccessType.Online;
 
 		internal static readonly String _InitStringGuiLayoutKey = "GuiLayout";
 		private static readonly String _DefaultGuiLayout = "Advanced";
@@ -66,7 +65,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo
 		public String DtmIdentificationMenu
 		{
 			// Picks the online or offline identification menu from the resolved access type.
-			get { return (DtmDataAccessType == EddAccessType.AccessTypeOnline) ? _DtmIdentificationMenuOnline : _DtmIdentificationMenuOffline; }
+			get { return (DtmDataAccessType == EddAccessType.Online) ? _DtmIdentificationMenuOnline : _DtmIdentificationMenuOffline; }
 		}
 
 		public EddAccessType DtmDataAccessType
@@ -76,7 +75,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo
 				// Any value other than "ONLINE", in any letter case, yields offline access; a
 				// missing key yields the online default.
 				if (SdkInitStringStore.ContainsKey(_InitStringAcessTypeKey))
-					return (String.Equals((SdkInitStringStore.GetValue(_InitStringAcessTypeKey).ToUpper()), "ONLINE")) ? EddAccessType.AccessTypeOnline : EddAccessType.AccessTypeOffline;
+					return (String.Equals((SdkInitStringStore.GetValue(_InitStringAcessTypeKey).ToUpper()), "ONLINE")) ? EddAccessType.Online : EddAccessType.Offline;
 				
 				return _DefaultAcessType;
 			}

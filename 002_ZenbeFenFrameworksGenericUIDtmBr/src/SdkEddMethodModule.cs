@@ -1517,7 +1517,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo
 				// "Yes; No" gives 1 = "Yes" and 2 = "No".
 				string[] lstItems = strItems.Split(';');
 				for (int i = 0; i < lstItems.Length; i++)
-					items.Add(new Data.EddDataTypes.EddEnumItem(i+1, lstItems[i].Trim(), string.Empty));
+					items.Add(new EddEnumItem(i+1, lstItems[i].Trim(), string.Empty));
 			}
 
 			if (MethodForm != null)
@@ -1544,7 +1544,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo
 				// "Zero" and 8 = "Span"; a value that is not a number makes ToUInt64 throw.
 				DbC.Assert(this, lstItems.Length % 2 == 0, "Inconsistent count of items in the MultiChoises items list!");
 				for (int i = 0; i < lstItems.Length; i+=2)
-					items.Add(new Data.EddDataTypes.EddEnumItem(System.Convert.ToUInt64(lstItems[i].Trim()), lstItems[i+1].Trim(), string.Empty));
+					items.Add(new EddEnumItem(System.Convert.ToUInt64(lstItems[i].Trim()), lstItems[i+1].Trim(), string.Empty));
 			}
 
 			if (MethodForm != null)

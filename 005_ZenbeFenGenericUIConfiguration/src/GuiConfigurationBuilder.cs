@@ -8,6 +8,7 @@ using System.Xml;
 using System.Xml.Schema;
 
 using ZenbeFen.Frameworks.GenericUI.Configuration.Common;
+using ZenbeFen.Frameworks.GenericUI.Core;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge;
 
 using CoDIA.Infrastructure.DesignByContract;

@@ -34,7 +34,11 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.Observers
 
         public bool IsDisposed { get { return _Observer.IsDisposed; } }
 
-        public void Dispose() { _Observer.Dispose(); }
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
 
         public void PerformValueChanged() { _Observer.PerformValueChanged(); }
 
@@ -65,6 +69,15 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.Observers
         #endregion
 
         #region Protected
+
+        // Disposing the wrapper disposes the wrapped observer.
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                _Observer.Dispose();
+            }
+        }
 
         // The wrapped observer.
         protected IObserver Observer

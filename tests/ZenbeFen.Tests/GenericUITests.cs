@@ -6,6 +6,7 @@ using Xunit;
 using ZenbeFen.Frameworks.GenericUI.Configuration;
 using ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge;
+using ZenbeFen.Frameworks.GenericUI.Core;
 using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
 
 namespace ZenbeFen.Tests

@@ -58,6 +58,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddEntities
             return _Parent != null ? _Parent.GetAccessType() : GetDtmBridge().GuiConfiguration.DtmSettings.RootMenuAccess;
         }
 
+        protected IDtmBridge DtmBridge { get { return GetDtmBridge(); } }
+
         public IDtmBridge GetDtmBridge()
         {
             return _DtmBridge ?? (_Parent != null ? _Parent.GetDtmBridge() : null);
@@ -194,7 +196,17 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddEntities
 
         public string Label { get { return _LabelProperty.Label; } }
         public string Style { get { return _StyleProperty.Style; } }
-        public EddAccessType Access { get { return GetAccessType(); } }
+        /// <summary>The menu's access; unset, the parent's or the configured one.</summary>
+        public EddAccessType Access
+        {
+            get { return _Access.HasValue ? _Access.Value : GetAccessType(); }
+            set { _Access = value; }
+        }
+
+        public override EddAccessType GetAccessType()
+        {
+            return _Access.HasValue ? _Access.Value : base.GetAccessType();
+        }
         public EddMenuItemQualifiers MenuQualifiers { get { return _MenuQualifiers; } }
 
         public abstract void Enter();
@@ -213,6 +225,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddEntities
         }
 
         private readonly EddMenuItemQualifiers _MenuQualifiers;
+        private EddAccessType? _Access;
         private readonly EddLabelProperty _LabelProperty;
         private readonly EddStyleProperty _StyleProperty;
     }

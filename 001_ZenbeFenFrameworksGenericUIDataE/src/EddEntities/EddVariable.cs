@@ -20,6 +20,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddEntities
             : base(entityRef.EntityName, entityRef.EntityType, parent)
         {
             _MenuQualifiers = menuQualifiers;
+            _StateMachine = new ParallelStates();
             _LabelProperty = new EddLabelProperty(this);
             _HelpProperty = new EddHelpProperty(this);
             _ValidityProperty = new EddValidityProperty(this);
@@ -40,7 +41,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddEntities
         /// <summary>Converts between the device's and the displayed value; null when none.</summary>
         public IEntityCalculationCallback EntityCalculationCallback { get; set; }
 
-        public EddMenuItemQualifiers MenuQualifiers { get { return _MenuQualifiers; } }
+        /// <summary>Raises ParallelStatesChanged when the validity, handling or status changes.</summary>
+        public IEddEntityStateMachine StateMachine { get { return _StateMachine; } }
+
+        public EddMenuItemQualifiers MenuQualifiers { get { return _MenuQualifiers; } set { _MenuQualifiers = value; } }
         public event EventHandler MenuQualifiersChanged;
 
         public string Label { get { return _LabelProperty.Label; } set { _LabelProperty.Label = value; } }
@@ -139,6 +143,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddEntities
 
         protected override void OnInitialize()
         {
+            ValidityChanged += _StateMachine.OnStateChanged;
+            HandlingChanged += _StateMachine.OnStateChanged;
+            EntityStatusChanged += _StateMachine.OnStateChanged;
             InitializeObservableProperty(_LabelProperty);
             InitializeObservableProperty(_HelpProperty);
             InitializeObservableProperty(_ValidityProperty);
@@ -175,7 +182,21 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddEntities
             DeinitializeObservableProperty(_VariableValueProperty);
         }
 
-        private readonly EddMenuItemQualifiers _MenuQualifiers;
+        private sealed class ParallelStates : IEddEntityStateMachine
+        {
+            public event EventHandler ParallelStatesChanged;
+
+            public void OnStateChanged(object sender, EventArgs e)
+            {
+                if (ParallelStatesChanged != null)
+                {
+                    ParallelStatesChanged(sender, e);
+                }
+            }
+        }
+
+        private readonly ParallelStates _StateMachine;
+        private EddMenuItemQualifiers _MenuQualifiers;
         private bool _Editing;
         private readonly EddLabelProperty _LabelProperty;
         private readonly EddHelpProperty _HelpProperty;
@@ -197,6 +218,11 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddEntities
     /// <summary>A variable of a menu.</summary>
     public class EddVariable : EddVariableBase
     {
+        public EddVariable(IEddEntityRef entityRef, IEddEntity parent)
+            : base(entityRef, EddMenuItemQualifiers.None, parent)
+        {
+        }
+
         public EddVariable(IEddEntityRef entityRef, EddMenuItemQualifiers menuQualifiers, IEddEntity parent)
             : base(entityRef, menuQualifiers, parent)
         {

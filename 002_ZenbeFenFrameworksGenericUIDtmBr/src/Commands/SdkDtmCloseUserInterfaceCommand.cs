@@ -17,8 +17,8 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Commands
 		#region GuiCommandBase Memebers
 		protected override void ExecuteImpl()
 		{
-			// Finish is not called here; completion must come from elsewhere.
 			DtmBridge.SdkManager.DestroyModule(DtmBridge.SdkModuleID);
+			Finish(GuiCommandFinishedEventArgs.Success);
 		}
 		#endregion
 	} // eof class

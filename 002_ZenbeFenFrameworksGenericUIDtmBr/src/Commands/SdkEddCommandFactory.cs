@@ -1,6 +1,5 @@
 using ZenbeFen.Frameworks.GenericUI.Commands;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkLayer;
-using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkLayer.ProviderInformaion;
 using ZenbeFen.Frameworks.GenericUI.EddEntities;
 using CoDIA.Infrastructure.DesignByContract;
 

@@ -29,6 +29,13 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Data
 
 
 		#region Constructor/Destructor
+		public SdkDtmInfo(SdkDtmBridge dtmBridge)
+		{
+			_DtmBridge = dtmBridge;
+			Initialize();
+		}
+
+
 		/// <summary>
 		/// Releases unmanaged resources and performs other cleanup operations before the <see cref="SdkDtmInfo"/> is reclaimed by garbage collection.
 		/// </summary>
@@ -147,7 +154,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Data
 
 			// The initial data source follows the root menu access setting: offline means local,
 			// anything else means the EDD server, always starting in the Online state.
-			DtmDataSourceType type = (this.DtmBridge.GuiConfiguration.DtmSettings.RootMenuAccess == GuiRootMenuAccessType.Offline) ? DtmDataSourceType.Local : DtmDataSourceType.EddServer;
+			DtmDataSourceType type = (this.DtmBridge.GuiConfiguration.DtmSettings.RootMenuAccess == EddDataTypes.EddAccessType.Offline) ? DtmDataSourceType.Local : DtmDataSourceType.EddServer;
 			this.SetDataSource(new DtmDataSourceInfo(type, DtmDataSourceState.Online));
 
 			// A missing connection state observer is only logged and does not set hasErrors,

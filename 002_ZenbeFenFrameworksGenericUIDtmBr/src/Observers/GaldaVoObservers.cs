@@ -13,7 +13,6 @@ using ZenbeFen.Frameworks.GenericUI.EddEntities;
 using ZenbeFen.Frameworks.GenericUI.Core;
 using ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes;
 using ZenbeFen.Frameworks.GenericUI.Data.EddEntities;
-using ZenbeFen.Frameworks.GenericUI.Logic.EddEntities;
 using ZenbeFen.Frameworks.GenericUI.Observers;
 
 using CoDIA.Infrastructure.DesignByContract;
@@ -613,7 +612,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
 						if (resultVectorItem.Type == enumSDKDDObjectType.SDK_DD_OBJECT_REF_VAR_NAME)
 						{
 							EddVariable resultVariable
-								= new EddVariable(new EddEntityRef(resultVectorItem.Name, EddEntityType.VARIABLE), this._ParentEntity as EddGrid);
+								= new EddVariable(new EddEntityRef(resultVectorItem.Name, EddEntityType.VARIABLE), this._ParentEntity as EddGridBase);
 
 							return resultVariable;
 						}

@@ -183,11 +183,17 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
                 case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_LabelNumber:
                 case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_Minimum:
                 case enumSDKStdAttributeObserver.sdkobsVarUnit:
+                case enumSDKStdAttributeObserver.sdkobsVarDispformat:
+                case enumSDKStdAttributeObserver.sdkobsVarEditformat:
+                case enumSDKStdAttributeObserver.sdkobsCommonHelp:
+                case enumSDKStdAttributeObserver.sdkobsCommonStyle:
                     AssingParseNativeValueMethod(ParseNativeValueToString);
                     break;
 
                 case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_Direction:
                 case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_ShowAsTime:
+                case enumSDKStdAttributeObserver.sdkobsEmphasisEmphasis:
+                case enumSDKStdAttributeObserver.sdkobsItemValid:
                     AssingParseNativeValueMethod(ParseNativeValueToBoolean);
                     break;
 
@@ -218,6 +224,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
                 case enumSDKStdAttributeObserver.sdkobsCmdAxisRef:
                 case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_YAxisRef:
                 case enumSDKStdAttributeObserver.sdkobsVarRef:
+                case enumSDKStdAttributeObserver.sdkobsImageRef:
                     AssingParseNativeValueMethod(ParseNativeValueToEddEntityRef);
                     break;
 
@@ -227,6 +234,8 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
 
                 case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_NumberOfPoints:
                 case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_Waveform_X_Repeats:
+                case enumSDKStdAttributeObserver.sdkobsProcCycletime:
+                case enumSDKStdAttributeObserver.sdkobsVarLength:
                     AssingParseNativeValueMethod(ParseNativeValueToInteger);
                     break;
 
@@ -244,7 +253,24 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
 
                 case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_MinimumNamedSize:
                 case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_NamedSize:
+                case enumSDKStdAttributeObserver.sdkobsCommonSize1:
+                case enumSDKStdAttributeObserver.sdkobsCommonSize2:
                     AssingParseNativeValueMethod(ParseNativeValueToEddSizeType);
+                    break;
+
+                // Parsed by the subclass that observes the attribute.
+                case enumSDKStdAttributeObserver.sdkobsMax:
+                case enumSDKStdAttributeObserver.sdkobsMin:
+                case enumSDKStdAttributeObserver.sdkobsVarType:
+                case enumSDKStdAttributeObserver.sdkobsVarValue:
+                case enumSDKStdAttributeObserver.sdkobsImageData:
+                case enumSDKStdAttributeObserver.sdkobsProcMenuitems:
+                case enumSDKStdAttributeObserver.sdkobsGridGridCtrl:
+                case enumSDKStdAttributeObserver.sdkobsGraphKeypoints:
+                case enumSDKStdAttributeObserver.sdkDisplayVariableData:
+                case enumSDKStdAttributeObserver.sdkDisplayVariableWaveFormType:
+                case enumSDKStdAttributeObserver.daqChartType:
+                case enumSDKStdAttributeObserver.daqUserLevel:
                     break;
 
                 case enumSDKStdAttributeObserver.enumSDKStdAttributeObserver_Legacy_Label:

@@ -7,7 +7,6 @@ using ZenbeFen.Frameworks.GenericUI.DtmBridge.Observers;
 using CoDIA.Infrastructure.DesignByContract;
 using CoDIA.Infrastructure.Logging;
 
-using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkLayer.SdkValues;
 using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
 using ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes;
 using ZenbeFen.Frameworks.GenericUI.Data.DtmDataTypes;
@@ -274,7 +273,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
             {
                 // Each bound gets its own numeric value observer under the object's access type.
                 // The pair is combined before being wrapped in the generic range observer.
-                eddObserver = new SdkAxisMinMaxObserver(this, new SdkNumericValueObserver(this, sdkObjectObserver.AccessType, SDKTYPELIBLib.enumSDKStdAttributeObserver.sdkobsMax, maxObserver, null, _SynchronizeInvokeProvider), new SdkNumericValueObserver(this, sdkObjectObserver.AccessType, SDKTYPELIBLib.enumSDKStdAttributeObserver.sdkobsMin, minObserver, null, _SynchronizeInvokeProvider));
+                eddObserver = new SdkAxisMinMaxObserver(this, new SdkNumericValueObserver(this, sdkObjectObserver.AccessType, SDKTYPELIBLib.enumSDKStdAttributeObserver.sdkobsMin, minObserver, null, _SynchronizeInvokeProvider), new SdkNumericValueObserver(this, sdkObjectObserver.AccessType, SDKTYPELIBLib.enumSDKStdAttributeObserver.sdkobsMax, maxObserver, null, _SynchronizeInvokeProvider));
                 eddObserver = new EddAxisRangeObserver(eddObserver);
             }
             return eddObserver;

@@ -150,7 +150,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
 				_TrimValue = IsVariableValueToBeTrimmed();
 
 				// Create a new value base on the new type.
-				Data.EddVariableValue eddVariableValue = CreateEddVariableValue(oldValue.NativeValue, 
+				Data::EddVariableValue eddVariableValue = CreateEddVariableValue(oldValue.NativeValue, 
 					_VariableTypeObserver.Value);
 				SetValueInternal(eddVariableValue);
 			}
@@ -164,7 +164,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
 			return trim;
 		}
 
-		private Data.EddVariableValue CreateEddVariableValue(object nativeValue, 
+		private Data::EddVariableValue CreateEddVariableValue(object nativeValue, 
 			IEddVariableType variableType)
 		{
 			bool isPassword = (variableType.TypeCode == EddVariableTypeCode.PasswordString);
@@ -179,7 +179,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
 				newNativeValue = ((String) newNativeValue).TrimEnd();
 			}
 
-			Data.EddVariableValue eddVariableValue = new Data.EddVariableValue(newNativeValue, 
+			Data::EddVariableValue eddVariableValue = new Data::EddVariableValue(newNativeValue, 
 				variableType,
 				_FormatSettings);
 

@@ -105,9 +105,10 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkLayer
 														new SDKInteractionController( moduleID, this, ( ISDKInteractionMessageMediator )pSDKManager ) :
 														new SDKInteractionController( moduleID, this ) );
 			
-			// The module registers itself as a receiver before the derived initialization runs, so
-			// messages can arrive from then on.
-			_SdkInteractionController.RegisterReceiver( moduleID, this );
+			// The module registers itself with the mediator, if there is one, before the derived
+			// initialization runs, so messages can arrive from then on.
+			if( pSDKManager is ISDKInteractionMessageMediator )
+				_SdkInteractionController.RegisterReceiver( moduleID, this );
 
 			InitializeInternal();
 		}

@@ -23,7 +23,8 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkLayer
 				settings.EditMode,
 				settings.DirectEditModeType,
 				DefaultGuiConfiguration.DefaultLanguageId,
-				GetInitSettings().DtmToolbarMenu );
+				GetInitSettings().DtmToolbarMenu,
+				settings.RootMenuStyle );
 		}
 
 		public override IPresentationSettings CreatePresentationSettings()
@@ -48,6 +49,8 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkLayer
 				presentationSettings.NavigationAreaAlwaysShowTabs,
 				presentationSettings.DisplayAreaUseTabsNavigator,
 				presentationSettings.IdentificationAreaBackColor,
+				presentationSettings.IdentificationAreaForeColor,
+				presentationSettings.IdentificationAreaLeftImageLink,
 				presentationSettings.IdentificationAreaStyle,
 				presentationSettings.IdentificationAreaRightImageLink,
 				presentationSettings.IdentificationAreaLogosDynamicVisible,

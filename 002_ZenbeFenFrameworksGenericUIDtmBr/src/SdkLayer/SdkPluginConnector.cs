@@ -1,6 +1,5 @@
 using System;
 
-using ZenbeFen.Frameworks.GenericUI.DataAccess;
 using ZenbeFen.Frameworks.GenericUI.DtmDataTypes;
 
 using CoDIA.Infrastructure.DesignByContract;

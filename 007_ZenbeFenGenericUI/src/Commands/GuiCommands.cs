@@ -47,9 +47,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Commands
     public interface IDtmShowHelpCommand : IGuiCommand { }
     public interface IDtmShowErrorMessageCommand : IGuiCommand { }
     public interface IDtmCloseUserInterfaceCommand : IGuiCommand { }
-    public interface IDtmSendModuleMessageCommand : IGuiCommand { }
     public interface IDtmFunctionInvokeCommand : IGuiCommand { }
     public interface IDtmFunctionCancelCommand : IGuiCommand { }
+    public interface IDtmSendModuleMessageCommand : IGuiCommand { }
 
     public interface IEddCommandFactory
     {

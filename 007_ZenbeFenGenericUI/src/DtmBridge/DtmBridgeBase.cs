@@ -5,6 +5,7 @@ using ZenbeFen.Frameworks.GenericUI.Commands;
 using ZenbeFen.Frameworks.GenericUI.Configuration;
 using ZenbeFen.Frameworks.GenericUI.Core;
 using ZenbeFen.Frameworks.GenericUI.DtmDataTypes;
+using ZenbeFen.Frameworks.GenericUI.GenericInterfaces.Common;
 using ZenbeFen.Frameworks.GenericUI.Observers;
 using ZenbeFen.Frameworks.GenericUI.Presentation;
 
@@ -28,7 +29,6 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge
         }
 
         public event EventHandler Initialized;
-        public event EventHandler Disposing;
         public event EventHandler Disposed;
 
         public IDtmUserInterface DtmUserInterface { get { return _DtmUserInterface; } }
@@ -61,6 +61,9 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge
 
         public bool IsInitialized { get { return _IsInitialized; } }
         public bool IsDisposed { get { return _IsDisposed; } }
+
+        /// <summary>Whether the bridge is being disposed (set by SetDisposing).</summary>
+        public bool Disposing { get { return _IsDisposing; } }
 
         /// <summary>Whether disposing the bridge also disposes its user interface.</summary>
         public virtual bool ShouldDisposeDtmUserInterface { get { return false; } }
@@ -111,17 +114,10 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge
         {
         }
 
-        /// <summary>Raises Disposing once; disposal itself follows.</summary>
+        /// <summary>Marks the bridge as being disposed; disposal itself follows.</summary>
         protected void SetDisposing()
         {
-            if (!_IsDisposing)
-            {
-                _IsDisposing = true;
-                if (Disposing != null)
-                {
-                    Disposing(this, EventArgs.Empty);
-                }
-            }
+            _IsDisposing = true;
         }
 
         protected virtual void Dispose(bool disposing)

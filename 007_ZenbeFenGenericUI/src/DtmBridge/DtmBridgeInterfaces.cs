@@ -2,8 +2,11 @@ using System;
 
 using ZenbeFen.Frameworks.GenericUI.Commands;
 using ZenbeFen.Frameworks.GenericUI.Configuration;
+using ZenbeFen.Frameworks.GenericUI.Core;
 using ZenbeFen.Frameworks.GenericUI.DtmDataTypes;
 using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
+using ZenbeFen.Frameworks.GenericUI.EddEntities;
+using ZenbeFen.Frameworks.GenericUI.GenericInterfaces.Common;
 using ZenbeFen.Frameworks.GenericUI.Observers;
 using ZenbeFen.Frameworks.GenericUI.Presentation;
 
@@ -27,9 +30,16 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge
         IGuiControlFactory GuiControlFactory { get; }
         bool IsInitialized { get; }
         bool IsDisposed { get; }
+        bool Disposing { get; }
         event EventHandler Initialized;
-        event EventHandler Disposing;
         event EventHandler Disposed;
+    }
+
+    /// <summary>A plug-in module that the bridge hosts.</summary>
+    public interface IDtmPluginConnector
+    {
+        void Initialize(string pluginName, object plugin, string initString);
+        void Release();
     }
 
     /// <summary>The values a bridge is started with (menus, access, layout, configuration files).</summary>
@@ -47,18 +57,6 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge
         string ModulePath { get; }
         FileLocator FileLocator { get; }
     }
-
-    /// <summary>A plug-in module that the bridge hosts.</summary>
-    public interface IDtmPluginConnector
-    {
-        void Initialize(string pluginName, object plugin, string initString);
-        void Release();
-    }
-
-    /// <summary>A DTM function that the user interface can invoke.</summary>
-    public interface IDtmFunction
-    {
-    }
 }
 
 namespace ZenbeFen.Frameworks.GenericUI.Presentation
@@ -70,13 +68,39 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
         IEddEditDisplayForm CreateEddEditDisplayForm();
     }
 
-    /// <summary>The form of an EDD method dialog.</summary>
+    /// <summary>The form of an EDD method dialog; the module drives it through messages.</summary>
     public interface IEddMethodForm : IDisposable
     {
+        void Initialize(ZenbeFen.Frameworks.GenericUI.Presentation.Components.IEddMethodModule methodModule);
+        void ProcessMessage(IGuiMessage message);
+        bool Visible { get; }
+        event EventHandler Disposed;
+    }
+
+    /// <summary>A form shown embedded in the display area.</summary>
+    public interface IGuiEmbeddedForm : IDisposable
+    {
+        event EventHandler Closed;
     }
 
     /// <summary>The form of an EDD edit display.</summary>
-    public interface IEddEditDisplayForm : IDisposable
+    public interface IEddEditDisplayForm : IGuiEmbeddedForm
     {
+        void Initialize(ZenbeFen.Frameworks.GenericUI.DtmBridge.IDtmBridge dtmBridge, IEddEditDisplay editDisplay);
+    }
+}
+
+namespace ZenbeFen.Frameworks.GenericUI.GenericInterfaces.Common
+{
+    /// <summary>A DTM function that the user interface can invoke.</summary>
+    public interface IDtmFunction
+    {
+    }
+
+    /// <summary>A toolbar action sent to another module, stamped with the sender's function and module.</summary>
+    public interface IGuiToolbarAction
+    {
+        int FunctionId { get; set; }
+        string ModuleId { get; set; }
     }
 }

@@ -12,12 +12,14 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmDataTypes
 
     public enum DtmUserRole { Observer, Operator, Maintenance, PlanningEngineer, Administrator, User, UserRoleRestricted }
 
-    public interface IDtmUserInfo
+    public interface IDtmUserInfo : IComparable
     {
         DtmUserRole UserRole { get; }
+        string UserName { get; }
+        bool IsOemUser { get; }
     }
 
-    public interface IDtmDataSourceInfo
+    public interface IDtmDataSourceInfo : IComparable
     {
         DtmDataSourceType DataSourceType { get; }
         DtmDataSourceState DataSourceState { get; }

@@ -24,7 +24,7 @@ namespace ZenbeFen.Frameworks.GenericUI.EddEntities
     {
         string Label { get; }
         string Style { get; }
-        EddAccessType Access { get; }
+        EddAccessType Access { get; set; }
     }
 
     /// <summary>A variable: an editable entity with all the observed properties of a parameter.</summary>
@@ -37,5 +37,19 @@ namespace ZenbeFen.Frameworks.GenericUI.EddEntities
 
     public interface IEddMethod : IEddEntity
     {
+    }
+
+    public interface IEddEditDisplay : IEddEntity
+    {
+    }
+
+    public interface IEddChart : IEddEntity
+    {
+    }
+
+    /// <summary>The states of an entity that hold in parallel (valid, visible, read-only, enabled).</summary>
+    public interface IEddEntityStateMachine
+    {
+        event EventHandler ParallelStatesChanged;
     }
 }

@@ -122,7 +122,7 @@ namespace ZenbeFen.Frameworks.GenericUI.EddEntities.Properties
 
     public interface IEddMenuQualifiersProperty
     {
-        EddMenuItemQualifiers MenuQualifiers { get; }
+        EddMenuItemQualifiers MenuQualifiers { get; set; }
         event EventHandler MenuQualifiersChanged;
     }
 

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace ZenbeFen.Frameworks.GenericUI.Configuration
+namespace ZenbeFen.Frameworks.GenericUI.Core
 {
     /// <summary>
     /// Finds a file by name in a list of folders, in their order.

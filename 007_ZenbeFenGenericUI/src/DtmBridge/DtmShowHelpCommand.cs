@@ -4,9 +4,9 @@ using System.Windows.Forms;
 
 using ZenbeFen.Frameworks.GenericUI.Configuration;
 using ZenbeFen.Frameworks.GenericUI.Core;
-using ZenbeFen.Frameworks.GenericUI.DtmBridge;
+using ZenbeFen.Frameworks.GenericUI.Commands;
 
-namespace ZenbeFen.Frameworks.GenericUI.Commands
+namespace ZenbeFen.Frameworks.GenericUI.DtmBridge
 {
     /// <summary>
     /// Opens the help file that the configuration names for the origin, at the context's keyword
