@@ -6,6 +6,7 @@ using Xunit;
 using ZenbeFen.Frameworks.GenericUI.Configuration;
 using ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge;
+using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkLayer;
 using ZenbeFen.Frameworks.GenericUI.Core;
 using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
 
@@ -39,6 +40,16 @@ namespace ZenbeFen.Tests
             IEddVariableValue parsed = new EddVariableValue(christmas, EddVariableType.Date, EddVariableValueFormatSettings.Default)
                 .Convert.ToNativeValue(new DateTime(2027, 1, 2).ToString("d", CultureInfo.CurrentCulture), null);
             Assert.Equal(2u << 16 | 1u << 8 | 127u, parsed.NativeValue);
+        }
+
+        [Fact]
+        public void InitStringKeepsEscapedPipesInValues()
+        {
+            SdkInitStringStore store = new SdkInitStringStore("RootMenu=Setup||Output|AcessType=Online|GuiLayout=a||||b");
+            Assert.Equal("Setup|Output", store.GetValue("RootMenu"));
+            Assert.Equal("Online", store.GetValue("AcessType"));
+            Assert.Equal("a||b", store.GetValue("GuiLayout"));
+            Assert.False(store.ContainsKey("ToolbarMenu"));
         }
 
         private class InitSettings : IDtmBridgeInitSettings
