@@ -1,9 +1,9 @@
-using System.Collections;
 using SDKTYPELIBLib;
 using SDKTYPELIBLib.Extension;
 using SDKTYPELIBLib.Extension.InterModuleCommunication;
 using SDKTYPELIBLib.Extension.InterModuleCommunication.CommonMessages;
 using SDKTYPELIBLib.Extension.Localization;
+using XPComponent.DDSDK1Manager;
 using Xunit;
 
 namespace ZenbeFen.Tests
@@ -13,29 +13,6 @@ namespace ZenbeFen.Tests
     /// </summary>
     public class SdkExtensionTests : ISDKInteractionClient
     {
-        /// <summary>
-        /// Hands each message to the receiver registered under its target, as the SDK host does.
-        /// </summary>
-        private class Mediator : ISDKInteractionMessageMediator
-        {
-            public readonly Hashtable Receivers = new Hashtable();
-
-            public void SendMessage(ISDKInteractionMessage message)
-            {
-                ((ISDKInteractionMessageReceiver)Receivers[message.TargetModuleId]).ReceiveMessage(message);
-            }
-
-            public void RegisterReceiver(string moduleId, ISDKInteractionMessageReceiver receiver)
-            {
-                Receivers[moduleId] = receiver;
-            }
-
-            public void UnregisterReceiver(string moduleId)
-            {
-                Receivers.Remove(moduleId);
-            }
-        }
-
         private string _received;
 
         public bool ReceiveMessage(string senderModuleId, bool broadcastMessage, string messageName, object messageData,
@@ -48,11 +25,15 @@ namespace ZenbeFen.Tests
         }
 
         [Fact]
-        public void MessageReachesTheTargetModuleAndItsAnswerComesBack()
+        public void MessageReachesTheTargetModuleThroughTheSdkManagerUntilItIsUnregistered()
         {
-            Mediator mediator = new Mediator();
+            DDSDKManager mediator = new DDSDKManager();
             SDKInteractionController sender = new SDKInteractionController("Dtm", mediator);
-            mediator.RegisterReceiver("Plugin", new SDKInteractionController("Plugin", this, mediator));
+            SDKInteractionController plugin = new SDKInteractionController("Plugin", this, mediator);
+            // A module that receives through the plug-in's controller.
+            SDKInteractionMultiplexer module = new SDKInteractionMultiplexer("Plugin");
+            module.AddModule(plugin);
+            plugin.RegisterReceiver("Plugin", module);
             SdkCompletedAsyncStatus status = new SdkCompletedAsyncStatus();
 
             sender.SendMessage("Plugin", new GuiNavigationRequest("Setup/Output"), status);
@@ -60,6 +41,12 @@ namespace ZenbeFen.Tests
 
             Assert.Equal("Dtm:GuiNavigationRequest:Setup/Output", _received);
             Assert.Equal("opened", status.Result);
+
+            // The controller unregisters with the module's instance id.
+            plugin.UnregisterReceiver("Plugin", module);
+            _received = null;
+            sender.SendMessage("Plugin", new GuiNavigationRequest("Setup/Output"), new SdkCompletedAsyncStatus());
+            Assert.Null(_received);
         }
 
         [Fact]

@@ -1,0 +1,246 @@
+// Part of the stand-in for the vendor's SDK manager component (XPComponent.DDSDK1Manager, see
+// DDSDKManager.cs): the object ids and attribute observers it hands to the modules, over the
+// device driver's TLO table and observe API.
+using System.Collections;
+using System.Threading;
+using DeviceDriverAccess;
+using SDKTYPELIBLib;
+using Types;
+
+namespace XPComponent.DDSDK1Manager
+{
+    /// <summary>
+    /// A TLO of the driver, with the dataset it is addressed in.
+    /// </summary>
+    internal sealed class DDObjectID : ISDKDDObjectID
+    {
+        public DDObjectID(enumSDKAccessType accessMode, int id)
+        {
+            AccessMode = accessMode;
+            ID = id;
+        }
+
+        public enumSDKAccessType AccessMode { get; set; }
+
+        public int ID { get; set; }
+    }
+
+    /// <summary>
+    /// Hands out the observers of the standard attributes of one object that the driver answers.
+    /// </summary>
+    internal sealed class DDObjectObserver : ISDKObjectObserver
+    {
+        private readonly IDeviceDriver _driver;
+        private readonly ISDKDDObjectID _id;
+
+        public DDObjectObserver(IDeviceDriver driver, ISDKDDObjectID id)
+        {
+            _driver = driver;
+            _id = id;
+        }
+
+        /// <summary>
+        /// An observer of the driver's attribute that holds the standard attribute; null for one the
+        /// driver has not.
+        /// </summary>
+        public ISDKObserver GetStdAttributeObserver(enumSDKStdAttributeObserver idStdAttributeObserver)
+        {
+            int attribute;
+            switch (idStdAttributeObserver)
+            {
+                case enumSDKStdAttributeObserver.sdkobsVarValue:
+                case enumSDKStdAttributeObserver.sdkobsProcMenuitems:
+                    attribute = (int)eTLOAttributes.attrValue;
+                    break;
+                case enumSDKStdAttributeObserver.sdkobsCommonLabel:
+                    attribute = (int)eTLOAttributes.attrLabel;
+                    break;
+                case enumSDKStdAttributeObserver.sdkobsCommonHelp:
+                    attribute = (int)eTLOAttributes.attrToolTip;
+                    break;
+                case enumSDKStdAttributeObserver.sdkobsVarUnit:
+                    attribute = (int)eTLOAttributes.attrFormat;
+                    break;
+                case enumSDKStdAttributeObserver.sdkobsVarHandlingflag:
+                case enumSDKStdAttributeObserver.SDKStdAttributeObserverValueAvailability:
+                    attribute = (int)eTLOAttributes.attrHandling;
+                    break;
+                case enumSDKStdAttributeObserver.sdkobsVarEnumitems:
+                case enumSDKStdAttributeObserver.SDKStdAttributeObserverLabelsHintsMask:
+                    attribute = (int)eTLOAttributes.attrRange;
+                    break;
+                case enumSDKStdAttributeObserver.sdkobsItemValid:
+                case enumSDKStdAttributeObserver.sdkobsVarState:
+                case enumSDKStdAttributeObserver.SDKStdAttributeObserverValueValidity:
+                    // The validity of the value.
+                    attribute = 14;
+                    break;
+                default:
+                    return null;
+            }
+            return new DDAttributeObserver(_driver, _id, (short)attribute, idStdAttributeObserver);
+        }
+
+        /// <summary>
+        /// The driver has no attributes by name.
+        /// </summary>
+        public ISDKObserver GetAttributeObserver(string strProgID)
+        {
+            return null;
+        }
+    }
+
+    /// <summary>
+    /// Observes one attribute through the driver for each attached client and calls the client's
+    /// Update with its cookie, the current value and each change, on the thread that attached
+    /// (through its synchronization context; without one on a pool thread).
+    /// </summary>
+    internal sealed class DDAttributeObserver : ISDKObserver
+    {
+        private static int _lastHandle;
+
+        private readonly IDeviceDriver _driver;
+        private readonly int _attributeId;
+        private readonly eOnOfflineIdx _dataset;
+        private readonly enumSDKStdAttributeObserver _attribute;
+        private readonly Hashtable _clients = Hashtable.Synchronized(new Hashtable());
+
+        private sealed class Client
+        {
+            public tObserverCallBack Observer;
+            public bool Enabled;
+        }
+
+        public DDAttributeObserver(IDeviceDriver driver, ISDKDDObjectID id, short attribute, enumSDKStdAttributeObserver stdAttribute)
+        {
+            _driver = driver;
+            _attributeId = driver.GetTLOAttributeId((short)id.ID, attribute);
+            _dataset = DDProcessing.Dataset(id);
+            _attribute = stdAttribute;
+        }
+
+        public int Attach(int hClient, ISDKObserverCallback pCallback)
+        {
+            int handle = Interlocked.Increment(ref _lastHandle);
+            SynchronizationContext context = SynchronizationContext.Current;
+            Client client = new Client();
+            client.Observer = delegate(IAttributeValueBase value, tAttributeFlags attributeFlags, tParamFlags paramFlags, int attr, eOnOfflineIdx dataset)
+            {
+                DDSDKManager.Post(context, delegate
+                {
+                    if (client.Enabled)
+                    {
+                        pCallback.Update(hClient, Native(value));
+                    }
+                });
+            };
+            _clients[handle] = client;
+            return handle;
+        }
+
+        public void Enable(int hObserver)
+        {
+            Client client = (Client)_clients[hObserver];
+            if (client != null && !client.Enabled)
+            {
+                tAttributeFlags attributeFlags;
+                tParamFlags paramFlags;
+                client.Enabled = true;
+                _driver.StartObserve(_attributeId, _dataset, client.Observer, out attributeFlags, out paramFlags);
+            }
+        }
+
+        public void Disable(int hObserver)
+        {
+            Client client = (Client)_clients[hObserver];
+            if (client != null && client.Enabled)
+            {
+                client.Enabled = false;
+                _driver.StopObserve(_attributeId, _dataset, client.Observer);
+            }
+        }
+
+        public void Detach(int hObserver)
+        {
+            Disable(hObserver);
+            _clients.Remove(hObserver);
+        }
+
+        /// <summary>
+        /// The value as the SDK gives it: the plain value (text, number, flag), the handling flags,
+        /// a menu's entries (name, qualifiers, item type) and an enumeration's entries (value,
+        /// label, help) as two-dimensional arrays, and the status of a value.
+        /// </summary>
+        private object Native(IAttributeValueBase value)
+        {
+            if (value == null)
+            {
+                return null;
+            }
+            switch (_attribute)
+            {
+                case enumSDKStdAttributeObserver.sdkobsProcMenuitems:
+                    return MenuItems((IAttrValueMenuItems)value);
+                case enumSDKStdAttributeObserver.sdkobsVarEnumitems:
+                case enumSDKStdAttributeObserver.SDKStdAttributeObserverLabelsHintsMask:
+                    return (value is IAttrValueEnumList) ? EnumItems((IAttrValueEnumList)value) : null;
+                case enumSDKStdAttributeObserver.sdkobsVarHandlingflag:
+                    return (int)((IAttrValueHandling)value).GetValue();
+                case enumSDKStdAttributeObserver.SDKStdAttributeObserverValueAvailability:
+                    return (((IAttrValueHandling)value).GetValue() & eHandling.Read) != 0;
+                case enumSDKStdAttributeObserver.sdkobsVarState:
+                    return (int)(((IAttrValueBoolean)value).GetValue()
+                        ? enumSDKObserverStatusType.enumSDKObserverStatusType_Valid : enumSDKObserverStatusType.enumSDKObserverStatusType_Obsolete);
+            }
+            if (value is IAttrValueStringId)
+            {
+                return ((IAttrValueStringId)value).GetValue();
+            }
+            if (value is IParamValueString)
+            {
+                return ((IParamValueString)value).GetValueString();
+            }
+            return (value is IAttrValueSingleValueBase) ? ((IAttrValueSingleValueBase)value).GetValueAnyType() : null;
+        }
+
+        private object[,] MenuItems(IAttrValueMenuItems items)
+        {
+            object[,] result = new object[items.GetItemCount(), 3];
+            for (ushort i = 0; i < items.GetItemCount(); i++)
+            {
+                eMenuItemQualifier qualifier = items.GetItemAttribute_Qualifier(i);
+                bool readOnly = ((qualifier & eMenuItemQualifier.MENU_ITEM_ReadOnly) != 0)
+                    || ((qualifier & (eMenuItemQualifier.MENU_ITEM_Display | eMenuItemQualifier.MENU_ITEM_Edit)) == eMenuItemQualifier.MENU_ITEM_Display);
+                result[i, 0] = items.GetItemAttribute_Name(i);
+                result[i, 1] = (int)(readOnly ? enumSDKDDMenuItemQualifiers.enumSDK_MENU_ITEM_QUALIFIERS_READONLY : enumSDKDDMenuItemQualifiers.enumSDK_MENU_ITEM_QUALIFIERS_NONE);
+                result[i, 2] = (int)((items.GetItemAttribute_Kind(i) == eTLOKind.TLO_MENU_REF)
+                    ? enumSDKDDMenuItemType.enumSDK_DDMIT_MENU : enumSDKDDMenuItemType.enumSDKDDMenuItemType_Variable);
+            }
+            return result;
+        }
+
+        private object[,] EnumItems(IAttrValueEnumList items)
+        {
+            object[,] result = new object[items.GetItemCount(), 3];
+            for (ushort i = 0; i < items.GetItemCount(); i++)
+            {
+                result[i, 0] = (uint)items.GetItem_Value(i);
+                result[i, 1] = Text(items.GetItem_Label(i));
+                result[i, 2] = Text(items.GetItem_Help(i));
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The text that the driver publishes under an attribute id; empty for none (0).
+        /// </summary>
+        private string Text(int attributeId)
+        {
+            tAttributeFlags attributeFlags;
+            tParamFlags paramFlags;
+            IAttrValueStringId text = (attributeId != 0)
+                ? _driver.TriggerObserve(attributeId, _dataset, out attributeFlags, out paramFlags) as IAttrValueStringId : null;
+            return (text != null) ? text.GetValue() : string.Empty;
+        }
+    }
+}
