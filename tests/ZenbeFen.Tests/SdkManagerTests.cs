@@ -24,6 +24,7 @@ namespace ZenbeFen.Tests
         private readonly DeviceDriver.CDeviceDriver _proxy;
         private readonly ArrayList _updates = ArrayList.Synchronized(new ArrayList());
         private readonly ArrayList _threads = ArrayList.Synchronized(new ArrayList());
+        private readonly Hashtable _values = Hashtable.Synchronized(new Hashtable());
 
         public SdkManagerTests()
         {
@@ -47,6 +48,7 @@ namespace ZenbeFen.Tests
         public void Update(int hObserver, object varNewValue)
         {
             _updates.Add(hObserver + "=" + Convert.ToString(varNewValue, CultureInfo.InvariantCulture));
+            _values[hObserver] = varNewValue;
             _threads.Add(Thread.CurrentThread.ManagedThreadId);
         }
 
@@ -86,9 +88,10 @@ namespace ZenbeFen.Tests
             return id;
         }
 
-        private void Observe(enumSDKAccessType access, string name, int cookie)
+        private void Observe(enumSDKAccessType access, string name, int cookie,
+            enumSDKStdAttributeObserver attribute = enumSDKStdAttributeObserver.sdkobsVarValue)
         {
-            ISDKObserver observer = _manager.GetObjectObserver(Id(access, name)).GetStdAttributeObserver(enumSDKStdAttributeObserver.sdkobsVarValue);
+            ISDKObserver observer = _manager.GetObjectObserver(Id(access, name)).GetStdAttributeObserver(attribute);
             observer.Enable(observer.Attach(cookie, this));
         }
 
@@ -116,6 +119,27 @@ namespace ZenbeFen.Tests
                 WaitForUpdate("42=20.5");
                 Assert.Equal(new object[] { "42=10", "42=20.5" }, _updates.ToArray());
                 Assert.All(_threads.ToArray(), thread => Assert.Equal(Thread.CurrentThread.ManagedThreadId, thread));
+            });
+        }
+
+        [Fact]
+        public void MenuItemsAndEnumerationComeAsTables()
+        {
+            OnFrameThread(() =>
+            {
+                Observe(enumSDKAccessType.sdkaccessOfflineDD, "_DA_ROOT_MENU", 1, enumSDKStdAttributeObserver.sdkobsProcMenuitems);
+                Observe(enumSDKAccessType.sdkaccessOfflineDD, "TRANSFER_FUNCTION", 2, enumSDKStdAttributeObserver.sdkobsVarEnumitems);
+                ProxyChainTests.WaitUntil(() =>
+                {
+                    Application.DoEvents();
+                    return _values.Count == 2;
+                });
+                // Name, qualifiers (display only: read-only) and item type of each entry.
+                object[,] items = (object[,])_values[1];
+                Assert.Equal(new object[] { "PV", 1, 0, "UPPER_RANGE", 0, 0 }, new object[] { items[0, 0], items[0, 1], items[0, 2], items[1, 0], items[1, 1], items[1, 2] });
+                Assert.Equal("zero_trim", items[items.GetLength(0) - 1, 0]);
+                // Value, label and help of each entry.
+                Assert.Equal(new object[,] { { 0u, "Linear", "" }, { 1u, "Square root", "" } }, (object[,])_values[2]);
             });
         }
 
