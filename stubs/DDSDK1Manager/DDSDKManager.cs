@@ -268,16 +268,22 @@ namespace XPComponent.DDSDK1Manager
         #region ISDKInteractionMessageMediator
 
         /// <summary>
-        /// Hands the message to each receiver registered under its target module id.
+        /// Hands the message to each receiver registered under its target module id; when none
+        /// takes it, its status ends as failed.
         /// </summary>
         public void SendMessage(ISDKInteractionMessage message)
         {
+            bool received = false;
             foreach (DictionaryEntry receiver in _receivers.ToArray())
             {
                 if (ModuleIdOf((string)receiver.Key) == message.TargetModuleId)
                 {
-                    ((ISDKInteractionMessageReceiver)receiver.Value).ReceiveMessage(message);
+                    received |= ((ISDKInteractionMessageReceiver)receiver.Value).ReceiveMessage(message);
                 }
+            }
+            if (!received && message.AsyncStatus != null)
+            {
+                message.AsyncStatus.Status = enumSDKAsyncStatus.SDKAsyncStatusFailed;
             }
         }
 

@@ -45,8 +45,10 @@ namespace ZenbeFen.Tests
             // The controller unregisters with the module's instance id.
             plugin.UnregisterReceiver("Plugin", module);
             _received = null;
-            sender.SendMessage("Plugin", new GuiNavigationRequest("Setup/Output"), new SdkCompletedAsyncStatus());
+            status = new SdkCompletedAsyncStatus();
+            sender.SendMessage("Plugin", new GuiNavigationRequest("Setup/Output"), status);
             Assert.Null(_received);
+            Assert.Equal(enumSDKAsyncStatus.SDKAsyncStatusFailed, status.Status);
         }
 
         [Fact]
