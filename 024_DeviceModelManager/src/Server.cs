@@ -677,12 +677,14 @@ namespace DeviceModelManager
         }
 
         /// <summary>
-        /// Always sends the instance shutdown. When it was the host's last instance, the host is
-        /// marked as shutting down first, so that its later disconnect is not logged as unexpected.
+        /// Always sends the instance shutdown. When it was the host's last instance and no instance
+        /// is being started on it, the host is marked as shutting down first, so that its later
+        /// disconnect is not logged as unexpected.
         /// </summary>
         private void ShutDownDeviceDriver(DDHostProcess hostProcess, int ddId)
         {
-            bool lastProxy = hostProcess.RemoveDdInstance(ddId);
+            bool lastProxy = hostProcess.RemoveDdInstance(ddId)
+                && ((_bindState != BindState.StartDdInstance) || (_startingProxy.HostProcess != hostProcess));
             _dmmServer.Send(new ShutDownDeviceDriver(ddId), hostProcess.ConnectionId);
             if (lastProxy)
             {

@@ -268,12 +268,13 @@ namespace DeviceDriverHost
         private void OnDdShutDown(int ddId)
         {
             // The remote side is told first, and the host is removed afterwards. RemoveHost does
-            // nothing when the id is already gone.
+            // nothing when the id is already gone. While the service is connected it decides when
+            // the process ends (ShutDownHostProcess), since it may be starting a new driver here.
             _dmmClient.Send(new DeviceDriverFinished(ddId));
             RemoveHost(ddId);
             lock (_lock)
             {
-                if (_ddHosts.Count == 0)
+                if (_disconnected && (_ddHosts.Count == 0))
                 {
                     _waitForShutDown.Set();
                 }

@@ -34,12 +34,11 @@ namespace ZenbeFen.Tests
         }
 
         /// <summary>
-        /// Closes the proxy and waits until its host has ended, as when a DTM is closed and opened.
+        /// Closes the proxy and loads a new one at once, as when a DTM is closed and opened.
         /// </summary>
         private void ReloadProxy()
         {
             _proxy.Disconnect();
-            ProxyChainTests.WaitUntil(() => ProxyChainTests.HostProcesses() == 0);
             LoadProxy();
         }
 

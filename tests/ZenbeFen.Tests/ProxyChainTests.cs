@@ -150,6 +150,23 @@ namespace ZenbeFen.Tests
         }
 
         [Fact]
+        public void ProxyReopenedAtOnceGetsItsDriver()
+        {
+            StartManager();
+            TestSdkManager sdk = new TestSdkManager();
+            DeviceDriver.CDeviceDriver proxy = LoadProxy(sdk);
+            for (int round = 0; round < 5; round++)
+            {
+                // Closed and opened again without waiting for the old host to end.
+                proxy.Disconnect();
+                proxy = LoadProxy(sdk);
+                Assert.True(Errors(sdk) == "", Errors(sdk));
+                Assert.Equal(1, proxy.GetTLOId("PV"));
+            }
+            proxy.Disconnect();
+        }
+
+        [Fact]
         public void HostAtItsInstanceLimitIsNotReused()
         {
             TestSettings.Write(Config.DmmRegistryKeyHostLimitDeviceDriverInstances, 1);
