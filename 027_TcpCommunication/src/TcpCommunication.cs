@@ -273,6 +273,9 @@ internal class TcpCommunication
 	private void ReceiveCallback(IAsyncResult asyncResult)
 	{
 		byte[][] receivedMessages = null;
+		// ShutDown raises the state change to the owner, which may wait for a lock held by a
+		// sender that itself waits for _syncLock; so it runs after _syncLock is left.
+		bool shutDown = false;
 
 		lock(_syncLock)
 		{
@@ -288,17 +291,17 @@ internal class TcpCommunication
 					}
 					else
 					{
-						ShutDown();
+						shutDown = true;
 					}
 				}
 				catch (SocketException)
 				{
-					ShutDown();
+					shutDown = true;
 
 				}
 				catch (Exception)
 				{
-					ShutDown();
+					shutDown = true;
 				}
 			}
 			if ((_running) && (receivedMessages != null))
@@ -308,6 +311,10 @@ internal class TcpCommunication
 					EnqueueReceivedMessage(receivedMessage);
 				}
 			}
+		}
+		if (shutDown)
+		{
+			ShutDown();
 		}
 		lock (_receivedImmediateMessageQueue)
 		{
