@@ -62,22 +62,39 @@ namespace ZenbeFen.Tests
         }
 
         /// <summary>
-        /// Counts the running host processes.
+        /// The ids of the running hosts started from the test's catalogue.
         /// </summary>
-        public static int HostProcesses()
+        public static int[] HostProcesses()
         {
-            return Processes("Zalrino.DeviceModelServer.exe");
+            return Processes(Catalog);
         }
 
-        private static int Processes(string program)
+        /// <summary>
+        /// The ids of the running processes whose command line names the given path, so that
+        /// programs of other catalogues and folders are left alone.
+        /// </summary>
+        private static int[] Processes(string path)
         {
-            System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo("pgrep", "-fc " + program);
+            System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo("pgrep", "-f \"" + path + "\"");
             start.UseShellExecute = false;
             start.RedirectStandardOutput = true;
             System.Diagnostics.Process pgrep = System.Diagnostics.Process.Start(start);
-            string count = pgrep.StandardOutput.ReadToEnd().Trim();
+            string ids = pgrep.StandardOutput.ReadToEnd();
             pgrep.WaitForExit();
-            return int.Parse(count);
+            return ids.Split(new char[] { '\n' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
+        }
+
+        /// <summary>
+        /// Ends the processes by their ids and waits until none of them runs.
+        /// </summary>
+        private static void End(Func<int[]> processes)
+        {
+            int[] ids = processes();
+            if (ids.Length > 0)
+            {
+                System.Diagnostics.Process.Start("kill", string.Join(" ", ids)).WaitForExit();
+            }
+            WaitUntil(() => processes().Length == 0);
         }
 
         internal static void WaitUntil(Func<bool> condition)
@@ -105,8 +122,7 @@ namespace ZenbeFen.Tests
 
         public void Dispose()
         {
-            System.Diagnostics.Process.Start("pkill", "-f Zalrino.DeviceModelServer.exe").WaitForExit();
-            WaitUntil(() => HostProcesses() == 0);
+            End(HostProcesses);
             if (_server != null)
             {
                 _server.Stop();
@@ -138,14 +154,14 @@ namespace ZenbeFen.Tests
             DeviceDriver.CDeviceDriver second = LoadProxy(sdk);
             Assert.Equal("", Errors(sdk));
             Assert.Equal(Server.ServerUsage.Busy, _usage);
-            Assert.Equal(1, HostProcesses());
+            Assert.Equal(1, HostProcesses().Length);
             Assert.Equal("TLO_UserLevel", first.GetTLOName(first.GetTLOId("TLO_UserLevel")));
             Assert.Equal("TLO_UserLevel", second.GetTLOName(second.GetTLOId("TLO_UserLevel")));
 
             first.Disconnect();
-            Assert.Equal(1, HostProcesses());
+            Assert.Equal(1, HostProcesses().Length);
             second.Disconnect();
-            WaitUntil(() => HostProcesses() == 0);
+            WaitUntil(() => HostProcesses().Length == 0);
             WaitUntil(() => _usage == Server.ServerUsage.Idle);
         }
 
@@ -175,10 +191,10 @@ namespace ZenbeFen.Tests
             DeviceDriver.CDeviceDriver first = LoadProxy(sdk);
             DeviceDriver.CDeviceDriver second = LoadProxy(sdk);
             Assert.Equal("", Errors(sdk));
-            Assert.Equal(2, HostProcesses());
+            Assert.Equal(2, HostProcesses().Length);
             first.Disconnect();
             second.Disconnect();
-            WaitUntil(() => HostProcesses() == 0);
+            WaitUntil(() => HostProcesses().Length == 0);
         }
 
         [Fact]
@@ -188,8 +204,7 @@ namespace ZenbeFen.Tests
             TestSdkManager sdk = new TestSdkManager();
             DeviceDriver.CDeviceDriver proxy = LoadProxy(sdk);
             Assert.NotEqual(0, proxy.GetTLOId("UPPER_RANGE"));
-            System.Diagnostics.Process.Start("pkill", "-f Zalrino.DeviceModelServer.exe").WaitForExit();
-            WaitUntil(() => HostProcesses() == 0);
+            End(HostProcesses);
             Assert.Equal(0, proxy.GetTLOId("PV"));
             Assert.Equal(0u, proxy.DeviceTypeId);
             Assert.Equal(eTLOKind.Unknown, proxy.GetTLOKind(1));
@@ -198,8 +213,8 @@ namespace ZenbeFen.Tests
         [Fact]
         public void ProxyStartsTheManagerWhenNoneAnswers()
         {
-            TestSettings.Write(DMMCommunication.Config.DmmRegistryKeyInstallPath,
-                Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Zyntron.DeviceModelManager.exe"));
+            string manager = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Zyntron.DeviceModelManager.exe");
+            TestSettings.Write(DMMCommunication.Config.DmmRegistryKeyInstallPath, manager);
             try
             {
                 TestSdkManager sdk = new TestSdkManager();
@@ -209,8 +224,7 @@ namespace ZenbeFen.Tests
             }
             finally
             {
-                System.Diagnostics.Process.Start("pkill", "-f Zyntron.DeviceModelManager.exe").WaitForExit();
-                WaitUntil(() => Processes("Zyntron.DeviceModelManager.exe") == 0);
+                End(() => Processes(manager));
             }
         }
 
