@@ -129,10 +129,17 @@ namespace DDFDTFrameWork
    		/// </summary>
    		private static void execPerformUpload(object o)
 		{
+			CallUpDownloadContainer container = (CallUpDownloadContainer) o;
+			bool bSuccessful = false;
 			try
 			{
-				CallUpDownloadContainer container = (CallUpDownloadContainer) o;
-				bool bSuccessful = container.GetDeviceDriver().PerformUploadFromDevice();
+				bSuccessful = container.GetDeviceDriver().PerformUploadFromDevice();
+            }
+			catch (Exception)
+			{
+				// An exception is shown in a dialog and the upload ends as failed.
+				System.Windows.Forms.MessageBox.Show("The iDTM TELRALOR is not working anymore. Please restart the iDTM.","iDTM TELRALOR fatal exception");
+			}
                 lock (container.CommModule._UploadDownloadSyncObject)
                 {
                     // After a cancel the result is not reported, because the host ignores results
@@ -146,13 +153,6 @@ namespace DDFDTFrameWork
                     container.CommModule._UploadDownloadCancelled = false;
                     container.CommModule._UploadDownloadActive = false;
                 }
-            }
-			catch (Exception)
-			{
-				// Any exception ends in a dialog only. The flags stay as they were and no finished
-				// event is raised.
-				System.Windows.Forms.MessageBox.Show("The iDTM TELRALOR is not working anymore. Please restart the iDTM.","iDTM TELRALOR fatal exception");
-			}
 		}
    		
         /// <summary>
@@ -184,10 +184,16 @@ namespace DDFDTFrameWork
         /// <param name="o"></param>
 		private static void execPerformDownload(object o)
 		{
+			CallUpDownloadContainer container = (CallUpDownloadContainer) o;
+			bool bSuccessful = false;
 			try
 			{
-				CallUpDownloadContainer container = (CallUpDownloadContainer) o;
-				bool bSuccessful = container.GetDeviceDriver().PerformDownloadToDevice();
+				bSuccessful = container.GetDeviceDriver().PerformDownloadToDevice();
+            }
+			catch (Exception)
+			{
+				System.Windows.Forms.MessageBox.Show("The iDTM TELRALOR is not working anymore. Please restart the iDTM.","iDTM TELRALOR fatal exception");
+			}
                 lock (container.CommModule._UploadDownloadSyncObject)
                 {
                     // A cancelled download reports nothing, matching the upload path.
@@ -198,11 +204,6 @@ namespace DDFDTFrameWork
                     container.CommModule._UploadDownloadCancelled = false;
                     container.CommModule._UploadDownloadActive = false;
                 }
-            }
-			catch (Exception)
-			{
-				System.Windows.Forms.MessageBox.Show("The iDTM TELRALOR is not working anymore. Please restart the iDTM.","iDTM TELRALOR fatal exception");
-			}
 		}
         #endregion
 
@@ -284,9 +285,8 @@ namespace DDFDTFrameWork
                 return;
 			}	
 
-			// The index reads below assume at least 9 bytes, apart from the bytes 17 and 18 read
-			// in one branch.
-			if ((hInfo.DataResponse == null) ||(hInfo.DataResponse.Length <= 8))
+			// The index reads below need at least 9 bytes, and 19 when byte 4 is 7 (bytes 17 and 18).
+			if ((hInfo.DataResponse == null) ||(hInfo.DataResponse.Length <= 8) || ((hInfo.DataResponse[4] == 7) && (hInfo.DataResponse.Length <= 18)))
 			{
 				TInfo.TBlock.BlockResult = BLOCK_RESULT.STATE_ERROR;
                 DTMModule.Events.OnErrorMessage("Connection to device couldn't be established");
