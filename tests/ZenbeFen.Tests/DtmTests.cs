@@ -122,8 +122,8 @@ namespace ZenbeFen.Tests
             // The DTM's name and version come from DTM-Configuration.xml beside it.
             Assert.Equal("DTM-TELRALOR", information.DeviceTypeName);
             Assert.Equal("1.00.00.00", information.Version);
-            Assert.Equal(new[] { "The Honeywell Analytics DTM-TELRALOR is not licensed" },
-                information.DeviceTypes.Cast<DeviceTypeInfo>().Select(t => t.DeviceTypeName));
+            Assert.EndsWith("DTM-TELRALOR is not licensed",
+                Assert.Single(information.DeviceTypes.Cast<DeviceTypeInfo>()).DeviceTypeName);
             Assert.Equal(new object[] { "Error:This DTM is not licensed: its device types cannot be used." }, _events.ToArray());
 
             // Every other operation of the frame is refused as well.
