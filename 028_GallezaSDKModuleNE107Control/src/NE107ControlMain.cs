@@ -132,7 +132,7 @@ namespace Galleza.SDKModule.NE107Control
                 _IndicatorLabels.Clear();
 
             if (_IndicatorHelp != null)
-                _IndicatorLabels.Clear();
+                _IndicatorHelp.Clear();
 
             _IndicatorLabels = null;
             _IndicatorHelp = null;

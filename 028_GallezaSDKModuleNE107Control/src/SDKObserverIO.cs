@@ -68,17 +68,17 @@ namespace Galleza.SDKModule.NE107Control
                             _ValValueObserver.Enable(_HValueObserver);
                         }	
                         else
-                            ErrorMessage = String.Format("Initialization of observer for attribute {0} of object {1} failed.", _ObserverName, _ObserverType) ; 							
+                            ErrorMessage = String.Format("Initialization of observer for attribute {0} of object {1} failed.", _ObserverType, _ObserverName) ; 							
                     }
                     else
-                        ErrorMessage = String.Format("Initialization of observer for attribute {0} of object {1} failed.", _ObserverName, _ObserverType) ; 						
+                        ErrorMessage = String.Format("Initialization of observer for attribute {0} of object {1} failed.", _ObserverType, _ObserverName) ; 						
                 }
                 else
-                    ErrorMessage = String.Format("Initialization of observer for attribute {0} of object {1} failed.", _ObserverName, _ObserverType) ; 					
+                    ErrorMessage = String.Format("Initialization of observer for attribute {0} of object {1} failed.", _ObserverType, _ObserverName) ; 					
             }
             catch (Exception)
             {
-                ErrorMessage = String.Format("Initialization of observer for attribute {0} of object {1} failed.", _ObserverName, _ObserverType) ; 					
+                ErrorMessage = String.Format("Initialization of observer for attribute {0} of object {1} failed.", _ObserverType, _ObserverName) ; 					
             }
 
             if (ErrorMessage != null)

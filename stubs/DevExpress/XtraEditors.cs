@@ -283,9 +283,16 @@ namespace DevExpress.XtraEditors
         }
     }
 
-    /// <summary>The user control of the suite.</summary>
+    /// <summary>The user control of the suite, with the appearance it takes its colours and font from.</summary>
     public class XtraUserControl : UserControl
     {
+        public XtraUserControl()
+        {
+            Appearance = new AppearanceObject();
+            Appearance.Changed += delegate { Appearance.ApplyTo(this); };
+        }
+
+        public AppearanceObject Appearance { get; private set; }
     }
 
     /// <summary>
