@@ -36,6 +36,7 @@ internal sealed class DDItem
     public int CycleTime;
     public List<string> Prompts = new List<string>();
     public List<KeyValuePair<uint, string>> Enums = new List<KeyValuePair<uint, string>>();
+    public List<string> EnumHelps = new List<string>();
     public List<KeyValuePair<string, uint>> MenuItems = new List<KeyValuePair<string, uint>>();
 }
 
@@ -102,6 +103,7 @@ internal sealed class DDDescription
             foreach (XmlElement child in element.SelectNodes("Enum"))
             {
                 item.Enums.Add(new KeyValuePair<uint, string>(Number(child, "Value"), child.GetAttribute("Label")));
+                item.EnumHelps.Add(child.GetAttribute("Help"));
             }
             foreach (XmlElement child in element.SelectNodes("Item"))
             {
@@ -408,7 +410,7 @@ public unsafe struct hCVar
         return Item.Unit;
     }
 
-    /// <summary>Type of the variable: Float, Double, Integer, Unsigned, Enum or Ascii.</summary>
+    /// <summary>Type of the variable: Float, Double, Integer, Unsigned, Enum, BitEnum or Ascii.</summary>
     public string GetTypeName()
     {
         return Item.Type;
@@ -429,10 +431,16 @@ public unsafe struct hCVar
         return Item.Length;
     }
 
-    /// <summary>The enumeration entries (value, label) of an Enum variable.</summary>
+    /// <summary>The enumeration entries (value, label) of an Enum variable, the bits of a BitEnum.</summary>
     public List<KeyValuePair<uint, string>> GetEnumerations()
     {
         return Item.Enums;
+    }
+
+    /// <summary>The help text of each enumeration entry, in their order (empty for none).</summary>
+    public List<string> GetEnumerationHelps()
+    {
+        return Item.EnumHelps;
     }
 
     /// <summary>A new range list of the variable; null when the description gives no range.</summary>

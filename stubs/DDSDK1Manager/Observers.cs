@@ -169,7 +169,8 @@ namespace XPComponent.DDSDK1Manager
         /// <summary>
         /// The value as the SDK gives it: the plain value (text, number, flag), the handling flags,
         /// a menu's entries (name, qualifiers, item type) and an enumeration's entries (value,
-        /// label, help) as two-dimensional arrays, and the status of a value.
+        /// label, help; the labels/hints mask gives each bit as a ulong) as two-dimensional arrays,
+        /// and the status of a value.
         /// </summary>
         private object Native(IAttributeValueBase value)
         {
@@ -224,7 +225,8 @@ namespace XPComponent.DDSDK1Manager
             object[,] result = new object[items.GetItemCount(), 3];
             for (ushort i = 0; i < items.GetItemCount(); i++)
             {
-                result[i, 0] = (uint)items.GetItem_Value(i);
+                result[i, 0] = (_attribute == enumSDKStdAttributeObserver.SDKStdAttributeObserverLabelsHintsMask)
+                    ? (object)items.GetItem_Value(i) : (uint)items.GetItem_Value(i);
                 result[i, 1] = Text(items.GetItem_Label(i));
                 result[i, 2] = Text(items.GetItem_Help(i));
             }

@@ -19,6 +19,7 @@ namespace DeviceDriver
 					break;
 				case "Unsigned":
 				case "Enum":
+				case "BitEnum":
 					_iByteSize = 4;
 					_pVariableType = typeof(uint);
 					break;

@@ -529,6 +529,9 @@ namespace DeviceDriver
                 case "Enum":
                     pObject = new CAttrValueEnum4Value(uint.Parse(strValue, CultureInfo.InvariantCulture), strValue);
                     break;
+                case "BitEnum":
+                    pObject = new CAttrValueBitEnum4Value(uint.Parse(strValue, CultureInfo.InvariantCulture), strValue);
+                    break;
                 case "Ascii":
                     pObject = new CAttrValueStringAsciiValue(strValue);
                     break;
@@ -540,8 +543,8 @@ namespace DeviceDriver
         }
 
         /// <summary>
-        /// The range of a variable: the enumeration of an Enum, the length of an Ascii, the
-        /// numeric range otherwise (empty without one).
+        /// The range of a variable: the enumeration of an Enum, the bits of a BitEnum with their
+        /// help, the length of an Ascii, the numeric range otherwise (empty without one).
         /// </summary>
         private Types.IAttributeValueBase GetRangeObject(hCVar* pVar, short shId)
         {
@@ -549,6 +552,7 @@ namespace DeviceDriver
             switch (pVar->GetTypeName())
             {
                 case "Enum":
+                case "BitEnum":
                     var enumerations = pVar->GetEnumerations();
                     EnumDesc[] enumDesc = new EnumDesc[enumerations.Count];
                     for (int i = 0; i < enumDesc.Length; i++)
@@ -556,7 +560,10 @@ namespace DeviceDriver
                         enumDesc[i] = new EnumDesc((uint)i, enumerations[i].Key,
                             DDLocalizer.Localize(enumerations[i].Value, _pDeviceDriver.CurrentLanguage));
                     }
-                    pObject = new CAttrValueEnumList(enumDesc, shId, _pDeviceDriver);
+                    pObject = (pVar->GetTypeName() == "BitEnum")
+                        ? new CAttrValueBitEnumList(enumDesc, pVar->GetEnumerationHelps().ConvertAll(
+                            strHelp => DDLocalizer.Localize(strHelp, _pDeviceDriver.CurrentLanguage)).ToArray(), shId, _pDeviceDriver)
+                        : new CAttrValueEnumList(enumDesc, shId, _pDeviceDriver);
                     break;
                 case "Ascii":
                     pObject = new CAttrValueRange(pVar->GetStringLength(), shId);
@@ -764,7 +771,8 @@ namespace DeviceDriver
 
         /// <summary>
         /// The value converted to the variable's type (as invariant text); null if it does not
-        /// convert or lies outside the range, the enumeration or the length of the variable.
+        /// convert or lies outside the range, the enumeration (the bits of a BitEnum) or the length
+        /// of the variable.
         /// </summary>
         private string ConvertWriteValue(hCVar* pVar, object value)
         {
@@ -784,6 +792,19 @@ namespace DeviceDriver
                 {
                     uint uiValue = Convert.ToUInt32(value, CultureInfo.InvariantCulture);
                     if (pVar->GetEnumerations().Exists(entry => entry.Key == uiValue))
+                    {
+                        strValue = uiValue.ToString(CultureInfo.InvariantCulture);
+                    }
+                }
+                else if (strTypeName == "BitEnum")
+                {
+                    uint uiValue = Convert.ToUInt32(value, CultureInfo.InvariantCulture);
+                    uint uiBits = 0;
+                    foreach (var entry in pVar->GetEnumerations())
+                    {
+                        uiBits |= entry.Key;
+                    }
+                    if ((uiValue & ~uiBits) == 0)
                     {
                         strValue = uiValue.ToString(CultureInfo.InvariantCulture);
                     }
