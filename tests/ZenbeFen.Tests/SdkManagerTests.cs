@@ -67,7 +67,7 @@ namespace ZenbeFen.Tests
         /// <summary>
         /// Runs a test on a thread with a message loop, as the frame's thread is.
         /// </summary>
-        private static void OnFrameThread(Action test)
+        internal static void OnFrameThread(Action test)
         {
             SynchronizationContext previous = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
