@@ -57,6 +57,19 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
                 && (_Max == null || Comparer.Default.Compare(Convert.ChangeType(value, _Max.GetType()), _Max) <= 0);
         }
 
+        /// <summary>Whether a text's length lies within the bounds; rangeProvided tells whether a bound limits it.</summary>
+        public bool IsValueInRange(string value, out bool rangeProvided)
+        {
+            rangeProvided = _Max != null;
+            return IsValueInRange((value ?? string.Empty).Length);
+        }
+
+        /// <summary>Whether a date lies within the bounds when they are dates (other bounds do not limit a date).</summary>
+        public bool IsValueInRange(DateTime value)
+        {
+            return (!(_Min is DateTime) || value >= (DateTime)_Min) && (!(_Max is DateTime) || value <= (DateTime)_Max);
+        }
+
         protected override string Key { get { return Join(_Min, _Max); } }
 
         private readonly object _Min;

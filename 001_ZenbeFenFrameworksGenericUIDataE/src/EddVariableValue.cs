@@ -69,6 +69,38 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
             }
         }
 
+        /// <summary>Whether the text reads as a value of this variable with the format (which describes the expected form).</summary>
+        public bool CheckFormat(string format, object text, out string formatDescription)
+        {
+            formatDescription = format;
+            try
+            {
+                Convert.ToNativeValue(text, format);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>Whether the value lies in one of the ranges (no ranges: any value).</summary>
+        public bool CheckRanges(IEddRangeInterval[] ranges)
+        {
+            if (ranges == null || ranges.Length == 0)
+            {
+                return true;
+            }
+            foreach (IEddRangeInterval range in ranges)
+            {
+                if (range.IsValueInRange(_NativeValue))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         public int CompareTo(object obj)
         {
             IEddVariableValue other = obj as IEddVariableValue;

@@ -114,7 +114,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Configuration
 
 namespace ZenbeFen.Frameworks.GenericUI.DtmDataTypes
 {
-    public enum DtmEditMode { ONLINE, Online = ONLINE }
+    public enum DtmEditMode { ONLINE }
 
     public enum DtmDirectEditModeType { DIRECT_COMMAND }
 }

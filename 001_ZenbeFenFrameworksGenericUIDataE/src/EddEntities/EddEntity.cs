@@ -183,19 +183,48 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddEntities
         private IObserver _Observer;
     }
 
-    /// <summary>A menu entity; Enter and Leave navigate into and out of it.</summary>
-    public abstract class EddMenuBase : EddEntity, IEddMenu, IEddNavigableEntity
+    /// <summary>An entity that stands as an item of a menu, with the qualifiers the menu gives it.</summary>
+    public abstract class EddMenuItemEntity : EddEntity, IEddMenuQualifiersProperty
     {
-        protected EddMenuBase(IEddEntityRef entityRef, EddMenuItemQualifiers menuQualifiers, IEddMenu parent)
+        protected EddMenuItemEntity(IEddEntityRef entityRef, EddMenuItemQualifiers menuQualifiers, IEddEntity parent)
             : base(entityRef.EntityName, entityRef.EntityType, parent)
         {
             _MenuQualifiers = menuQualifiers;
+        }
+
+        public EddMenuItemQualifiers MenuQualifiers
+        {
+            get { return _MenuQualifiers; }
+            set
+            {
+                _MenuQualifiers = value;
+                if (MenuQualifiersChanged != null)
+                {
+                    MenuQualifiersChanged(this, EventArgs.Empty);
+                }
+            }
+        }
+
+        public event EventHandler MenuQualifiersChanged;
+
+        private EddMenuItemQualifiers _MenuQualifiers;
+    }
+
+    /// <summary>A menu entity; Enter and Leave navigate into and out of it.</summary>
+    public abstract class EddMenuBase : EddMenuItemEntity, IEddMenu, IEddNavigableEntity
+    {
+        protected EddMenuBase(IEddEntityRef entityRef, EddMenuItemQualifiers menuQualifiers, IEddMenu parent)
+            : base(entityRef, menuQualifiers, parent)
+        {
             _LabelProperty = new EddLabelProperty(this);
             _StyleProperty = new EddStyleProperty(this);
+            _MenuItemsProperty = new EddMenuItemsProperty(this);
         }
 
         public string Label { get { return _LabelProperty.Label; } }
         public string Style { get { return _StyleProperty.Style; } }
+        public IEddMenuItem[] MenuItems { get { return _MenuItemsProperty.MenuItems; } }
+        public event EventHandler MenuItemsChanged { add { _MenuItemsProperty.MenuItemsChanged += value; } remove { _MenuItemsProperty.MenuItemsChanged -= value; } }
         /// <summary>The menu's access; unset, the parent's or the configured one.</summary>
         public EddAccessType Access
         {
@@ -207,7 +236,6 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddEntities
         {
             return _Access.HasValue ? _Access.Value : base.GetAccessType();
         }
-        public EddMenuItemQualifiers MenuQualifiers { get { return _MenuQualifiers; } }
 
         public abstract void Enter();
         public abstract void Leave();
@@ -216,17 +244,19 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddEntities
         {
             InitializeObservableProperty(_LabelProperty);
             InitializeObservableProperty(_StyleProperty);
+            InitializeObservableProperty(_MenuItemsProperty);
         }
 
         protected override void OnDeinitialize()
         {
             DeinitializeObservableProperty(_LabelProperty);
             DeinitializeObservableProperty(_StyleProperty);
+            DeinitializeObservableProperty(_MenuItemsProperty);
         }
 
-        private readonly EddMenuItemQualifiers _MenuQualifiers;
         private EddAccessType? _Access;
         private readonly EddLabelProperty _LabelProperty;
         private readonly EddStyleProperty _StyleProperty;
+        private readonly EddMenuItemsProperty _MenuItemsProperty;
     }
 }

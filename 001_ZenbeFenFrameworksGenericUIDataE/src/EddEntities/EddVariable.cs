@@ -11,16 +11,14 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddEntities
 {
     /// <summary>
     /// A variable of the device description: each of its properties follows the observer that the
-    /// bridge's observer manager gives for this variable once it is initialized. Editing keeps
-    /// the value set between BeginEdit and EndEdit local until EndEdit writes it.
+    /// bridge's observer manager gives for this variable once it is initialized. Editing
+    /// (BeginEdit, EndEdit, CancelEdit) is the logic layer's EddVariable.
     /// </summary>
-    public abstract class EddVariableBase : EddEntity, IEddVariable
+    public abstract class EddVariableBase : EddMenuItemEntity, IEddVariable
     {
         protected EddVariableBase(IEddEntityRef entityRef, EddMenuItemQualifiers menuQualifiers, IEddEntity parent)
-            : base(entityRef.EntityName, entityRef.EntityType, parent)
+            : base(entityRef, menuQualifiers, parent)
         {
-            _MenuQualifiers = menuQualifiers;
-            _StateMachine = new ParallelStates();
             _LabelProperty = new EddLabelProperty(this);
             _HelpProperty = new EddHelpProperty(this);
             _ValidityProperty = new EddValidityProperty(this);
@@ -40,12 +38,6 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddEntities
 
         /// <summary>Converts between the device's and the displayed value; null when none.</summary>
         public IEntityCalculationCallback EntityCalculationCallback { get; set; }
-
-        /// <summary>Raises ParallelStatesChanged when the validity, handling or status changes.</summary>
-        public IEddEntityStateMachine StateMachine { get { return _StateMachine; } }
-
-        public EddMenuItemQualifiers MenuQualifiers { get { return _MenuQualifiers; } set { _MenuQualifiers = value; } }
-        public event EventHandler MenuQualifiersChanged;
 
         public string Label { get { return _LabelProperty.Label; } set { _LabelProperty.Label = value; } }
         public event EventHandler LabelChanged { add { _LabelProperty.LabelChanged += value; } remove { _LabelProperty.LabelChanged -= value; } }
@@ -109,7 +101,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddEntities
         public event EventHandler HandlingChanged { add { _HandlingProperty.HandlingChanged += value; } remove { _HandlingProperty.HandlingChanged -= value; } }
         public IEddHandlingObserver HandlingObserver { get { return _HandlingProperty.HandlingObserver; } set { _HandlingProperty.HandlingObserver = value; } }
 
-        public IEddVariableValue VariableValue { get { return _VariableValueProperty.VariableValue; } set { _VariableValueProperty.VariableValue = value; } }
+        public virtual IEddVariableValue VariableValue { get { return _VariableValueProperty.VariableValue; } set { _VariableValueProperty.VariableValue = value; } }
         public event EventHandler VariableValueChanged { add { _VariableValueProperty.VariableValueChanged += value; } remove { _VariableValueProperty.VariableValueChanged -= value; } }
         public IEddVariableValueObserver VariableValueObserver { get { return _VariableValueProperty.VariableValueObserver; } set { _VariableValueProperty.VariableValueObserver = value; } }
 
@@ -124,28 +116,14 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddEntities
         {
         }
 
-        public void BeginEdit()
-        {
-            _Editing = true;
-        }
+        public abstract void BeginEdit();
 
-        public void EndEdit()
-        {
-            _Editing = false;
-        }
+        public abstract void EndEdit();
 
-        public void CancelEdit()
-        {
-            _Editing = false;
-        }
-
-        public bool IsEditing { get { return _Editing; } }
+        public abstract void CancelEdit();
 
         protected override void OnInitialize()
         {
-            ValidityChanged += _StateMachine.OnStateChanged;
-            HandlingChanged += _StateMachine.OnStateChanged;
-            EntityStatusChanged += _StateMachine.OnStateChanged;
             InitializeObservableProperty(_LabelProperty);
             InitializeObservableProperty(_HelpProperty);
             InitializeObservableProperty(_ValidityProperty);
@@ -182,22 +160,6 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddEntities
             DeinitializeObservableProperty(_VariableValueProperty);
         }
 
-        private sealed class ParallelStates : IEddEntityStateMachine
-        {
-            public event EventHandler ParallelStatesChanged;
-
-            public void OnStateChanged(object sender, EventArgs e)
-            {
-                if (ParallelStatesChanged != null)
-                {
-                    ParallelStatesChanged(sender, e);
-                }
-            }
-        }
-
-        private readonly ParallelStates _StateMachine;
-        private EddMenuItemQualifiers _MenuQualifiers;
-        private bool _Editing;
         private readonly EddLabelProperty _LabelProperty;
         private readonly EddHelpProperty _HelpProperty;
         private readonly EddValidityProperty _ValidityProperty;
@@ -213,19 +175,5 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddEntities
         private readonly EddParameterImageProperty _ParameterImageProperty;
         private readonly EddHandlingProperty _HandlingProperty;
         private readonly EddVariableValueProperty _VariableValueProperty;
-    }
-
-    /// <summary>A variable of a menu.</summary>
-    public class EddVariable : EddVariableBase
-    {
-        public EddVariable(IEddEntityRef entityRef, IEddEntity parent)
-            : base(entityRef, EddMenuItemQualifiers.None, parent)
-        {
-        }
-
-        public EddVariable(IEddEntityRef entityRef, EddMenuItemQualifiers menuQualifiers, IEddEntity parent)
-            : base(entityRef, menuQualifiers, parent)
-        {
-        }
     }
 }

@@ -13,6 +13,7 @@ using ZenbeFen.Frameworks.GenericUI.EddEntities;
 using ZenbeFen.Frameworks.GenericUI.Core;
 using ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes;
 using ZenbeFen.Frameworks.GenericUI.Data.EddEntities;
+using ZenbeFen.Frameworks.GenericUI.Logic.EddEntities;
 using ZenbeFen.Frameworks.GenericUI.Observers;
 
 using CoDIA.Infrastructure.DesignByContract;
@@ -612,7 +613,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
 						if (resultVectorItem.Type == enumSDKDDObjectType.SDK_DD_OBJECT_REF_VAR_NAME)
 						{
 							EddVariable resultVariable
-								= new EddVariable(new EddEntityRef(resultVectorItem.Name, EddEntityType.VARIABLE), this._ParentEntity as EddGridBase);
+								= new EddVariable(new EddEntityRef(resultVectorItem.Name, EddEntityType.Variable), this._ParentEntity as EddGrid);
 
 							return resultVariable;
 						}

@@ -1006,7 +1006,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                         string format = EddVariableFormat.Select(Entity, readOnly);
 
                         // Values flagged unreadable are blanked instead of converted.
-                        if (((Entity.Handling & EddVariableHandlingMask.BrowseMask) == EddVariableHandlingMask.Unreadable)) 
+                        if (((Entity.Handling & EddHandlingFlags.BrowseMask) == EddHandlingFlags.Unreadable)) 
                         {
                             Editor.Value = string.Empty;
                         }
@@ -1018,7 +1018,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                     }
                     else if (_Editor is IEddVariableBitEnumeratedValueEditor || _Editor is IEddVariableEnumeratedValueEditor)
                     {
-                        if (((Entity.Handling & EddVariableHandlingMask.BrowseMask) == EddVariableHandlingMask.Unreadable)) 
+                        if (((Entity.Handling & EddHandlingFlags.BrowseMask) == EddHandlingFlags.Unreadable)) 
                         {
                             if (_Editor is IEddVariableBitEnumeratedValueEditor)
                             {
@@ -1039,7 +1039,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                     }
                     else if (_Editor is IEddVariableValueEditorPlugin)
                     {
-                        if (((Entity.Handling & EddVariableHandlingMask.BrowseMask) == EddVariableHandlingMask.Unreadable)) 
+                        if (((Entity.Handling & EddHandlingFlags.BrowseMask) == EddHandlingFlags.Unreadable)) 
                         {
                             Editor.Value = string.Empty;
                         }
@@ -1050,7 +1050,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                     }
                     else if (_Editor is IEddVariableUnknownValuePresenter)
                     {
-                        if (((Entity.Handling & EddVariableHandlingMask.BrowseMask) == EddVariableHandlingMask.Unreadable)) 
+                        if (((Entity.Handling & EddHandlingFlags.BrowseMask) == EddHandlingFlags.Unreadable)) 
                         {
                             Editor.Value = string.Empty;
                         }
@@ -1079,7 +1079,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                         bool readOnly = Editor.ReadOnly || Settings.UseEditFormatValidation;
                         string format = EddVariableFormat.Select(Entity, readOnly);
 
-                        if (((Entity.Handling & EddVariableHandlingMask.BrowseMask) == EddVariableHandlingMask.Unreadable)) 
+                        if (((Entity.Handling & EddHandlingFlags.BrowseMask) == EddHandlingFlags.Unreadable)) 
                         {
                             Editor.Value = string.Empty;
                         }
@@ -1188,8 +1188,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                 {
                     SetState(EddVariableComponentStates.EntityStatusChanged, false);
 
-                    bool eddProvidesState = ((Entity.Handling & EddVariableHandlingMask.ProvideFailure) ==
-                                             EddVariableHandlingMask.ProvideFailure);
+                    bool eddProvidesState = ((Entity.Handling & EddHandlingFlags.ProvideFailure) ==
+                                             EddHandlingFlags.ProvideFailure);
                     // EDDs that report failure themselves only override the icon for Invalid.
                     // Their other statuses leave the icon unchanged (null image and message).
                     if (

@@ -155,7 +155,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.EddEntities
 
                 // Read-only unless every bit of AllowModify is set, so an entity with no handling
                 // flags at all counts as read-only.
-                return ((HandlingProperty.Handling & EddHandlingQualifiers.AllowModify) != EddHandlingQualifiers.AllowModify);
+                return ((HandlingProperty.Handling & EddHandlingFlags.Mask) != EddHandlingFlags.Mask);
             }
         }
 

@@ -10,14 +10,12 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.EddEntities
     {
         #region Constructor and Destructor
 
-        private Boolean _DisplayAreaImagesVisible;
+        // Set before the base constructor computes the visibility through CalculateVisibility.
+        private Boolean _DisplayAreaImagesVisible = true;
 
         public EddImageEntityStateController(IEddEntity entity)
           : base(entity)
         {
-            // This runs after the base constructor has already computed visibility, which works
-            // because the field must read true at that point.
-            _DisplayAreaImagesVisible = true;
         }
 		
         #endregion Constructor and Destructor

@@ -22,6 +22,29 @@ namespace ZenbeFen.Frameworks.GenericUI.Core
             return string.IsNullOrEmpty(value);
         }
 
+        /// <summary>Whether every character of the text is a 7-bit ASCII character.</summary>
+        public static bool IsAsciiString(string value)
+        {
+            foreach (char c in value ?? string.Empty)
+            {
+                if (c > 0x7f)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>Compares two numbers of any numeric type by their value.</summary>
+        public static int CompareNumerics(object first, object second)
+        {
+            if (IsInteger(first) && IsInteger(second))
+            {
+                return System.Convert.ToDecimal(first).CompareTo(System.Convert.ToDecimal(second));
+            }
+            return System.Convert.ToDouble(first).CompareTo(System.Convert.ToDouble(second));
+        }
+
         public static bool IsInteger(object value)
         {
             return value is sbyte || value is byte || value is short || value is ushort
@@ -265,6 +288,15 @@ namespace ZenbeFen.Frameworks.GenericUI.Core
     /// <summary>
     /// The last resort for an exception that nothing can handle: it is logged as fatal.
     /// </summary>
+    /// <summary>String helpers as extension methods.</summary>
+    public static class StringExtensions
+    {
+        public static bool IsNullOrEmptyString(this string value)
+        {
+            return GuiHelper.IsNullOrEmptyString(value);
+        }
+    }
+
     public static class ErrorHelper
     {
         public static void UnrecoverableError(object source, Exception exception)

@@ -66,6 +66,14 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
     {
         IEddMethodForm CreateEddMethodForm();
         IEddEditDisplayForm CreateEddEditDisplayForm();
+        Controls.IGuiButton CreateButton();
+        Controls.IGuiLabel CreateLabel();
+        Controls.IGuiPictureBox CreatePictureBox();
+        Controls.IEddVariableTextValueEditor CreateEddTextBox();
+        Controls.IEddVariableBitEnumeratedValueEditor CreateEddCheckListBox();
+        Controls.IEddVariableEnumeratedValueEditor CreateEddComboBox();
+        Controls.IEddVariableUnknownValuePresenter CreateEddUnknownValuePresenter();
+        Controls.IEddVariableValueEditorPlugin CreateEddVariableValueEditorPlugin();
     }
 
     /// <summary>The form of an EDD method dialog; the module drives it through messages.</summary>

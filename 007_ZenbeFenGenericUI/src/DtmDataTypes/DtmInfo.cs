@@ -8,7 +8,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmDataTypes
 
     public enum DtmDataSourceState { Online, ReadWrite, Locked, Paused }
 
-    public enum DtmDataSourceType { LiveDevice, EddServer, Local, Database }
+    public enum DtmDataSourceType { LiveDevice, EddServer, Local, Database, Online = EddServer }
 
     public enum DtmUserRole { Observer, Operator, Maintenance, PlanningEngineer, Administrator, User, UserRoleRestricted }
 

@@ -18,7 +18,8 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
     public enum EddHandlingFlags
     {
         None = 0, Read = 1, HandlingRead = Read, Write = 2, HandlingWrite = Write, Mask = Read | Write,
-        Writeonly = 4, Local = 8, Dynamic = 16, MethodMask = 32, Default = Read | Write, UniversalDefault = Default
+        Writeonly = 4, Local = 8, Dynamic = 16, MethodMask = 32, Default = Read | Write, UniversalDefault = Default,
+        BrowseMask = Mask, Unreadable = Write, ProvideFailure = 64
     }
 
     public enum EddGridOrientation { Unknown, Vertical, Horizontal }
@@ -67,6 +68,8 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
         EddEnumeratedType = VtEnum, EddBitEnumeratedType = VtBitEnum, EddIndexedStringType = VtIndex, EddDateType = VtDate,
         EddDateAndTimeType = VtDateTime, EddTimeType = VtTime, EddDurationType = VtDuration, EddTimeValueType = VtTimeValue,
         EddStringType = VtString, EddBlobType = VtBlob,
-        EddVisibleStringType = 200, EddEncodedStringType, EddByteType, EddOpaqueType, EddBooleanType
+        EddVisibleStringType = 200, EddEncodedStringType, EddByteType, EddOpaqueType, EddBooleanType,
+        None = VtNone, Ascii = String, Unsigned = UnsignedInteger, IndexedString = Index,
+        Bit1 = 300, Bit2, Bit4, Bit7, StringWithoutUTF8, Unicode, TimeDifference, TelralorDate, Currency
     }
 }

@@ -5,10 +5,10 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
 {
     // Values that EDD observers deliver; the classes are in ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes.
 
-    /// <summary>The kinds of EDD entities; EddTypeVar, EddVariable, Variable and VARIABLE all name a variable.</summary>
+    /// <summary>The kinds of EDD entities; EddTypeVar, EddVariable and Variable name a variable.</summary>
     public enum EddEntityType
     {
-        Unknown, EddTypeVar, EddVariable = EddTypeVar, Variable = EddTypeVar, VARIABLE = EddTypeVar,
+        Unknown, EddTypeVar, EddVariable = EddTypeVar, Variable = EddTypeVar,
         EddTypeMenu, Menu = EddTypeMenu, EddTypeEditDisplay, EddTypeMethod, EddTypeParameter, EddTypeParameterList,
         EddTypeBlock, EddTypeResponseCodes, EddTypeUpdateItem, EddTypeUpdateItemArray, EddTypeUpdateTable, EddChart,
         Array, Bit, BitEnumeration, Collection, Enumeration, ItemArray, Record, Image
@@ -24,6 +24,9 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
     {
         object Min { get; }
         object Max { get; }
+        bool IsValueInRange(object value);
+        bool IsValueInRange(string value, out bool rangeProvided);
+        bool IsValueInRange(DateTime value);
     }
 
     public interface IEddEnumItem : IComparable

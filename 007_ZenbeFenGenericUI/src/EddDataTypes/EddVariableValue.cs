@@ -15,6 +15,8 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
         EddVariableTypeCode VariableTypeCode { get; }
         EddVariableValueFormatSettings FormatSettings { get; }
         IEddVariableValueConverter Convert { get; }
+        bool CheckFormat(string format, object text, out string formatDescription);
+        bool CheckRanges(IEddRangeInterval[] ranges);
     }
 
     /// <summary>

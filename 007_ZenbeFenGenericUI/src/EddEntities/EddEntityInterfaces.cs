@@ -25,6 +25,8 @@ namespace ZenbeFen.Frameworks.GenericUI.EddEntities
         string Label { get; }
         string Style { get; }
         EddAccessType Access { get; set; }
+        IEddMenuItem[] MenuItems { get; }
+        event EventHandler MenuItemsChanged;
     }
 
     /// <summary>A variable: an editable entity with all the observed properties of a parameter.</summary>
@@ -45,11 +47,5 @@ namespace ZenbeFen.Frameworks.GenericUI.EddEntities
 
     public interface IEddChart : IEddEntity
     {
-    }
-
-    /// <summary>The states of an entity that hold in parallel (valid, visible, read-only, enabled).</summary>
-    public interface IEddEntityStateMachine
-    {
-        event EventHandler ParallelStatesChanged;
     }
 }

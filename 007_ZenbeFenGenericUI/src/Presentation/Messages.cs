@@ -23,24 +23,34 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Messages
         public bool Abort { get; set; }
     }
 
-    /// <summary>What the method form shows; the device writes the bit masks of the two flag sets.</summary>
+    /// <summary>
+    /// What the method form shows. The module (002) writes what the device gives (bit masks of the
+    /// visible elements and buttons, the icon as a number), the form (004) reads it under its own
+    /// names; each enum carries both name sets with agreed values, and 0 (what an update leaves
+    /// unset) is Unspecified: the form keeps what it shows.
+    /// </summary>
     public class GuiEddMethodUpdateFormMessage : IGuiMessage
     {
         [Flags]
         public enum MethodElements
         {
-            MethodNoItemSelected = 0, MethodPromptMessage = 1, MethodChoices = 2, MethodMultiChoices = 4, MethodDisplayMenu = 8
+            MethodNoItemSelected = 0, MethodPromptMessage = 1, MethodChoices = 2, MethodMultiChoices = 4, MethodDisplayMenu = 8,
+            Unspecified = MethodNoItemSelected, None = MethodNoItemSelected, PromptMessage = MethodPromptMessage,
+            ComboBox = MethodChoices, CheckListBox = MethodMultiChoices, MenuDisplay = MethodDisplayMenu,
+            Icon = 16, DialogButton = 32, VariablePresentation = 64
         }
 
         public enum MethodIcon
         {
-            None = 0
+            Unspecified = 0, None = 1, Question = 2, Warning = 3, Information = 4, Error = 5
         }
 
         [Flags]
         public enum MethodButtonsState
         {
-            MethodNoButtonVisible = 0, MethodDialogButton1Enabled = 1, MethodDialogButton2Enabled = 2, MethodAbort = 4
+            MethodNoButtonVisible = 0, MethodDialogButton1Enabled = 1, MethodDialogButton2Enabled = 2, MethodAbort = 4,
+            Unspecified = MethodNoButtonVisible, DialogButtonEnabled = MethodDialogButton1Enabled, AbortButtonEnabled = MethodAbort,
+            Disabled = 8
         }
 
         public string FormCaption { get; set; }
@@ -58,11 +68,17 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Messages
         public string EditVariableName { get; set; }
     }
 
-    /// <summary>The state of a running EDD method, as the device reports it.</summary>
+    /// <summary>
+    /// The state of a running EDD method: the device's numbers under the module's names and, with
+    /// the same values, under the form's names (Unspecified: the form keeps its status).
+    /// </summary>
     public enum EddMethodExecutionStatus
     {
-        MethodInitial, MethodStart, MethodRunningBusy, MethodRunningData, MethodRunningDisplay, MethodRunningLink,
-        MethodRunningOk, MethodEnd, MethodComplete
+        MethodInitial = 0, MethodStart, MethodRunningBusy, MethodRunningData, MethodRunningDisplay, MethodRunningLink,
+        MethodRunningOk, MethodEnd, MethodComplete,
+        Unspecified = MethodInitial, Inactive = MethodInitial, BeginSequence = MethodStart, Running = MethodRunningBusy,
+        WaitingIO = MethodRunningData, WaitingUserInput = MethodRunningDisplay, WaitingTime = MethodRunningLink,
+        EndSequence = MethodEnd, Finished = MethodComplete, Aborting = 9
     }
 
     /// <summary>Asks the display area to show a form embedded at a location.</summary>

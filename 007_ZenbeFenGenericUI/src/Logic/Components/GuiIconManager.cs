@@ -4,7 +4,7 @@ using System.Drawing;
 using System.IO;
 using CoDIA.Infrastructure.DesignByContract;
 using CoDIA.Infrastructure.Logging;
-using ZenbeFen.Frameworks.GenericUI.Data.Resources.GuiResources;
+using static ZenbeFen.Frameworks.GenericUI.Data.Resources.GuiResources;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge;
 using ZenbeFen.Frameworks.GenericUI.Presentation;
 
@@ -66,9 +66,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
         var iconSet = _DtmBridge.ResourceManager.GetImage(Images.DtmParameterState.IconSet);
         _ParameterStateIcons = LoadIconSet(iconSet, 9);
       }
-      // Indices past the loaded count, or a set that failed to load with zero entries, get the
-      // common empty image instead.
-      if(_ParameterStateIcons.Count > (int)icon)
+      // Indices past the loaded count, or a set that failed to load, get the common empty image
+      // instead.
+      if(_ParameterStateIcons != null && _ParameterStateIcons.Count > (int)icon)
       {
         result = _ParameterStateIcons[(int)icon];
         // Callers receive a clone, so disposing or altering the returned image leaves the cached

@@ -3,7 +3,7 @@ using CoDIA.Infrastructure.DesignByContract;
 using CoDIA.Infrastructure.Logging;
 using ZenbeFen.Frameworks.GenericUI.Commands;
 using ZenbeFen.Frameworks.GenericUI.Core;
-using ZenbeFen.Frameworks.GenericUI.Data.Resources.GuiResources;
+using static ZenbeFen.Frameworks.GenericUI.Data.Resources.GuiResources;
 using ZenbeFen.Frameworks.GenericUI.DtmDataTypes;
 using ZenbeFen.Frameworks.GenericUI.Logic.Components;
 using ZenbeFen.Frameworks.GenericUI.Presentation;
@@ -62,7 +62,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Controls
       OnGuiLockLevelChanged(DtmBridge.DtmUserInterface, EventArgs.Empty);
 
       // Application buttons
-      if (DtmBridge.GuiConfiguration.DtmSettings.EditMode == DtmEditMode.Online)
+      if (DtmBridge.GuiConfiguration.DtmSettings.EditMode == DtmEditMode.ONLINE)
       {
         // Area should be visible?
         Control.Visible = DtmBridge.GuiConfiguration.PresentationSettings.ActionAreaVisible;
