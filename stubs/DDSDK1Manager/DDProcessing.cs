@@ -1,6 +1,8 @@
 // Part of the stand-in for the vendor's SDK manager component (XPComponent.DDSDK1Manager, see
 // DDSDKManager.cs): its DD processing object, which carries the modules' menu and edit-display
 // navigation to the device driver.
+using System;
+using System.Globalization;
 using DeviceDriverAccess;
 using SDKTYPELIBLib;
 using Types;
@@ -9,8 +11,8 @@ namespace XPComponent.DDSDK1Manager
 {
     /// <summary>
     /// Menus and edit displays over the driver: starting or entering one enters the driver's scope
-    /// of that item, exiting leaves it; executing runs a method or writes the new value. Each call
-    /// completes its status when the driver answers.
+    /// of that item, exiting leaves it; executing runs a method or writes the new value (failing
+    /// when the driver keeps another value). Each call completes its status when the driver answers.
     /// </summary>
     internal sealed class DDProcessing : ISDKDDProcessing
     {
@@ -64,12 +66,34 @@ namespace XPComponent.DDSDK1Manager
             else if (value != null)
             {
                 _driver.ValueMenuItemSetValue(_driver.GetTLOAttributeId(id, (short)eTLOAttributes.attrValue), Dataset(item), value,
-                    delegate { Complete(status, true); });
+                    delegate(IAttributeValueBase held, tParamFlags flags, int attribute, eOnOfflineIdx dataset) { Complete(status, Holds(held, value)); });
             }
             else
             {
                 Complete(status, false);
             }
+        }
+
+        /// <summary>
+        /// Whether the value the driver reports after a write is the one written: a driver keeps its
+        /// value when it refuses one (out of range, not writable). Numbers compare to the precision
+        /// of a single.
+        /// </summary>
+        private static bool Holds(IAttributeValueBase held, object written)
+        {
+            IAttrValueSingleValueBase single = held as IAttrValueSingleValueBase;
+            if (single == null)
+            {
+                return true;
+            }
+            object value = single.GetValueAnyType();
+            double a, b;
+            if (double.TryParse(System.Convert.ToString(value, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out a)
+                && double.TryParse(System.Convert.ToString(written, CultureInfo.InvariantCulture), NumberStyles.Float, CultureInfo.InvariantCulture, out b))
+            {
+                return Math.Abs(a - b) <= 1e-6 * Math.Max(1.0, Math.Abs(b));
+            }
+            return System.Convert.ToString(value, CultureInfo.InvariantCulture) == System.Convert.ToString(written, CultureInfo.InvariantCulture);
         }
 
         public void StartMenu(ISDKDDObjectID pMenuID, ISDKAsyncStatus pAsyncStatus)

@@ -95,7 +95,7 @@ namespace ZenbeFen.Tests
             observer.Enable(observer.Attach(cookie, this));
         }
 
-        private static enumSDKAsyncStatus Run(Action<ISDKAsyncStatus> call)
+        internal static enumSDKAsyncStatus Run(Action<ISDKAsyncStatus> call)
         {
             SdkCompletedAsyncStatus status = new SdkCompletedAsyncStatus();
             call(status);
