@@ -56,6 +56,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls
 
     public interface IDtmDisplayAreaEx : IDtmDisplayArea
     {
+        ZenbeFen.Frameworks.GenericUI.Presentation.Components.IEddManagedMenuItem RootItem { get; set; }
+        bool ImagesVisible { get; }
+        bool UseTabPagesNavigator { get; set; }
         IGuiLayoutController GetLayoutController();
     }
 }
@@ -83,6 +86,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Components
     public interface IEddMenuPresentationComponent : IEddPresentationComponent
     {
         IEddMenuControl MenuControl { get; }
+        /// <summary>The control that pages through the menu's tab pages; null when it has none.</summary>
+        IGuiControl PagesNavigator { get; }
         bool CanRenredPresentationElements { get; }
         event EventHandler LayoutControllerChanged;
     }
