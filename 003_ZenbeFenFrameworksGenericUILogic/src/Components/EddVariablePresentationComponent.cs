@@ -41,7 +41,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
             _Editor = null;
             _Unit = null;
 
-            _EditorValueType = EddVariableTypeCode.None;
+            _EditorValueType = EddVariableTypeCode.VtNone;
             _ComponentState = EddVariableComponentStates.None;
 
             _PresentationUpdateLock = _PresentationUpdateUnlocked;
@@ -78,7 +78,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
             _Editor = null;
             _Unit = null;
 
-            _EditorValueType = EddVariableTypeCode.None;
+            _EditorValueType = EddVariableTypeCode.VtNone;
             _ComponentState = EddVariableComponentStates.None;
 
             _PresentationUpdateLock = _PresentationUpdateUnlocked;
@@ -859,17 +859,17 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                 {
                     switch (_EditorValueType)
                     {
-                        case EddVariableTypeCode.Ascii:
+                        case EddVariableTypeCode.VtString:
                         case EddVariableTypeCode.Bit1:
                         case EddVariableTypeCode.Bit2:
                         case EddVariableTypeCode.Bit4:
                         case EddVariableTypeCode.Bit7:
-                        case EddVariableTypeCode.Integer:
-                        case EddVariableTypeCode.Unsigned:
-                        case EddVariableTypeCode.Float:
-                        case EddVariableTypeCode.Double:
-                        case EddVariableTypeCode.Date:
-                        case EddVariableTypeCode.Password:
+                        case EddVariableTypeCode.VtINT32:
+                        case EddVariableTypeCode.VtUInt32:
+                        case EddVariableTypeCode.VtFloat:
+                        case EddVariableTypeCode.VtDouble:
+                        case EddVariableTypeCode.VtDate:
+                        case EddVariableTypeCode.VtPasswordAscii:
                         case EddVariableTypeCode.StringWithoutUTF8:
                         case EddVariableTypeCode.Unicode:
                         case EddVariableTypeCode.TimeDifference:
@@ -891,10 +891,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 
                                 editorRecreated = true;
                             }
-                            ((IEddVariableTextValueEditor)_Editor).UsePasswordChar = (_EditorValueType == EddVariableTypeCode.Password);
+                            ((IEddVariableTextValueEditor)_Editor).UsePasswordChar = (_EditorValueType == EddVariableTypeCode.VtPasswordAscii);
                             break;
 
-                        case EddVariableTypeCode.BitEnumerated:
+                        case EddVariableTypeCode.VtBitEnum:
                             if (_Editor is IEddVariableBitEnumeratedValueEditor)
                             {
                                 break;
@@ -911,8 +911,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                             editorRecreated = true;
                             break;
 
-                        case EddVariableTypeCode.Enumerated:
-                        case EddVariableTypeCode.IndexedString:
+                        case EddVariableTypeCode.VtEnum:
+                        case EddVariableTypeCode.VtIndex:
                             if (_Editor is IEddVariableEnumeratedValueEditor)
                             {
                                 break;
@@ -949,7 +949,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                         default:
                             // None means no value type yet and is silently treated as "no editor".
                             // Any other unhandled code is logged as critical.
-                            if (_EditorValueType != EddVariableTypeCode.None)
+                            if (_EditorValueType != EddVariableTypeCode.VtNone)
                             {
                                 Log.Critical(this, String.Format("The EDD Variable type '{0}' is unknown.",
                                                                  _EditorValueType));
@@ -1393,17 +1393,17 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
             IEddVariableValueEditor editor;
             switch (_EditorValueType)
             {
-                case EddVariableTypeCode.Ascii:
+                case EddVariableTypeCode.VtString:
                 case EddVariableTypeCode.Bit1:
                 case EddVariableTypeCode.Bit2:
                 case EddVariableTypeCode.Bit4:
                 case EddVariableTypeCode.Bit7:
-                case EddVariableTypeCode.Integer:
-                case EddVariableTypeCode.Unsigned:
-                case EddVariableTypeCode.Float:
-                case EddVariableTypeCode.Double:
-                case EddVariableTypeCode.Date:
-                case EddVariableTypeCode.Password:
+                case EddVariableTypeCode.VtINT32:
+                case EddVariableTypeCode.VtUInt32:
+                case EddVariableTypeCode.VtFloat:
+                case EddVariableTypeCode.VtDouble:
+                case EddVariableTypeCode.VtDate:
+                case EddVariableTypeCode.VtPasswordAscii:
                 case EddVariableTypeCode.StringWithoutUTF8:
                 case EddVariableTypeCode.Unicode:
                 case EddVariableTypeCode.TimeDifference:
@@ -1413,17 +1413,17 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                     (editor as IEddVariableTextValueEditor).AllowAcceptOutOfRangeValues = DtmBridge.GuiConfiguration.ParameterPresentationSettings.AllowAcceptOutOfRangeValues;
                     break;
 
-                case EddVariableTypeCode.BitEnumerated:
+                case EddVariableTypeCode.VtBitEnum:
                     editor = DtmBridge.GuiControlFactory.CreateEddCheckListBox();
                     break;
 
-                case EddVariableTypeCode.Enumerated:
-                case EddVariableTypeCode.IndexedString:
+                case EddVariableTypeCode.VtEnum:
+                case EddVariableTypeCode.VtIndex:
                     editor = DtmBridge.GuiControlFactory.CreateEddComboBox();
                     (editor as IEddVariableEnumeratedValueEditor).BestFitPopupForm = DtmBridge.GuiConfiguration.ParameterPresentationSettings.BestFitComboBoxPopup;
                     break;
 
-                case EddVariableTypeCode.None:
+                case EddVariableTypeCode.VtNone:
                 case EddVariableTypeCode.Unknown:
                 default:
                     editor = DtmBridge.GuiControlFactory.CreateEddUnknownValuePresenter();
@@ -1621,8 +1621,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                             _LastValidatedVariableValueFormat = formatDescription;
                         }
 
-                        if (nativeValue.VariableTypeCode == EddVariableTypeCode.Ascii ||
-                            nativeValue.VariableTypeCode == EddVariableTypeCode.Password)
+                        if (nativeValue.VariableTypeCode == EddVariableTypeCode.VtString ||
+                            nativeValue.VariableTypeCode == EddVariableTypeCode.VtPasswordAscii)
                         {
                             // Check range validity for the raw value.
                             bool rangeProvided;
@@ -1645,7 +1645,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                                 }
                             }
                         }
-                        else if (nativeValue.VariableTypeCode == EddVariableTypeCode.Date &&
+                        else if (nativeValue.VariableTypeCode == EddVariableTypeCode.VtDate &&
                             DtmBridge.GuiConfiguration.ParameterPresentationSettings.UseCurrentCenturyForDevice)
                         {
                             formatValidated = nativeValue.VariableType.TypeRange.IsValueInRange(nativeValue.Convert.ToDateTime());
@@ -1915,14 +1915,14 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                         case EddVariableTypeCode.Bit2:
                         case EddVariableTypeCode.Bit4:
                         case EddVariableTypeCode.Bit7:
-                        case EddVariableTypeCode.Integer:
-                        case EddVariableTypeCode.Unsigned:
+                        case EddVariableTypeCode.VtINT32:
+                        case EddVariableTypeCode.VtUInt32:
                         case EddVariableTypeCode.TimeDifference:
                         case EddVariableTypeCode.Currency:
                             if (textEditor.TextAlign != textAlign) textEditor.TextAlign = textAlign;
                             break;
 
-                        case EddVariableTypeCode.Double:
+                        case EddVariableTypeCode.VtDouble:
                             // Operator precedence groups this as (numeric and not integer) or
                             // (scaling enabled and factor equal to 1).
                             if (GuiHelper.IsNumeric(Entity.VariableValue.NativeValue) &&

@@ -69,7 +69,6 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
         EddDateAndTimeType = VtDateTime, EddTimeType = VtTime, EddDurationType = VtDuration, EddTimeValueType = VtTimeValue,
         EddStringType = VtString, EddBlobType = VtBlob,
         EddVisibleStringType = 200, EddEncodedStringType, EddByteType, EddOpaqueType, EddBooleanType,
-        None = VtNone, Ascii = String, Unsigned = UnsignedInteger, IndexedString = Index,
         Bit1 = 300, Bit2, Bit4, Bit7, StringWithoutUTF8, Unicode, TimeDifference, TelralorDate, Currency
     }
 }
