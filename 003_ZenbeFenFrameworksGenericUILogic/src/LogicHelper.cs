@@ -1,11 +1,20 @@
+using System.Resources;
+using ZenbeFen.Frameworks.GenericUI.Data.Resources;
+
 namespace ZenbeFen.Frameworks.GenericUI.Logic
 {
-    /// <summary>The texts of the logic layer's errors (format arguments: command or action, entity).</summary>
+    /// <summary>
+    /// The texts of the logic layer's errors (format arguments: command or action, entity), from
+    /// the framework's string resources.
+    /// </summary>
     public static class LogicHelper
     {
-        public const string UnsupportedActionByEddEntityErrorFormat = "The action {0} is not supported by the EDD entity {1}.";
-        public const string UnableGetEddCommandErrorFormat = "Unable to get the {0} command for the EDD entity {1}.";
-        public const string AttemptExecExecutingEddCommandErrorFormat = "The {0} command of the EDD entity {1} is still executing.";
-        public const string ExecFailedEddCommandErrorFormat = "The {0} command of the EDD entity {1} failed.";
+        private static readonly ResourceManager _Strings =
+            new ResourceManager(typeof(GuiResources).Namespace + ".ZenbeFen.Frameworks.GenericUI.Resources.Strings", typeof(GuiResources).Assembly);
+
+        public static string UnsupportedActionByEddEntityErrorFormat { get { return _Strings.GetString("LogicHelper.UnsupportedActionByEddEntityErrorFormat"); } }
+        public static string UnableGetEddCommandErrorFormat { get { return _Strings.GetString("LogicHelper.UnableGetEddCommandErrorFormat"); } }
+        public static string AttemptExecExecutingEddCommandErrorFormat { get { return _Strings.GetString("LogicHelper.AttemptExecExecutingEddCommandErrorFormat"); } }
+        public static string ExecFailedEddCommandErrorFormat { get { return _Strings.GetString("LogicHelper.ExecFailedEddCommandErrorFormat"); } }
     }
 }
