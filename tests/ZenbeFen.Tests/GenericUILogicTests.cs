@@ -203,6 +203,26 @@ namespace ZenbeFen.Tests
         }
 
         [Fact]
+        public void VariablesAreReadonlyAsTheirMenuItemsAndHandlingSay()
+        {
+            // The menu's items arrive after its variables exist, as a menu's items are shown.
+            EddMenu menu = new EddMenu(new EddEntityRef("_DA_ROOT_MENU", EddEntityType.Menu)) { Access = EddAccessType.Online };
+            EddVariable pv = new EddVariable(new EddEntityRef("PV", EddEntityType.Variable), EddMenuItemQualifiers.None, menu);
+            EddVariable upperRange = new EddVariable(new EddEntityRef("UPPER_RANGE", EddEntityType.Variable), EddMenuItemQualifiers.None, menu);
+            OnUserInterface(() =>
+            {
+                menu.Initialize(_bridge);
+                pv.Initialize(_bridge);
+                upperRange.Initialize(_bridge);
+            });
+            // PV is display-only in the menu (and read-only by its handling); UPPER_RANGE is writable.
+            ProxyChainTests.WaitUntil(() => menu.MenuItems.Length > 0 && pv.StateMachine.ParallelStates.Readonly
+                && upperRange.StateMachine.ParallelStates.Visible && upperRange.StateMachine.ParallelStates.Valid
+                && !upperRange.StateMachine.ParallelStates.Readonly);
+            Assert.Equal(EddMenuItemQualifiers.Readonly, pv.MenuQualifiers);
+        }
+
+        [Fact]
         public void InteractionManagerHandsAMessageFromOneClientToAnother()
         {
             GuiInteractionManagerComponent manager = new GuiInteractionManagerComponent();
