@@ -51,11 +51,6 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls
         event EventHandler PerformLayout;
     }
 
-    public interface IGuiArrangedElementSupport
-    {
-        object ArrangedElementImpl { get; }
-    }
-
     public enum GuiTabAlignment { Top, Left, Right, Bottom }
 
     public enum GuiTabControlAction { Selecting, Selected, Deselecting, Deselected }
@@ -103,7 +98,15 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls
     public interface IGuiTabControl : IGuiControl
     {
         IGuiTabPageCollection TabPages { get; }
+        int TabCount { get; }
+        IGuiTabPage GetTabPage(int index);
+        IGuiTabPage[] GetSelectableTabPages();
+        int SelectedIndex { get; set; }
+        IGuiTabPage SelectedTab { get; set; }
+        void SelectTab(int index);
+        void SelectTab(IGuiTabPage page);
         bool TabHeaderVisible { get; set; }
+        bool Multiline { get; set; }
         GuiTabAlignment Alignment { get; set; }
         event GuiTabControlCancelEventHandler Selecting;
         event GuiTabControlEventHandler Selected;
@@ -114,6 +117,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls
     /// <summary>A control that takes part in its parent's layout.</summary>
     public interface IEddEmbeddedPresentationElement
     {
+        Components.IEddPresentationComponent PresentationComponent { get; set; }
         void SetParentLayoutController(IGuiLayoutController layoutController);
     }
 
