@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -144,6 +145,30 @@ namespace ZenbeFen.Tests
             ISDKDDObjectID id = _manager.GetObjectID(enumSDKAccessType.sdkaccessOnlineDD, "_DA_ROOT_MENU");
             Assert.Equal(enumSDKAsyncStatus.SDKAsyncStatusSuccess, SdkManagerTests.Run(s => _manager.DDProcessing.ExitMenu(id, s)));
             Assert.Equal(enumSDKAsyncStatus.SDKAsyncStatusFailed, SdkManagerTests.Run(s => _manager.DDProcessing.ExitMenu(id, s)));
+        }
+
+        [Fact]
+        public void MenuManagerEntersItsRootMenuAndLeavesItOnDispose()
+        {
+            EddMenuManager manager = new EddMenuManager();
+            manager.Initialize(_bridge);
+            OnUserInterface(() => manager.SetRootMenuByName("_DA_ROOT_MENU", EddAccessType.Online));
+            ProxyChainTests.WaitUntil(() => manager.RootMenuItem.Entity.EntityState == EddEntityState.Ok);
+            // Entered: the driver's scope can be exited (and is entered again).
+            ISDKDDObjectID id = _manager.GetObjectID(enumSDKAccessType.sdkaccessOnlineDD, "_DA_ROOT_MENU");
+            Assert.Equal(enumSDKAsyncStatus.SDKAsyncStatusSuccess, SdkManagerTests.Run(s => _manager.DDProcessing.ExitMenu(id, s)));
+            SdkManagerTests.Run(s => _manager.DDProcessing.StartMenu(id, s));
+            OnUserInterface(manager.Dispose);
+            // Left: the scope can no longer be exited.
+            Assert.Equal(enumSDKAsyncStatus.SDKAsyncStatusFailed, SdkManagerTests.Run(s => _manager.DDProcessing.ExitMenu(id, s)));
+        }
+
+        [Fact]
+        public void IconManagerCutsTheNineParameterStateIconsFromTheFrameworksStrip()
+        {
+            GuiIconManager icons = new GuiIconManager(_bridge, "NoSuchIconSet.png");
+            Image icon = icons.GetIcon(ParameterStateIcons.Dynamic2);
+            Assert.Equal(new Size(16, 16), icon.Size);
         }
 
         [Fact]
