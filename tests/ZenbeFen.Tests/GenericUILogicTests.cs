@@ -87,9 +87,32 @@ namespace ZenbeFen.Tests
         {
         }
 
+        /// <summary>
+        /// The frame's thread as the SDK manager finds it: what is posted there runs on the pool,
+        /// or while held (an error message box that nobody would close) is only kept.
+        /// </summary>
+        private class FrameContext : SynchronizationContext
+        {
+            public bool Hold;
+            public readonly ArrayList Held = ArrayList.Synchronized(new ArrayList());
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                if (Hold)
+                {
+                    Held.Add(d);
+                }
+                else
+                {
+                    ThreadPool.QueueUserWorkItem(delegate { d(state); });
+                }
+            }
+        }
+
         private readonly string _library = Path.Combine(Path.GetTempPath(), "wt12-library-" + Guid.NewGuid().ToString("N"));
         private readonly TestUserInterface _userInterface = new TestUserInterface();
-        private readonly DDSDKManager _manager = new DDSDKManager();
+        private readonly FrameContext _frame = new FrameContext();
+        private readonly DDSDKManager _manager;
         private readonly Bridge _bridge;
         private readonly ArrayList _transitions = ArrayList.Synchronized(new ArrayList());
 
@@ -102,6 +125,10 @@ namespace ZenbeFen.Tests
             File.Copy(Path.Combine(shipped, "DtmGuiConfiguration.xsd"), Path.Combine(_library, "DtmGuiConfiguration.xsd"));
             File.WriteAllText(Path.Combine(_library, "DtmGuiConfiguration.xml"), File.ReadAllText(Path.Combine(shipped, "DtmGuiConfiguration.xml"))
                 .Replace("GuiControlFactoryReference=\"\"", "GuiControlFactoryReference=\"" + typeof(ControlFactory).AssemblyQualifiedName + "\""));
+            SynchronizationContext previous = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(_frame);
+            _manager = new DDSDKManager();
+            SynchronizationContext.SetSynchronizationContext(previous);
             Assembly driver = Assembly.LoadFrom(Path.Combine(ProxyChainTests.Catalog, "TELRALOR", "1.0.0.0", "DT_DTMHART.dll"));
             _manager.SetDeviceDriver((IDeviceDriver)driver.CreateInstance("DeviceDriver.CDeviceDriver", false, BindingFlags.CreateInstance,
                 null, new object[] { _library, new DeviceDriverConfig("", "", false, false, false, true) }, null, null), _library);
@@ -218,11 +245,14 @@ namespace ZenbeFen.Tests
         public void ValueTheDeviceRefusesBringsBadValueAndTheOldValueBack()
         {
             EddVariable variable = UpperRange();
+            _frame.Hold = true;
             Edit(variable, "150");
             ProxyChainTests.WaitUntil(() => _transitions.Contains("BadValue>Editing"));
             Assert.Equal(EddEntityState.Editing, variable.EntityState);
             Assert.Equal(10.0, Convert.ToDouble(variable.VariableValue.NativeValue));
             Assert.Equal(10.0, Convert.ToDouble(variable.VariableValueObserver.Value.NativeValue));
+            // The driver told the user (an error message to the frame).
+            Assert.Single(_frame.Held);
             OnUserInterface(variable.CancelEdit);
             Assert.Equal(EddEntityState.Ok, variable.EntityState);
         }
