@@ -209,9 +209,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
             // table row.
             container.RowCount = legend.Count + legend.MultilineRowCount;
             int rows = 0;
-            for (int i = 0; i < legend.Count; i++)
+            for (int i = 0; i < legend.Count; i++, rows++)
             {
-                rows++;
                 container.RowStyles.Add(new RowStyle(SizeType.AutoSize));
 
                 EddLegendRow row = legend[i];

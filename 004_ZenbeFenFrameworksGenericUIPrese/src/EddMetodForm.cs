@@ -23,6 +23,11 @@ using ZenbeFen.Frameworks.GenericUI.Presentation.Messages;
 using ZenbeFen.Frameworks.GenericUI.Data.Resources;
 using ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes;
 using ZenbeFen.Frameworks.GenericUI.Data.EddEntities;
+using TableLayoutPanel = ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.TableLayoutPanel;
+using FlowLayoutPanel = ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.FlowLayoutPanel;
+using RowStyle = ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.RowStyle;
+using ColumnStyle = ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.ColumnStyle;
+using SizeType = ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.SizeType;
 
 namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
 {
@@ -36,9 +41,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
   {
     private delegate void ProcessMessageDelegate ( IGuiMessage msg );
 
-    private static readonly string                  _cstrMethodGUI_MainMenu;
-    private static readonly Size                    _MaxFormSize;
-    private static readonly Size                    _MaxFormSizeForMenuDisplayBuiltIn;
+    private static readonly string                  _cstrMethodGUI_MainMenu               = ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkEddMethodModule._cstrMethodGUI_MainMenu;
+    private static readonly Size                    _MaxFormSize                          = new Size ( 800, 600 );
+    private static readonly Size                    _MaxFormSizeForMenuDisplayBuiltIn     = new Size ( 640, 480 );
 
     private IEddMethodModule                        _MethodModule                         = null;
     private GuiEddMethodUpdateFormMessage.MethodElements      _VisibleElements      = GuiEddMethodUpdateFormMessage.MethodElements.None;
@@ -1098,9 +1103,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
         {
           if ( _EditVariable != null )
           {
-            // Waits until the variable's pending value has been committed. The loop pumps
-            // messages, so the focus-loss commit can run while the result is still held back.
-            while ( _EditVariable.StateMachine.EntityState != EddEntityState.Ok )
+            // Waits while the variable's accepted value is being written. The loop pumps
+            // messages, so the write can finish while the result is still held back; a value
+            // that was never accepted (still editing, or wrong) does not hold the dialog.
+            while ( _EditVariable.StateMachine.EntityState == EddEntityState.Accepted )
             {
               System.Windows.Forms.Application.DoEvents (  );
             }

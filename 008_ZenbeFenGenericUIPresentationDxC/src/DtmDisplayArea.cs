@@ -18,6 +18,7 @@ using ZenbeFen.Frameworks.GenericUI.Logic.Components;
 using ZenbeFen.Frameworks.GenericUI.Logic.Controls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
+using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Internal;
 
 namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
 {

@@ -58,6 +58,7 @@ namespace ZenbeFen.Tests
         public string Name { get; set; }
         public bool Enabled { get; set; }
         public bool Visible { get; set; }
+        public bool IsHandleCreated { get { return true; } }
         public void BeginGuiLock() { }
         public void EndGuiLock() { }
         public Image GetContentForOnlineProtector() { return null; }

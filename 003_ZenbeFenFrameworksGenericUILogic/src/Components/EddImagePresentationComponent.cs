@@ -10,14 +10,14 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
     /// </summary>
     public class EddImagePresentationComponent : EddEntityPresentationComponentBase, IEddImagePresentationComponent
     {
-        private IGuiPictureBox _Image;
+        private IEddImagePictureBox _Image;
 
         public EddImagePresentationComponent(EddManagedImageItem managedItem)
             : base(managedItem)
         {
         }
 
-        public IGuiPictureBox Image { get { return _Image; } }
+        public IEddImagePictureBox Image { get { return _Image; } }
 
         public event EventHandler LayoutControllerChanged;
 
@@ -25,7 +25,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 
         protected override void InitializeComponent()
         {
-            _Image = DtmBridge.GuiControlFactory.CreatePictureBox();
+            _Image = DtmBridge.GuiControlFactory.CreateEddImagePictureBox();
             _Image.Name = GetPresentationElementQualifiedName("Image");
             _Image.SizeMode = GuiPictureBoxSizeMode.AutoSize;
             ManagedItemInternal.Entity.StateMachine.ParallelStatesChanged += OnEntityParallelStatesChanged;

@@ -98,10 +98,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
             return menuItem.EntityRef.EntityType == EddEntityType.Menu;
         }
 
-        /// <summary>A menu's presentation is its menu control, which the presentation layer builds.</summary>
+        /// <summary>A menu is presented by its menu control (a panel of its items or a button).</summary>
         public override IEddPresentationComponent CreatePresentation()
         {
-            throw new NotSupportedException("A menu is presented by the presentation layer's menu control.");
+            return new EddMenuPresentationComponent(this);
         }
     }
 

@@ -74,14 +74,19 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
         Controls.IEddVariableEnumeratedValueEditor CreateEddComboBox();
         Controls.IEddVariableUnknownValuePresenter CreateEddUnknownValuePresenter();
         Controls.IEddVariableValueEditorPlugin CreateEddVariableValueEditorPlugin();
+        /// <summary>The control of a menu shown in place (its items laid out in it).</summary>
+        Controls.IEddMenuControl CreateEddMenuPanel();
+        /// <summary>The control of a menu shown as a button that opens it.</summary>
+        Controls.IEddMenuButton CreateEddMenuButton();
+        /// <summary>The picture of an image item of a menu.</summary>
+        Controls.IEddImagePictureBox CreateEddImagePictureBox();
     }
 
     /// <summary>The form of an EDD method dialog; the module drives it through messages.</summary>
-    public interface IEddMethodForm : IDisposable
+    public interface IEddMethodForm : Controls.IGuiForm, IDisposable
     {
         void Initialize(ZenbeFen.Frameworks.GenericUI.Presentation.Components.IEddMethodModule methodModule);
         void ProcessMessage(IGuiMessage message);
-        bool Visible { get; }
         event EventHandler Disposed;
     }
 

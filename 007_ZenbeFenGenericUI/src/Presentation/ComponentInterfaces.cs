@@ -83,7 +83,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Components
     public interface IEddMenuPresentationComponent : IEddPresentationComponent
     {
         IEddMenuControl MenuControl { get; }
-        bool CanRenredPresentationElements { get; }
+        bool CanRenredPresentationElements { get; set; }
+        /// <summary>The presentations of the menu's items, in their order.</summary>
+        IEddPresentationComponent[] ItemPresentations { get; }
         event EventHandler LayoutControllerChanged;
     }
 
@@ -95,13 +97,13 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Components
 
     public interface IEddEditDisplayPresentationComponent : IEddPresentationComponent
     {
-        IGuiButton Button { get; }
+        IEddEditDisplayButton Button { get; }
         event EventHandler LayoutControllerChanged;
     }
 
     public interface IEddImagePresentationComponent : IEddPresentationComponent
     {
-        IGuiPictureBox Image { get; }
+        IEddImagePictureBox Image { get; }
         event EventHandler LayoutControllerChanged;
     }
 

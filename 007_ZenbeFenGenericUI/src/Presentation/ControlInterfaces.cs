@@ -51,11 +51,6 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls
         event EventHandler PerformLayout;
     }
 
-    public interface IGuiArrangedElementSupport
-    {
-        object ArrangedElementImpl { get; }
-    }
-
     public enum GuiTabAlignment { Top, Left, Right, Bottom }
 
     public enum GuiTabControlAction { Selecting, Selected, Deselecting, Deselected }
@@ -124,9 +119,15 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls
     public interface IEddMenuControl : IGuiControl, IEddEmbeddedPresentationElement
     {
         event EventHandler TextChanged;
+        /// <summary>Shows the menu's items as its presentation component holds them.</summary>
+        void UpdatePresentation(ZenbeFen.Frameworks.GenericUI.Presentation.Components.IEddMenuPresentationComponent presentationComponent);
     }
 
-    public interface IEddMenuButton : IGuiButton, IEddEmbeddedPresentationElement
+    public interface IEddMenuButton : IGuiButton, IEddMenuControl
+    {
+    }
+
+    public interface IEddEditDisplayButton : IGuiButton, IEddEmbeddedPresentationElement
     {
     }
 

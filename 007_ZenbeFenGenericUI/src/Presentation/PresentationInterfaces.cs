@@ -70,6 +70,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls
         string Name { get; set; }
         bool Enabled { get; set; }
         bool Visible { get; set; }
+        bool IsHandleCreated { get; }
         event EventHandler Click;
         event EventHandler EnabledChanged;
         event EventHandler VisibleChanged;

@@ -2,7 +2,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
 {
     using System.Windows.Forms;
 
-    public class GuiEmbeddedForm : GuiForm
+    public class GuiEmbeddedForm : GuiForm, IGuiEmbeddedForm
     {
         private ControlFocusHelper _FocusHelper;
 
