@@ -359,6 +359,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
             {
                 SetStyle(ControlStyles.Opaque, false);
                 SetStyle(ControlStyles.ResizeRedraw, true);
+                SetStyle(ControlStyles.SupportsTransparentBackColor, true);
                 BackColor = Color.Transparent;
             }
 

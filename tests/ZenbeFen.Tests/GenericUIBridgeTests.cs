@@ -44,14 +44,21 @@ namespace ZenbeFen.Tests
 
         public GenericUIBridgeTests()
         {
+            ConnectToSampleDevice(_manager, _library);
+            _bridge = new Bridge(_userInterface);
+        }
+
+        /// <summary>Hands the manager the real driver (in-process) over a DD library that holds the sample device.</summary>
+        internal static IDeviceDriver ConnectToSampleDevice(DDSDKManager manager, string library)
+        {
             string root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..");
-            Directory.CreateDirectory(Path.Combine(_library, "HCF", "DDL", "Library"));
-            File.Copy(Path.Combine(root, "stubs", "DDInterpreter", "SampleDevice.xml"), Path.Combine(_library, "HCF", "DDL", "Library", "SampleDevice.xml"));
+            Directory.CreateDirectory(Path.Combine(library, "HCF", "DDL", "Library"));
+            File.Copy(Path.Combine(root, "stubs", "DDInterpreter", "SampleDevice.xml"), Path.Combine(library, "HCF", "DDL", "Library", "SampleDevice.xml"));
             Assembly driver = Assembly.LoadFrom(Path.Combine(ProxyChainTests.Catalog, "TELRALOR", "1.0.0.0", "DT_DTMHART.dll"));
             IDeviceDriver realDriver = (IDeviceDriver)driver.CreateInstance("DeviceDriver.CDeviceDriver", false, BindingFlags.CreateInstance,
-                null, new object[] { _library, new DeviceDriverConfig("", "", false, false, false, true) }, null, null);
-            _manager.SetDeviceDriver(realDriver, _library);
-            _bridge = new Bridge(_userInterface);
+                null, new object[] { library, new DeviceDriverConfig("", "", false, false, false, true) }, null, null);
+            manager.SetDeviceDriver(realDriver, library);
+            return realDriver;
         }
 
         public void Dispose()

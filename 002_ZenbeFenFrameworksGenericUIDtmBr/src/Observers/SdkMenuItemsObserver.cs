@@ -105,6 +105,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers {
                         enumSDKDDMenuItemType itemSdkType = (enumSDKDDMenuItemType)Convert.ToInt32(itemType);
 
                         switch (itemSdkType) {
+                            case enumSDKDDMenuItemType.enumSDKDDMenuItemType_Variable: // Variable Rvi
                             case enumSDKDDMenuItemType.enumSDK_DDMIT_ENUMBIT:    // Bit-enumeration Rvi
                             case enumSDKDDMenuItemType.enumSDK_DDMIT_ENUMERATION: // Enumeration Rvi
                             case enumSDKDDMenuItemType.enumSDK_DDMIT_BIT: // Bit Rvi
@@ -115,6 +116,9 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers {
                             case enumSDKDDMenuItemType.enumSDK_DDMIT_COLLECTION: // Collection Rvi
                                 EddEntityType itemRviType;
                                 switch (itemSdkType) {
+                                    case enumSDKDDMenuItemType.enumSDKDDMenuItemType_Variable: // Variable
+                                        itemRviType = EddEntityType.EddTypeVar;
+                                        break;
                                     case enumSDKDDMenuItemType.enumSDK_DDMIT_ENUMBIT: // Bit-enumeration
                                         itemRviType = EddEntityType.BitEnumeration;
                                         break;

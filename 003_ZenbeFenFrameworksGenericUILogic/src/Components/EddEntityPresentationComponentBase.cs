@@ -10,7 +10,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
     /// <summary>
     /// Base of the presentation of an entity: Initialize builds the controls (InitializeComponent);
     /// a layout request is carried out by the assigned layout controller, which calls
-    /// OnPerformLayout when it lays out (without one, at once).
+    /// OnPerformLayout when it lays out (without one, once one is assigned).
     /// </summary>
     public abstract class EddEntityPresentationComponentBase : GuiComponent, IEddPresentationComponent
     {
@@ -18,6 +18,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
         private IDtmBridge _DtmBridge;
         private IGuiLayoutController _LayoutController;
         private bool _IsDisposed;
+        private bool _LayoutPending;
 
         protected EddEntityPresentationComponentBase()
         {
@@ -56,6 +57,11 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
             if (_LayoutController != null)
             {
                 _LayoutController.PerformLayout += OnLayoutControllerPerformLayout;
+                if (_LayoutPending)
+                {
+                    _LayoutPending = false;
+                    _LayoutController.RequestLayoutUpdate();
+                }
             }
         }
 
@@ -73,7 +79,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
             }
             else
             {
-                OnPerformLayout();
+                _LayoutPending = true;
             }
         }
 

@@ -473,14 +473,14 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                 SetState(EddVariableComponentStates.EntityStatusChanged, true);
             }
 
-            // Starts suspended. Only an active user edit, or a pending entity change seen during
-            // an edit in Editing or Reduced state, turns the full refresh on below.
-            bool presentationUpdateSuspended = true;
+            // Starts unsuspended. An active user edit suspends the full refresh below, unless an
+            // entity change is pending while the entity is no longer in Editing or Reduced state.
+            bool presentationUpdateSuspended = false;
             // While the user is typing, a full refresh must not run for every event, because
             // rewriting Editor.Value would overwrite the text being typed.
             if (GetState(EddVariableComponentStates.UserChangingEditorValue))
             {
-                presentationUpdateSuspended = false;
+                presentationUpdateSuspended = true;
 
                 if (Editor != null)
                 {
@@ -496,15 +496,15 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                         EddVariableComponentStates.EntityEnumItemsChanged |
                         EddVariableComponentStates.EntityVariableTypeCodeChanged))
                 {
-                    // A value, enum-item or type change from the entity during an edit suspends
-                    // the refresh, unless the entity state test below turns it back on.
-                    presentationUpdateSuspended = true;
+                    // A value, enum-item or type change from the entity lets the refresh run,
+                    // unless the entity state test below suspends it again.
+                    presentationUpdateSuspended = false;
 
                     // UpdateStatusIcon, while editing...
                     if (Entity.EntityState == EddEntityState.Editing ||
                         Entity.EntityState == EddEntityState.Reduced)
                     {
-                        presentationUpdateSuspended = false;
+                        presentationUpdateSuspended = true;
                     }
                 }
 

@@ -103,10 +103,15 @@ namespace ZenbeFen.Frameworks.GenericUI.Core
 
         /// <summary>
         /// Formats one value with a C printf format: literal text around a single conversion
-        /// %[flags][width][.precision][h|l|ll|L]{d,i,u,o,x,X,f,F,e,E,g,G,c,s}, and "%%".
+        /// %[flags][width][.precision][h|l|ll|L]{d,i,u,o,x,X,f,F,e,E,g,G,c,s}, and "%%". Without a
+        /// format (a variable whose description gives none) the value is shown in its plain form.
         /// </summary>
         public static string SinglePrintf(string format, object value)
         {
+            if (string.IsNullOrEmpty(format))
+            {
+                return System.Convert.ToString(value, CultureInfo.InvariantCulture);
+            }
             StringBuilder result = new StringBuilder();
             int i = 0;
             while (i < format.Length)

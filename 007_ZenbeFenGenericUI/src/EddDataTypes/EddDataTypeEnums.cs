@@ -10,7 +10,7 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
     /// <summary>The status of an entity's value.</summary>
     public enum EddEntityStatus
     {
-        EntityUndefined, Good, Valid, ValidModified, Modified, Insecure, Invalid, Dynamic, ShadowDynamic,
+        EntityUndefined, Good, Valid = Good, Modified, ValidModified = Modified, Insecure, Invalid, Dynamic, ShadowDynamic,
         Error, Obsolete, DescriptionIncomplete, Available, AvailableIncomplete, Unavailable
     }
 
@@ -53,8 +53,9 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
 
     /// <summary>
     /// Variable type codes: the EDD types that EddVariableType names (Unknown … IP4Address), the
-    /// value codes that EddVariableValue derives from the type and the native value (Vt*), and the
-    /// EDD type names of the waveform layer (Edd*Type), which name the same value codes.
+    /// value codes that EddVariableValue derives from the type and the native value (Vt*, the same
+    /// values as the EDD types they stand for, which the presentation switches on), and the EDD type
+    /// names of the waveform layer (Edd*Type), which name the same value codes.
     /// </summary>
     public enum EddVariableTypeCode
     {
@@ -62,8 +63,10 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
         Duration, TimeValue, Bitstring, String, Password, ScaledInteger, ScaledUnsignedInteger, KFloat64, KFloat32,
         IP4Address,
         PasswordString = Password, BitEnumerated8 = BitEnumerated, DateAndTime = DateTime,
-        VtNone = 100, VtINT32, VtUInt32, VtINT64, VtUInt64, VtFloat, VtDouble, VtKSingle, VtKFloat, VtEnum, VtBitEnum,
-        VtIndex, VtDate, VtDateTime, VtTime, VtDuration, VtTimeValue, VtString, VtPasswordAscii, VtIP4Address, VtBlob,
+        VtNone = 100, VtINT64, VtUInt64, VtKSingle, VtKFloat, VtBlob,
+        VtINT32 = Integer, VtUInt32 = UnsignedInteger, VtFloat = Float, VtDouble = Double, VtEnum = Enumerated, VtBitEnum = BitEnumerated,
+        VtIndex = Index, VtDate = Date, VtDateTime = DateTime, VtTime = Time, VtDuration = Duration, VtTimeValue = TimeValue,
+        VtString = String, VtPasswordAscii = Password, VtIP4Address = IP4Address,
         EddIntegerType = VtINT32, EddUnsignedType = VtUInt32, EddFloatType = VtFloat, EddDoubleType = VtDouble,
         EddEnumeratedType = VtEnum, EddBitEnumeratedType = VtBitEnum, EddIndexedStringType = VtIndex, EddDateType = VtDate,
         EddDateAndTimeType = VtDateTime, EddTimeType = VtTime, EddDurationType = VtDuration, EddTimeValueType = VtTimeValue,

@@ -25,6 +25,10 @@ namespace ZenbeFen.EddCustomStyle
         /// <summary>Reads a style; text that is not such XML throws XmlException.</summary>
         public static TopLevelObjectStyle FromXml(string xml)
         {
+            if (string.IsNullOrEmpty(xml))
+            {
+                return new TopLevelObjectStyle(string.Empty, string.Empty);
+            }
             XmlDocument document = new XmlDocument();
             document.LoadXml(xml);
             XmlElement element = document.DocumentElement;

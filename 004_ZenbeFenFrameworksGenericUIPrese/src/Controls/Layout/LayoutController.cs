@@ -21,7 +21,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Interna
         private LayoutController _Parent;
         private ISynchronizeInvoke _SynchronizingObject;
         private bool _Performing;
-        private bool _Requested;
+        private bool _Pending;
 
         public LayoutController(Control control) : this(control, new Control[] { control })
         {
@@ -78,26 +78,29 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Interna
             if (IsEmbedded && _Parent != null)
             {
                 _Parent.RequestLayoutUpdate();
-                return;
             }
-            if (_SynchronizingObject != null && _SynchronizingObject.InvokeRequired)
+            else if (_SynchronizingObject != null)
             {
-                _SynchronizingObject.BeginInvoke(new MethodInvoker(RequestLayoutUpdate), null);
-                return;
+                // Requests made until the pass runs (also during a pass) are served by one later pass.
+                if (!_Pending)
+                {
+                    _Pending = true;
+                    _SynchronizingObject.BeginInvoke(new MethodInvoker(PerformPending), null);
+                }
             }
-            _Requested = true;
-            if (_Performing)
+            else if (!_Performing)
             {
-                return;
+                PerformPending();
             }
+        }
+
+        private void PerformPending()
+        {
+            _Pending = false;
             _Performing = true;
             try
             {
-                while (_Requested)
-                {
-                    _Requested = false;
-                    Perform();
-                }
+                Perform();
             }
             finally
             {
