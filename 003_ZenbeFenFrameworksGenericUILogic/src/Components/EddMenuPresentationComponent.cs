@@ -12,7 +12,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
     /// <summary>
     /// The presentation of a menu: a root menu (or one that renders its elements) is a panel of its
     /// items' presentations, any other a button with the menu's label. The items follow the menu's
-    /// item list; a shown panel enters the menu and leaves it when disposed.
+    /// item list.
     /// </summary>
     public class EddMenuPresentationComponent : EddEntityPresentationComponentBase, IEddMenuPresentationComponent
     {
@@ -30,6 +30,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 
         public IEddMenuControl MenuControl { get { return _MenuControl; } }
 
+        /// <summary>A menu shown as one page has no pages navigator.</summary>
+        public IGuiControl PagesNavigator { get { return null; } }
+
         public bool CanRenredPresentationElements { get; set; }
 
         public IEddPresentationComponent[] ItemPresentations { get { return _ItemPresentations.ToArray(); } }
@@ -42,7 +45,6 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
             {
                 _MenuControl = DtmBridge.GuiControlFactory.CreateEddMenuPanel();
                 Entity.MenuItemsChanged += OnMenuItemsChanged;
-                Entity.Enter();
                 UpdateItems();
             }
             else
@@ -122,57 +124,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                     Entity.MenuItemsChanged -= OnMenuItemsChanged;
                     _MenuControl.UpdatePresentation(this);
                     DisposeItems();
-                    Entity.Leave();
                     ((IDisposable)_MenuControl).Dispose();
                 }
             }
             base.Dispose(disposing);
-        }
-    }
-
-    /// <summary>The menus of a user interface: its root menu, chosen by name.</summary>
-    public class EddMenuManager : GuiComponent, ZenbeFen.Frameworks.GenericUI.Presentation.IEddMenuManager
-    {
-        private ZenbeFen.Frameworks.GenericUI.DtmBridge.IDtmBridge _DtmBridge;
-        private EddManagedMenuItem _RootMenuItem;
-
-        public void Initialize(ZenbeFen.Frameworks.GenericUI.DtmBridge.IDtmBridge dtmBridge)
-        {
-            _DtmBridge = dtmBridge;
-        }
-
-        /// <summary>Whether the menus' buttons may be shown in the display area.</summary>
-        public bool CanRenderButtonsOnDisplayArea { get; set; }
-
-        public EddManagedMenuItem RootMenuItem { get { return _RootMenuItem; } }
-
-        public void SetRootMenuByName(string menuName, EddAccessType accessType)
-        {
-            DisposeRootMenuItem();
-            if (menuName != null)
-            {
-                _RootMenuItem = new EddManagedMenuItem(new EddEntityMenuItem(new EddEntityRef(menuName, EddEntityType.Menu), EddMenuItemQualifiers.None), null);
-                _RootMenuItem.DtmBridge = _DtmBridge;
-                _RootMenuItem.Entity.Access = accessType;
-            }
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                DisposeRootMenuItem();
-            }
-            base.Dispose(disposing);
-        }
-
-        private void DisposeRootMenuItem()
-        {
-            if (_RootMenuItem != null)
-            {
-                _RootMenuItem.Dispose();
-                _RootMenuItem = null;
-            }
         }
     }
 }

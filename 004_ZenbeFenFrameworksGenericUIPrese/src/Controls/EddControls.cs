@@ -31,6 +31,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             BackColor = Color.White;
         }
 
+        /// <summary>The presentation of the menu shown.</summary>
+        public IEddPresentationComponent PresentationComponent { get; set; }
+
         public void SetParentLayoutController(IGuiLayoutController layoutController)
         {
             DbC.Require(this, layoutController == null || layoutController is LayoutController, "Cannot cast 'layoutController' argument to LayoutController type.");
@@ -53,6 +56,19 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
         {
             _LayoutController = new LayoutController(this) { IsContainer = false };
         }
+
+        /// <summary>The presentation of the edit display, laid out by this button's controller.</summary>
+        public IEddPresentationComponent PresentationComponent
+        {
+            get { return _PresentationComponent; }
+            set
+            {
+                _PresentationComponent = value;
+                _PresentationComponent.AssignLayoutController(_LayoutController);
+            }
+        }
+
+        private IEddPresentationComponent _PresentationComponent;
 
         public void SetParentLayoutController(IGuiLayoutController layoutController)
         {
