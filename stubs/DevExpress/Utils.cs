@@ -194,10 +194,11 @@ namespace DevExpress.Utils
     /// <summary>Shows the tooltips of the controls that it is assigned to.</summary>
     public class ToolTipController : Component
     {
+        [ThreadStatic]
         private static ToolTipController _DefaultController;
         private readonly ToolTip _ToolTip = new ToolTip();
 
-        /// <summary>The controller of controls that have none of their own.</summary>
+        /// <summary>The controller of controls that have none of their own (one per user interface thread).</summary>
         public static ToolTipController DefaultController
         {
             get { return _DefaultController ?? (_DefaultController = new ToolTipController()); }
