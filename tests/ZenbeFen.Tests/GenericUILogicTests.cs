@@ -46,6 +46,9 @@ namespace ZenbeFen.Tests
             public IEddVariableEnumeratedValueEditor CreateEddComboBox() { throw new NotSupportedException(); }
             public IEddVariableUnknownValuePresenter CreateEddUnknownValuePresenter() { throw new NotSupportedException(); }
             public IEddVariableValueEditorPlugin CreateEddVariableValueEditorPlugin() { throw new NotSupportedException(); }
+            public IEddMenuControl CreateEddMenuPanel() { throw new NotSupportedException(); }
+            public IEddMenuButton CreateEddMenuButton() { throw new NotSupportedException(); }
+            public IEddImagePictureBox CreateEddImagePictureBox() { throw new NotSupportedException(); }
         }
 
         private class Button : IGuiButton
@@ -55,6 +58,7 @@ namespace ZenbeFen.Tests
             public bool Visible { get; set; }
             public string Text { get; set; }
             public bool AutoSize { get; set; }
+            public bool IsHandleCreated { get { return true; } }
             public bool IsDisposed { get { return false; } }
             public event EventHandler Click;
             public event EventHandler EnabledChanged { add { } remove { } }
@@ -70,6 +74,7 @@ namespace ZenbeFen.Tests
             public string Name { get; set; }
             public bool Enabled { get; set; }
             public bool Visible { get; set; }
+            public bool IsHandleCreated { get { return true; } }
             public bool IsDisposed { get { return false; } }
             public IDtmBridge DtmBridge { get { return null; } }
             public bool IsInitialized { get { return false; } }
@@ -124,7 +129,7 @@ namespace ZenbeFen.Tests
             File.Copy(Path.Combine(root, "stubs", "DDInterpreter", "SampleDevice.xml"), Path.Combine(_library, "HCF", "DDL", "Library", "SampleDevice.xml"));
             File.Copy(Path.Combine(shipped, "DtmGuiConfiguration.xsd"), Path.Combine(_library, "DtmGuiConfiguration.xsd"));
             File.WriteAllText(Path.Combine(_library, "DtmGuiConfiguration.xml"), File.ReadAllText(Path.Combine(shipped, "DtmGuiConfiguration.xml"))
-                .Replace("GuiControlFactoryReference=\"\"", "GuiControlFactoryReference=\"" + typeof(ControlFactory).AssemblyQualifiedName + "\""));
+                .Replace("ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.GuiControlFactory, ZenbeFen.Frameworks.GenericUI.Presentation.DxControls", typeof(ControlFactory).AssemblyQualifiedName));
             SynchronizationContext previous = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(_frame);
             _manager = new DDSDKManager();

@@ -10,7 +10,7 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
     /// <summary>The status of an entity's value.</summary>
     public enum EddEntityStatus
     {
-        EntityUndefined, Good, Valid, ValidModified, Modified, Insecure, Invalid, Dynamic, ShadowDynamic,
+        EntityUndefined, Good, Valid = Good, Modified, ValidModified = Modified, Insecure, Invalid, Dynamic, ShadowDynamic,
         Error, Obsolete, DescriptionIncomplete, Available, AvailableIncomplete, Unavailable
     }
 

@@ -88,7 +88,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Components
         IEddMenuControl MenuControl { get; }
         /// <summary>The control that pages through the menu's tab pages; null when it has none.</summary>
         IGuiControl PagesNavigator { get; }
-        bool CanRenredPresentationElements { get; }
+        bool CanRenredPresentationElements { get; set; }
+        /// <summary>The presentations of the menu's items, in their order.</summary>
+        IEddPresentationComponent[] ItemPresentations { get; }
         event EventHandler LayoutControllerChanged;
     }
 
@@ -100,13 +102,13 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Components
 
     public interface IEddEditDisplayPresentationComponent : IEddPresentationComponent
     {
-        IGuiButton Button { get; }
+        IEddEditDisplayButton Button { get; }
         event EventHandler LayoutControllerChanged;
     }
 
     public interface IEddImagePresentationComponent : IEddPresentationComponent
     {
-        IGuiPictureBox Image { get; }
+        IEddImagePictureBox Image { get; }
         event EventHandler LayoutControllerChanged;
     }
 

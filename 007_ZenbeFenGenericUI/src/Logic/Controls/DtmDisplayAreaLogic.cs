@@ -89,6 +89,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Controls
       _RootPresentation = (IEddMenuPresentationComponent)_RootItem.CreatePresentation();
       _RootPresentation.LayoutChanged += OnRootPresentationLayoutChanged;
       _RootPresentation.LayoutControllerChanged += OnRootPresentationLayoutControllerChanged;
+      ((EddEntityPresentationComponentBase)_RootPresentation).Initialize(DtmBridge);
       OnLayoutChanged(new LayoutControllerChangedEventArgs());
     }
 
