@@ -96,7 +96,7 @@ namespace ZenbeFen.Tests
         /// The frame's thread as the SDK manager finds it: what is posted there runs on the pool,
         /// or while held (an error message box that nobody would close) is only kept.
         /// </summary>
-        private class FrameContext : SynchronizationContext
+        internal class FrameContext : SynchronizationContext
         {
             public bool Hold;
             public readonly ArrayList Held = ArrayList.Synchronized(new ArrayList());
