@@ -12,15 +12,17 @@ namespace XPComponent.DDSDK1Manager
     /// <summary>
     /// Menus and edit displays over the driver: starting or entering one enters the driver's scope
     /// of that item, exiting leaves it; executing runs a method or writes the new value (failing
-    /// when the driver keeps another value). Each call completes its status when the driver answers.
+    /// when the driver keeps another value), or opens the module a menu entry names. Each call completes its status when the driver answers.
     /// </summary>
     internal sealed class DDProcessing : ISDKDDProcessing
     {
         private readonly IDeviceDriver _driver;
+        private readonly DDSDKManager _manager;
 
-        public DDProcessing(IDeviceDriver driver)
+        public DDProcessing(IDeviceDriver driver, DDSDKManager manager)
         {
             _driver = driver;
+            _manager = manager;
         }
 
         /// <summary>
@@ -106,9 +108,20 @@ namespace XPComponent.DDSDK1Manager
             Scope(true, pElementID, pAsyncStatus);
         }
 
+        /// <summary>
+        /// A menu entry that names a module (its invoke data) opens that module in a window of its
+        /// own; anything else is executed.
+        /// </summary>
         public void ExecuteMenuObject(ISDKDDObjectID pMenuID, ISDKDDObjectID pElementID, object NewValue, ISDKAsyncStatus pAsyncStatus)
         {
-            Execute(pElementID, NewValue, pAsyncStatus);
+            if (NewValue is ISDKMenuModuleInvokeData)
+            {
+                _manager.OpenModule((ISDKMenuModuleInvokeData)NewValue, pAsyncStatus);
+            }
+            else
+            {
+                Execute(pElementID, NewValue, pAsyncStatus);
+            }
         }
 
         public void ExitMenuObject(ISDKDDObjectID pMenuID, ISDKDDObjectID pElementID, ISDKAsyncStatus pAsyncStatus)

@@ -7,6 +7,8 @@
 using System;
 using System.Collections;
 using System.Globalization;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using DeviceDriverAccess;
@@ -26,6 +28,9 @@ namespace XPComponent.DDSDK1Manager
         private readonly SynchronizationContext _context = SynchronizationContext.Current;
         private readonly Hashtable _modules = Hashtable.Synchronized(new Hashtable());
         private readonly ArrayList _receivers = ArrayList.Synchronized(new ArrayList());
+        private readonly Hashtable _windows = Hashtable.Synchronized(new Hashtable());
+        private int _opened;
+        private enumSDKConnectionState _connectionState = enumSDKConnectionState.SDKConnectionStateDisconnected;
         private IDeviceDriver _driver;
         private DDProcessing _processing;
         private string _dataPath = string.Empty;
@@ -47,7 +52,7 @@ namespace XPComponent.DDSDK1Manager
         {
             _dataPath = dataPath;
             _driver = driver;
-            _processing = new DDProcessing(driver);
+            _processing = new DDProcessing(driver, this);
             _modules[DeviceDriverModuleId] = driver;
             ((ISDKModule)driver).Initialize(DeviceDriverModuleId, 0, string.Empty, this);
             driver.StartDeviceDriver();
@@ -133,7 +138,8 @@ namespace XPComponent.DDSDK1Manager
         }
 
         /// <summary>
-        /// Asks the module whether it may go; if so it is disconnected and no longer hosted.
+        /// Asks the module whether it may go; if so it is disconnected and no longer hosted, and its
+        /// window, if it has one, closes once the caller has returned.
         /// </summary>
         public enumSDKQueryDisconnectResult DestroyModule(string moduleID)
         {
@@ -146,9 +152,96 @@ namespace XPComponent.DDSDK1Manager
                 {
                     _modules.Remove(moduleID);
                     module.Disconnect();
+                    Form window = (Form)_windows[moduleID];
+                    _windows.Remove(moduleID);
+                    if (window != null)
+                    {
+                        window.BeginInvoke(new MethodInvoker(window.Close));
+                    }
                 }
             }
             return result;
+        }
+
+        /// <summary>
+        /// Opens the SDK module of a ProgId: the class that carries it in the loaded assemblies is
+        /// created in a window of its own, hosted (AddModule) with the initialization and told the
+        /// connection state once the window loads, and shown, modal when asked (then this returns
+        /// when it is closed). Closing the window destroys the module. Runs on the calling thread,
+        /// the frame's; null when no loaded assembly holds that ProgId.
+        /// </summary>
+        public ISDKModule OpenModule(string moduleId, string progId, string initialization, string title, bool modal)
+        {
+            Type type = ModuleType(progId);
+            if (type == null)
+            {
+                return null;
+            }
+            ISDKModule module = (ISDKModule)Activator.CreateInstance(type);
+            Control control = (Control)module;
+            Form window = new Form();
+            window.Text = title;
+            window.ClientSize = control.Size;
+            control.Dock = DockStyle.Fill;
+            window.Controls.Add(control);
+            _windows[moduleId] = window;
+            window.Load += delegate
+            {
+                AddModule(moduleId, module, initialization);
+                module.OnConnectionStatusChange(string.Empty, _connectionState);
+            };
+            window.FormClosed += delegate
+            {
+                _windows.Remove(moduleId);
+                DestroyModule(moduleId);
+            };
+            if (modal)
+            {
+                window.ShowDialog();
+                window.Dispose();
+            }
+            else
+            {
+                window.Show();
+            }
+            return module;
+        }
+
+        /// <summary>
+        /// Opens the module that a menu entry names (ProgId and initialization) on the frame's
+        /// thread, titled with the entry's label; the status succeeds once it is shown (a modal one:
+        /// closed), or fails when no loaded assembly holds the ProgId.
+        /// </summary>
+        internal void OpenModule(ISDKMenuModuleInvokeData data, ISDKAsyncStatus status)
+        {
+            string moduleId = string.Format("{0}.{1}", data.ParentModuleId, Interlocked.Increment(ref _opened));
+            Post(_context, delegate
+            {
+                bool opened = OpenModule(moduleId, data.ProgId, data.InitString, data.Label, data.IsModal) != null;
+                if (status != null)
+                {
+                    status.Status = opened ? enumSDKAsyncStatus.SDKAsyncStatusSuccess : enumSDKAsyncStatus.SDKAsyncStatusFailed;
+                }
+            });
+        }
+
+        /// <summary>
+        /// The class with that ProgId among the public classes of the loaded assemblies.
+        /// </summary>
+        private static Type ModuleType(string progId)
+        {
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                foreach (Type type in assembly.IsDynamic ? Type.EmptyTypes : assembly.GetExportedTypes())
+                {
+                    ProgIdAttribute attribute = (ProgIdAttribute)Attribute.GetCustomAttribute(type, typeof(ProgIdAttribute), false);
+                    if (attribute != null && attribute.Value == progId)
+                    {
+                        return type;
+                    }
+                }
+            }
+            return null;
         }
 
         /// <summary>
@@ -195,12 +288,14 @@ namespace XPComponent.DDSDK1Manager
 
         /// <summary>
         /// The frame has no bus of its own: the connection is at once reported as made (or given
-        /// up) to every hosted module, the driver among them, and the request succeeds.
+        /// up) to every hosted module, the driver among them, and to the modules opened later, and
+        /// the request succeeds.
         /// </summary>
         public void RequestOnlineConnection(string bstrModuleId, bool bRequestsOnlineConnection, ISDKAsyncStatus pAsyncStatus)
         {
             enumSDKConnectionState state = bRequestsOnlineConnection
                 ? enumSDKConnectionState.SDKConnectionStateConnected : enumSDKConnectionState.SDKConnectionStateDisconnected;
+            _connectionState = state;
             Post(_context, delegate
             {
                 foreach (ISDKModule module in new ArrayList(_modules.Values))

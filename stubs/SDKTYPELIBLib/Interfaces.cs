@@ -225,6 +225,11 @@ namespace SDKTYPELIBLib
     /// </summary>
     public interface ISDKMenuModuleInvokeData
     {
+        string ParentModuleId { get; }
+        string Label { get; }
+        bool IsModal { get; }
+        string ProgId { get; }
+        string InitString { get; }
     }
 
     /// <summary>

@@ -11,8 +11,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 {
     /// <summary>
     /// The presentation of a menu: a root menu (or one that renders its elements) is a panel of its
-    /// items' presentations, any other a button with the menu's label. The items follow the menu's
-    /// item list.
+    /// items' presentations, any other a button with the menu's label that executes the menu (opens
+    /// it in a user interface of its own). The items follow the menu's item list.
     /// </summary>
     public class EddMenuPresentationComponent : EddEntityPresentationComponentBase, IEddMenuPresentationComponent
     {
@@ -52,6 +52,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                 IEddMenuButton button = DtmBridge.GuiControlFactory.CreateEddMenuButton();
                 button.Text = Entity.Label;
                 button.AutoSize = true;
+                button.Click += delegate { DtmBridge.EddCommandFactory.CreateEddExecuteCommand(Entity).Execute(); };
                 _MenuControl = button;
             }
             if (LayoutControllerChanged != null)
