@@ -1,26 +1,36 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+using ZenbeFen.Frameworks.GenericUI.Core;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge;
+using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkLayer;
+using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
 using ZenbeFen.Frameworks.GenericUI.Logic.Components;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Messages;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
 
 namespace ZenbeFen.Frameworks.GenericUI.Presentation
 {
     /// <summary>
-    /// The user interface of a DTM: a user control that creates its bridge (CreateDtmBridge) and,
-    /// once the bridge is initialized, shows the identification area, the display area with the
-    /// configured root menu, the action area and the status bar (InitializeUserInterface). It hands
-    /// messages between its areas and counts the GUI locks.
+    /// The user interface of a DTM: a user control that creates its bridge (CreateDtmBridge, on
+    /// first use) and, once told (InitializeUserInterface), joins its identification area, display
+    /// area, action area and status bar to the bridge. What the areas show arrives as messages: the
+    /// navigation tree's root menu fills the display area, the identification content (with its
+    /// logos) the identification area. It counts the GUI locks.
     /// </summary>
-    public abstract class DtmUserInterfaceBase : GuiUserControl, IDtmUserInterface
+    public abstract class DtmUserInterfaceBase : GuiUserControl, IDtmUserInterface, IGuiInteractionClient
     {
         private readonly GuiInteractionManagerComponent _InteractionManager = new GuiInteractionManagerComponent();
         private readonly EddMenuManager _RootMenuManager = new EddMenuManager();
+        private readonly EddMenuManager _IdentificationMenuManager = new EddMenuManager();
+        private readonly GuiPanel _IdentificationPanel = new GuiPanel();
+        private readonly PictureBox _LeftLogo = new PictureBox();
+        private readonly PictureBox _RightLogo = new PictureBox();
         private readonly DtmDisplayArea _IdentificationArea = new DtmDisplayArea();
+        private readonly DtmDisplayArea _IdentificationMenuArea = new DtmDisplayArea();
         private readonly DtmDisplayArea _DisplayArea = new DtmDisplayArea();
         private readonly DtmActionArea _ActionArea = new DtmActionArea();
         private readonly GuiBarControl _StatusBar = new GuiBarControl(GuiBarBehaviour.Standard);
@@ -32,28 +42,47 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
         {
             Name = "DtmUserInterface";
             Size = new Size(640, 480);
-            _IdentificationArea.Dock = DockStyle.Top;
-            _IdentificationArea.Height = 64;
-            _IdentificationArea.Visible = false;
+            _IdentificationPanel.Dock = DockStyle.Top;
+            _IdentificationPanel.Height = 64;
+            _IdentificationPanel.Visible = false;
+            _LeftLogo.Dock = DockStyle.Left;
+            _RightLogo.Dock = DockStyle.Right;
+            _LeftLogo.SizeMode = _RightLogo.SizeMode = PictureBoxSizeMode.AutoSize;
+            _IdentificationArea.Dock = DockStyle.Fill;
+            _IdentificationMenuArea.Dock = DockStyle.Right;
+            _IdentificationMenuArea.Visible = false;
+            _IdentificationPanel.Controls.AddRange(new Control[] { _IdentificationArea, _IdentificationMenuArea, _LeftLogo, _RightLogo });
             _DisplayArea.Dock = DockStyle.Fill;
             _ActionArea.Dock = DockStyle.Bottom;
             _ConnectionState.AutoSize = GuiBarStaticTexAutoSizeStyle.FitContent;
             _StatusBar.Items.Add(_ConnectionState);
-            Controls.AddRange(new Control[] { _DisplayArea, _IdentificationArea, _ActionArea, _StatusBar });
-            _DtmBridge = CreateDtmBridge();
-            _DtmBridge.Initialized += delegate { InitializeUserInterface(); };
+            Controls.AddRange(new Control[] { _DisplayArea, _IdentificationPanel, _ActionArea, _StatusBar });
+            _InteractionManager.RegisterClient(this);
         }
 
         public event EventHandler UserInterfaceInitialized;
         public event EventHandler GuiLockLevelChanged;
 
-        public IDtmBridge DtmBridge { get { return _DtmBridge; } }
+        public IDtmBridge DtmBridge { get { return GetDtmBridge(); } }
 
-        public IDtmBridge GetDtmBridge() { return _DtmBridge; }
+        /// <summary>The bridge, created on first use (a derived class may make it in its own constructor).</summary>
+        public IDtmBridge GetDtmBridge()
+        {
+            if (_DtmBridge == null)
+            {
+                _DtmBridge = CreateDtmBridge();
+            }
+            return _DtmBridge;
+        }
 
         public DtmDisplayArea DisplayArea { get { return _DisplayArea; } }
 
-        public IEddMenuManager DtmRootMenuManager { get { return _RootMenuManager; } }
+        /// <summary>The identification area (the content between the logos).</summary>
+        public DtmDisplayArea IdentificationArea { get { return _IdentificationArea; } }
+
+        public EddMenuManager DtmRootMenuManager { get { return _RootMenuManager; } }
+
+        IEddMenuManager IDtmUserInterface.DtmRootMenuManager { get { return _RootMenuManager; } }
 
         public int GuiLockLevel { get { return _GuiLockLevel; } }
 
@@ -66,24 +95,20 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
 
         public IDtmUserInterfaceBuilder CreateDtmUserInterfaceBuilder() { return null; }
 
-        /// <summary>Builds the areas over the initialized bridge and shows the root menu.</summary>
+        /// <summary>Joins the areas and the root menu manager to the initialized bridge.</summary>
         public virtual void InitializeUserInterface()
         {
-            RegisterResources();
-            foreach (IDtmDisplayArea area in new IDtmDisplayArea[] { _IdentificationArea, _DisplayArea })
+            IDtmBridge bridge = GetDtmBridge();
+            foreach (IDtmDisplayArea area in new IDtmDisplayArea[] { _IdentificationArea, _IdentificationMenuArea, _DisplayArea })
             {
-                area.Initialize(_DtmBridge);
+                area.Initialize(bridge);
                 area.Initialize(this);
             }
-            _ActionArea.Initialize(_DtmBridge);
+            _ActionArea.Initialize(bridge);
             _ActionArea.Initialize(this);
-            IEddManagedMenuItem identification = CreateIdentificationAreaContent();
-            _IdentificationArea.Visible = identification != null;
-            _IdentificationArea.RootItem = identification;
-            _RootMenuManager.Initialize(_DtmBridge);
-            _RootMenuManager.SetRootMenuByName(_DtmBridge.GuiConfiguration.DtmSettings.RootMenu, _DtmBridge.GuiConfiguration.DtmSettings.RootMenuAccess);
-            _DisplayArea.RootItem = _RootMenuManager.RootMenuItem;
-            _ConnectionState.Text = _DtmBridge.DtmInfo.ConnectionState.ToString();
+            _RootMenuManager.Initialize(bridge);
+            _IdentificationMenuManager.Initialize(bridge);
+            _ConnectionState.Text = bridge.DtmInfo.ConnectionState.ToString();
             if (UserInterfaceInitialized != null)
             {
                 UserInterfaceInitialized(this, EventArgs.Empty);
@@ -98,13 +123,32 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
 
         public void SendMessage(IGuiMessage message) { _InteractionManager.SendMessage(message); }
 
+        /// <summary>Shows what the navigation and identification messages carry.</summary>
+        public void ReceiveMessage(IGuiMessage message)
+        {
+            GuiDtmNavigationAreaAddNavigationTreeMessage tree = message as GuiDtmNavigationAreaAddNavigationTreeMessage;
+            GuiDtmIdentificationAreaCustomUpdateContentMessage content = message as GuiDtmIdentificationAreaCustomUpdateContentMessage;
+            GuiDtmIdentificationAreaUpdateContentMessage menu = message as GuiDtmIdentificationAreaUpdateContentMessage;
+            if (tree != null)
+            {
+                _DisplayArea.RootItem = tree.RootMenuItem;
+            }
+            else if (content != null)
+            {
+                _IdentificationArea.RootItem = content.Content;
+                _LeftLogo.Image = content.LeftLogo;
+                _RightLogo.Image = content.RightLogo;
+                _IdentificationPanel.Visible = true;
+            }
+            else if (menu != null && !GuiHelper.IsNullOrEmptyString(menu.MenuName) && IsKnownMenu(menu.MenuName, menu.AccessType))
+            {
+                _IdentificationMenuManager.SetRootMenuByName(menu.MenuName, menu.AccessType);
+                _IdentificationMenuArea.RootItem = _IdentificationMenuManager.RootMenuItem;
+                _IdentificationMenuArea.Visible = _IdentificationPanel.Visible = true;
+            }
+        }
+
         protected abstract IDtmBridge CreateDtmBridge();
-
-        /// <summary>Registers the resources of the user interface with the bridge.</summary>
-        protected virtual void RegisterResources() { }
-
-        /// <summary>The item the identification area shows; none hides the area.</summary>
-        protected virtual IEddManagedMenuItem CreateIdentificationAreaContent() { return null; }
 
         protected override void Dispose(bool disposing)
         {
@@ -112,10 +156,23 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
             {
                 _DisplayArea.RootItem = null;
                 _IdentificationArea.RootItem = null;
+                _IdentificationMenuArea.RootItem = null;
+                _IdentificationMenuManager.Dispose();
                 _RootMenuManager.Dispose();
-                _DtmBridge.Dispose();
+                if (_DtmBridge != null)
+                {
+                    _DtmBridge.Dispose();
+                }
             }
             base.Dispose(disposing);
+        }
+
+        /// <summary>Whether the device description (through the SDK) holds a menu of that name.</summary>
+        private bool IsKnownMenu(string menuName, EddAccessType accessType)
+        {
+            SdkDtmBridgeBase bridge = _DtmBridge as SdkDtmBridgeBase;
+            return bridge == null || bridge.SdkManager.GetObjectID(accessType == EddAccessType.Online ?
+                SDKTYPELIBLib.enumSDKAccessType.sdkaccessOnlineDD : SDKTYPELIBLib.enumSDKAccessType.sdkaccessOfflineDD, menuName) != null;
         }
 
         private void SetGuiLockLevel(int level)
@@ -127,12 +184,5 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
             }
         }
     }
-
-    /// <summary>The old-line name of the DTM user interface (the UI plug-ins derive from it), with its logos.</summary>
-    public abstract class DtmUserInterfaceControl : DtmUserInterfaceBase
-    {
-        protected virtual Image GetIdentificationAreaLogoLeftSide() { return null; }
-
-        protected virtual Image GetIdentificationAreaLogoRightSide() { return null; }
-    }
 }
+

@@ -13,6 +13,7 @@ using ZenbeFen.Frameworks.GenericUI.DtmBridge;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo;
 using ZenbeFen.Frameworks.GenericUI.Presentation;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
+using ZenbeFen.Frameworks.GenericUI.Presentation.GaldaVo;
 
 namespace ZenbeFen.Tests
 {
@@ -137,7 +138,7 @@ namespace ZenbeFen.Tests
         [Fact]
         public void DisplayAreaShowsTheRootMenuWritesATypedValueAndTakesBackARefusedOne()
         {
-            _manager.AddModule("EddUserInterface", (SDKTYPELIBLib.ISDKModule)_userInterface.DtmBridge, "RootMenu=_DA_ROOT_MENU|AcessType=Online");
+            _manager.AddModule("EddUserInterface", (SDKTYPELIBLib.ISDKModule)_userInterface, "RootMenu=_DA_ROOT_MENU|AcessType=Online");
             // The device is the process's one sample device; other tests may have written it before.
             string shown = DeviceValue("UPPER_RANGE").ToString(System.Globalization.CultureInfo.InvariantCulture);
             ProxyChainTests.WaitUntil(() => OnUi(() => { Control[] r = Row("Upper range value"); return r != null && r[3] is GuiEditorTextBox && (string)((GuiEditorTextBox)r[3]).Value == shown && r[4].Text == "bar"; }));

@@ -6,6 +6,7 @@ using ZenbeFen.Frameworks.GenericUI.DtmBridge;
 using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
 using ZenbeFen.Frameworks.GenericUI.EddEntities;
 using ZenbeFen.Frameworks.GenericUI.Logic.EddEntities;
+using ZenbeFen.Frameworks.GenericUI.Presentation;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
 using CoDIA.Infrastructure.DesignByContract;
 
@@ -85,6 +86,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
         }
 
         public EddMenu Entity { get { return GetEntity() as EddMenu; } }
+
+        /// <summary>The menu manager whose root this item is (null for a submenu).</summary>
+        public IEddMenuManager Manager { get; set; }
 
         protected override IEddEntity CreateEntity()
         {

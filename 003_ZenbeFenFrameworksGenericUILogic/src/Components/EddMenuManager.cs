@@ -38,6 +38,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
             ReleaseRootMenu();
             _RootMenuItem = new EddManagedMenuItem(new EddEntityMenuItem(new EddEntityRef(menuName, EddEntityType.Menu), EddMenuItemQualifiers.None), null);
             _RootMenuItem.DtmBridge = _DtmBridge;
+            _RootMenuItem.Manager = this;
             _RootMenuItem.Entity.Access = accessType;
             _RootMenuItem.Entity.Enter();
         }

@@ -80,6 +80,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
         Controls.IEddMenuButton CreateEddMenuButton();
         /// <summary>The picture of an image item of a menu.</summary>
         Controls.IEddImagePictureBox CreateEddImagePictureBox();
+        Controls.IEddStaticText CreateEddStaticText();
     }
 
     /// <summary>The form of an EDD method dialog; the module drives it through messages.</summary>

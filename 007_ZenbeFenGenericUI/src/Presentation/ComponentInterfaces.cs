@@ -146,6 +146,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Components
 
     public interface IEddManagedMenuItem : IEddManagedItem
     {
+        /// <summary>The manager that made the item (it outlives the item and is disposed after it).</summary>
+        IEddMenuManager Manager { get; }
     }
 
     public interface IEddManagedImageItem : IEddManagedItem

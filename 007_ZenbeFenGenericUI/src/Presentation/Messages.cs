@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
+using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
 
 namespace ZenbeFen.Frameworks.GenericUI.Presentation.Messages
 {
@@ -96,5 +97,84 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Messages
         public bool Modal { get; private set; }
         public Point DesiredLocation { get; private set; }
         public Control LocationContext { get; private set; }
+    }
+
+    /// <summary>Adds a menu tree to the navigation: the user interface shows its menu in the display area.</summary>
+    public class GuiDtmNavigationAreaAddNavigationTreeMessage : IGuiMessage
+    {
+        public GuiDtmNavigationAreaAddNavigationTreeMessage(IEddManagedMenuItem rootMenuItem, bool selectRootMenu, string caption, Image image)
+        {
+            RootMenuItem = rootMenuItem;
+            SelectRootMenu = selectRootMenu;
+            Caption = caption;
+            Image = image;
+        }
+
+        public IEddManagedMenuItem RootMenuItem { get; private set; }
+        public bool SelectRootMenu { get; private set; }
+        public string Caption { get; private set; }
+        public Image Image { get; private set; }
+    }
+
+    /// <summary>Fills the identification area with the given content between two logos (either may be null).</summary>
+    public class GuiDtmIdentificationAreaCustomUpdateContentMessage : IGuiMessage
+    {
+        public GuiDtmIdentificationAreaCustomUpdateContentMessage(IEddManagedMenuItem content, Image leftLogo, Image rightLogo)
+        {
+            Content = content;
+            LeftLogo = leftLogo;
+            RightLogo = rightLogo;
+        }
+
+        public IEddManagedMenuItem Content { get; private set; }
+        public Image LeftLogo { get; private set; }
+        public Image RightLogo { get; private set; }
+    }
+
+    /// <summary>Adds the configured identification menu of the device description to the identification area.</summary>
+    public class GuiDtmIdentificationAreaUpdateContentMessage : IGuiMessage
+    {
+        public GuiDtmIdentificationAreaUpdateContentMessage(string menuName, EddAccessType accessType)
+        {
+            MenuName = menuName;
+            AccessType = accessType;
+        }
+
+        public string MenuName { get; private set; }
+        public EddAccessType AccessType { get; private set; }
+    }
+
+    /// <summary>A toolbar item that shows or hides the display area's images.</summary>
+    public interface IDtmToolBarToggleDisplayAreaImagesVisibilityItem
+    {
+    }
+
+    /// <summary>Removes the toolbar's special item of the given type.</summary>
+    public class GuiDtmToolBarRemoveSpecialItemMessage : IGuiMessage
+    {
+        public GuiDtmToolBarRemoveSpecialItemMessage(Type itemType)
+        {
+            ItemType = itemType;
+        }
+
+        public Type ItemType { get; private set; }
+    }
+
+    /// <summary>Adds the toolbar items that the configuration names.</summary>
+    public class GuiDtmToolBarAddItemsFromConfigurationMessage : IGuiMessage
+    {
+    }
+
+    /// <summary>Adds the items of a menu of the device description to the toolbar.</summary>
+    public class GuiDtmToolBarAddItemsFromMenuMessage : IGuiMessage
+    {
+        public GuiDtmToolBarAddItemsFromMenuMessage(string menuName, EddAccessType accessType)
+        {
+            MenuName = menuName;
+            AccessType = accessType;
+        }
+
+        public string MenuName { get; private set; }
+        public EddAccessType AccessType { get; private set; }
     }
 }

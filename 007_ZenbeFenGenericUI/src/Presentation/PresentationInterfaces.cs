@@ -53,7 +53,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
     }
 
     /// <summary>Manages the menus of a user interface, starting at its root menu.</summary>
-    public interface IEddMenuManager
+    public interface IEddMenuManager : IDisposable
     {
     }
 
