@@ -159,7 +159,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
                 _IdentificationMenuArea.RootItem = null;
                 _IdentificationMenuManager.Dispose();
                 _RootMenuManager.Dispose();
-                if (_DtmBridge != null)
+                // A bridge that disposes this user interface is left to end its own disposal.
+                if (_DtmBridge != null && !_DtmBridge.Disposing)
                 {
                     _DtmBridge.Dispose();
                 }

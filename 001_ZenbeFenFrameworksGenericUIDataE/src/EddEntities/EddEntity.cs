@@ -222,6 +222,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddEntities
         }
 
         public string Label { get { return _LabelProperty.Label; } }
+        public event EventHandler LabelChanged { add { _LabelProperty.LabelChanged += value; } remove { _LabelProperty.LabelChanged -= value; } }
         public string Style { get { return _StyleProperty.Style; } }
         public IEddMenuItem[] MenuItems { get { return _MenuItemsProperty.MenuItems; } }
         public event EventHandler MenuItemsChanged { add { _MenuItemsProperty.MenuItemsChanged += value; } remove { _MenuItemsProperty.MenuItemsChanged -= value; } }

@@ -52,6 +52,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                 IEddMenuButton button = DtmBridge.GuiControlFactory.CreateEddMenuButton();
                 button.Text = Entity.Label;
                 button.AutoSize = true;
+                Entity.LabelChanged += OnLabelChanged;
                 button.Click += delegate { DtmBridge.EddCommandFactory.CreateEddExecuteCommand(Entity).Execute(); };
                 _MenuControl = button;
             }
@@ -59,6 +60,11 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
             {
                 LayoutControllerChanged(this, EventArgs.Empty);
             }
+        }
+
+        private void OnLabelChanged(object sender, EventArgs e)
+        {
+            ((IEddMenuButton)_MenuControl).Text = Entity.Label;
         }
 
         private void OnMenuItemsChanged(object sender, EventArgs e)
@@ -118,6 +124,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
             {
                 if (_MenuControl is IEddMenuButton)
                 {
+                    Entity.LabelChanged -= OnLabelChanged;
                     ((IDisposable)_MenuControl).Dispose();
                 }
                 else if (_MenuControl != null)

@@ -989,6 +989,12 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                         ((IEddVariableEnumeratedValueEditor)_Editor).DataSource = Entity.EnumItems;
                         SetState(EddVariableComponentStates.EntityValueChanged, true);
                     }
+                    else
+                    {
+                        // Another editor takes no items; the flag left pending would ask for
+                        // layout passes without end. An enumerated editor made later sets it again.
+                        SetState(EddVariableComponentStates.EntityEnumItemsChanged, false);
+                    }
                 }
 
                 if (GetState(EddVariableComponentStates.EntityValueChanged))

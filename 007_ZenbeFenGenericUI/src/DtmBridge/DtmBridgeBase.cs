@@ -124,11 +124,12 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge
         {
             if (disposing)
             {
-                DisposeAll(_DtmInfo, _ObserverManager, _EddCommandFactory, _DtmCommandFactory);
+                // The user interface goes first: leaving its menus still takes the command factories.
                 if (ShouldDisposeDtmUserInterface)
                 {
                     DisposeAll(_DtmUserInterface);
                 }
+                DisposeAll(_DtmInfo, _ObserverManager, _EddCommandFactory, _DtmCommandFactory);
             }
             _IsDisposed = true;
             if (disposing && Disposed != null)
