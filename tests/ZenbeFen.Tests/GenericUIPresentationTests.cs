@@ -40,7 +40,7 @@ namespace ZenbeFen.Tests
         /// control of the process, made on the thread that first made such a context, so the
         /// window's thread makes none: the other tests' contexts post to the tests' thread.
         /// </summary>
-        private class WindowContext : SynchronizationContext
+        internal class WindowContext : SynchronizationContext
         {
             private readonly Control _window;
 
@@ -109,7 +109,7 @@ namespace ZenbeFen.Tests
 
         private void OnUi(Action call) { _form.Invoke(call); }
 
-        private static IEnumerable<Control> All(Control control)
+        internal static IEnumerable<Control> All(Control control)
         {
             return control.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
         }
