@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using DeviceDriverAccess;
@@ -12,8 +13,8 @@ using Xunit;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo;
 using ZenbeFen.Frameworks.GenericUI.Presentation;
+using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
-using ZenbeFen.Frameworks.GenericUI.Presentation.GaldaVo;
 
 namespace ZenbeFen.Tests
 {
@@ -25,15 +26,14 @@ namespace ZenbeFen.Tests
     [Collection("WinForms message loops")]
     public class GenericUIPresentationTests : IDisposable
     {
-        private class UserInterface : DtmUserInterfaceControl
+        /// <summary>The UI plug-ins (011, 012, 018 old line; 016, 019 new line) by the ProgIds that hosts know.</summary>
+        private static readonly string[] PlugInProgIds =
         {
-            protected override IDtmBridge CreateDtmBridge() { return new Bridge(this); }
-        }
+            "iDTM.TELRALOR.SDKMODULE.EDDUI.CALVANEX", "DTM.TELRALOR.SDKMODULE.EDDUI.VZL_ME_001", "iDTM.TELRALOR.SDKMODULE.EDDUI.PRE_ME_001",
+            "DTM.TELRALOR.SDKMODULE.EDDUI.PF_ME_002", "DTM.TELRALOR.SDKMODULE.EDDUI.ZENRELIX"
+        };
 
-        private class Bridge : SdkDtmBridge
-        {
-            public Bridge(IDtmUserInterface userInterface) : base(userInterface) { }
-        }
+        private const string InitString = "RootMenu=_DA_ROOT_MENU|GuiLayout=Standard|AcessType=Online";
 
         /// <summary>
         /// Posts to the window's own thread. Mono's WindowsFormsSynchronizationContext posts to one
@@ -58,9 +58,9 @@ namespace ZenbeFen.Tests
         private readonly string _library = Path.Combine(Path.GetTempPath(), "wt13-library-" + Guid.NewGuid().ToString("N"));
         private readonly DDSDKManager _manager;
         private readonly IDeviceDriver _driver;
-        private readonly Thread _thread;
+        private Thread _thread;
         private Form _form;
-        private UserInterface _userInterface;
+        private DtmUserInterfaceBase _userInterface;
 
         public GenericUIPresentationTests()
         {
@@ -72,13 +72,36 @@ namespace ZenbeFen.Tests
             SynchronizationContext.SetSynchronizationContext(previous);
             _driver = GenericUIBridgeTests.ConnectToSampleDevice(_manager, _library);
             GC.KeepAlive(new WindowsFormsSynchronizationContext());
-            ManualResetEvent shown = new ManualResetEvent(false);
+        }
+
+        public void Dispose()
+        {
+            Close();
+            Directory.Delete(_library, true);
+        }
+
+        /// <summary>The UI plug-in's class: the one of the plug-in assemblies with that ProgId.</summary>
+        private static Type PlugIn(string progId)
+        {
+            return Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "ZenbeFen.iDTM_TELRALOR_EddUI_*.dll").Select(Assembly.LoadFrom)
+                .SelectMany(a => a.GetTypes()).Single(t => t.GetCustomAttributes(typeof(ProgIdAttribute), false).Cast<ProgIdAttribute>().Any(a => a.Value == progId));
+        }
+
+        /// <summary>
+        /// Shows the plug-in in a window on a thread of its own and lets the SDK manager host it;
+        /// returns once its bridge is initialized.
+        /// </summary>
+        private void Host(string progId)
+        {
+            ManualResetEvent shown = new ManualResetEvent(false), initialized = new ManualResetEvent(false);
             _thread = new Thread(() =>
             {
-                _form = new Form { Width = 700, Height = 520, Text = "EDD user interface" };
+                _form = new Form { Width = 700, Height = 520, Text = progId };
                 WindowsFormsSynchronizationContext.AutoInstall = false;
                 SynchronizationContext.SetSynchronizationContext(new WindowContext(_form));
-                _userInterface = new UserInterface { Dock = DockStyle.Fill };
+                _userInterface = (DtmUserInterfaceBase)Activator.CreateInstance(PlugIn(progId));
+                _userInterface.Dock = DockStyle.Fill;
+                _userInterface.GetDtmBridge().Initialized += delegate { initialized.Set(); };
                 _form.Controls.Add(_userInterface);
                 _form.Shown += delegate { shown.Set(); };
                 Application.Run(_form);
@@ -87,13 +110,18 @@ namespace ZenbeFen.Tests
             _thread.SetApartmentState(ApartmentState.STA);
             _thread.Start();
             Assert.True(shown.WaitOne(10000));
+            _manager.AddModule(progId, (SDKTYPELIBLib.ISDKModule)_userInterface, InitString);
+            Assert.True(initialized.WaitOne(10000), progId);
         }
 
-        public void Dispose()
+        private void Close()
         {
-            OnUi(() => _form.Close());
-            _thread.Join(5000);
-            Directory.Delete(_library, true);
+            if (_form != null)
+            {
+                OnUi(() => _form.Close());
+                _thread.Join(5000);
+                _form = null;
+            }
         }
 
         /// <summary>The device's (online) value of a variable, as the driver reads it.</summary>
@@ -136,9 +164,25 @@ namespace ZenbeFen.Tests
         }
 
         [Fact]
+        public void EachPlugInIsFoundByItsProgIdAndShowsTheInitStringsRootMenuAndTheDevicesNameAndVendor()
+        {
+            Assert.NotEmpty(_manager.DtmDescription);
+            Assert.NotEmpty(_manager.Manufacturer);
+            foreach (string progId in PlugInProgIds)
+            {
+                Host(progId);
+                Assert.Equal("_DA_ROOT_MENU", OnUi(() => _userInterface.DtmRootMenuManager.RootMenuItem.MenuItem.EntityRef.EntityName));
+                ProxyChainTests.WaitUntil(() => OnUi(() => Row("Damping") != null));
+                string[] identification = OnUi(() => All(_userInterface.IdentificationArea).OfType<EddStaticText>().Select(t => t.Text).ToArray());
+                Assert.Equal(new[] { _manager.DtmDescription, _manager.Manufacturer }, identification);
+                Close();
+            }
+        }
+
+        [Fact]
         public void DisplayAreaShowsTheRootMenuWritesATypedValueAndTakesBackARefusedOne()
         {
-            _manager.AddModule("EddUserInterface", (SDKTYPELIBLib.ISDKModule)_userInterface, "RootMenu=_DA_ROOT_MENU|AcessType=Online");
+            Host("DTM.TELRALOR.SDKMODULE.EDDUI.ZENRELIX");
             // The device is the process's one sample device; other tests may have written it before.
             string shown = DeviceValue("UPPER_RANGE").ToString(System.Globalization.CultureInfo.InvariantCulture);
             ProxyChainTests.WaitUntil(() => OnUi(() => { Control[] r = Row("Upper range value"); return r != null && r[3] is GuiEditorTextBox && (string)((GuiEditorTextBox)r[3]).Value == shown && r[4].Text == "bar"; }));
