@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using ZenbeFen.Frameworks.GenericUI.Core;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkLayer;
+using ZenbeFen.Frameworks.GenericUI.DtmDataTypes;
 using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
 using ZenbeFen.Frameworks.GenericUI.Logic.Components;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Components;
@@ -35,6 +36,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
         private readonly DtmActionArea _ActionArea = new DtmActionArea();
         private readonly GuiBarControl _StatusBar = new GuiBarControl(GuiBarBehaviour.Standard);
         private readonly GuiBarStaticTextItem _ConnectionState = new GuiBarStaticTextItem();
+        private readonly GuiPictureBox _OnlineProtector = new GuiPictureBox();
         private IDtmBridge _DtmBridge;
         private int _GuiLockLevel;
 
@@ -56,7 +58,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
             _ActionArea.Dock = DockStyle.Bottom;
             _ConnectionState.AutoSize = GuiBarStaticTexAutoSizeStyle.FitContent;
             _StatusBar.Items.Add(_ConnectionState);
-            Controls.AddRange(new Control[] { _DisplayArea, _IdentificationPanel, _ActionArea, _StatusBar });
+            _OnlineProtector.Dock = DockStyle.Fill;
+            _OnlineProtector.SizeMode = PictureBoxSizeMode.CenterImage;
+            _OnlineProtector.Visible = false;
+            Controls.AddRange(new Control[] { _OnlineProtector, _DisplayArea, _IdentificationPanel, _ActionArea, _StatusBar });
             _InteractionManager.RegisterClient(this);
         }
 
@@ -108,11 +113,25 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
             _ActionArea.Initialize(this);
             _RootMenuManager.Initialize(bridge);
             _IdentificationMenuManager.Initialize(bridge);
-            _ConnectionState.Text = bridge.DtmInfo.ConnectionState.ToString();
+            bridge.DtmInfo.ConnectionStateChanged += delegate { ShowConnectionState(); };
+            ShowConnectionState();
             if (UserInterfaceInitialized != null)
             {
                 UserInterfaceInitialized(this, EventArgs.Empty);
             }
+        }
+
+        /// <summary>
+        /// Shows the connection state in the status bar and, while a user interface of online
+        /// access is not connected, the online protector's picture in place of the display area.
+        /// </summary>
+        private void ShowConnectionState()
+        {
+            IDtmBridge bridge = GetDtmBridge();
+            _ConnectionState.Text = bridge.DtmInfo.ConnectionState.ToString();
+            _OnlineProtector.Image = GetContentForOnlineProtector();
+            _OnlineProtector.Visible = bridge.DtmInfo.ConnectionState != DtmConnectionState.Connected
+                && bridge.GuiConfiguration.DtmSettings.RootMenuAccess == EddAccessType.Online;
         }
 
         public void AddControl(IGuiControl control) { Controls.Add((Control)control); }

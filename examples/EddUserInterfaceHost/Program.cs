@@ -3,7 +3,7 @@
 // through the device model manager (its settings are read from the registry like the other
 // programs') over the DD library beside this program (the sample device of stubs/DDInterpreter),
 // and the SDK manager stand-in over the proxy; it connects to the device unless told
-// "disconnected", and opens the module named on its command line by its ProgId in a window of
+// "disconnected" (then the device cannot be reached), and opens the module named on its command line by its ProgId in a window of
 // its own until that window closes.
 using System;
 using System.IO;
@@ -41,6 +41,7 @@ namespace EddUserInterfaceHost
             DeviceDriver.CDeviceDriver driver = new DeviceDriver.CDeviceDriver();
             DDSDKManager manager = new DDSDKManager();
             manager.SetDeviceDriver(driver, folder);
+            manager.DeviceReachable = connect;
             manager.RequestOnlineConnection(ModuleId, connect, null);
             ISDKModule module = manager.OpenModule(ModuleId, progId, Initialization, progId, false);
             if (module != null)

@@ -44,6 +44,12 @@ namespace XPComponent.DDSDK1Manager
         public int MaxReconnectCount { get; set; }
 
         /// <summary>
+        /// Whether the frame can connect to the device (true unless set); while not, the modules
+        /// stay disconnected.
+        /// </summary>
+        public bool DeviceReachable { get; set; } = true;
+
+        /// <summary>
         /// Hands the manager the device driver it works over and the DTM's data path: the driver is
         /// initialised as an SDK module with this manager (so its calls back reach it) and started,
         /// and the DD information is taken from its device type from then on.
@@ -287,13 +293,14 @@ namespace XPComponent.DDSDK1Manager
         #region ISDKOnlineRequest
 
         /// <summary>
-        /// The frame has no bus of its own: the connection is at once reported as made (or given
-        /// up) to every hosted module, the driver among them, and to the modules opened later, and
-        /// the request succeeds.
+        /// The frame has no bus of its own: the connection is at once reported as made (when the
+        /// device can be reached) or given up to every hosted module, the driver among them, and to
+        /// the modules opened later; a connection that cannot be made fails the request.
         /// </summary>
         public void RequestOnlineConnection(string bstrModuleId, bool bRequestsOnlineConnection, ISDKAsyncStatus pAsyncStatus)
         {
-            enumSDKConnectionState state = bRequestsOnlineConnection
+            bool connected = bRequestsOnlineConnection && DeviceReachable;
+            enumSDKConnectionState state = connected
                 ? enumSDKConnectionState.SDKConnectionStateConnected : enumSDKConnectionState.SDKConnectionStateDisconnected;
             _connectionState = state;
             Post(_context, delegate
@@ -304,7 +311,8 @@ namespace XPComponent.DDSDK1Manager
                 }
                 if (pAsyncStatus != null)
                 {
-                    pAsyncStatus.Status = enumSDKAsyncStatus.SDKAsyncStatusSuccess;
+                    pAsyncStatus.Status = (connected == bRequestsOnlineConnection)
+                        ? enumSDKAsyncStatus.SDKAsyncStatusSuccess : enumSDKAsyncStatus.SDKAsyncStatusFailed;
                 }
             });
         }

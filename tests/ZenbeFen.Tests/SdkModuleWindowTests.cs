@@ -12,6 +12,7 @@ using Xunit;
 using ZenbeFen.Frameworks.GenericUI.Commands;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkLayer;
 using ZenbeFen.Frameworks.GenericUI.Presentation;
+using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
 
 namespace ZenbeFen.Tests
 {
@@ -116,6 +117,25 @@ namespace ZenbeFen.Tests
             Assert.Equal(enumSDKQueryDisconnectResult.SDKQueryDisconnectResultAllowAlways, _manager.DestroyModule("Frame.1"));
             ProxyChainTests.WaitUntil(() => status.Status == enumSDKAsyncStatus.SDKAsyncStatusSuccess);
             Assert.True(OnFrame(() => window.IsDisposed));
+        }
+
+        [Fact]
+        public void OnlineProtectorStandsInForTheDisplayAreaWhileTheDeviceCannotBeReached()
+        {
+            _manager.DeviceReachable = false;
+            DtmUserInterfaceBase userInterface = (DtmUserInterfaceBase)OnFrame(() => _manager.OpenModule("Dtm",
+                "DTM.TELRALOR.SDKMODULE.EDDUI.ZENRELIX", "RootMenu=_DA_ROOT_MENU|AcessType=Online|GuiLayout=Standard", "Online", false));
+            Func<bool> protecting = () => OnFrame(() => userInterface.Controls.OfType<GuiPictureBox>().Single().Visible
+                && userInterface.Controls.OfType<GuiPictureBox>().Single().Image != null);
+            ProxyChainTests.WaitUntil(protecting);
+            // The driver's own request for the connection (its online observers) fails meanwhile.
+            Thread.Sleep(500);
+            Assert.True(protecting());
+
+            _manager.DeviceReachable = true;
+            _manager.RequestOnlineConnection("Frame", true, null);
+            ProxyChainTests.WaitUntil(() => !protecting());
+            _manager.DestroyModule("Dtm");
         }
 
         [Fact]
