@@ -232,7 +232,8 @@ namespace XPComponent.DDSDK1Manager
         }
 
         /// <summary>
-        /// The class with that ProgId among the public classes of the loaded assemblies.
+        /// The class with that ProgId among the public classes of the loaded assemblies (a class
+        /// without a ProgId attribute has its full name as ProgId).
         /// </summary>
         private static Type ModuleType(string progId)
         {
@@ -241,7 +242,7 @@ namespace XPComponent.DDSDK1Manager
                 foreach (Type type in assembly.IsDynamic ? Type.EmptyTypes : assembly.GetExportedTypes())
                 {
                     ProgIdAttribute attribute = (ProgIdAttribute)Attribute.GetCustomAttribute(type, typeof(ProgIdAttribute), false);
-                    if (attribute != null && attribute.Value == progId)
+                    if (((attribute != null) ? attribute.Value : type.FullName) == progId)
                     {
                         return type;
                     }
