@@ -159,7 +159,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
                 _IdentificationMenuArea.RootItem = null;
                 _IdentificationMenuManager.Dispose();
                 _RootMenuManager.Dispose();
-                if (_DtmBridge != null)
+                // A bridge that disposes its user interface is not disposed again from here.
+                if (_DtmBridge != null && !(_DtmBridge is DtmBridgeBase && ((DtmBridgeBase)_DtmBridge).Disposing))
                 {
                     _DtmBridge.Dispose();
                 }

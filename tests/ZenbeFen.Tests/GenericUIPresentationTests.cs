@@ -173,6 +173,12 @@ namespace ZenbeFen.Tests
                 Host(progId);
                 Assert.Equal("_DA_ROOT_MENU", OnUi(() => _userInterface.DtmRootMenuManager.RootMenuItem.MenuItem.EntityRef.EntityName));
                 ProxyChainTests.WaitUntil(() => OnUi(() => Row("Damping") != null));
+                // The window comes to rest (a layout that asks for another one never lets it paint).
+                ManualResetEvent idle = new ManualResetEvent(false);
+                EventHandler onIdle = delegate { idle.Set(); };
+                OnUi(() => Application.Idle += onIdle);
+                Assert.True(idle.WaitOne(5000), progId);
+                OnUi(() => Application.Idle -= onIdle);
                 string[] identification = OnUi(() => All(_userInterface.IdentificationArea).OfType<EddStaticText>().Select(t => t.Text).ToArray());
                 Assert.Equal(new[] { _manager.DtmDescription, _manager.Manufacturer }, identification);
                 Close();

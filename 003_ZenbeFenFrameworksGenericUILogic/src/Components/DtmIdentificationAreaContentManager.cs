@@ -141,6 +141,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
             protected override void InitializeComponent()
             {
                 _StaticText = DtmBridge.GuiControlFactory.CreateEddStaticText();
+                _StaticText.PreferredMinWidth = DtmBridge.GuiConfiguration.PresentationSettings.StaticTextMinimumWidth;
                 _StaticText.Text = _Text;
             }
 

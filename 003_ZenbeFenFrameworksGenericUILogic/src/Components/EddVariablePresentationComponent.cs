@@ -989,6 +989,11 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                         ((IEddVariableEnumeratedValueEditor)_Editor).DataSource = Entity.EnumItems;
                         SetState(EddVariableComponentStates.EntityValueChanged, true);
                     }
+                    else
+                    {
+                        // An editor without enum items has none to take: the change is done with.
+                        SetState(EddVariableComponentStates.EntityEnumItemsChanged, false);
+                    }
                 }
 
                 if (GetState(EddVariableComponentStates.EntityValueChanged))

@@ -123,6 +123,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls
 
     public interface IEddStaticText : IGuiLabel
     {
+        /// <summary>The width the text takes at least (the presentation settings' static text minimum width).</summary>
+        int PreferredMinWidth { get; set; }
     }
 
     public interface IEddMenuControl : IGuiControl, IEddEmbeddedPresentationElement

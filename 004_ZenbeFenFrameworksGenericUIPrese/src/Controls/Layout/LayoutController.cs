@@ -10,7 +10,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Interna
     /// <summary>
     /// Lays out a control when asked. An embedded controller hands a request to its parent; the
     /// top controller lays out once for all requests pending: with the controls' layout suspended
-    /// it raises PerformLayout on itself and then on each child controller.
+    /// it raises PerformLayout on itself and then on each child controller. Requests are posted to
+    /// the synchronizing control's thread; while that control has no window (before it is shown,
+    /// after it is closed) they are served at once.
     /// </summary>
     public class LayoutController : IGuiLayoutController
     {
@@ -79,7 +81,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls.Interna
             {
                 _Parent.RequestLayoutUpdate();
             }
-            else if (_SynchronizingObject != null)
+            else if (_SynchronizingObject != null && (!(_SynchronizingObject is Control) || ((Control)_SynchronizingObject).IsHandleCreated))
             {
                 // Requests made until the pass runs (also during a pass) are served by one later pass.
                 if (!_Pending)
