@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ZenbeFen.Frameworks.GenericUI.Commands;
 using ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes;
 using ZenbeFen.Frameworks.GenericUI.Data.EddEntities;
 using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
@@ -52,12 +53,21 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                 IEddMenuButton button = DtmBridge.GuiControlFactory.CreateEddMenuButton();
                 button.Text = Entity.Label;
                 button.AutoSize = true;
+                button.Click += OnMenuButtonClick;
                 _MenuControl = button;
             }
             if (LayoutControllerChanged != null)
             {
                 LayoutControllerChanged(this, EventArgs.Empty);
             }
+        }
+
+        /// <summary>A submenu's button executes the menu (the SDK opens it in a window of its own).</summary>
+        private void OnMenuButtonClick(object sender, EventArgs e)
+        {
+            IEddExecuteCommand command = DtmBridge.EddCommandFactory.CreateEddExecuteCommand(Entity);
+            command.Finished += delegate { command.Dispose(); };
+            command.Execute();
         }
 
         private void OnMenuItemsChanged(object sender, EventArgs e)
