@@ -138,6 +138,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
                 _IdentificationArea.RootItem = content.Content;
                 _LeftLogo.Image = content.LeftLogo;
                 _RightLogo.Image = content.RightLogo;
+                _LeftLogo.Visible = content.LeftLogo != null;
+                _RightLogo.Visible = content.RightLogo != null;
                 _IdentificationPanel.Visible = true;
             }
             else if (menu != null && !GuiHelper.IsNullOrEmptyString(menu.MenuName) && IsKnownMenu(menu.MenuName, menu.AccessType))
