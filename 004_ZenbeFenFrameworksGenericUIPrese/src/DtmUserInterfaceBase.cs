@@ -157,6 +157,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
                 _IdentificationArea.RootItem = content.Content;
                 _LeftLogo.Image = content.LeftLogo;
                 _RightLogo.Image = content.RightLogo;
+                _LeftLogo.Visible = content.LeftLogo != null;
+                _RightLogo.Visible = content.RightLogo != null;
                 _IdentificationPanel.Visible = true;
             }
             else if (menu != null && !GuiHelper.IsNullOrEmptyString(menu.MenuName) && IsKnownMenu(menu.MenuName, menu.AccessType))
@@ -178,8 +180,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
                 _IdentificationMenuArea.RootItem = null;
                 _IdentificationMenuManager.Dispose();
                 _RootMenuManager.Dispose();
-                // A bridge that disposes this user interface is left to end its own disposal.
-                if (_DtmBridge != null && !_DtmBridge.Disposing)
+                // A bridge that disposes its user interface is not disposed again from here.
+                if (_DtmBridge != null && !(_DtmBridge is DtmBridgeBase && ((DtmBridgeBase)_DtmBridge).Disposing))
                 {
                     _DtmBridge.Dispose();
                 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using ZenbeFen.Frameworks.GenericUI.Commands;
 using ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes;
 using ZenbeFen.Frameworks.GenericUI.Data.EddEntities;
 using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
@@ -53,7 +54,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                 button.Text = Entity.Label;
                 button.AutoSize = true;
                 Entity.LabelChanged += OnLabelChanged;
-                button.Click += delegate { DtmBridge.EddCommandFactory.CreateEddExecuteCommand(Entity).Execute(); };
+                button.Click += OnMenuButtonClick;
                 _MenuControl = button;
             }
             if (LayoutControllerChanged != null)
@@ -65,6 +66,14 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
         private void OnLabelChanged(object sender, EventArgs e)
         {
             ((IEddMenuButton)_MenuControl).Text = Entity.Label;
+        }
+
+        /// <summary>A submenu's button executes the menu (the SDK opens it in a window of its own).</summary>
+        private void OnMenuButtonClick(object sender, EventArgs e)
+        {
+            IEddExecuteCommand command = DtmBridge.EddCommandFactory.CreateEddExecuteCommand(Entity);
+            command.Finished += delegate { command.Dispose(); };
+            command.Execute();
         }
 
         private void OnMenuItemsChanged(object sender, EventArgs e)

@@ -991,8 +991,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                     }
                     else
                     {
-                        // Another editor takes no items; the flag left pending would ask for
-                        // layout passes without end. An enumerated editor made later sets it again.
+                        // An editor without enum items has none to take: the change is done with.
                         SetState(EddVariableComponentStates.EntityEnumItemsChanged, false);
                     }
                 }
