@@ -181,6 +181,8 @@ namespace ZenbeFen.Tests
                 OnUi(() => Application.Idle -= onIdle);
                 string[] identification = OnUi(() => All(_userInterface.IdentificationArea).OfType<EddStaticText>().Select(t => t.Text).ToArray());
                 Assert.Equal(new[] { _manager.DtmDescription, _manager.Manufacturer }, identification);
+                // Each text has its room on screen: inside its panel and as wide as it is written.
+                Assert.True(OnUi(() => All(_userInterface.IdentificationArea).OfType<EddStaticText>().All(t => t.Parent.ClientRectangle.Contains(t.Bounds) && t.Width >= TextRenderer.MeasureText(t.Text, t.Font).Width)), progId);
                 Close();
             }
         }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
 
@@ -202,6 +203,26 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
     public class TableLayoutPanel : System.Windows.Forms.TableLayoutPanel, IGuiArrangedElementSupport
     {
         public ArrangedElement ArrangedElementImpl { get { return ArrangedElement.Of(this); } }
+
+        /// <summary>
+        /// Mono sizes the auto-size columns without the controls that span several columns up to
+        /// the last one: the table asks for the room that such a control needs (its last column
+        /// takes what the table has beyond its columns).
+        /// </summary>
+        public override Size GetPreferredSize(Size proposedSize)
+        {
+            Size size = base.GetPreferredSize(proposedSize);
+            int[] widths = GetColumnWidths() ?? new int[0];
+            foreach (Control control in Controls)
+            {
+                if (control.Visible && control.AutoSize && GetColumnSpan(control) > 1)
+                {
+                    int left = widths.Take(GetPositionFromControl(control).Column).Sum();
+                    size.Width = Math.Max(size.Width, SizeFromClientSize(Size.Empty).Width + Padding.Horizontal + left + control.GetPreferredSize(Size.Empty).Width + control.Margin.Horizontal);
+                }
+            }
+            return size;
+        }
     }
 
     /// <summary>The framework's flow panel: WinForms' flow layout with an arranged element and a DevExpress border style.</summary>
