@@ -1373,8 +1373,11 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo
 				DbC.Assert(this, parameter != null, "Failed to cast 'sender' to the EddMethodParameter type.");
 
 				// The new interval applies to the next timer start; a timer that is already
-				// running keeps counting but uses the new value.
-				_ShowGuiTimer.Interval = System.Convert.ToInt32(parameter.VariableValue.NativeValue);
+				// running keeps counting but uses the new value. Before the device gives one (the
+				// parameter reads 0 while its value is empty) the default interval stays.
+				int interval = System.Convert.ToInt32(parameter.VariableValue.NativeValue);
+				if (interval > 0)
+					_ShowGuiTimer.Interval = interval;
 			}
 		}
 

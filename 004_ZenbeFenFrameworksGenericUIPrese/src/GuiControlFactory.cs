@@ -21,6 +21,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
         public virtual IEddVariableValueEditorPlugin CreateEddVariableValueEditorPlugin() { return new GuiEditorPlugin(); }
         public virtual IEddMenuControl CreateEddMenuPanel() { return new EddMenuPanel(); }
         public virtual IEddMenuButton CreateEddMenuButton() { return new EddMenuButton(); }
+        public virtual IEddMethodButton CreateEddMethodButton() { return new EddMethodButton(); }
         public virtual IEddImagePictureBox CreateEddImagePictureBox() { return new EddImagePictureBox(); }
     }
 }

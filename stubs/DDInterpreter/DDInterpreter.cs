@@ -505,15 +505,21 @@ public struct hCmethod
     /// <summary>
     /// Runs the method: shows its prompts one after the other in the method dialog (the method-GUI
     /// variables of the driver) and waits for OK or Abort after each. True when every prompt was
-    /// confirmed; a method without prompts is done at once.
+    /// confirmed; a method without prompts is done at once. The method status tells the dialog
+    /// the method's start (1), a wait for the user (4), its end (7) and completion (8); the
+    /// visible elements are the prompt message and the OK button (1 + 32) while a prompt is shown,
+    /// else none (0).
     /// </summary>
     public unsafe bool Execute(CMethodGUIOperation* pMethodGUIOperation)
     {
         MethodDialogResult result = MethodDialogResult.Confirmed;
+        Module.SetMethodGUIValue(pMethodGUIOperation, CMethodGUIConsts._cstrVarName_MethodGUI_MethodStatus, 1);
         Module.SetMethodGUIValue(pMethodGUIOperation, CMethodGUIConsts._cstrVarName_MethodGUI_MethodName, Module.Localize(pMethodGUIOperation, _base.Item.Label));
         foreach (string prompt in _base.Item.Prompts)
         {
             Module.SetMethodGUIValue(pMethodGUIOperation, CMethodGUIConsts._cstrVarName_MethodGUI_PromptMessage, Module.Localize(pMethodGUIOperation, prompt));
+            Module.SetMethodGUIValue(pMethodGUIOperation, CMethodGUIConsts._cstrVarName_MethodGUI_VisibleDialogElements, 1 + 32);
+            Module.SetMethodGUIValue(pMethodGUIOperation, CMethodGUIConsts._cstrVarName_MethodGUI_MethodStatus, 4);
             Module.SetButtons(pMethodGUIOperation, 1);
             result = pMethodGUIOperation->Callback.Wait(pMethodGUIOperation, 0);
             Module.SetButtons(pMethodGUIOperation, 0);
@@ -524,6 +530,9 @@ public struct hCmethod
             }
         }
         Module.SetMethodGUIValue(pMethodGUIOperation, CMethodGUIConsts._cstrVarName_MethodGUI_PromptMessage, string.Empty);
+        Module.SetMethodGUIValue(pMethodGUIOperation, CMethodGUIConsts._cstrVarName_MethodGUI_VisibleDialogElements, 0);
+        Module.SetMethodGUIValue(pMethodGUIOperation, CMethodGUIConsts._cstrVarName_MethodGUI_MethodStatus, 7);
+        Module.SetMethodGUIValue(pMethodGUIOperation, CMethodGUIConsts._cstrVarName_MethodGUI_MethodStatus, 8);
         return result == MethodDialogResult.Confirmed;
     }
 }

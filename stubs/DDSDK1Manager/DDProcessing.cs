@@ -11,16 +11,20 @@ namespace XPComponent.DDSDK1Manager
 {
     /// <summary>
     /// Menus and edit displays over the driver: starting or entering one enters the driver's scope
-    /// of that item, exiting leaves it; executing runs a method or writes the new value (failing
-    /// when the driver keeps another value). Each call completes its status when the driver answers.
+    /// of that item, exiting leaves it; executing runs a method (its dialog module open while it
+    /// runs) or writes the new value (failing when the driver keeps another value). Each call
+    /// completes its status when the driver answers.
     /// </summary>
     internal sealed class DDProcessing : ISDKDDProcessing
     {
         private readonly IDeviceDriver _driver;
+        private readonly DDSDKManager _manager;
+        private int _lastMethod;
 
-        public DDProcessing(IDeviceDriver driver)
+        public DDProcessing(IDeviceDriver driver, DDSDKManager manager)
         {
             _driver = driver;
+            _manager = manager;
         }
 
         /// <summary>
@@ -53,15 +57,21 @@ namespace XPComponent.DDSDK1Manager
         }
 
         /// <summary>
-        /// Runs a method, or writes a new value to a variable; anything else cannot be executed.
+        /// Runs a method, with the method dialog module open on the calling thread until it ends, or
+        /// writes a new value to a variable; anything else cannot be executed.
         /// </summary>
         private void Execute(ISDKDDObjectID item, object value, ISDKAsyncStatus status)
         {
             short id = (short)item.ID;
             if (_driver.GetTLOKind(id) == eTLOKind.eTLO_Method)
             {
-                _driver.MethodMenuItemExecute(_driver.GetTLOAttributeId(id, 0), Dataset(item),
-                    delegate(eMethodExecStatus result) { Complete(status, result == eMethodExecStatus.cmpTRUE); });
+                string dialog = "MethodDialog#" + System.Threading.Interlocked.Increment(ref _lastMethod);
+                _manager.OpenModule(_manager.MethodDialogProgId, dialog, string.Empty);
+                _driver.MethodMenuItemExecute(_driver.GetTLOAttributeId(id, 0), Dataset(item), delegate(eMethodExecStatus result)
+                {
+                    System.Threading.ThreadPool.QueueUserWorkItem(delegate { _manager.DestroyModule(dialog); });
+                    Complete(status, result == eMethodExecStatus.cmpTRUE);
+                });
             }
             else if (value != null)
             {

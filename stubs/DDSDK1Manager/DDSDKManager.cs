@@ -7,6 +7,7 @@
 using System;
 using System.Collections;
 using System.Globalization;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using DeviceDriverAccess;
@@ -22,6 +23,12 @@ namespace XPComponent.DDSDK1Manager
     {
         /// <summary>The module id the device driver is initialised with.</summary>
         private const string DeviceDriverModuleId = "DeviceDriver";
+
+        /// <summary>
+        /// The ProgId of the module that shows the method dialog while a method runs (the default
+        /// ProgId of a class is its full name).
+        /// </summary>
+        public string MethodDialogProgId = "ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkEddMethodModule";
 
         private readonly SynchronizationContext _context = SynchronizationContext.Current;
         private readonly Hashtable _modules = Hashtable.Synchronized(new Hashtable());
@@ -47,7 +54,7 @@ namespace XPComponent.DDSDK1Manager
         {
             _dataPath = dataPath;
             _driver = driver;
-            _processing = new DDProcessing(driver);
+            _processing = new DDProcessing(driver, this);
             _modules[DeviceDriverModuleId] = driver;
             ((ISDKModule)driver).Initialize(DeviceDriverModuleId, 0, string.Empty, this);
             driver.StartDeviceDriver();
@@ -161,6 +168,25 @@ namespace XPComponent.DDSDK1Manager
             module.Initialize(moduleId, 0, initialization, this);
         }
 
+        /// <summary>
+        /// Creates the module of a ProgId (a class with that ProgId or full name in the loaded
+        /// assemblies) on the calling thread and hosts it under the module id.
+        /// </summary>
+        internal ISDKModule OpenModule(string progId, string moduleId, string initialization)
+        {
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type type = assembly.IsDynamic ? null : assembly.GetType(progId, false);
+                if (type != null)
+                {
+                    ISDKModule module = (ISDKModule)Activator.CreateInstance(type);
+                    AddModule(moduleId, module, initialization);
+                    return module;
+                }
+            }
+            throw new InvalidOperationException("No module has the ProgId " + progId + ".");
+        }
+
         private ArrayList OtherModules()
         {
             ArrayList modules = new ArrayList(_modules.Values);
@@ -184,9 +210,12 @@ namespace XPComponent.DDSDK1Manager
             Post(_context, delegate { MessageBox.Show(bstrErrorText, moduleID, MessageBoxButtons.OK, MessageBoxIcon.Error); });
         }
 
+        /// <summary>
+        /// The modules may show dialogs of their own (the method dialog).
+        /// </summary>
         public bool PrivateDialogEnabled()
         {
-            return false;
+            return true;
         }
 
         #endregion

@@ -214,8 +214,9 @@ namespace XPComponent.DDSDK1Manager
                     || ((qualifier & (eMenuItemQualifier.MENU_ITEM_Display | eMenuItemQualifier.MENU_ITEM_Edit)) == eMenuItemQualifier.MENU_ITEM_Display);
                 result[i, 0] = items.GetItemAttribute_Name(i);
                 result[i, 1] = (int)(readOnly ? enumSDKDDMenuItemQualifiers.enumSDK_MENU_ITEM_QUALIFIERS_READONLY : enumSDKDDMenuItemQualifiers.enumSDK_MENU_ITEM_QUALIFIERS_NONE);
-                result[i, 2] = (int)((items.GetItemAttribute_Kind(i) == eTLOKind.TLO_MENU_REF)
-                    ? enumSDKDDMenuItemType.enumSDK_DDMIT_MENU : enumSDKDDMenuItemType.enumSDKDDMenuItemType_Variable);
+                eTLOKind kind = items.GetItemAttribute_Kind(i);
+                result[i, 2] = (int)((kind == eTLOKind.TLO_MENU_REF) ? enumSDKDDMenuItemType.enumSDK_DDMIT_MENU
+                    : (kind == eTLOKind.eTLO_Method) ? enumSDKDDMenuItemType.enumSDK_DDMIT_METHOD : enumSDKDDMenuItemType.enumSDKDDMenuItemType_Variable);
             }
             return result;
         }

@@ -48,6 +48,7 @@ namespace ZenbeFen.Tests
             public IEddVariableValueEditorPlugin CreateEddVariableValueEditorPlugin() { throw new NotSupportedException(); }
             public IEddMenuControl CreateEddMenuPanel() { throw new NotSupportedException(); }
             public IEddMenuButton CreateEddMenuButton() { throw new NotSupportedException(); }
+            public IEddMethodButton CreateEddMethodButton() { throw new NotSupportedException(); }
             public IEddImagePictureBox CreateEddImagePictureBox() { throw new NotSupportedException(); }
         }
 

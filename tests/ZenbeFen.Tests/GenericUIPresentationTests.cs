@@ -12,6 +12,7 @@ using Xunit;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo;
 using ZenbeFen.Frameworks.GenericUI.Presentation;
+using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
 
 namespace ZenbeFen.Tests
@@ -151,6 +152,50 @@ namespace ZenbeFen.Tests
             OnUi(() => Type((GuiEditorTextBox)Row("Upper range value")[3], "500"));
             ProxyChainTests.WaitUntil(() => OnUi(() => (string)((GuiEditorTextBox)Row("Upper range value")[3]).Value == typed));
             Assert.Equal(double.Parse(typed, System.Globalization.CultureInfo.InvariantCulture), DeviceValue("UPPER_RANGE"));
+        }
+
+        /// <summary>The shown method dialog; null while none is shown.</summary>
+        private static EddMetodForm MethodForm()
+        {
+            return Application.OpenForms.OfType<EddMetodForm>().FirstOrDefault(f => f.Visible);
+        }
+
+        /// <summary>A control of the shown method dialog: prompt, OK or Abort button.</summary>
+        private static Control MethodFormControl(string field)
+        {
+            return (Control)typeof(EddMetodForm).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MethodForm());
+        }
+
+        private void RunMethodUntilItsPrompt(string prompt)
+        {
+            OnUi(() => All(_userInterface.DisplayArea).OfType<EddMethodButton>().Single(b => b.Text == "Zero trim").PerformClick());
+            ProxyChainTests.WaitUntil(() => OnUi(() => MethodForm() != null && MethodFormControl("_MethodPromptMessage").Text == prompt));
+        }
+
+        private void WaitForTheMethodsEnd()
+        {
+            ProxyChainTests.WaitUntil(() => OnUi(() => MethodForm() == null) && DeviceValue("__DDC_ADDONS.0.__DDC__METHODGUI_METHODSTATUS_ENUM") == 8);
+        }
+
+        [Fact]
+        public void MethodItemOpensTheMethodDialogWithItsPromptsUntilOkOrAbortEndsIt()
+        {
+            _manager.AddModule("EddUserInterface", (SDKTYPELIBLib.ISDKModule)_userInterface.DtmBridge, "RootMenu=_DA_ROOT_MENU|AcessType=Online");
+            ProxyChainTests.WaitUntil(() => OnUi(() => All(_userInterface.DisplayArea).OfType<EddMethodButton>().Any(b => b.Text == "Zero trim")));
+            // The method is a button of the menu, not a variable row.
+            Assert.Null(OnUi(() => Row("Zero trim")));
+
+            // OK goes on to the next prompt; OK on the last one ends the method and closes the dialog.
+            RunMethodUntilItsPrompt("Apply the process pressure for zero.");
+            OnUi(() => ((Button)MethodFormControl("_MethodDialogButton")).PerformClick());
+            ProxyChainTests.WaitUntil(() => OnUi(() => MethodForm() != null && MethodFormControl("_MethodPromptMessage").Text == "Zero trim done."));
+            OnUi(() => ((Button)MethodFormControl("_MethodDialogButton")).PerformClick());
+            WaitForTheMethodsEnd();
+
+            // Abort ends the method at its first prompt.
+            RunMethodUntilItsPrompt("Apply the process pressure for zero.");
+            OnUi(() => ((Button)MethodFormControl("_MethodAbortButton")).PerformClick());
+            WaitForTheMethodsEnd();
         }
     }
 }

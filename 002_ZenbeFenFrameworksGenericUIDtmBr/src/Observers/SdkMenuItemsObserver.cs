@@ -114,6 +114,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers {
                             case enumSDKDDMenuItemType.enumSDK_DDMIT_RECORD: // Record Rvi
                             case enumSDKDDMenuItemType.enumSDK_DDMIT_ITEM_ARRAY: // Item Array Rvi
                             case enumSDKDDMenuItemType.enumSDK_DDMIT_COLLECTION: // Collection Rvi
+                            case enumSDKDDMenuItemType.enumSDK_DDMIT_METHOD: // Method
                                 EddEntityType itemRviType;
                                 switch (itemSdkType) {
                                     case enumSDKDDMenuItemType.enumSDKDDMenuItemType_Variable: // Variable
@@ -142,6 +143,9 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers {
                                         break;
                                     case enumSDKDDMenuItemType.enumSDK_DDMIT_COLLECTION: // Collection
                                         itemRviType = EddEntityType.Collection;
+                                        break;
+                                    case enumSDKDDMenuItemType.enumSDK_DDMIT_METHOD: // Method
+                                        itemRviType = EddEntityType.EddTypeMethod;
                                         break;
                                     default:
                                         throw new Exception("idiot");

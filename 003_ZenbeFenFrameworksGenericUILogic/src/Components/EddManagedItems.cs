@@ -137,6 +137,33 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
         }
     }
 
+    /// <summary>A managed method: its entity is an EddMethod of the parent menu.</summary>
+    public class EddManagedMethodItem : EddManagedEntityItem
+    {
+        public EddManagedMethodItem(IEddEntityMenuItem menuItem, EddManagedMenuItem parentItem)
+            : base(menuItem, parentItem)
+        {
+        }
+
+        public EddMethod Entity { get { return GetEntity() as EddMethod; } }
+
+        protected override IEddEntity CreateEntity()
+        {
+            return new EddMethod(MenuItem.EntityRef, MenuItem.MenuQualifiers, ((EddManagedMenuItem)ParentItem).Entity);
+        }
+
+        protected override bool IsValidEntityType(IEddEntityMenuItem menuItem)
+        {
+            DbC.RequireParameterNotNull(this, menuItem);
+            return menuItem.EntityRef.EntityType == EddEntityType.EddTypeMethod;
+        }
+
+        public override IEddPresentationComponent CreatePresentation()
+        {
+            return new EddMethodPresentationComponent(this);
+        }
+    }
+
     /// <summary>What a variable's style and states say about its presentation.</summary>
     public class EddManagedVariableItemStyleHelper
     {

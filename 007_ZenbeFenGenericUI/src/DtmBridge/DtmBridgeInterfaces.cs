@@ -78,6 +78,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
         Controls.IEddMenuControl CreateEddMenuPanel();
         /// <summary>The control of a menu shown as a button that opens it.</summary>
         Controls.IEddMenuButton CreateEddMenuButton();
+        /// <summary>The button of a method item of a menu.</summary>
+        Controls.IEddMethodButton CreateEddMethodButton();
         /// <summary>The picture of an image item of a menu.</summary>
         Controls.IEddImagePictureBox CreateEddImagePictureBox();
     }

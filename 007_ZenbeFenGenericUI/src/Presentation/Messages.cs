@@ -49,7 +49,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Messages
         public enum MethodButtonsState
         {
             MethodNoButtonVisible = 0, MethodDialogButton1Enabled = 1, MethodDialogButton2Enabled = 2, MethodAbort = 4,
-            Unspecified = MethodNoButtonVisible, DialogButtonEnabled = MethodDialogButton1Enabled, AbortButtonEnabled = MethodAbort,
+            Unspecified = MethodNoButtonVisible, DialogButtonEnabled = MethodDialogButton1Enabled, AbortButtonEnabled = MethodDialogButton2Enabled,
             Disabled = 8
         }
 

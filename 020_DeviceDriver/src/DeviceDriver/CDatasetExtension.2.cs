@@ -103,7 +103,8 @@ namespace DeviceDriver
 
         /// <summary>
         /// Stores the value of a TLO, calls the callback with the stored value and notifies the
-        /// observers. Only the value attribute can be set.
+        /// observers of both datasets, as the value is one for both (a method dialog module
+        /// observes offline what a method writes online). Only the value attribute can be set.
         /// </summary>
         public void ValueMenuItemSetValue(int iAttr, Types.eOnOfflineIdx enOnOffline, object oValue, Types.tSetValueCallBack pCallback)
         {
@@ -119,7 +120,8 @@ namespace DeviceDriver
                     pCallback(GetObjectByVariableAttribute(shId, shAttribute, pDataStorage),
                         Types.tParamFlags.paramSetByValueHandler, iAttr, enOnOffline);
                 }
-                ChangeValueHandler(shId, shAttribute, enOnOffline, Types.tParamFlags.paramSetByValueHandler);
+                ChangeValueHandler(shId, shAttribute, Types.eOnOfflineIdx.Online, Types.tParamFlags.paramSetByValueHandler);
+                ChangeValueHandler(shId, shAttribute, Types.eOnOfflineIdx.Offline, Types.tParamFlags.paramSetByValueHandler);
             }
         }
 
