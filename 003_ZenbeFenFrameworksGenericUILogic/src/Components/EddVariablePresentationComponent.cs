@@ -989,6 +989,12 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                         ((IEddVariableEnumeratedValueEditor)_Editor).DataSource = Entity.EnumItems;
                         SetState(EddVariableComponentStates.EntityValueChanged, true);
                     }
+                    else
+                    {
+                        // An editor without a list takes no items; the flag is dropped so it does
+                        // not keep the state non-None and request layout passes without end.
+                        SetState(EddVariableComponentStates.EntityEnumItemsChanged, false);
+                    }
                 }
 
                 if (GetState(EddVariableComponentStates.EntityValueChanged))
