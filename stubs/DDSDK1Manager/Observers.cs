@@ -67,6 +67,7 @@ namespace XPComponent.DDSDK1Manager
                     break;
                 case enumSDKStdAttributeObserver.sdkobsVarEnumitems:
                 case enumSDKStdAttributeObserver.SDKStdAttributeObserverLabelsHintsMask:
+                case enumSDKStdAttributeObserver.sdkobsVarRanges:
                     attribute = (int)eTLOAttributes.attrRange;
                     break;
                 case enumSDKStdAttributeObserver.sdkobsItemValid:
@@ -168,8 +169,9 @@ namespace XPComponent.DDSDK1Manager
 
         /// <summary>
         /// The value as the SDK gives it: the plain value (text, number, flag), the handling flags,
-        /// a menu's entries (name, qualifiers, item type) and an enumeration's entries (value,
-        /// label, help; the labels/hints mask gives each bit as a ulong) as two-dimensional arrays,
+        /// a menu's entries (name, qualifiers, item type), an enumeration's entries (value,
+        /// label, help; the labels/hints mask gives each bit as a ulong) and a range's intervals
+        /// (minimum, maximum) as two-dimensional arrays,
         /// and the status of a value.
         /// </summary>
         private object Native(IAttributeValueBase value)
@@ -185,6 +187,8 @@ namespace XPComponent.DDSDK1Manager
                 case enumSDKStdAttributeObserver.sdkobsVarEnumitems:
                 case enumSDKStdAttributeObserver.SDKStdAttributeObserverLabelsHintsMask:
                     return (value is IAttrValueEnumList) ? EnumItems((IAttrValueEnumList)value) : null;
+                case enumSDKStdAttributeObserver.sdkobsVarRanges:
+                    return (value is IAttrValueRange) ? Ranges(_driver, _dataset, (IAttrValueRange)value) : null;
                 case enumSDKStdAttributeObserver.sdkobsVarHandlingflag:
                     return (int)((IAttrValueHandling)value).GetValue();
                 case enumSDKStdAttributeObserver.SDKStdAttributeObserverValueAvailability:
@@ -232,6 +236,30 @@ namespace XPComponent.DDSDK1Manager
                 result[i, 2] = Text(items.GetItem_Help(i));
             }
             return result;
+        }
+
+        /// <summary>
+        /// The intervals of a range, one row (minimum, maximum) each; a limit the driver does not
+        /// publish is null.
+        /// </summary>
+        private static object[,] Ranges(IDeviceDriver driver, eOnOfflineIdx dataset, IAttrValueRange range)
+        {
+            object[,] result = new object[range.GetItemCount(), 2];
+            for (ushort i = 0; i < range.GetItemCount(); i++)
+            {
+                result[i, 0] = Limit(driver, dataset, range.GetMinimumAttributeId(i));
+                result[i, 1] = Limit(driver, dataset, range.GetMaximumAttributeId(i));
+            }
+            return result;
+        }
+
+        private static object Limit(IDeviceDriver driver, eOnOfflineIdx dataset, int attributeId)
+        {
+            tAttributeFlags attributeFlags;
+            tParamFlags paramFlags;
+            IAttrValueSingleValueBase limit = (attributeId != 0)
+                ? driver.TriggerObserve(attributeId, dataset, out attributeFlags, out paramFlags) as IAttrValueSingleValueBase : null;
+            return (limit != null) ? limit.GetValueAnyType() : null;
         }
 
         /// <summary>

@@ -136,7 +136,7 @@ namespace ZenbeFen.Tests
         }
 
         [Fact]
-        public void DisplayAreaShowsTheRootMenuWritesATypedValueAndTakesBackARefusedOne()
+        public void DisplayAreaShowsTheRootMenuWritesATypedValueAndShowsAnOutOfRangeOneAsSuch()
         {
             _manager.AddModule("EddUserInterface", (SDKTYPELIBLib.ISDKModule)_userInterface.DtmBridge, "RootMenu=_DA_ROOT_MENU|AcessType=Online");
             // The device is the process's one sample device; other tests may have written it before.
@@ -148,9 +148,11 @@ namespace ZenbeFen.Tests
             OnUi(() => Type((GuiEditorTextBox)Row("Upper range value")[3], typed));
             ProxyChainTests.WaitUntil(() => DeviceValue("UPPER_RANGE") == double.Parse(typed, System.Globalization.CultureInfo.InvariantCulture));
 
-            // A value above the variable's maximum (100) is refused by the device: the old value comes back.
+            // A value above the variable's maximum (100) is refused: the row keeps it and shows the
+            // out-of-range state with the variable's range; the device keeps its value.
             OnUi(() => Type((GuiEditorTextBox)Row("Upper range value")[3], "500"));
-            ProxyChainTests.WaitUntil(() => OnUi(() => (string)((GuiEditorTextBox)Row("Upper range value")[3]).Value == typed));
+            ProxyChainTests.WaitUntil(() => OnUi(() => (string)((GuiEditorTextBox)Row("Upper range value")[3]).Value == "500"
+                && ((GuiPictureBox)Row("Upper range value")[2]).ToolTip == "The value is out of range." + Environment.NewLine + "Valid range: [0..100]"));
             Assert.Equal(double.Parse(typed, System.Globalization.CultureInfo.InvariantCulture), DeviceValue("UPPER_RANGE"));
         }
 

@@ -124,15 +124,17 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.EddEntities
         private void OnWriteCommandFinished(Object sender, GuiCommandFinishedEventArgs e)
         {
             ((IEddWriteCommand)sender).Finished -= OnWriteCommandFinished;
-            DropEditValue();
             if (e.Succeeded)
             {
+                DropEditValue();
                 SendSignal(EddEntitySignal.EddVariable_WriteFinishedWithSuccessSignal);
             }
             else
             {
+                // BadValue first: the presentation then holds the refused value in its editor.
                 Log.Error(this, String.Format(LogicHelper.ExecFailedEddCommandErrorFormat, "Write", EntityRef), e.Error);
                 SendSignal(EddEntitySignal.BadValue, e.Error);
+                DropEditValue();
             }
         }
     }

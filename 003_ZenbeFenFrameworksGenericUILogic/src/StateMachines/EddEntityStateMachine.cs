@@ -13,7 +13,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.StateMachines
     /// while the value is written, back to Editing on BadValue, Canceled); beside it hold the
     /// parallel states Valid (the entity's validity), Visible and Readonly (set by its controller)
     /// and Enabled (not Reduced). A signal sent while another is handled waits for it, so each
-    /// transition completes, with its action and event, before the next starts.
+    /// transition completes, with its action and event, before the next starts. An accepted value
+    /// completes its transition when its write ends: before the success, after BadValue.
     /// </summary>
     public class EddEntityStateMachine : IEddEntityStateMachine, IEddEntityParallelStates
     {
@@ -21,6 +22,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.StateMachines
         private readonly EddEntityActionDelegate _Action;
         private readonly Queue<KeyValuePair<EddEntitySignal, object[]>> _Signals = new Queue<KeyValuePair<EddEntitySignal, object[]>>();
         private bool _Handling;
+        private EddEntitySignal? _AcceptPending;
         private EddEntityState _State = EddEntityState.Ok;
         private bool _Visible = true;
         private bool _Readonly;
@@ -163,12 +165,35 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.StateMachines
             {
                 OnParallelStatesChanged();
             }
+            if (action == EddEntityAction.EddVariable_WriteAction)
+            {
+                _AcceptPending = signal;
+                return;
+            }
+            if (signal == EddEntitySignal.EddVariable_WriteFinishedWithSuccessSignal)
+            {
+                CompleteAccept(EddEntityState.Accepted);
+            }
             OnTransitionCompleted(state, signal);
+            if (signal == EddEntitySignal.BadValue)
+            {
+                CompleteAccept(state);
+            }
             // Restoring and canceling settle at once; an accepted value settles when it is written.
             if ((state == EddEntityState.Canceled || (state == EddEntityState.Accepted && !action.HasValue)) && _State == state)
             {
                 _State = EddEntityState.Ok;
                 OnTransitionCompleted(EddEntityState.Ok, signal);
+            }
+        }
+
+        private void CompleteAccept(EddEntityState state)
+        {
+            if (_AcceptPending.HasValue)
+            {
+                EddEntitySignal signal = _AcceptPending.Value;
+                _AcceptPending = null;
+                OnTransitionCompleted(state, signal);
             }
         }
 

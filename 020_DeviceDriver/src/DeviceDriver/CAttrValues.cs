@@ -937,6 +937,7 @@ namespace DeviceDriver {
 			_shTloID = shTloID;
 			// The item count is taken from the unmanaged list's fwd() result, truncated to Int32.
 			_nSize = (System.Int32)rangeList->fwd();
+			_bLimits = true;
 		}
 
 		// Hack, create an empty range list as I do not understand how to properly fetch TELRALOR.float ranges from TELRALOR_dev.
@@ -956,20 +957,22 @@ namespace DeviceDriver {
 		}
 
 		/// <summary>
-		/// The limits are not published as attributes of their own; 0 means none.
+		/// The limits of a numeric range are the attributes 15 (minimum) and 16 (maximum) of the
+		/// variable's TLO; 0 means none (a string length).
 		/// </summary>
 		public virtual System.Int32 GetMinimumAttributeId(System.UInt16 ItemNo) {
-			System.Int32 iAttributeId = 0;
+			System.Int32 iAttributeId = _bLimits ? ((_shTloID << 16) | 15) : 0;
 			return iAttributeId;
 		}
 
 		public virtual System.Int32 GetMaximumAttributeId(System.UInt16 ItemNo) {
-			System.Int32 iAttributeId = 0;
+			System.Int32 iAttributeId = _bLimits ? ((_shTloID << 16) | 16) : 0;
 			return iAttributeId;
 		}
 
 		private System.Int16	_shTloID;
 		private System.Int32	_nSize;
+		private System.Boolean	_bLimits;
 	}
 
 	// Value object for AttributeState = reference_list

@@ -474,7 +474,8 @@ namespace DeviceDriver
 
         /// <summary>
         /// The object of a variable attribute: value (by the variable's type), label, help, unit
-        /// (the format attribute), handling, range, type and status (validity). Null for others.
+        /// (the format attribute), handling, range and its limits, type and status (validity).
+        /// Null for others.
         /// </summary>
         private Types.IAttributeValueBase GetObjectByVariableAttribute(short shAttribute, Types.eOnOfflineIdx enOnOffline, hCitemBase* pIB, CDataStorage pDataStorage)
         {
@@ -506,6 +507,17 @@ namespace DeviceDriver
                     break;
                 case (Types.eTLOAttributes)14:
                     pObject = new CAttrValueBoolean(pVar->IsValid());
+                    break;
+                case (Types.eTLOAttributes)15:
+                case (Types.eTLOAttributes)16:
+                    // The limits of the range (see CAttrValueRange).
+                    hCRangeList* pRange = pVar->GetRangeList();
+                    if (pRange != null)
+                    {
+                        double dblLimit = (shAttribute == 15) ? pRange->GetMinimum() : pRange->GetMaximum();
+                        pObject = new CAttrValueDoubleValue(dblLimit, dblLimit.ToString("R", CultureInfo.InvariantCulture));
+                        Module.ios(pRange, 1u);
+                    }
                     break;
             }
             return pObject;
