@@ -11,15 +11,15 @@ namespace XPComponent.DDSDK1Manager
 {
     /// <summary>
     /// Menus and edit displays over the driver: starting or entering one enters the driver's scope
-    /// of that item, exiting leaves it; executing runs a method (its dialog module open while it
-    /// runs) or writes the new value (failing when the driver keeps another value). Each call
+    /// of that item, exiting leaves it; executing runs a method (with the method dialog module) or
+    /// writes the new value (failing when the driver keeps another value). Each call
     /// completes its status when the driver answers.
     /// </summary>
     internal sealed class DDProcessing : ISDKDDProcessing
     {
         private readonly IDeviceDriver _driver;
         private readonly DDSDKManager _manager;
-        private int _lastMethod;
+        private ISDKModule _methodDialog;
 
         public DDProcessing(IDeviceDriver driver, DDSDKManager manager)
         {
@@ -57,21 +57,21 @@ namespace XPComponent.DDSDK1Manager
         }
 
         /// <summary>
-        /// Runs a method, with the method dialog module open on the calling thread until it ends, or
-        /// writes a new value to a variable; anything else cannot be executed.
+        /// Runs a method, whose dialog the method dialog module shows (opened on the calling thread
+        /// at the first method and kept for the next), or writes a new value to a variable; anything
+        /// else cannot be executed.
         /// </summary>
         private void Execute(ISDKDDObjectID item, object value, ISDKAsyncStatus status)
         {
             short id = (short)item.ID;
             if (_driver.GetTLOKind(id) == eTLOKind.eTLO_Method)
             {
-                string dialog = "MethodDialog#" + System.Threading.Interlocked.Increment(ref _lastMethod);
-                _manager.OpenModule(_manager.MethodDialogProgId, dialog, string.Empty);
-                _driver.MethodMenuItemExecute(_driver.GetTLOAttributeId(id, 0), Dataset(item), delegate(eMethodExecStatus result)
+                if (_methodDialog == null)
                 {
-                    System.Threading.ThreadPool.QueueUserWorkItem(delegate { _manager.DestroyModule(dialog); });
-                    Complete(status, result == eMethodExecStatus.cmpTRUE);
-                });
+                    _methodDialog = _manager.OpenModule(_manager.MethodDialogProgId, "MethodDialog", string.Empty);
+                }
+                _driver.MethodMenuItemExecute(_driver.GetTLOAttributeId(id, 0), Dataset(item),
+                    delegate(eMethodExecStatus result) { Complete(status, result == eMethodExecStatus.cmpTRUE); });
             }
             else if (value != null)
             {
