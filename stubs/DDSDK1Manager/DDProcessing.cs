@@ -11,13 +11,15 @@ namespace XPComponent.DDSDK1Manager
 {
     /// <summary>
     /// Menus and edit displays over the driver: starting or entering one enters the driver's scope
-    /// of that item, exiting leaves it; executing runs a method or writes the new value (failing
-    /// when the driver keeps another value), or opens the module a menu entry names. Each call completes its status when the driver answers.
+    /// of that item, exiting leaves it; executing runs a method (with the method dialog module),
+    /// writes the new value (failing when the driver keeps another value), or opens the module a
+    /// menu entry names. Each call completes its status when the driver answers.
     /// </summary>
     internal sealed class DDProcessing : ISDKDDProcessing
     {
         private readonly IDeviceDriver _driver;
         private readonly DDSDKManager _manager;
+        private ISDKModule _methodDialog;
 
         public DDProcessing(IDeviceDriver driver, DDSDKManager manager)
         {
@@ -55,13 +57,19 @@ namespace XPComponent.DDSDK1Manager
         }
 
         /// <summary>
-        /// Runs a method, or writes a new value to a variable; anything else cannot be executed.
+        /// Runs a method, whose dialog the method dialog module shows (opened on the calling thread
+        /// at the first method and kept for the next), or writes a new value to a variable; anything
+        /// else cannot be executed.
         /// </summary>
         private void Execute(ISDKDDObjectID item, object value, ISDKAsyncStatus status)
         {
             short id = (short)item.ID;
             if (_driver.GetTLOKind(id) == eTLOKind.eTLO_Method)
             {
+                if (_methodDialog == null)
+                {
+                    _methodDialog = _manager.OpenModule(_manager.MethodDialogProgId, "MethodDialog", string.Empty);
+                }
                 _driver.MethodMenuItemExecute(_driver.GetTLOAttributeId(id, 0), Dataset(item),
                     delegate(eMethodExecStatus result) { Complete(status, result == eMethodExecStatus.cmpTRUE); });
             }

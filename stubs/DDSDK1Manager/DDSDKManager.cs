@@ -25,6 +25,12 @@ namespace XPComponent.DDSDK1Manager
         /// <summary>The module id the device driver is initialised with.</summary>
         private const string DeviceDriverModuleId = "DeviceDriver";
 
+        /// <summary>
+        /// The ProgId of the module that shows the method dialog while a method runs (the default
+        /// ProgId of a class is its full name).
+        /// </summary>
+        public string MethodDialogProgId = "ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkEddMethodModule";
+
         private readonly SynchronizationContext _context = SynchronizationContext.Current;
         private readonly Hashtable _modules = Hashtable.Synchronized(new Hashtable());
         private readonly ArrayList _receivers = ArrayList.Synchronized(new ArrayList());
@@ -261,6 +267,22 @@ namespace XPComponent.DDSDK1Manager
             module.Initialize(moduleId, 0, initialization, this);
         }
 
+        /// <summary>
+        /// Creates the module of a ProgId (a class with that ProgId or full name in the loaded
+        /// assemblies) on the calling thread and hosts it under the module id.
+        /// </summary>
+        internal ISDKModule OpenModule(string progId, string moduleId, string initialization)
+        {
+            Type type = ModuleType(progId);
+            if (type == null)
+            {
+                throw new InvalidOperationException("No module has the ProgId " + progId + ".");
+            }
+            ISDKModule module = (ISDKModule)Activator.CreateInstance(type);
+            AddModule(moduleId, module, initialization);
+            return module;
+        }
+
         private ArrayList OtherModules()
         {
             ArrayList modules = new ArrayList(_modules.Values);
@@ -284,9 +306,12 @@ namespace XPComponent.DDSDK1Manager
             Post(_context, delegate { MessageBox.Show(bstrErrorText, moduleID, MessageBoxButtons.OK, MessageBoxIcon.Error); });
         }
 
+        /// <summary>
+        /// The modules may show dialogs of their own (the method dialog).
+        /// </summary>
         public bool PrivateDialogEnabled()
         {
-            return false;
+            return true;
         }
 
         #endregion

@@ -188,7 +188,7 @@ namespace ZenbeFen.Tests
         }
 
         [Fact]
-        public void DisplayAreaShowsTheRootMenuWritesATypedValueAndTakesBackARefusedOne()
+        public void DisplayAreaShowsTheRootMenuWritesATypedValueAndShowsAnOutOfRangeOneAsSuch()
         {
             Host("DTM.TELRALOR.SDKMODULE.EDDUI.ZENRELIX");
             // The device is the process's one sample device; other tests may have written it before.
@@ -200,10 +200,56 @@ namespace ZenbeFen.Tests
             OnUi(() => Type((GuiEditorTextBox)Row("Upper range value")[3], typed));
             ProxyChainTests.WaitUntil(() => DeviceValue("UPPER_RANGE") == double.Parse(typed, System.Globalization.CultureInfo.InvariantCulture));
 
-            // A value above the variable's maximum (100) is refused by the device: the old value comes back.
+            // A value above the variable's maximum (100) is refused: the row keeps it and shows the
+            // out-of-range state with the variable's range; the device keeps its value.
             OnUi(() => Type((GuiEditorTextBox)Row("Upper range value")[3], "500"));
-            ProxyChainTests.WaitUntil(() => OnUi(() => (string)((GuiEditorTextBox)Row("Upper range value")[3]).Value == typed));
+            ProxyChainTests.WaitUntil(() => OnUi(() => (string)((GuiEditorTextBox)Row("Upper range value")[3]).Value == "500"
+                && ((GuiPictureBox)Row("Upper range value")[2]).ToolTip == "The value is out of range." + Environment.NewLine + "Valid range: [0..100]"));
             Assert.Equal(double.Parse(typed, System.Globalization.CultureInfo.InvariantCulture), DeviceValue("UPPER_RANGE"));
+        }
+
+        /// <summary>The shown method dialog; null while none is shown.</summary>
+        private static EddMetodForm MethodForm()
+        {
+            return Application.OpenForms.OfType<EddMetodForm>().FirstOrDefault(f => f.Visible);
+        }
+
+        /// <summary>A control of the shown method dialog: prompt, OK or Abort button.</summary>
+        private static Control MethodFormControl(string field)
+        {
+            return (Control)typeof(EddMetodForm).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(MethodForm());
+        }
+
+        private void RunMethodUntilItsPrompt(string prompt)
+        {
+            OnUi(() => All(_userInterface.DisplayArea).OfType<EddMethodButton>().Single(b => b.Text == "Zero trim").PerformClick());
+            ProxyChainTests.WaitUntil(() => OnUi(() => MethodForm() != null && MethodFormControl("_MethodPromptMessage").Text == prompt));
+        }
+
+        private void WaitForTheMethodsEnd()
+        {
+            ProxyChainTests.WaitUntil(() => OnUi(() => MethodForm() == null) && DeviceValue("__DDC_ADDONS.0.__DDC__METHODGUI_METHODSTATUS_ENUM") == 8);
+        }
+
+        [Fact]
+        public void MethodItemOpensTheMethodDialogWithItsPromptsUntilOkOrAbortEndsIt()
+        {
+            Host("DTM.TELRALOR.SDKMODULE.EDDUI.ZENRELIX");
+            ProxyChainTests.WaitUntil(() => OnUi(() => All(_userInterface.DisplayArea).OfType<EddMethodButton>().Any(b => b.Text == "Zero trim")));
+            // The method is a button of the menu, not a variable row.
+            Assert.Null(OnUi(() => Row("Zero trim")));
+
+            // OK goes on to the next prompt; OK on the last one ends the method and closes the dialog.
+            RunMethodUntilItsPrompt("Apply the process pressure for zero.");
+            OnUi(() => ((Button)MethodFormControl("_MethodDialogButton")).PerformClick());
+            ProxyChainTests.WaitUntil(() => OnUi(() => MethodForm() != null && MethodFormControl("_MethodPromptMessage").Text == "Zero trim done."));
+            OnUi(() => ((Button)MethodFormControl("_MethodDialogButton")).PerformClick());
+            WaitForTheMethodsEnd();
+
+            // Abort ends the method at its first prompt.
+            RunMethodUntilItsPrompt("Apply the process pressure for zero.");
+            OnUi(() => ((Button)MethodFormControl("_MethodAbortButton")).PerformClick());
+            WaitForTheMethodsEnd();
         }
     }
 }
