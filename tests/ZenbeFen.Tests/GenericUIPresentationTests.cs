@@ -152,5 +152,39 @@ namespace ZenbeFen.Tests
             ProxyChainTests.WaitUntil(() => OnUi(() => (string)((GuiEditorTextBox)Row("Upper range value")[3]).Value == typed));
             Assert.Equal(double.Parse(typed, System.Globalization.CultureInfo.InvariantCulture), DeviceValue("UPPER_RANGE"));
         }
+        [Fact]
+        public void TabControlSwitchesPagesOnAKeyAndKeepsThePageWhenSelectingIsCancelled()
+        {
+            List<string> events = new List<string>();
+            GuiTabControl tabs = OnUi(() =>
+            {
+                GuiTabControl control = new GuiTabControl { Dock = DockStyle.Fill };
+                foreach (string text in new[] { "First", "Second" })
+                {
+                    GuiTabPage page = new GuiTabPage { Text = text };
+                    page.Controls.Add(new Label { Text = text + " page" });
+                    control.TabPages.Add(page);
+                }
+                control.Deselecting += (s, e) => events.Add("Deselecting " + ((Control)e.TabPage).Text);
+                control.Selecting += (s, e) => { events.Add("Selecting " + ((Control)e.TabPage).Text + " " + e.TabPageIndex); e.Cancel = ((Control)e.TabPage).Text == "First"; };
+                control.Deselected += (s, e) => events.Add("Deselected " + ((Control)e.TabPage).Text);
+                control.Selected += (s, e) => events.Add("Selected " + ((Control)e.TabPage).Text + " " + e.TabPageIndex);
+                _userInterface.Visible = false;
+                _form.Controls.Add(control);
+                return control;
+            });
+            Action<Keys> press = key => OnUi(() => typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tabs, new object[] { new KeyEventArgs(key) }));
+            Assert.Equal(0, OnUi(() => tabs.SelectedIndex));
+
+            press(Keys.Right);
+            Assert.Equal(new[] { "Deselecting First", "Selecting Second 1", "Deselected First", "Selected Second 1" }, events);
+            Assert.True(OnUi(() => tabs.SelectedIndex == 1 && tabs.TabPages[1].Visible && !tabs.TabPages[0].Visible));
+
+            // The handler cancels selecting the first page: the second stays.
+            events.Clear();
+            press(Keys.Left);
+            Assert.Equal(new[] { "Deselecting Second", "Selecting First 0" }, events);
+            Assert.True(OnUi(() => tabs.SelectedIndex == 1 && tabs.TabPages[1].Visible && !tabs.TabPages[0].Visible));
+        }
     }
 }
