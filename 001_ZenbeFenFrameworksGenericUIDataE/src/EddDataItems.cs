@@ -252,6 +252,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
                 case EddEntityType.EddTypeEditDisplay: return EddMenuItemType.EditDisplay;
                 case EddEntityType.Image: return EddMenuItemType.Image;
                 case EddEntityType.EddChart: return EddMenuItemType.Chart;
+                case EddEntityType.Graph: return EddMenuItemType.Graph;
+                case EddEntityType.Grid: return EddMenuItemType.Grid;
                 default: return EddMenuItemType.Unknown;
             }
         }
@@ -263,10 +265,16 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
 
 namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
 {
-    /// <summary>An item of a grid vector: a value, or the variable that gives it.</summary>
+    /// <summary>An item of a grid vector: a value, or the variable that gives it (its value as text).</summary>
     public class EddVectorItem : EddDataItem, IEddVectorItem
     {
-        public object Value { get; set; }
+        public object Value
+        {
+            get { return Variable != null && Variable.VariableValue != null ? Variable.VariableValue.Convert.ToString() : _Value; }
+            set { _Value = value; }
+        }
+
+        private object _Value;
         public IEddVariable Variable { get; set; }
 
         /// <summary>Disposes the variable that gives the value.</summary>
@@ -278,7 +286,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
 
         protected override string Key
         {
-            get { return Join(Value, Variable == null ? null : Variable.EntityName); }
+            get { return Join(_Value, Variable == null ? null : Variable.EntityName); }
         }
     }
 

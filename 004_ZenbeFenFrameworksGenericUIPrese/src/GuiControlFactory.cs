@@ -22,5 +22,6 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
         public virtual IEddMenuControl CreateEddMenuPanel() { return new EddMenuPanel(); }
         public virtual IEddMenuButton CreateEddMenuButton() { return new EddMenuButton(); }
         public virtual IEddImagePictureBox CreateEddImagePictureBox() { return new EddImagePictureBox(); }
+        public virtual IEddGridControl CreateEddGrid() { return new EddGridControl(); }
     }
 }

@@ -15,7 +15,19 @@ using System.Xml;
 using DeviceDriver;
 
 /// <summary>
-/// One item of a device description: a variable, a menu or a method.
+/// A part of a chart, graph or grid: a source (the variables it draws), a waveform (its points) or
+/// a vector (the variables it lists), with its label.
+/// </summary>
+internal sealed class DDGroup
+{
+    public string Label;
+    public List<string> Items = new List<string>();
+    public double[] X = new double[0];
+    public double[] Y = new double[0];
+}
+
+/// <summary>
+/// One item of a device description: a variable, a menu, a method, a chart, a graph or a grid.
 /// </summary>
 internal sealed class DDItem
 {
@@ -38,6 +50,7 @@ internal sealed class DDItem
     public List<KeyValuePair<uint, string>> Enums = new List<KeyValuePair<uint, string>>();
     public List<string> EnumHelps = new List<string>();
     public List<KeyValuePair<string, uint>> MenuItems = new List<KeyValuePair<string, uint>>();
+    public List<DDGroup> Groups = new List<DDGroup>();
 }
 
 /// <summary>
@@ -46,7 +59,10 @@ internal sealed class DDItem
 internal sealed class DDDescription
 {
     /// <summary>Item kinds as Module.dyc reports them.</summary>
-    public const int KindVariable = 1, KindMenu = 3, KindMethod = 5;
+    public const int KindVariable = 1, KindMenu = 3, KindMethod = 5, KindChart = 20, KindGraph = 21, KindGrid = 26;
+
+    private static readonly string[] _KindNames = { "Variable", "Menu", "Method", "Chart", "Graph", "Grid" };
+    private static readonly int[] _Kinds = { KindVariable, KindMenu, KindMethod, KindChart, KindGraph, KindGrid };
 
     public uint ManufacturerId, DeviceTypeId, DeviceRevision, DDRevision;
     public string Vendor, DeviceName, Classification, Information;
@@ -71,12 +87,12 @@ internal sealed class DDDescription
         description.Classification = root.GetAttribute("Classification");
         description.Information = root.GetAttribute("Information");
         description.CompileDate = compileDate;
-        foreach (XmlElement element in root.SelectNodes("Variable|Menu|Method"))
+        foreach (XmlElement element in root.SelectNodes("Variable|Menu|Method|Chart|Graph|Grid"))
         {
             DDItem item = new DDItem();
             item.Name = element.GetAttribute("Name");
             item.Id = Number(element, "Id");
-            item.Kind = element.Name == "Variable" ? KindVariable : (element.Name == "Menu" ? KindMenu : KindMethod);
+            item.Kind = _Kinds[Array.IndexOf(_KindNames, element.Name)];
             item.Label = element.HasAttribute("Label") ? element.GetAttribute("Label") : item.Name;
             item.Help = element.GetAttribute("Help");
             item.Unit = element.GetAttribute("Unit");
@@ -109,6 +125,18 @@ internal sealed class DDDescription
             {
                 item.MenuItems.Add(new KeyValuePair<string, uint>(child.GetAttribute("Name"), Number(child, "Qualifier")));
             }
+            foreach (XmlElement child in element.SelectNodes("Source|WaveForm|Vector"))
+            {
+                DDGroup group = new DDGroup();
+                group.Label = child.GetAttribute("Label");
+                foreach (XmlElement member in child.SelectNodes("Item"))
+                {
+                    group.Items.Add(member.GetAttribute("Name"));
+                }
+                group.X = Numbers(child.GetAttribute("X"));
+                group.Y = Numbers(child.GetAttribute("Y"));
+                item.Groups.Add(group);
+            }
             description.Items.Add(item);
         }
         foreach (XmlElement element in root.SelectNodes("Collection"))
@@ -121,6 +149,13 @@ internal sealed class DDDescription
             description.Collections.Add(new KeyValuePair<string, Dictionary<string, string>>(element.GetAttribute("Name"), members));
         }
         return description;
+    }
+
+    /// <summary>Reads numbers separated by blanks (invariant culture).</summary>
+    private static double[] Numbers(string text)
+    {
+        return Array.ConvertAll(text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries),
+            number => double.Parse(number, CultureInfo.InvariantCulture));
     }
 
     /// <summary>
@@ -389,6 +424,47 @@ public unsafe struct hCitemBase
     public hCmenuItem* GetMenuItem(int index)
     {
         return Device.NativeMenuItem(_index, index);
+    }
+
+    /// <summary>The type of a chart, the orientation of a grid (Vertical or Horizontal).</summary>
+    public string GetTypeName()
+    {
+        return Item.Type;
+    }
+
+    /// <summary>Number of sources of a chart, waveforms of a graph or vectors of a grid.</summary>
+    public int GetGroupCount()
+    {
+        return Item.Groups.Count;
+    }
+
+    public string GetGroupLabel(int group)
+    {
+        return Item.Groups[group].Label;
+    }
+
+    /// <summary>The variables of a source or a vector; null for a name not in the description.</summary>
+    public hCitemBase*[] GetGroupItems(int group)
+    {
+        List<string> names = Item.Groups[group].Items;
+        hCitemBase*[] items = new hCitemBase*[names.Count];
+        for (int i = 0; i < items.Length; i++)
+        {
+            int index = Device.IndexOf(names[i]);
+            items[i] = index < 0 ? null : Device.NativeItem(index);
+        }
+        return items;
+    }
+
+    /// <summary>The points of a waveform: x and y values.</summary>
+    public double[] GetGroupX(int group)
+    {
+        return Item.Groups[group].X;
+    }
+
+    public double[] GetGroupY(int group)
+    {
+        return Item.Groups[group].Y;
     }
 }
 
@@ -824,7 +900,7 @@ internal static unsafe class Module
         return item->Item.Id;
     }
 
-    /// <summary>The item type of an item: 1 variable, 3 menu, 5 method.</summary>
+    /// <summary>The item type of an item: 1 variable, 3 menu, 5 method, 20 chart, 21 graph, 26 grid.</summary>
     public static int dyc(hCitemBase* item)
     {
         return item->Item.Kind;

@@ -50,9 +50,17 @@ namespace XPComponent.DDSDK1Manager
             {
                 case enumSDKStdAttributeObserver.sdkobsVarValue:
                 case enumSDKStdAttributeObserver.sdkobsProcMenuitems:
+                case enumSDKStdAttributeObserver.sdkobsProcCollMembers:
+                case enumSDKStdAttributeObserver.sdkobsGridGridCtrl:
+                case enumSDKStdAttributeObserver.sdkobsImageData:
                     attribute = (int)eTLOAttributes.attrValue;
                     break;
+                case enumSDKStdAttributeObserver.daqChartType:
+                case enumSDKStdAttributeObserver.sdkobsGridOrientation:
+                    attribute = (int)eTLOAttributes.attrVarType;
+                    break;
                 case enumSDKStdAttributeObserver.sdkobsCommonLabel:
+                case enumSDKStdAttributeObserver.CMM_ATTR_DD_ENUMSHORTLIST:
                     attribute = (int)eTLOAttributes.attrLabel;
                     break;
                 case enumSDKStdAttributeObserver.sdkobsCommonHelp:
@@ -170,7 +178,8 @@ namespace XPComponent.DDSDK1Manager
         /// The value as the SDK gives it: the plain value (text, number, flag), the handling flags,
         /// a menu's entries (name, qualifiers, item type) and an enumeration's entries (value,
         /// label, help; the labels/hints mask gives each bit as a ulong) as two-dimensional arrays,
-        /// and the status of a value.
+        /// the status of a value, a chart's members, a graph's waveforms, a grid's vectors, and a
+        /// chart type or grid orientation as its number.
         /// </summary>
         private object Native(IAttributeValueBase value)
         {
@@ -182,6 +191,15 @@ namespace XPComponent.DDSDK1Manager
             {
                 case enumSDKStdAttributeObserver.sdkobsProcMenuitems:
                     return MenuItems((IAttrValueMenuItems)value);
+                case enumSDKStdAttributeObserver.sdkobsProcCollMembers:
+                    return Members((IAttrValueReferenceList)value);
+                case enumSDKStdAttributeObserver.sdkobsImageData:
+                    return WaveForms((IAttrValueSingleValueList)value);
+                case enumSDKStdAttributeObserver.sdkobsGridGridCtrl:
+                    return GridVectors((IAttrValueGridVectors)value);
+                case enumSDKStdAttributeObserver.daqChartType:
+                case enumSDKStdAttributeObserver.sdkobsGridOrientation:
+                    return System.Convert.ToInt32(((IAttrValueSingleValueBase)value).GetValueAnyType());
                 case enumSDKStdAttributeObserver.sdkobsVarEnumitems:
                 case enumSDKStdAttributeObserver.SDKStdAttributeObserverLabelsHintsMask:
                     return (value is IAttrValueEnumList) ? EnumItems((IAttrValueEnumList)value) : null;
@@ -214,8 +232,75 @@ namespace XPComponent.DDSDK1Manager
                     || ((qualifier & (eMenuItemQualifier.MENU_ITEM_Display | eMenuItemQualifier.MENU_ITEM_Edit)) == eMenuItemQualifier.MENU_ITEM_Display);
                 result[i, 0] = items.GetItemAttribute_Name(i);
                 result[i, 1] = (int)(readOnly ? enumSDKDDMenuItemQualifiers.enumSDK_MENU_ITEM_QUALIFIERS_READONLY : enumSDKDDMenuItemQualifiers.enumSDK_MENU_ITEM_QUALIFIERS_NONE);
-                result[i, 2] = (int)((items.GetItemAttribute_Kind(i) == eTLOKind.TLO_MENU_REF)
-                    ? enumSDKDDMenuItemType.enumSDK_DDMIT_MENU : enumSDKDDMenuItemType.enumSDKDDMenuItemType_Variable);
+                result[i, 2] = (int)ItemType(items.GetItemAttribute_Kind(i));
+            }
+            return result;
+        }
+
+        private static enumSDKDDMenuItemType ItemType(eTLOKind kind)
+        {
+            switch (kind)
+            {
+                case eTLOKind.TLO_MENU_REF:
+                    return enumSDKDDMenuItemType.enumSDK_DDMIT_MENU;
+                case eTLOKind.TLO_CHART:
+                    return enumSDKDDMenuItemType.enumSDK_DDMIT_CHART;
+                case eTLOKind.TLO_GRAPH:
+                    return enumSDKDDMenuItemType.enumSDK_DDMIT_GRAPH;
+                case eTLOKind.TLO_GRID:
+                    return enumSDKDDMenuItemType.enumSDK_DDMIT_GRID;
+            }
+            return enumSDKDDMenuItemType.enumSDKDDMenuItemType_Variable;
+        }
+
+        private static object[] Members(IAttrValueReferenceList members)
+        {
+            object[] result = new object[members.GetItemCount()];
+            for (ushort i = 0; i < result.Length; i++)
+            {
+                result[i] = new DDObjectReference(enumSDKDDObjectType.enumSDKDDObjectType_VARIABLE, members.GetItemAttribute_Name(i));
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The vectors of a grid: the description names the static text of its label, the items
+        /// name their variables.
+        /// </summary>
+        private static object[] GridVectors(IAttrValueGridVectors vectors)
+        {
+            object[] result = new object[vectors.GetItemCount()];
+            for (ushort i = 0; i < result.Length; i++)
+            {
+                IAttrValueSingleValueList items = vectors.GetVector(i);
+                object[] references = new object[items.GetItemCount()];
+                for (ushort j = 0; j < references.Length; j++)
+                {
+                    references[j] = new DDObjectReference(enumSDKDDObjectType.SDK_DD_OBJECT_REF_VAR_NAME, ((IAttrValueReference)items.GetItem(j)).GetName());
+                }
+                result[i] = new DDGridVector(new DDObjectReference(enumSDKDDObjectType.SDK_DD_OBJECT_BUILTIN_ENUM, vectors.GetVectorDescription(i).GetName()), references);
+            }
+            return result;
+        }
+
+        /// <summary>The waveforms of a graph, each as its x and y values.</summary>
+        private static object[] WaveForms(IAttrValueSingleValueList waveForms)
+        {
+            object[] result = new object[waveForms.GetItemCount()];
+            for (ushort i = 0; i < result.Length; i++)
+            {
+                IAttrValueWaveFormXYData waveForm = (IAttrValueWaveFormXYData)waveForms.GetItem(i);
+                result[i] = new DDWaveFormXYData(Values(waveForm.GetXValues()), Values(waveForm.GetYValues()));
+            }
+            return result;
+        }
+
+        private static object[] Values(IAttrValueSingleValueList values)
+        {
+            object[] result = new object[values.GetItemCount()];
+            for (ushort i = 0; i < result.Length; i++)
+            {
+                result[i] = ((IAttrValueSingleValueBase)values.GetItem(i)).GetValueAnyType();
             }
             return result;
         }
@@ -244,5 +329,66 @@ namespace XPComponent.DDSDK1Manager
                 ? _driver.TriggerObserve(attributeId, _dataset, out attributeFlags, out paramFlags) as IAttrValueStringId : null;
             return (text != null) ? text.GetValue() : string.Empty;
         }
+    }
+
+    /// <summary>A reference to a DD object by name, also as a member of a chart.</summary>
+    internal sealed class DDObjectReference : ISDKDDObjectReference, ISDKDDMember
+    {
+        public DDObjectReference(enumSDKDDObjectType type, string name)
+        {
+            Type = type;
+            Name = name;
+        }
+
+        public enumSDKDDObjectType Type { get; private set; }
+
+        public string Name { get; private set; }
+    }
+
+    /// <summary>A vector of a grid: its description and items.</summary>
+    internal sealed class DDGridVector : ISDKDDGridVector
+    {
+        private readonly object[] _items;
+
+        public DDGridVector(ISDKDDObjectReference description, object[] items)
+        {
+            Description = description;
+            _items = items;
+        }
+
+        public ISDKDDObjectReference Description { get; private set; }
+
+        public int Count { get { return _items.Length; } }
+
+        public object GetItem(int index) { return _items[index]; }
+    }
+
+    /// <summary>Values of a waveform (x or y).</summary>
+    internal sealed class DDWaveFormData : ISDKDDWaveFormData
+    {
+        private readonly object[] _values;
+
+        public DDWaveFormData(object[] values) { _values = values; }
+
+        public int Count { get { return _values.Length; } }
+
+        public object GetItem(int index) { return _values[index]; }
+    }
+
+    /// <summary>A waveform of x and y values.</summary>
+    internal sealed class DDWaveFormXYData : ISDKDDWaveFormXYData
+    {
+        public DDWaveFormXYData(object[] x, object[] y)
+        {
+            XValues = new DDWaveFormData(x);
+            YValues = new DDWaveFormData(y);
+            NumberOfPoints = x.Length;
+        }
+
+        public ISDKDDWaveFormData XValues { get; private set; }
+
+        public ISDKDDWaveFormData YValues { get; private set; }
+
+        public int NumberOfPoints { get; private set; }
     }
 }

@@ -103,6 +103,9 @@ namespace Types
         eTLO_Method = 2,
         TLO_MENU_REF = 3,
         TLO_COLLECTION = 6,
+        TLO_CHART = 7,
+        TLO_GRAPH = 8,
+        TLO_GRID = 9,
 
         /// <summary>Kind of a menu item that cannot be resolved.</summary>
         NoIconAvailable = 20,
@@ -191,6 +194,12 @@ namespace Types
     /// </summary>
     public enum eChartType
     {
+        NoChart,
+        LineChart,
+        BarChart,
+        PieChart,
+        ScatterChart,
+        PercentStackChart
     }
 
     /// <summary>
@@ -198,6 +207,8 @@ namespace Types
     /// </summary>
     public enum eOrientation
     {
+        Horizontal,
+        Vertical
     }
 
     /// <summary>

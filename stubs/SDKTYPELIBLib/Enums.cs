@@ -188,7 +188,10 @@ namespace SDKTYPELIBLib
         enumSDK_DDMIT_STRING,
         enumSDK_DDMIT_SEPARATOR,
         enumSDK_DDMIT_ROW_BREAK,
-        enumSDK_DDMIT_COLUMN_BREAK
+        enumSDK_DDMIT_COLUMN_BREAK,
+        enumSDK_DDMIT_CHART,
+        enumSDK_DDMIT_GRAPH,
+        enumSDK_DDMIT_GRID
     }
 
     /// <summary>

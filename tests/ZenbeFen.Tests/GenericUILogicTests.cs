@@ -49,6 +49,7 @@ namespace ZenbeFen.Tests
             public IEddMenuControl CreateEddMenuPanel() { throw new NotSupportedException(); }
             public IEddMenuButton CreateEddMenuButton() { throw new NotSupportedException(); }
             public IEddImagePictureBox CreateEddImagePictureBox() { throw new NotSupportedException(); }
+            public IEddGridControl CreateEddGrid() { throw new NotSupportedException(); }
         }
 
         private class Button : IGuiButton

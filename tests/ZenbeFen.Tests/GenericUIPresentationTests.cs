@@ -153,6 +153,31 @@ namespace ZenbeFen.Tests
             Assert.Equal(double.Parse(typed, System.Globalization.CultureInfo.InvariantCulture), DeviceValue("UPPER_RANGE"));
         }
         [Fact]
+        public void GridShowsItsVectorsAndACellEditReachesTheDevice()
+        {
+            _manager.AddModule("EddUserInterface", (SDKTYPELIBLib.ISDKModule)_userInterface.DtmBridge, "RootMenu=calibration|AcessType=Online");
+            Func<GuiGrid> grid = () => All(_userInterface.DisplayArea).OfType<GuiGrid>().FirstOrDefault();
+            string input2 = DeviceValue("CAL_INPUT_2").ToString(System.Globalization.CultureInfo.InvariantCulture);
+            // The vectors are the columns, captioned with their labels; the cells show the values of their variables.
+            ProxyChainTests.WaitUntil(() => OnUi(() => grid() != null && grid().Columns.Count == 2 && grid().Nodes.Count == 2
+                && grid().Columns[0].Caption == "Input" && grid().Columns[1].Caption == "Output"
+                && Equals(grid().Nodes[1][0], input2) && Equals(grid().Nodes[1][1], "20")));
+
+            string typed = input2 == "12.5" ? "13.5" : "12.5";
+            OnUi(() =>
+            {
+                GuiGrid g = grid();
+                g.FocusedNode = g.Nodes[1];
+                g.FocusedColumn = g.Columns[0];
+                g.ShowEditor();
+                All(g).OfType<GuiGridPopupContainerEditor>().Single().ShowPopup();
+                Type(All(_form).OfType<EddPopupVariableEditor>().Single().Controls.Cast<Control>().SelectMany(All).OfType<GuiEditorTextBox>().Single(), typed);
+            });
+            ProxyChainTests.WaitUntil(() => DeviceValue("CAL_INPUT_2") == double.Parse(typed, System.Globalization.CultureInfo.InvariantCulture));
+            ProxyChainTests.WaitUntil(() => OnUi(() => Equals(grid().Nodes[1][0], typed)));
+        }
+
+        [Fact]
         public void TabControlSwitchesPagesOnAKeyAndKeepsThePageWhenSelectingIsCancelled()
         {
             List<string> events = new List<string>();

@@ -114,6 +114,9 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers {
                             case enumSDKDDMenuItemType.enumSDK_DDMIT_RECORD: // Record Rvi
                             case enumSDKDDMenuItemType.enumSDK_DDMIT_ITEM_ARRAY: // Item Array Rvi
                             case enumSDKDDMenuItemType.enumSDK_DDMIT_COLLECTION: // Collection Rvi
+                            case enumSDKDDMenuItemType.enumSDK_DDMIT_CHART:
+                            case enumSDKDDMenuItemType.enumSDK_DDMIT_GRAPH:
+                            case enumSDKDDMenuItemType.enumSDK_DDMIT_GRID:
                                 EddEntityType itemRviType;
                                 switch (itemSdkType) {
                                     case enumSDKDDMenuItemType.enumSDKDDMenuItemType_Variable: // Variable
@@ -142,6 +145,15 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers {
                                         break;
                                     case enumSDKDDMenuItemType.enumSDK_DDMIT_COLLECTION: // Collection
                                         itemRviType = EddEntityType.Collection;
+                                        break;
+                                    case enumSDKDDMenuItemType.enumSDK_DDMIT_CHART:
+                                        itemRviType = EddEntityType.EddChart;
+                                        break;
+                                    case enumSDKDDMenuItemType.enumSDK_DDMIT_GRAPH:
+                                        itemRviType = EddEntityType.Graph;
+                                        break;
+                                    case enumSDKDDMenuItemType.enumSDK_DDMIT_GRID:
+                                        itemRviType = EddEntityType.Grid;
                                         break;
                                     default:
                                         throw new Exception("idiot");

@@ -187,6 +187,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
                 case enumSDKStdAttributeObserver.sdkobsVarEditformat:
                 case enumSDKStdAttributeObserver.sdkobsCommonHelp:
                 case enumSDKStdAttributeObserver.sdkobsCommonStyle:
+                case enumSDKStdAttributeObserver.CMM_ATTR_DD_ENUMSHORTLIST:
                     AssingParseNativeValueMethod(ParseNativeValueToString);
                     break;
 

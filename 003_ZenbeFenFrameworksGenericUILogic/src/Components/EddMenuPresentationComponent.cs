@@ -66,7 +66,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
             RaiseLayoutChangedEvent();
         }
 
-        /// <summary>Builds the presentations of the menu's variables and menus and shows them.</summary>
+        /// <summary>Builds the presentations of the menu's variables, menus and grids and shows them.</summary>
         private void UpdateItems()
         {
             DisposeItems();
@@ -81,6 +81,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                 else if (entityItem != null && entityItem.EntityRef.EntityType == EddEntityType.Menu)
                 {
                     item = new EddManagedMenuItem(entityItem, (EddManagedMenuItem)ManagedItem);
+                }
+                else if (entityItem != null && entityItem.EntityRef.EntityType == EddEntityType.Grid)
+                {
+                    item = new EddManagedGridItem(entityItem, (EddManagedMenuItem)ManagedItem);
                 }
                 if (item != null)
                 {

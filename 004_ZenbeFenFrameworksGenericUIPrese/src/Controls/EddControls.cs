@@ -125,7 +125,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
     }
 
     /// <summary>A grid of vectors in a menu: hosts the grid and sizes to it.</summary>
-    public class EddGridControl : GuiPanel, IGuiGrid
+    public class EddGridControl : GuiPanel, IEddGridControl
     {
         private readonly GuiGrid _Grid = new GuiGrid();
 

@@ -80,6 +80,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
         Controls.IEddMenuButton CreateEddMenuButton();
         /// <summary>The picture of an image item of a menu.</summary>
         Controls.IEddImagePictureBox CreateEddImagePictureBox();
+        /// <summary>The control of a grid item of a menu.</summary>
+        Controls.IEddGridControl CreateEddGrid();
     }
 
     /// <summary>The form of an EDD method dialog; the module drives it through messages.</summary>

@@ -11,7 +11,7 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
         Unknown, EddTypeVar, EddVariable = EddTypeVar, Variable = EddTypeVar,
         EddTypeMenu, Menu = EddTypeMenu, EddTypeEditDisplay, EddTypeMethod, EddTypeParameter, EddTypeParameterList,
         EddTypeBlock, EddTypeResponseCodes, EddTypeUpdateItem, EddTypeUpdateItemArray, EddTypeUpdateTable, EddChart,
-        Array, Bit, BitEnumeration, Collection, Enumeration, ItemArray, Record, Image
+        Array, Bit, BitEnumeration, Collection, Enumeration, ItemArray, Record, Image, Graph, Grid
     }
 
     public interface IEddEntityRef : IComparable

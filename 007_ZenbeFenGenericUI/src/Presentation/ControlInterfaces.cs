@@ -44,6 +44,12 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls
         event EventHandler TextChanged;
     }
 
+    /// <summary>The control of a grid item of a menu: shows the grid's vectors.</summary>
+    public interface IEddGridControl : IGuiGrid, IDisposable
+    {
+        void SetVectors(ZenbeFen.Frameworks.GenericUI.EddDataTypes.IEddVector[] vectors, ZenbeFen.Frameworks.GenericUI.EddDataTypes.EddGridOrientation orientation, bool readOnly);
+    }
+
     /// <summary>Lays out its control again when asked; nested controllers pass the request up.</summary>
     public interface IGuiLayoutController
     {

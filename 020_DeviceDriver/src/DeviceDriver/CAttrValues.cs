@@ -1147,6 +1147,10 @@ namespace DeviceDriver {
 
 	// Value object for AttributeState = chart_type
 	public class CAttrValueChartType : Types.IAttrValueChartType {
+		public CAttrValueChartType(Types.eChartType chartType) {
+			_ChartType = chartType;
+		}
+
 		public virtual System.ValueType GetValueAnyType() {
 			System.ValueType val = (System.ValueType)_ChartType;
 			return val;
@@ -1300,6 +1304,10 @@ namespace DeviceDriver {
 
 	// Value object for AttributeState = orientation
 	public class CAttrValueOrientation : Types.IAttrValueOrientation {
+		public CAttrValueOrientation(Types.eOrientation orientation) {
+			_Orientation = orientation;
+		}
+
 		public virtual System.ValueType GetValueAnyType() {
 			System.ValueType val = (System.ValueType)_Orientation;
 			return val;

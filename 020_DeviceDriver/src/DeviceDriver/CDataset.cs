@@ -102,7 +102,7 @@ namespace DeviceDriver
         }
 
         /// <summary>
-        /// The kind of a DD item: variable, menu or method.
+        /// The kind of a DD item: variable, menu, method, chart, graph or grid.
         /// </summary>
         internal static Types.eTLOKind GetTLOKind(hCitemBase* pIB)
         {
@@ -117,6 +117,15 @@ namespace DeviceDriver
                     break;
                 case 5:
                     enKind = Types.eTLOKind.eTLO_Method;
+                    break;
+                case 20:
+                    enKind = Types.eTLOKind.TLO_CHART;
+                    break;
+                case 21:
+                    enKind = Types.eTLOKind.TLO_GRAPH;
+                    break;
+                case 26:
+                    enKind = Types.eTLOKind.TLO_GRID;
                     break;
             }
             return enKind;
@@ -447,7 +456,8 @@ namespace DeviceDriver
 
         /// <summary>
         /// The object of an attribute of any DD item: variables have their own; a menu has its
-        /// entries as value, a menu and a method their label.
+        /// entries as value, a chart, graph and grid their parts (see GetPartsObject) and their
+        /// type, every item its label.
         /// </summary>
         private Types.IAttributeValueBase GetObjectByItemAttribute(short shAttribute, Types.eOnOfflineIdx enOnOffline, hCitemBase* pIB, CDataStorage pDataStorage)
         {
@@ -469,7 +479,66 @@ namespace DeviceDriver
                 }
                 pObject = pMenuItems;
             }
+            else if (shAttribute == (short)Types.eTLOAttributes.attrValue)
+            {
+                pObject = GetPartsObject(pIB);
+            }
+            else if ((shAttribute == (short)Types.eTLOAttributes.attrVarType) && (GetTLOKind(pIB) == Types.eTLOKind.TLO_CHART))
+            {
+                pObject = new CAttrValueChartType((Types.eChartType)Enum.Parse(typeof(Types.eChartType), pIB->GetTypeName()));
+            }
+            else if ((shAttribute == (short)Types.eTLOAttributes.attrVarType) && (GetTLOKind(pIB) == Types.eTLOKind.TLO_GRID))
+            {
+                pObject = new CAttrValueOrientation((Types.eOrientation)Enum.Parse(typeof(Types.eOrientation), pIB->GetTypeName()));
+            }
             return pObject;
+        }
+
+        /// <summary>
+        /// The parts of a chart (its sources' variables, each named by its source's label), of a
+        /// graph (the points of its waveforms) or of a grid (its vectors: a static text of the
+        /// vector's label and references to its variables); null for other items.
+        /// </summary>
+        private Types.IAttributeValueBase GetPartsObject(hCitemBase* pIB)
+        {
+            Types.eTLOKind enKind = GetTLOKind(pIB);
+            CAttrValueNamedMembers pSources = new CAttrValueNamedMembers();
+            CAttrValueSingleValueList pWaveForms = new CAttrValueSingleValueList();
+            CAttrValueGridVectors pVectors = new CAttrValueGridVectors();
+            for (int i = 0; i < pIB->GetGroupCount(); i++)
+            {
+                string strLabel = DDLocalizer.Localize(pIB->GetGroupLabel(i), _pDeviceDriver.CurrentLanguage);
+                CAttrValueSingleValueList pItems = new CAttrValueSingleValueList();
+                foreach (hCitemBase* pItem in pIB->GetGroupItems(i))
+                {
+                    CAttrValueReference pReference = new CAttrValueReference((short)Module.dyb(pItem), new string(Module.jwa(Module.jwt(pItem))), GetTLOKind(pItem));
+                    pSources.AddItem(strLabel, pReference);
+                    pItems.AddItem(pReference);
+                }
+                CAttrValueWaveFormXYData pWaveForm = new CAttrValueWaveFormXYData();
+                double[] adX = pIB->GetGroupX(i), adY = pIB->GetGroupY(i);
+                for (int j = 0; j < Math.Min(adX.Length, adY.Length); j++)
+                {
+                    pWaveForm.AddPoint(new CAttrValueDoubleValue(adX[j], adX[j].ToString(CultureInfo.InvariantCulture)),
+                        new CAttrValueDoubleValue(adY[j], adY[j].ToString(CultureInfo.InvariantCulture)));
+                }
+                pWaveForms.AddItem(pWaveForm);
+                if (enKind == Types.eTLOKind.TLO_GRID)
+                {
+                    pVectors.AddItem(new CAttrValueReference(AddStaticTextReference(strLabel).GetTLOID(),
+                        CStaticTextReference.GenerateTLOName(strLabel), Types.eTLOKind.Unknown), pItems);
+                }
+            }
+            switch (enKind)
+            {
+                case Types.eTLOKind.TLO_CHART:
+                    return pSources;
+                case Types.eTLOKind.TLO_GRAPH:
+                    return pWaveForms;
+                case Types.eTLOKind.TLO_GRID:
+                    return pVectors;
+            }
+            return null;
         }
 
         /// <summary>
