@@ -1,3 +1,4 @@
+using ZenbeFen.Frameworks.GenericUI.DtmBridge;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
 
@@ -23,5 +24,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
         public virtual IEddMenuButton CreateEddMenuButton() { return new EddMenuButton(); }
         public virtual IEddImagePictureBox CreateEddImagePictureBox() { return new EddImagePictureBox(); }
         public virtual IEddGridControl CreateEddGrid() { return new EddGridControl(); }
+        public virtual IGuiControl CreateEddChart(IDtmBridge dtmBridge) { return new EddChartControl(dtmBridge); }
+        public virtual IGuiControl CreateEddGraph(IDtmBridge dtmBridge) { return new EddGraphControl(dtmBridge); }
     }
 }

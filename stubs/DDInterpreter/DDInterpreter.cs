@@ -15,19 +15,17 @@ using System.Xml;
 using DeviceDriver;
 
 /// <summary>
-/// A part of a chart, graph or grid: a source (the variables it draws), a waveform (its points) or
-/// a vector (the variables it lists), with its label.
+/// A vector of a grid: its label and the variables it lists.
 /// </summary>
 internal sealed class DDGroup
 {
     public string Label;
     public List<string> Items = new List<string>();
-    public double[] X = new double[0];
-    public double[] Y = new double[0];
 }
 
 /// <summary>
-/// One item of a device description: a variable, a menu, a method, a chart, a graph or a grid.
+/// One item of a device description: a variable, a menu, a method, a chart, a graph, a waveform or
+/// a grid.
 /// </summary>
 internal sealed class DDItem
 {
@@ -51,6 +49,7 @@ internal sealed class DDItem
     public List<string> EnumHelps = new List<string>();
     public List<KeyValuePair<string, uint>> MenuItems = new List<KeyValuePair<string, uint>>();
     public List<DDGroup> Groups = new List<DDGroup>();
+    public double[] X, Y;
 }
 
 /// <summary>
@@ -59,10 +58,10 @@ internal sealed class DDItem
 internal sealed class DDDescription
 {
     /// <summary>Item kinds as Module.dyc reports them.</summary>
-    public const int KindVariable = 1, KindMenu = 3, KindMethod = 5, KindChart = 20, KindGraph = 21, KindGrid = 26;
+    public const int KindVariable = 1, KindMenu = 3, KindMethod = 5, KindChart = 20, KindGraph = 21, KindWaveForm = 23, KindGrid = 26;
 
-    private static readonly string[] _KindNames = { "Variable", "Menu", "Method", "Chart", "Graph", "Grid" };
-    private static readonly int[] _Kinds = { KindVariable, KindMenu, KindMethod, KindChart, KindGraph, KindGrid };
+    private static readonly string[] _KindNames = { "Variable", "Menu", "Method", "Chart", "Graph", "WaveForm", "Grid" };
+    private static readonly int[] _Kinds = { KindVariable, KindMenu, KindMethod, KindChart, KindGraph, KindWaveForm, KindGrid };
 
     public uint ManufacturerId, DeviceTypeId, DeviceRevision, DDRevision;
     public string Vendor, DeviceName, Classification, Information;
@@ -87,7 +86,7 @@ internal sealed class DDDescription
         description.Classification = root.GetAttribute("Classification");
         description.Information = root.GetAttribute("Information");
         description.CompileDate = compileDate;
-        foreach (XmlElement element in root.SelectNodes("Variable|Menu|Method|Chart|Graph|Grid"))
+        foreach (XmlElement element in root.SelectNodes("Variable|Menu|Method|Chart|Graph|WaveForm|Grid"))
         {
             DDItem item = new DDItem();
             item.Name = element.GetAttribute("Name");
@@ -125,7 +124,9 @@ internal sealed class DDDescription
             {
                 item.MenuItems.Add(new KeyValuePair<string, uint>(child.GetAttribute("Name"), Number(child, "Qualifier")));
             }
-            foreach (XmlElement child in element.SelectNodes("Source|WaveForm|Vector"))
+            item.X = Numbers(element.GetAttribute("X"));
+            item.Y = Numbers(element.GetAttribute("Y"));
+            foreach (XmlElement child in element.SelectNodes("Vector"))
             {
                 DDGroup group = new DDGroup();
                 group.Label = child.GetAttribute("Label");
@@ -133,8 +134,6 @@ internal sealed class DDDescription
                 {
                     group.Items.Add(member.GetAttribute("Name"));
                 }
-                group.X = Numbers(child.GetAttribute("X"));
-                group.Y = Numbers(child.GetAttribute("Y"));
                 item.Groups.Add(group);
             }
             description.Items.Add(item);
@@ -432,7 +431,7 @@ public unsafe struct hCitemBase
         return Item.Type;
     }
 
-    /// <summary>Number of sources of a chart, waveforms of a graph or vectors of a grid.</summary>
+    /// <summary>Number of vectors of a grid.</summary>
     public int GetGroupCount()
     {
         return Item.Groups.Count;
@@ -443,7 +442,7 @@ public unsafe struct hCitemBase
         return Item.Groups[group].Label;
     }
 
-    /// <summary>The variables of a source or a vector; null for a name not in the description.</summary>
+    /// <summary>The variables of a vector; null for a name not in the description.</summary>
     public hCitemBase*[] GetGroupItems(int group)
     {
         List<string> names = Item.Groups[group].Items;
@@ -457,14 +456,14 @@ public unsafe struct hCitemBase
     }
 
     /// <summary>The points of a waveform: x and y values.</summary>
-    public double[] GetGroupX(int group)
+    public double[] GetX()
     {
-        return Item.Groups[group].X;
+        return Item.X;
     }
 
-    public double[] GetGroupY(int group)
+    public double[] GetY()
     {
-        return Item.Groups[group].Y;
+        return Item.Y;
     }
 }
 
@@ -900,7 +899,7 @@ internal static unsafe class Module
         return item->Item.Id;
     }
 
-    /// <summary>The item type of an item: 1 variable, 3 menu, 5 method, 20 chart, 21 graph, 26 grid.</summary>
+    /// <summary>The item type of an item: 1 variable, 3 menu, 5 method, 20 chart, 21 graph, 23 waveform, 26 grid.</summary>
     public static int dyc(hCitemBase* item)
     {
         return item->Item.Kind;

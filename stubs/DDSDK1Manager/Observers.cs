@@ -55,7 +55,14 @@ namespace XPComponent.DDSDK1Manager
                 case enumSDKStdAttributeObserver.sdkobsImageData:
                     attribute = (int)eTLOAttributes.attrValue;
                     break;
-                case enumSDKStdAttributeObserver.daqChartType:
+                case enumSDKStdAttributeObserver.sdkobsVarType:
+                    // Only the type of a chart.
+                    if (_driver.GetTLOKind((short)_id.ID) != eTLOKind.TLO_CHART)
+                    {
+                        return null;
+                    }
+                    attribute = (int)eTLOAttributes.attrVarType;
+                    break;
                 case enumSDKStdAttributeObserver.sdkobsGridOrientation:
                     attribute = (int)eTLOAttributes.attrVarType;
                     break;
@@ -178,8 +185,8 @@ namespace XPComponent.DDSDK1Manager
         /// The value as the SDK gives it: the plain value (text, number, flag), the handling flags,
         /// a menu's entries (name, qualifiers, item type) and an enumeration's entries (value,
         /// label, help; the labels/hints mask gives each bit as a ulong) as two-dimensional arrays,
-        /// the status of a value, a chart's members, a graph's waveforms, a grid's vectors, and a
-        /// chart type or grid orientation as its number.
+        /// the status of a value, the members of a chart or graph, a waveform's points, a grid's
+        /// vectors, and a chart type or grid orientation as its number.
         /// </summary>
         private object Native(IAttributeValueBase value)
         {
@@ -194,12 +201,9 @@ namespace XPComponent.DDSDK1Manager
                 case enumSDKStdAttributeObserver.sdkobsProcCollMembers:
                     return Members((IAttrValueReferenceList)value);
                 case enumSDKStdAttributeObserver.sdkobsImageData:
-                    return WaveForms((IAttrValueSingleValueList)value);
+                    return WaveForm((IAttrValueWaveFormXYData)value);
                 case enumSDKStdAttributeObserver.sdkobsGridGridCtrl:
                     return GridVectors((IAttrValueGridVectors)value);
-                case enumSDKStdAttributeObserver.daqChartType:
-                case enumSDKStdAttributeObserver.sdkobsGridOrientation:
-                    return System.Convert.ToInt32(((IAttrValueSingleValueBase)value).GetValueAnyType());
                 case enumSDKStdAttributeObserver.sdkobsVarEnumitems:
                 case enumSDKStdAttributeObserver.SDKStdAttributeObserverLabelsHintsMask:
                     return (value is IAttrValueEnumList) ? EnumItems((IAttrValueEnumList)value) : null;
@@ -210,6 +214,10 @@ namespace XPComponent.DDSDK1Manager
                 case enumSDKStdAttributeObserver.sdkobsVarState:
                     return (int)(((IAttrValueBoolean)value).GetValue()
                         ? enumSDKObserverStatusType.enumSDKObserverStatusType_Valid : enumSDKObserverStatusType.enumSDKObserverStatusType_Obsolete);
+            }
+            if (value is IAttrValueChartType || value is IAttrValueOrientation)
+            {
+                return System.Convert.ToInt32(((IAttrValueSingleValueBase)value).GetValueAnyType());
             }
             if (value is IAttrValueStringId)
             {
@@ -283,16 +291,10 @@ namespace XPComponent.DDSDK1Manager
             return result;
         }
 
-        /// <summary>The waveforms of a graph, each as its x and y values.</summary>
-        private static object[] WaveForms(IAttrValueSingleValueList waveForms)
+        /// <summary>The points of a waveform: its x and y values.</summary>
+        private static object WaveForm(IAttrValueWaveFormXYData waveForm)
         {
-            object[] result = new object[waveForms.GetItemCount()];
-            for (ushort i = 0; i < result.Length; i++)
-            {
-                IAttrValueWaveFormXYData waveForm = (IAttrValueWaveFormXYData)waveForms.GetItem(i);
-                result[i] = new DDWaveFormXYData(Values(waveForm.GetXValues()), Values(waveForm.GetYValues()));
-            }
-            return result;
+            return new DDWaveFormXYData(Values(waveForm.GetXValues()), Values(waveForm.GetYValues()));
         }
 
         private static object[] Values(IAttrValueSingleValueList values)
@@ -375,8 +377,8 @@ namespace XPComponent.DDSDK1Manager
         public object GetItem(int index) { return _values[index]; }
     }
 
-    /// <summary>A waveform of x and y values.</summary>
-    internal sealed class DDWaveFormXYData : ISDKDDWaveFormXYData
+    /// <summary>A waveform of x and y values; as waveform data, its points' y values.</summary>
+    internal sealed class DDWaveFormXYData : ISDKDDWaveFormXYData, ISDKDDWaveFormData
     {
         public DDWaveFormXYData(object[] x, object[] y)
         {
@@ -390,5 +392,9 @@ namespace XPComponent.DDSDK1Manager
         public ISDKDDWaveFormData YValues { get; private set; }
 
         public int NumberOfPoints { get; private set; }
+
+        public int Count { get { return NumberOfPoints; } }
+
+        public object GetItem(int index) { return YValues.GetItem(index); }
     }
 }

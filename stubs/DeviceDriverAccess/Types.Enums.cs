@@ -106,6 +106,7 @@ namespace Types
         TLO_CHART = 7,
         TLO_GRAPH = 8,
         TLO_GRID = 9,
+        TLO_WAVEFORM = 10,
 
         /// <summary>Kind of a menu item that cannot be resolved.</summary>
         NoIconAvailable = 20,

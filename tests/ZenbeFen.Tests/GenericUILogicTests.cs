@@ -50,6 +50,8 @@ namespace ZenbeFen.Tests
             public IEddMenuButton CreateEddMenuButton() { throw new NotSupportedException(); }
             public IEddImagePictureBox CreateEddImagePictureBox() { throw new NotSupportedException(); }
             public IEddGridControl CreateEddGrid() { throw new NotSupportedException(); }
+            public IGuiControl CreateEddChart(IDtmBridge dtmBridge) { throw new NotSupportedException(); }
+            public IGuiControl CreateEddGraph(IDtmBridge dtmBridge) { throw new NotSupportedException(); }
         }
 
         private class Button : IGuiButton

@@ -12,6 +12,7 @@ using Xunit;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo;
 using ZenbeFen.Frameworks.GenericUI.Presentation;
+using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
 
 namespace ZenbeFen.Tests
@@ -152,6 +153,51 @@ namespace ZenbeFen.Tests
             ProxyChainTests.WaitUntil(() => OnUi(() => (string)((GuiEditorTextBox)Row("Upper range value")[3]).Value == typed));
             Assert.Equal(double.Parse(typed, System.Globalization.CultureInfo.InvariantCulture), DeviceValue("UPPER_RANGE"));
         }
+        /// <summary>Whether the control, drawn into a bitmap, shows a pixel of the colour.</summary>
+        private static bool Draws(Control control, System.Drawing.Color color)
+        {
+            using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(control.Width, control.Height))
+            {
+                control.DrawToBitmap(bitmap, new System.Drawing.Rectangle(System.Drawing.Point.Empty, control.Size));
+                for (int x = 0; x < bitmap.Width; x++)
+                {
+                    for (int y = 0; y < bitmap.Height; y++)
+                    {
+                        if (bitmap.GetPixel(x, y).ToArgb() == color.ToArgb())
+                        {
+                            return true;
+                        }
+                    }
+                }
+            }
+            return false;
+        }
+
+        [Fact]
+        public void ChartAndGraphDrawTheirSourcesAndWaveFormsAndTheLegendButtonOpensTheLegend()
+        {
+            _manager.AddModule("EddUserInterface", (SDKTYPELIBLib.ISDKModule)_userInterface.DtmBridge, "RootMenu=calibration|AcessType=Online");
+            Func<EddChartControl> chart = () => All(_userInterface.DisplayArea).OfType<EddChartControl>().FirstOrDefault();
+            Func<EddGraphControl> graph = () => All(_userInterface.DisplayArea).OfType<EddGraphControl>().FirstOrDefault();
+            // The chart's sources are its variables (first colour royal blue, second firebrick); the graph's lines are its waveforms.
+            ProxyChainTests.WaitUntil(() => OnUi(() => chart() != null && chart().Data != null && chart().Data.Label == "Process values"
+                && string.Join("|", chart().Data.Sources.Select(s => s.Label)) == "Primary value|Loop current"
+                && Draws(chart(), System.Drawing.Color.RoyalBlue) && Draws(chart(), System.Drawing.Color.Firebrick)));
+            ProxyChainTests.WaitUntil(() => OnUi(() => graph() != null && graph().Data != null && graph().Data.Label == "Calibration curve"
+                && string.Join("|", graph().Data.WaveForms.Select(w => w.Label)) == "Output|Upper limit"
+                && Draws(graph(), System.Drawing.Color.RoyalBlue) && Draws(graph(), System.Drawing.Color.Firebrick)));
+
+            // The legend button opens the legend form in the display area: a row per source.
+            // A click on the button (which takes no focus, so PerformClick would not reach it).
+            OnUi(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart().LegendButton, new object[] { EventArgs.Empty }));
+            ProxyChainTests.WaitUntil(() => OnUi(() =>
+            {
+                EddLegendForm legend = All(_userInterface).OfType<EddLegendForm>().FirstOrDefault();
+                return legend != null && legend.Visible && !chart().LegendButton.Enabled
+                    && new[] { "Primary value", "Loop current" }.All(label => All(legend).Any(c => c is GuiLabel && c.Text == label));
+            }));
+        }
+
         [Fact]
         public void GridShowsItsVectorsAndACellEditReachesTheDevice()
         {

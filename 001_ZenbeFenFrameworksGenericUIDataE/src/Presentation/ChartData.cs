@@ -84,3 +84,18 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.Presentation
         public List<AxisData> Axes { get; private set; }
     }
 }
+
+namespace ZenbeFen.Frameworks.GenericUI.Presentation.Controls
+{
+    /// <summary>The control of a chart item of a menu: draws the current values of its sources.</summary>
+    public interface IEddChartControl : IGuiControl, System.IDisposable
+    {
+        void SetData(ZenbeFen.Frameworks.GenericUI.Data.Presentation.ChartData data, double[][] values);
+    }
+
+    /// <summary>The control of a graph item of a menu: draws its waveforms through their points.</summary>
+    public interface IEddGraphControl : IGuiControl, System.IDisposable
+    {
+        void SetData(ZenbeFen.Frameworks.GenericUI.Data.Presentation.GraphData data, double[][] xValues, double[][] yValues);
+    }
+}

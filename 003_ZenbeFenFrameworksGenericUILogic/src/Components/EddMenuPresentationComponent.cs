@@ -66,7 +66,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
             RaiseLayoutChangedEvent();
         }
 
-        /// <summary>Builds the presentations of the menu's variables, menus and grids and shows them.</summary>
+        /// <summary>Builds the presentations of the menu's variables, menus, grids, charts and graphs and shows them.</summary>
         private void UpdateItems()
         {
             DisposeItems();
@@ -82,9 +82,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                 {
                     item = new EddManagedMenuItem(entityItem, (EddManagedMenuItem)ManagedItem);
                 }
-                else if (entityItem != null && entityItem.EntityRef.EntityType == EddEntityType.Grid)
+                else if (entityItem != null && (entityItem.EntityRef.EntityType == EddEntityType.Grid
+                    || entityItem.EntityRef.EntityType == EddEntityType.EddChart || entityItem.EntityRef.EntityType == EddEntityType.Graph))
                 {
-                    item = new EddManagedGridItem(entityItem, (EddManagedMenuItem)ManagedItem);
+                    item = new EddManagedDataDisplayItem(entityItem, (EddManagedMenuItem)ManagedItem);
                 }
                 if (item != null)
                 {

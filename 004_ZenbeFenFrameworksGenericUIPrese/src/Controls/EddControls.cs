@@ -159,8 +159,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
         protected EddPlotControl(IDtmBridge dtmBridge)
         {
             _LegendButton = new EddLegendButton(dtmBridge);
+            _LegendButton.InteractionManager = dtmBridge.DtmUserInterface;
             Controls.Add(_LegendButton);
-            Size = new Size(420, 220);
+            // The plot keeps its size in the menu's table, whose columns its span does not widen.
+            MinimumSize = Size = new Size(420, 220);
             SetStyle(ControlStyles.ResizeRedraw | ControlStyles.OptimizedDoubleBuffer, true);
         }
 
@@ -238,7 +240,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
     }
 
     /// <summary>A chart: one bar (or point) per source value, with a legend of its sources.</summary>
-    public class EddChartControl : EddPlotControl, IGuiControl
+    public class EddChartControl : EddPlotControl, IEddChartControl
     {
         private ChartData _Data;
         private double[][] _Values = new double[0][];
@@ -266,7 +268,13 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             for (int i = 0; i < result.Length; i++)
             {
                 SourceData source = _Data.Sources[i];
-                result[i] = new PlotSeries { Color = source.LineColor.IsEmpty ? color : source.LineColor, Style = ClientUtils.ConvertDataLineIndexToStyle(source.DataLineIndex), Y = _Values[i], Bars = _Data.ChartType != EddChartType.AutoRotatedColumnChart || _Values[i].Length == 1 };
+                // The sources' bars stand side by side: value k of source i at k * sources + i.
+                double[] x = new double[_Values[i].Length];
+                for (int k = 0; k < x.Length; k++)
+                {
+                    x[k] = k * result.Length + i;
+                }
+                result[i] = new PlotSeries { Color = source.LineColor.IsEmpty ? color : source.LineColor, Style = ClientUtils.ConvertDataLineIndexToStyle(source.DataLineIndex), Y = _Values[i], XValues = x, Bars = _Data.ChartType != EddChartType.AutoRotatedColumnChart || _Values[i].Length == 1 };
                 color = ClientUtils.GetNextColor(color);
             }
             return result;
@@ -274,7 +282,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
     }
 
     /// <summary>A graph: one line per waveform through its points, with a legend of its waveforms.</summary>
-    public class EddGraphControl : EddPlotControl, IGuiControl
+    public class EddGraphControl : EddPlotControl, IEddGraphControl
     {
         private GraphData _Data;
         private PlotSeries[] _Series = new PlotSeries[0];

@@ -43,6 +43,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
         public GuiScrollableControl()
         {
             AutoScroll = true;
+            SetStyle(ControlStyles.SupportsTransparentBackColor, true);
         }
 
         public ArrangedElement ArrangedElementImpl { get { return ArrangedElement.Of(this); } }

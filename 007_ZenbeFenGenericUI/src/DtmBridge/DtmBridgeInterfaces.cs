@@ -82,6 +82,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
         Controls.IEddImagePictureBox CreateEddImagePictureBox();
         /// <summary>The control of a grid item of a menu.</summary>
         Controls.IEddGridControl CreateEddGrid();
+        /// <summary>The control of a chart item of a menu (an IEddChartControl of the data layer).</summary>
+        Controls.IGuiControl CreateEddChart(DtmBridge.IDtmBridge dtmBridge);
+        /// <summary>The control of a graph item of a menu (an IEddGraphControl of the data layer).</summary>
+        Controls.IGuiControl CreateEddGraph(DtmBridge.IDtmBridge dtmBridge);
     }
 
     /// <summary>The form of an EDD method dialog; the module drives it through messages.</summary>

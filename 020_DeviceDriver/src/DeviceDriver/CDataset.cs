@@ -102,7 +102,7 @@ namespace DeviceDriver
         }
 
         /// <summary>
-        /// The kind of a DD item: variable, menu, method, chart, graph or grid.
+        /// The kind of a DD item: variable, menu, method, chart, graph, waveform or grid.
         /// </summary>
         internal static Types.eTLOKind GetTLOKind(hCitemBase* pIB)
         {
@@ -123,6 +123,9 @@ namespace DeviceDriver
                     break;
                 case 21:
                     enKind = Types.eTLOKind.TLO_GRAPH;
+                    break;
+                case 23:
+                    enKind = Types.eTLOKind.TLO_WAVEFORM;
                     break;
                 case 26:
                     enKind = Types.eTLOKind.TLO_GRID;
@@ -456,7 +459,7 @@ namespace DeviceDriver
 
         /// <summary>
         /// The object of an attribute of any DD item: variables have their own; a menu has its
-        /// entries as value, a chart, graph and grid their parts (see GetPartsObject) and their
+        /// entries as value, a chart, graph, waveform and grid their parts (see GetPartsObject) and their
         /// type, every item its label.
         /// </summary>
         private Types.IAttributeValueBase GetObjectByItemAttribute(short shAttribute, Types.eOnOfflineIdx enOnOffline, hCitemBase* pIB, CDataStorage pDataStorage)
@@ -495,50 +498,53 @@ namespace DeviceDriver
         }
 
         /// <summary>
-        /// The parts of a chart (its sources' variables, each named by its source's label), of a
-        /// graph (the points of its waveforms) or of a grid (its vectors: a static text of the
-        /// vector's label and references to its variables); null for other items.
+        /// The parts of a chart or a graph (its entries: the variables it draws, its waveforms), of
+        /// a waveform (its points) or of a grid (its vectors: a static text of the vector's label
+        /// and references to its variables); null for other items.
         /// </summary>
         private Types.IAttributeValueBase GetPartsObject(hCitemBase* pIB)
         {
-            Types.eTLOKind enKind = GetTLOKind(pIB);
-            CAttrValueNamedMembers pSources = new CAttrValueNamedMembers();
-            CAttrValueSingleValueList pWaveForms = new CAttrValueSingleValueList();
-            CAttrValueGridVectors pVectors = new CAttrValueGridVectors();
-            for (int i = 0; i < pIB->GetGroupCount(); i++)
-            {
-                string strLabel = DDLocalizer.Localize(pIB->GetGroupLabel(i), _pDeviceDriver.CurrentLanguage);
-                CAttrValueSingleValueList pItems = new CAttrValueSingleValueList();
-                foreach (hCitemBase* pItem in pIB->GetGroupItems(i))
-                {
-                    CAttrValueReference pReference = new CAttrValueReference((short)Module.dyb(pItem), new string(Module.jwa(Module.jwt(pItem))), GetTLOKind(pItem));
-                    pSources.AddItem(strLabel, pReference);
-                    pItems.AddItem(pReference);
-                }
-                CAttrValueWaveFormXYData pWaveForm = new CAttrValueWaveFormXYData();
-                double[] adX = pIB->GetGroupX(i), adY = pIB->GetGroupY(i);
-                for (int j = 0; j < Math.Min(adX.Length, adY.Length); j++)
-                {
-                    pWaveForm.AddPoint(new CAttrValueDoubleValue(adX[j], adX[j].ToString(CultureInfo.InvariantCulture)),
-                        new CAttrValueDoubleValue(adY[j], adY[j].ToString(CultureInfo.InvariantCulture)));
-                }
-                pWaveForms.AddItem(pWaveForm);
-                if (enKind == Types.eTLOKind.TLO_GRID)
-                {
-                    pVectors.AddItem(new CAttrValueReference(AddStaticTextReference(strLabel).GetTLOID(),
-                        CStaticTextReference.GenerateTLOName(strLabel), Types.eTLOKind.Unknown), pItems);
-                }
-            }
-            switch (enKind)
+            switch (GetTLOKind(pIB))
             {
                 case Types.eTLOKind.TLO_CHART:
-                    return pSources;
                 case Types.eTLOKind.TLO_GRAPH:
-                    return pWaveForms;
+                    CAttrValueNamedMembers pMembers = new CAttrValueNamedMembers();
+                    for (int i = 0; i < pIB->GetMenuItemCount(); i++)
+                    {
+                        CAttrValueReference pReference = GetReference(pIB->GetMenuItem(i)->pItem);
+                        pMembers.AddItem(pReference.GetName(), pReference);
+                    }
+                    return pMembers;
+                case Types.eTLOKind.TLO_WAVEFORM:
+                    CAttrValueWaveFormXYData pWaveForm = new CAttrValueWaveFormXYData();
+                    double[] adX = pIB->GetX(), adY = pIB->GetY();
+                    for (int i = 0; i < Math.Min(adX.Length, adY.Length); i++)
+                    {
+                        pWaveForm.AddPoint(new CAttrValueDoubleValue(adX[i], adX[i].ToString(CultureInfo.InvariantCulture)),
+                            new CAttrValueDoubleValue(adY[i], adY[i].ToString(CultureInfo.InvariantCulture)));
+                    }
+                    return pWaveForm;
                 case Types.eTLOKind.TLO_GRID:
+                    CAttrValueGridVectors pVectors = new CAttrValueGridVectors();
+                    for (int i = 0; i < pIB->GetGroupCount(); i++)
+                    {
+                        string strLabel = DDLocalizer.Localize(pIB->GetGroupLabel(i), _pDeviceDriver.CurrentLanguage);
+                        CAttrValueSingleValueList pItems = new CAttrValueSingleValueList();
+                        foreach (hCitemBase* pItem in pIB->GetGroupItems(i))
+                        {
+                            pItems.AddItem(GetReference(pItem));
+                        }
+                        pVectors.AddItem(new CAttrValueReference(AddStaticTextReference(strLabel).GetTLOID(),
+                            CStaticTextReference.GenerateTLOName(strLabel), Types.eTLOKind.Unknown), pItems);
+                    }
                     return pVectors;
             }
             return null;
+        }
+
+        private CAttrValueReference GetReference(hCitemBase* pIB)
+        {
+            return new CAttrValueReference((short)Module.dyb(pIB), new string(Module.jwa(Module.jwt(pIB))), GetTLOKind(pIB));
         }
 
         /// <summary>

@@ -200,6 +200,23 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
     public class TableLayoutPanel : System.Windows.Forms.TableLayoutPanel, IGuiArrangedElementSupport
     {
         public ArrangedElement ArrangedElementImpl { get { return ArrangedElement.Of(this); } }
+
+        /// <summary>
+        /// At least as wide as each child that spans columns: Mono's table sizes its auto-sized
+        /// columns by the children of one column only.
+        /// </summary>
+        public override Size GetPreferredSize(Size proposedSize)
+        {
+            Size size = base.GetPreferredSize(proposedSize);
+            foreach (Control child in Controls)
+            {
+                if (GetColumnSpan(child) > 1)
+                {
+                    size.Width = Math.Max(size.Width, child.Width + child.Margin.Horizontal + Padding.Horizontal);
+                }
+            }
+            return size;
+        }
     }
 
     /// <summary>The framework's flow panel: WinForms' flow layout with an arranged element and a DevExpress border style.</summary>

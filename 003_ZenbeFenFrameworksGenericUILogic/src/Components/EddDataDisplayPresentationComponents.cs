@@ -1,4 +1,5 @@
 using System;
+using ZenbeFen.Frameworks.GenericUI.Data.EddEntities;
 using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
 using ZenbeFen.Frameworks.GenericUI.EddEntities;
 using ZenbeFen.Frameworks.GenericUI.Logic.EddEntities;
@@ -8,30 +9,49 @@ using CoDIA.Infrastructure.DesignByContract;
 
 namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
 {
-    /// <summary>A managed grid: its entity is an EddGrid of the parent menu.</summary>
-    public class EddManagedGridItem : EddManagedEntityItem
+    /// <summary>
+    /// A managed chart, graph or grid: its entity is an EddChart, EddGraph or EddGrid of the parent
+    /// menu, presented by the chart, graph or grid presentation.
+    /// </summary>
+    public class EddManagedDataDisplayItem : EddManagedEntityItem
     {
-        public EddManagedGridItem(IEddEntityMenuItem menuItem, EddManagedMenuItem parentItem)
+        public EddManagedDataDisplayItem(IEddEntityMenuItem menuItem, EddManagedMenuItem parentItem)
             : base(menuItem, parentItem)
         {
         }
 
-        public EddGrid Entity { get { return GetEntity() as EddGrid; } }
-
         protected override IEddEntity CreateEntity()
         {
-            return new EddGrid(MenuItem.EntityRef, MenuItem.MenuQualifiers, ((EddManagedMenuItem)ParentItem).Entity);
+            EddMenu menu = ((EddManagedMenuItem)ParentItem).Entity;
+            switch (MenuItem.EntityRef.EntityType)
+            {
+                case EddEntityType.EddChart:
+                    return new EddChart(MenuItem.EntityRef, MenuItem.MenuQualifiers, menu);
+                case EddEntityType.Graph:
+                    return new EddGraph(MenuItem.EntityRef, MenuItem.MenuQualifiers, menu);
+                default:
+                    return new EddGrid(MenuItem.EntityRef, MenuItem.MenuQualifiers, menu);
+            }
         }
 
         protected override bool IsValidEntityType(IEddEntityMenuItem menuItem)
         {
             DbC.RequireParameterNotNull(this, menuItem);
-            return menuItem.EntityRef.EntityType == EddEntityType.Grid;
+            EddEntityType type = menuItem.EntityRef.EntityType;
+            return type == EddEntityType.EddChart || type == EddEntityType.Graph || type == EddEntityType.Grid;
         }
 
         public override IEddPresentationComponent CreatePresentation()
         {
-            return new EddGridPresentationComponent(this);
+            switch (MenuItem.EntityRef.EntityType)
+            {
+                case EddEntityType.EddChart:
+                    return new EddChartPresentationComponent(this);
+                case EddEntityType.Graph:
+                    return new EddGraphPresentationComponent(this);
+                default:
+                    return new EddGridPresentationComponent(this);
+            }
         }
     }
 
@@ -43,14 +63,14 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
     {
         private IEddGridControl _Grid;
 
-        public EddGridPresentationComponent(EddManagedGridItem managedItem)
+        public EddGridPresentationComponent(EddManagedDataDisplayItem managedItem)
             : base(managedItem)
         {
         }
 
         public IGuiGrid Grid { get { return _Grid; } }
 
-        private EddGrid Entity { get { return ((EddManagedGridItem)ManagedItem).Entity; } }
+        private EddGrid Entity { get { return (EddGrid)ManagedItem.GetEntity(); } }
 
         protected override void InitializeComponent()
         {
