@@ -143,8 +143,15 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             _Grid.Orientation = orientation;
             _Grid.ReadOnly = readOnly;
             _Grid.Vectors = vectors;
+            // Room for every column and row (with the header or the indicator), at least the grid's minimum.
             Size min = _Grid.GetMinSize();
-            Size = new Size(Math.Max(min.Width, 100), Math.Max(min.Height, 40));
+            int width = _Grid.OptionsView.ShowIndicator ? _Grid.IndicatorWidth : 0;
+            foreach (DevExpress.XtraTreeList.Columns.TreeListColumn column in _Grid.Columns)
+            {
+                width += column.Width;
+            }
+            int height = _Grid.ViewInfo.RowHeight * (_Grid.Nodes.Count + (_Grid.OptionsView.ShowColumns ? 1 : 0));
+            Size = new Size(Math.Max(Math.Max(min.Width, width) + 4, 100), Math.Max(Math.Max(min.Height, height) + 4, 40));
         }
     }
 
@@ -194,6 +201,12 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             if (min > max)
             {
                 return;
+            }
+            if (Array.Exists(series, s => s.Bars))
+            {
+                // Bars stand on zero and keep half a step free at either side.
+                min = Math.Min(min, 0); max = Math.Max(max, 0);
+                xMin -= 0.5; xMax += 0.5;
             }
             if (min == max) { min -= 1; max += 1; }
             if (xMin == xMax) { xMin -= 1; xMax += 1; }
