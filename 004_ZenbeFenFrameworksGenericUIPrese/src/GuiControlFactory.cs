@@ -1,3 +1,4 @@
+using ZenbeFen.Frameworks.GenericUI.DtmBridge;
 using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
 
@@ -24,5 +25,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
         public virtual IEddMethodButton CreateEddMethodButton() { return new EddMethodButton(); }
         public virtual IEddImagePictureBox CreateEddImagePictureBox() { return new EddImagePictureBox(); }
         public virtual IEddStaticText CreateEddStaticText() { return new EddStaticText(); }
+        public virtual IEddGridControl CreateEddGrid() { return new EddGridControl(); }
+        public virtual IGuiControl CreateEddChart(IDtmBridge dtmBridge) { return new EddChartControl(dtmBridge); }
+        public virtual IGuiControl CreateEddGraph(IDtmBridge dtmBridge) { return new EddGraphControl(dtmBridge); }
     }
 }

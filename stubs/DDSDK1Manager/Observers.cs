@@ -50,9 +50,24 @@ namespace XPComponent.DDSDK1Manager
             {
                 case enumSDKStdAttributeObserver.sdkobsVarValue:
                 case enumSDKStdAttributeObserver.sdkobsProcMenuitems:
+                case enumSDKStdAttributeObserver.sdkobsProcCollMembers:
+                case enumSDKStdAttributeObserver.sdkobsGridGridCtrl:
+                case enumSDKStdAttributeObserver.sdkobsImageData:
                     attribute = (int)eTLOAttributes.attrValue;
                     break;
+                case enumSDKStdAttributeObserver.sdkobsVarType:
+                    // Only the type of a chart.
+                    if (_driver.GetTLOKind((short)_id.ID) != eTLOKind.TLO_CHART)
+                    {
+                        return null;
+                    }
+                    attribute = (int)eTLOAttributes.attrVarType;
+                    break;
+                case enumSDKStdAttributeObserver.sdkobsGridOrientation:
+                    attribute = (int)eTLOAttributes.attrVarType;
+                    break;
                 case enumSDKStdAttributeObserver.sdkobsCommonLabel:
+                case enumSDKStdAttributeObserver.CMM_ATTR_DD_ENUMSHORTLIST:
                     attribute = (int)eTLOAttributes.attrLabel;
                     break;
                 case enumSDKStdAttributeObserver.sdkobsCommonHelp:
@@ -171,8 +186,9 @@ namespace XPComponent.DDSDK1Manager
         /// The value as the SDK gives it: the plain value (text, number, flag), the handling flags,
         /// a menu's entries (name, qualifiers, item type), an enumeration's entries (value,
         /// label, help; the labels/hints mask gives each bit as a ulong) and a range's intervals
-        /// (minimum, maximum) as two-dimensional arrays,
-        /// and the status of a value.
+        /// (minimum, maximum) as two-dimensional arrays, the status of a value, the members of a
+        /// chart or graph, a waveform's points, a grid's vectors, and a chart type or grid
+        /// orientation as its number.
         /// </summary>
         private object Native(IAttributeValueBase value)
         {
@@ -184,6 +200,12 @@ namespace XPComponent.DDSDK1Manager
             {
                 case enumSDKStdAttributeObserver.sdkobsProcMenuitems:
                     return MenuItems((IAttrValueMenuItems)value);
+                case enumSDKStdAttributeObserver.sdkobsProcCollMembers:
+                    return Members((IAttrValueReferenceList)value);
+                case enumSDKStdAttributeObserver.sdkobsImageData:
+                    return WaveForm((IAttrValueWaveFormXYData)value);
+                case enumSDKStdAttributeObserver.sdkobsGridGridCtrl:
+                    return GridVectors((IAttrValueGridVectors)value);
                 case enumSDKStdAttributeObserver.sdkobsVarEnumitems:
                 case enumSDKStdAttributeObserver.SDKStdAttributeObserverLabelsHintsMask:
                     return (value is IAttrValueEnumList) ? EnumItems((IAttrValueEnumList)value) : null;
@@ -196,6 +218,10 @@ namespace XPComponent.DDSDK1Manager
                 case enumSDKStdAttributeObserver.sdkobsVarState:
                     return (int)(((IAttrValueBoolean)value).GetValue()
                         ? enumSDKObserverStatusType.enumSDKObserverStatusType_Valid : enumSDKObserverStatusType.enumSDKObserverStatusType_Obsolete);
+            }
+            if (value is IAttrValueChartType || value is IAttrValueOrientation)
+            {
+                return System.Convert.ToInt32(((IAttrValueSingleValueBase)value).GetValueAnyType());
             }
             if (value is IAttrValueStringId)
             {
@@ -218,9 +244,71 @@ namespace XPComponent.DDSDK1Manager
                     || ((qualifier & (eMenuItemQualifier.MENU_ITEM_Display | eMenuItemQualifier.MENU_ITEM_Edit)) == eMenuItemQualifier.MENU_ITEM_Display);
                 result[i, 0] = items.GetItemAttribute_Name(i);
                 result[i, 1] = (int)(readOnly ? enumSDKDDMenuItemQualifiers.enumSDK_MENU_ITEM_QUALIFIERS_READONLY : enumSDKDDMenuItemQualifiers.enumSDK_MENU_ITEM_QUALIFIERS_NONE);
-                eTLOKind kind = items.GetItemAttribute_Kind(i);
-                result[i, 2] = (int)((kind == eTLOKind.TLO_MENU_REF) ? enumSDKDDMenuItemType.enumSDK_DDMIT_MENU
-                    : (kind == eTLOKind.eTLO_Method) ? enumSDKDDMenuItemType.enumSDK_DDMIT_METHOD : enumSDKDDMenuItemType.enumSDKDDMenuItemType_Variable);
+                result[i, 2] = (int)ItemType(items.GetItemAttribute_Kind(i));
+            }
+            return result;
+        }
+
+        private static enumSDKDDMenuItemType ItemType(eTLOKind kind)
+        {
+            switch (kind)
+            {
+                case eTLOKind.TLO_MENU_REF:
+                    return enumSDKDDMenuItemType.enumSDK_DDMIT_MENU;
+                case eTLOKind.eTLO_Method:
+                    return enumSDKDDMenuItemType.enumSDK_DDMIT_METHOD;
+                case eTLOKind.TLO_CHART:
+                    return enumSDKDDMenuItemType.enumSDK_DDMIT_CHART;
+                case eTLOKind.TLO_GRAPH:
+                    return enumSDKDDMenuItemType.enumSDK_DDMIT_GRAPH;
+                case eTLOKind.TLO_GRID:
+                    return enumSDKDDMenuItemType.enumSDK_DDMIT_GRID;
+            }
+            return enumSDKDDMenuItemType.enumSDKDDMenuItemType_Variable;
+        }
+
+        private static object[] Members(IAttrValueReferenceList members)
+        {
+            object[] result = new object[members.GetItemCount()];
+            for (ushort i = 0; i < result.Length; i++)
+            {
+                result[i] = new DDObjectReference(enumSDKDDObjectType.enumSDKDDObjectType_VARIABLE, members.GetItemAttribute_Name(i));
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// The vectors of a grid: the description names the static text of its label, the items
+        /// name their variables.
+        /// </summary>
+        private static object[] GridVectors(IAttrValueGridVectors vectors)
+        {
+            object[] result = new object[vectors.GetItemCount()];
+            for (ushort i = 0; i < result.Length; i++)
+            {
+                IAttrValueSingleValueList items = vectors.GetVector(i);
+                object[] references = new object[items.GetItemCount()];
+                for (ushort j = 0; j < references.Length; j++)
+                {
+                    references[j] = new DDObjectReference(enumSDKDDObjectType.SDK_DD_OBJECT_REF_VAR_NAME, ((IAttrValueReference)items.GetItem(j)).GetName());
+                }
+                result[i] = new DDGridVector(new DDObjectReference(enumSDKDDObjectType.SDK_DD_OBJECT_BUILTIN_ENUM, vectors.GetVectorDescription(i).GetName()), references);
+            }
+            return result;
+        }
+
+        /// <summary>The points of a waveform: its x and y values.</summary>
+        private static object WaveForm(IAttrValueWaveFormXYData waveForm)
+        {
+            return new DDWaveFormXYData(Values(waveForm.GetXValues()), Values(waveForm.GetYValues()));
+        }
+
+        private static object[] Values(IAttrValueSingleValueList values)
+        {
+            object[] result = new object[values.GetItemCount()];
+            for (ushort i = 0; i < result.Length; i++)
+            {
+                result[i] = ((IAttrValueSingleValueBase)values.GetItem(i)).GetValueAnyType();
             }
             return result;
         }
@@ -273,5 +361,70 @@ namespace XPComponent.DDSDK1Manager
                 ? _driver.TriggerObserve(attributeId, _dataset, out attributeFlags, out paramFlags) as IAttrValueStringId : null;
             return (text != null) ? text.GetValue() : string.Empty;
         }
+    }
+
+    /// <summary>A reference to a DD object by name, also as a member of a chart.</summary>
+    internal sealed class DDObjectReference : ISDKDDObjectReference, ISDKDDMember
+    {
+        public DDObjectReference(enumSDKDDObjectType type, string name)
+        {
+            Type = type;
+            Name = name;
+        }
+
+        public enumSDKDDObjectType Type { get; private set; }
+
+        public string Name { get; private set; }
+    }
+
+    /// <summary>A vector of a grid: its description and items.</summary>
+    internal sealed class DDGridVector : ISDKDDGridVector
+    {
+        private readonly object[] _items;
+
+        public DDGridVector(ISDKDDObjectReference description, object[] items)
+        {
+            Description = description;
+            _items = items;
+        }
+
+        public ISDKDDObjectReference Description { get; private set; }
+
+        public int Count { get { return _items.Length; } }
+
+        public object GetItem(int index) { return _items[index]; }
+    }
+
+    /// <summary>Values of a waveform (x or y).</summary>
+    internal sealed class DDWaveFormData : ISDKDDWaveFormData
+    {
+        private readonly object[] _values;
+
+        public DDWaveFormData(object[] values) { _values = values; }
+
+        public int Count { get { return _values.Length; } }
+
+        public object GetItem(int index) { return _values[index]; }
+    }
+
+    /// <summary>A waveform of x and y values; as waveform data, its points' y values.</summary>
+    internal sealed class DDWaveFormXYData : ISDKDDWaveFormXYData, ISDKDDWaveFormData
+    {
+        public DDWaveFormXYData(object[] x, object[] y)
+        {
+            XValues = new DDWaveFormData(x);
+            YValues = new DDWaveFormData(y);
+            NumberOfPoints = x.Length;
+        }
+
+        public ISDKDDWaveFormData XValues { get; private set; }
+
+        public ISDKDDWaveFormData YValues { get; private set; }
+
+        public int NumberOfPoints { get; private set; }
+
+        public int Count { get { return NumberOfPoints; } }
+
+        public object GetItem(int index) { return YValues.GetItem(index); }
     }
 }

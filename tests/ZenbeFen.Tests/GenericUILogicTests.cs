@@ -51,6 +51,9 @@ namespace ZenbeFen.Tests
             public IEddMethodButton CreateEddMethodButton() { throw new NotSupportedException(); }
             public IEddImagePictureBox CreateEddImagePictureBox() { throw new NotSupportedException(); }
             public IEddStaticText CreateEddStaticText() { throw new NotSupportedException(); }
+            public IEddGridControl CreateEddGrid() { throw new NotSupportedException(); }
+            public IGuiControl CreateEddChart(IDtmBridge dtmBridge) { throw new NotSupportedException(); }
+            public IGuiControl CreateEddGraph(IDtmBridge dtmBridge) { throw new NotSupportedException(); }
         }
 
         private class Button : IGuiButton

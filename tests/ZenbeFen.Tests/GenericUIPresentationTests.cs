@@ -91,7 +91,7 @@ namespace ZenbeFen.Tests
         /// Shows the plug-in in a window on a thread of its own and lets the SDK manager host it;
         /// returns once its bridge is initialized.
         /// </summary>
-        private void Host(string progId)
+        private void Host(string progId, string initialization = InitString)
         {
             ManualResetEvent shown = new ManualResetEvent(false), initialized = new ManualResetEvent(false);
             _thread = new Thread(() =>
@@ -110,7 +110,7 @@ namespace ZenbeFen.Tests
             _thread.SetApartmentState(ApartmentState.STA);
             _thread.Start();
             Assert.True(shown.WaitOne(10000));
-            _manager.AddModule(progId, (SDKTYPELIBLib.ISDKModule)_userInterface, InitString);
+            _manager.AddModule(progId, (SDKTYPELIBLib.ISDKModule)_userInterface, initialization);
             Assert.True(initialized.WaitOne(10000), progId);
         }
 
@@ -250,6 +250,112 @@ namespace ZenbeFen.Tests
             RunMethodUntilItsPrompt("Apply the process pressure for zero.");
             OnUi(() => ((Button)MethodFormControl("_MethodAbortButton")).PerformClick());
             WaitForTheMethodsEnd();
+        }
+
+        /// <summary>Whether the control, drawn into a bitmap, shows a pixel of the colour.</summary>
+        private static bool Draws(Control control, System.Drawing.Color color)
+        {
+            using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(control.Width, control.Height))
+            {
+                control.DrawToBitmap(bitmap, new System.Drawing.Rectangle(System.Drawing.Point.Empty, control.Size));
+                for (int x = 0; x < bitmap.Width; x++)
+                {
+                    for (int y = 0; y < bitmap.Height; y++)
+                    {
+                        if (bitmap.GetPixel(x, y).ToArgb() == color.ToArgb())
+                        {
+                            return true;
+                        }
+                    }
+                }
+            }
+            return false;
+        }
+
+        [Fact]
+        public void ChartAndGraphDrawTheirSourcesAndWaveFormsAndTheLegendButtonOpensTheLegend()
+        {
+            Host("DTM.TELRALOR.SDKMODULE.EDDUI.ZENRELIX", "RootMenu=calibration|AcessType=Online");
+            Func<EddChartControl> chart = () => All(_userInterface.DisplayArea).OfType<EddChartControl>().FirstOrDefault();
+            Func<EddGraphControl> graph = () => All(_userInterface.DisplayArea).OfType<EddGraphControl>().FirstOrDefault();
+            // The chart's sources are its variables (first colour royal blue, second firebrick); the graph's lines are its waveforms.
+            ProxyChainTests.WaitUntil(() => OnUi(() => chart() != null && chart().Data != null && chart().Data.Label == "Process values"
+                && string.Join("|", chart().Data.Sources.Select(s => s.Label)) == "Primary value|Loop current"
+                && Draws(chart(), System.Drawing.Color.RoyalBlue) && Draws(chart(), System.Drawing.Color.Firebrick)));
+            ProxyChainTests.WaitUntil(() => OnUi(() => graph() != null && graph().Data != null && graph().Data.Label == "Calibration curve"
+                && string.Join("|", graph().Data.WaveForms.Select(w => w.Label)) == "Output|Upper limit"
+                && Draws(graph(), System.Drawing.Color.RoyalBlue) && Draws(graph(), System.Drawing.Color.Firebrick)));
+
+            // The legend button opens the legend form in the display area: a row per source.
+            // A click on the button (which takes no focus, so PerformClick would not reach it).
+            OnUi(() => typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(chart().LegendButton, new object[] { EventArgs.Empty }));
+            ProxyChainTests.WaitUntil(() => OnUi(() =>
+            {
+                EddLegendForm legend = All(_userInterface).OfType<EddLegendForm>().FirstOrDefault();
+                return legend != null && legend.Visible && !chart().LegendButton.Enabled
+                    && new[] { "Primary value", "Loop current" }.All(label => All(legend).Any(c => c is GuiLabel && c.Text == label));
+            }));
+        }
+
+        [Fact]
+        public void GridShowsItsVectorsAndACellEditReachesTheDevice()
+        {
+            Host("DTM.TELRALOR.SDKMODULE.EDDUI.ZENRELIX", "RootMenu=calibration|AcessType=Online");
+            Func<GuiGrid> grid = () => All(_userInterface.DisplayArea).OfType<GuiGrid>().FirstOrDefault();
+            string input2 = DeviceValue("CAL_INPUT_2").ToString(System.Globalization.CultureInfo.InvariantCulture);
+            // The vectors are the columns, captioned with their labels; the cells show the values of their variables.
+            ProxyChainTests.WaitUntil(() => OnUi(() => grid() != null && grid().Columns.Count == 2 && grid().Nodes.Count == 2
+                && grid().Columns[0].Caption == "Input" && grid().Columns[1].Caption == "Output"
+                && Equals(grid().Nodes[1][0], input2) && Equals(grid().Nodes[1][1], "20")));
+
+            string typed = input2 == "12.5" ? "13.5" : "12.5";
+            OnUi(() =>
+            {
+                GuiGrid g = grid();
+                g.FocusedNode = g.Nodes[1];
+                g.FocusedColumn = g.Columns[0];
+                g.ShowEditor();
+                All(g).OfType<GuiGridPopupContainerEditor>().Single().ShowPopup();
+                Type(All(_form).OfType<EddPopupVariableEditor>().Single().Controls.Cast<Control>().SelectMany(All).OfType<GuiEditorTextBox>().Single(), typed);
+            });
+            ProxyChainTests.WaitUntil(() => DeviceValue("CAL_INPUT_2") == double.Parse(typed, System.Globalization.CultureInfo.InvariantCulture));
+            ProxyChainTests.WaitUntil(() => OnUi(() => Equals(grid().Nodes[1][0], typed)));
+        }
+
+        [Fact]
+        public void TabControlSwitchesPagesOnAKeyAndKeepsThePageWhenSelectingIsCancelled()
+        {
+            Host("DTM.TELRALOR.SDKMODULE.EDDUI.ZENRELIX");
+            List<string> events = new List<string>();
+            GuiTabControl tabs = OnUi(() =>
+            {
+                GuiTabControl control = new GuiTabControl { Dock = DockStyle.Fill };
+                foreach (string text in new[] { "First", "Second" })
+                {
+                    GuiTabPage page = new GuiTabPage { Text = text };
+                    page.Controls.Add(new Label { Text = text + " page" });
+                    control.TabPages.Add(page);
+                }
+                control.Deselecting += (s, e) => events.Add("Deselecting " + ((Control)e.TabPage).Text);
+                control.Selecting += (s, e) => { events.Add("Selecting " + ((Control)e.TabPage).Text + " " + e.TabPageIndex); e.Cancel = ((Control)e.TabPage).Text == "First"; };
+                control.Deselected += (s, e) => events.Add("Deselected " + ((Control)e.TabPage).Text);
+                control.Selected += (s, e) => events.Add("Selected " + ((Control)e.TabPage).Text + " " + e.TabPageIndex);
+                _userInterface.Visible = false;
+                _form.Controls.Add(control);
+                return control;
+            });
+            Action<Keys> press = key => OnUi(() => typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tabs, new object[] { new KeyEventArgs(key) }));
+            Assert.Equal(0, OnUi(() => tabs.SelectedIndex));
+
+            press(Keys.Right);
+            Assert.Equal(new[] { "Deselecting First", "Selecting Second 1", "Deselected First", "Selected Second 1" }, events);
+            Assert.True(OnUi(() => tabs.SelectedIndex == 1 && tabs.TabPages[1].Visible && !tabs.TabPages[0].Visible));
+
+            // The handler cancels selecting the first page: the second stays.
+            events.Clear();
+            press(Keys.Left);
+            Assert.Equal(new[] { "Deselecting Second", "Selecting First 0" }, events);
+            Assert.True(OnUi(() => tabs.SelectedIndex == 1 && tabs.TabPages[1].Visible && !tabs.TabPages[0].Visible));
         }
     }
 }

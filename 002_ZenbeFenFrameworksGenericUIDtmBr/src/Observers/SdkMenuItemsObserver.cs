@@ -115,6 +115,9 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers {
                             case enumSDKDDMenuItemType.enumSDK_DDMIT_ITEM_ARRAY: // Item Array Rvi
                             case enumSDKDDMenuItemType.enumSDK_DDMIT_COLLECTION: // Collection Rvi
                             case enumSDKDDMenuItemType.enumSDK_DDMIT_METHOD: // Method
+                            case enumSDKDDMenuItemType.enumSDK_DDMIT_CHART:
+                            case enumSDKDDMenuItemType.enumSDK_DDMIT_GRAPH:
+                            case enumSDKDDMenuItemType.enumSDK_DDMIT_GRID:
                                 EddEntityType itemRviType;
                                 switch (itemSdkType) {
                                     case enumSDKDDMenuItemType.enumSDKDDMenuItemType_Variable: // Variable
@@ -146,6 +149,15 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers {
                                         break;
                                     case enumSDKDDMenuItemType.enumSDK_DDMIT_METHOD: // Method
                                         itemRviType = EddEntityType.EddTypeMethod;
+                                        break;
+                                    case enumSDKDDMenuItemType.enumSDK_DDMIT_CHART:
+                                        itemRviType = EddEntityType.EddChart;
+                                        break;
+                                    case enumSDKDDMenuItemType.enumSDK_DDMIT_GRAPH:
+                                        itemRviType = EddEntityType.Graph;
+                                        break;
+                                    case enumSDKDDMenuItemType.enumSDK_DDMIT_GRID:
+                                        itemRviType = EddEntityType.Grid;
                                         break;
                                     default:
                                         throw new Exception("idiot");

@@ -82,7 +82,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
             RaiseLayoutChangedEvent();
         }
 
-        /// <summary>Builds the presentations of the menu's variables, menus and methods and shows them.</summary>
+        /// <summary>Builds the presentations of the menu's variables, menus, methods, grids, charts and graphs and shows them.</summary>
         private void UpdateItems()
         {
             DisposeItems();
@@ -101,6 +101,11 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                 else if (entityItem != null && entityItem.EntityRef.EntityType == EddEntityType.EddTypeMethod)
                 {
                     item = new EddManagedMethodItem(entityItem, (EddManagedMenuItem)ManagedItem);
+                }
+                else if (entityItem != null && (entityItem.EntityRef.EntityType == EddEntityType.Grid
+                    || entityItem.EntityRef.EntityType == EddEntityType.EddChart || entityItem.EntityRef.EntityType == EddEntityType.Graph))
+                {
+                    item = new EddManagedDataDisplayItem(entityItem, (EddManagedMenuItem)ManagedItem);
                 }
                 if (item != null)
                 {

@@ -125,7 +125,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
     }
 
     /// <summary>A grid of vectors in a menu: hosts the grid and sizes to it.</summary>
-    public class EddGridControl : GuiPanel, IGuiGrid
+    public class EddGridControl : GuiPanel, IEddGridControl
     {
         private readonly GuiGrid _Grid = new GuiGrid();
 
@@ -143,8 +143,15 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             _Grid.Orientation = orientation;
             _Grid.ReadOnly = readOnly;
             _Grid.Vectors = vectors;
+            // Room for every column and row (with the header or the indicator), at least the grid's minimum.
             Size min = _Grid.GetMinSize();
-            Size = new Size(Math.Max(min.Width, 100), Math.Max(min.Height, 40));
+            int width = _Grid.OptionsView.ShowIndicator ? _Grid.IndicatorWidth : 0;
+            foreach (DevExpress.XtraTreeList.Columns.TreeListColumn column in _Grid.Columns)
+            {
+                width += column.Width;
+            }
+            int height = _Grid.ViewInfo.RowHeight * (_Grid.Nodes.Count + (_Grid.OptionsView.ShowColumns ? 1 : 0));
+            Size = new Size(Math.Max(Math.Max(min.Width, width) + 4, 100), Math.Max(Math.Max(min.Height, height) + 4, 40));
         }
     }
 
@@ -159,8 +166,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
         protected EddPlotControl(IDtmBridge dtmBridge)
         {
             _LegendButton = new EddLegendButton(dtmBridge);
+            _LegendButton.InteractionManager = dtmBridge.DtmUserInterface;
             Controls.Add(_LegendButton);
-            Size = new Size(420, 220);
+            // The plot keeps its size in the menu's table, whose columns its span does not widen.
+            MinimumSize = Size = new Size(420, 220);
             SetStyle(ControlStyles.ResizeRedraw | ControlStyles.OptimizedDoubleBuffer, true);
         }
 
@@ -192,6 +201,12 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             if (min > max)
             {
                 return;
+            }
+            if (Array.Exists(series, s => s.Bars))
+            {
+                // Bars stand on zero and keep half a step free at either side.
+                min = Math.Min(min, 0); max = Math.Max(max, 0);
+                xMin -= 0.5; xMax += 0.5;
             }
             if (min == max) { min -= 1; max += 1; }
             if (xMin == xMax) { xMin -= 1; xMax += 1; }
@@ -238,7 +253,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
     }
 
     /// <summary>A chart: one bar (or point) per source value, with a legend of its sources.</summary>
-    public class EddChartControl : EddPlotControl, IGuiControl
+    public class EddChartControl : EddPlotControl, IEddChartControl
     {
         private ChartData _Data;
         private double[][] _Values = new double[0][];
@@ -266,7 +281,13 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             for (int i = 0; i < result.Length; i++)
             {
                 SourceData source = _Data.Sources[i];
-                result[i] = new PlotSeries { Color = source.LineColor.IsEmpty ? color : source.LineColor, Style = ClientUtils.ConvertDataLineIndexToStyle(source.DataLineIndex), Y = _Values[i], Bars = _Data.ChartType != EddChartType.AutoRotatedColumnChart || _Values[i].Length == 1 };
+                // The sources' bars stand side by side: value k of source i at k * sources + i.
+                double[] x = new double[_Values[i].Length];
+                for (int k = 0; k < x.Length; k++)
+                {
+                    x[k] = k * result.Length + i;
+                }
+                result[i] = new PlotSeries { Color = source.LineColor.IsEmpty ? color : source.LineColor, Style = ClientUtils.ConvertDataLineIndexToStyle(source.DataLineIndex), Y = _Values[i], XValues = x, Bars = _Data.ChartType != EddChartType.AutoRotatedColumnChart || _Values[i].Length == 1 };
                 color = ClientUtils.GetNextColor(color);
             }
             return result;
@@ -274,7 +295,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
     }
 
     /// <summary>A graph: one line per waveform through its points, with a legend of its waveforms.</summary>
-    public class EddGraphControl : EddPlotControl, IGuiControl
+    public class EddGraphControl : EddPlotControl, IEddGraphControl
     {
         private GraphData _Data;
         private PlotSeries[] _Series = new PlotSeries[0];

@@ -83,6 +83,12 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation
         /// <summary>The picture of an image item of a menu.</summary>
         Controls.IEddImagePictureBox CreateEddImagePictureBox();
         Controls.IEddStaticText CreateEddStaticText();
+        /// <summary>The control of a grid item of a menu.</summary>
+        Controls.IEddGridControl CreateEddGrid();
+        /// <summary>The control of a chart item of a menu (an IEddChartControl of the data layer).</summary>
+        Controls.IGuiControl CreateEddChart(DtmBridge.IDtmBridge dtmBridge);
+        /// <summary>The control of a graph item of a menu (an IEddGraphControl of the data layer).</summary>
+        Controls.IGuiControl CreateEddGraph(DtmBridge.IDtmBridge dtmBridge);
     }
 
     /// <summary>The form of an EDD method dialog; the module drives it through messages.</summary>

@@ -102,7 +102,7 @@ namespace DeviceDriver
         }
 
         /// <summary>
-        /// The kind of a DD item: variable, menu or method.
+        /// The kind of a DD item: variable, menu, method, chart, graph, waveform or grid.
         /// </summary>
         internal static Types.eTLOKind GetTLOKind(hCitemBase* pIB)
         {
@@ -117,6 +117,18 @@ namespace DeviceDriver
                     break;
                 case 5:
                     enKind = Types.eTLOKind.eTLO_Method;
+                    break;
+                case 20:
+                    enKind = Types.eTLOKind.TLO_CHART;
+                    break;
+                case 21:
+                    enKind = Types.eTLOKind.TLO_GRAPH;
+                    break;
+                case 23:
+                    enKind = Types.eTLOKind.TLO_WAVEFORM;
+                    break;
+                case 26:
+                    enKind = Types.eTLOKind.TLO_GRID;
                     break;
             }
             return enKind;
@@ -447,7 +459,8 @@ namespace DeviceDriver
 
         /// <summary>
         /// The object of an attribute of any DD item: variables have their own; a menu has its
-        /// entries as value, a menu and a method their label.
+        /// entries as value, a chart, graph, waveform and grid their parts (see GetPartsObject) and their
+        /// type, every item its label.
         /// </summary>
         private Types.IAttributeValueBase GetObjectByItemAttribute(short shAttribute, Types.eOnOfflineIdx enOnOffline, hCitemBase* pIB, CDataStorage pDataStorage)
         {
@@ -469,7 +482,69 @@ namespace DeviceDriver
                 }
                 pObject = pMenuItems;
             }
+            else if (shAttribute == (short)Types.eTLOAttributes.attrValue)
+            {
+                pObject = GetPartsObject(pIB);
+            }
+            else if ((shAttribute == (short)Types.eTLOAttributes.attrVarType) && (GetTLOKind(pIB) == Types.eTLOKind.TLO_CHART))
+            {
+                pObject = new CAttrValueChartType((Types.eChartType)Enum.Parse(typeof(Types.eChartType), pIB->GetTypeName()));
+            }
+            else if ((shAttribute == (short)Types.eTLOAttributes.attrVarType) && (GetTLOKind(pIB) == Types.eTLOKind.TLO_GRID))
+            {
+                pObject = new CAttrValueOrientation((Types.eOrientation)Enum.Parse(typeof(Types.eOrientation), pIB->GetTypeName()));
+            }
             return pObject;
+        }
+
+        /// <summary>
+        /// The parts of a chart or a graph (its entries: the variables it draws, its waveforms), of
+        /// a waveform (its points) or of a grid (its vectors: a static text of the vector's label
+        /// and references to its variables); null for other items.
+        /// </summary>
+        private Types.IAttributeValueBase GetPartsObject(hCitemBase* pIB)
+        {
+            switch (GetTLOKind(pIB))
+            {
+                case Types.eTLOKind.TLO_CHART:
+                case Types.eTLOKind.TLO_GRAPH:
+                    CAttrValueNamedMembers pMembers = new CAttrValueNamedMembers();
+                    for (int i = 0; i < pIB->GetMenuItemCount(); i++)
+                    {
+                        CAttrValueReference pReference = GetReference(pIB->GetMenuItem(i)->pItem);
+                        pMembers.AddItem(pReference.GetName(), pReference);
+                    }
+                    return pMembers;
+                case Types.eTLOKind.TLO_WAVEFORM:
+                    CAttrValueWaveFormXYData pWaveForm = new CAttrValueWaveFormXYData();
+                    double[] adX = pIB->GetX(), adY = pIB->GetY();
+                    for (int i = 0; i < Math.Min(adX.Length, adY.Length); i++)
+                    {
+                        pWaveForm.AddPoint(new CAttrValueDoubleValue(adX[i], adX[i].ToString(CultureInfo.InvariantCulture)),
+                            new CAttrValueDoubleValue(adY[i], adY[i].ToString(CultureInfo.InvariantCulture)));
+                    }
+                    return pWaveForm;
+                case Types.eTLOKind.TLO_GRID:
+                    CAttrValueGridVectors pVectors = new CAttrValueGridVectors();
+                    for (int i = 0; i < pIB->GetGroupCount(); i++)
+                    {
+                        string strLabel = DDLocalizer.Localize(pIB->GetGroupLabel(i), _pDeviceDriver.CurrentLanguage);
+                        CAttrValueSingleValueList pItems = new CAttrValueSingleValueList();
+                        foreach (hCitemBase* pItem in pIB->GetGroupItems(i))
+                        {
+                            pItems.AddItem(GetReference(pItem));
+                        }
+                        pVectors.AddItem(new CAttrValueReference(AddStaticTextReference(strLabel).GetTLOID(),
+                            CStaticTextReference.GenerateTLOName(strLabel), Types.eTLOKind.Unknown), pItems);
+                    }
+                    return pVectors;
+            }
+            return null;
+        }
+
+        private CAttrValueReference GetReference(hCitemBase* pIB)
+        {
+            return new CAttrValueReference((short)Module.dyb(pIB), new string(Module.jwa(Module.jwt(pIB))), GetTLOKind(pIB));
         }
 
         /// <summary>

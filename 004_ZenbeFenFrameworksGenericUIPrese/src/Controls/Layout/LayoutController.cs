@@ -206,8 +206,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
 
         /// <summary>
         /// Mono sizes the auto-size columns without the controls that span several columns up to
-        /// the last one: the table asks for the room that such a control needs (its last column
-        /// takes what the table has beyond its columns).
+        /// the last one: the table asks for the room that such a control needs (its preferred
+        /// width, or its width when it does not size itself; its last column takes what the table
+        /// has beyond its columns).
         /// </summary>
         public override Size GetPreferredSize(Size proposedSize)
         {
@@ -215,10 +216,11 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
             int[] widths = GetColumnWidths() ?? new int[0];
             foreach (Control control in Controls)
             {
-                if (control.Visible && control.AutoSize && GetColumnSpan(control) > 1)
+                if (control.Visible && GetColumnSpan(control) > 1)
                 {
                     int left = widths.Take(GetPositionFromControl(control).Column).Sum();
-                    size.Width = Math.Max(size.Width, SizeFromClientSize(Size.Empty).Width + Padding.Horizontal + left + control.GetPreferredSize(Size.Empty).Width + control.Margin.Horizontal);
+                    int width = control.AutoSize ? control.GetPreferredSize(Size.Empty).Width : control.Width;
+                    size.Width = Math.Max(size.Width, SizeFromClientSize(Size.Empty).Width + Padding.Horizontal + left + width + control.Margin.Horizontal);
                 }
             }
             return size;
