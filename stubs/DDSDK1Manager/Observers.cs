@@ -56,12 +56,13 @@ namespace XPComponent.DDSDK1Manager
                     attribute = (int)eTLOAttributes.attrValue;
                     break;
                 case enumSDKStdAttributeObserver.sdkobsVarType:
-                    // Only the type of a chart.
-                    if (_driver.GetTLOKind((short)_id.ID) != eTLOKind.TLO_CHART)
+                    // The type of a chart; an enumerated variable's type is told by its value object.
+                    eTLOKind kind = _driver.GetTLOKind((short)_id.ID);
+                    if (kind != eTLOKind.TLO_CHART && kind != eTLOKind.eTLO_Variable)
                     {
                         return null;
                     }
-                    attribute = (int)eTLOAttributes.attrVarType;
+                    attribute = (int)((kind == eTLOKind.TLO_CHART) ? eTLOAttributes.attrVarType : eTLOAttributes.attrValue);
                     break;
                 case enumSDKStdAttributeObserver.sdkobsGridOrientation:
                     attribute = (int)eTLOAttributes.attrVarType;
@@ -188,7 +189,7 @@ namespace XPComponent.DDSDK1Manager
         /// label, help; the labels/hints mask gives each bit as a ulong) and a range's intervals
         /// (minimum, maximum) as two-dimensional arrays, the status of a value, the members of a
         /// chart or graph, a waveform's points, a grid's vectors, and a chart type or grid
-        /// orientation as its number.
+        /// orientation or a variable's type as its number.
         /// </summary>
         private object Native(IAttributeValueBase value)
         {
@@ -215,6 +216,13 @@ namespace XPComponent.DDSDK1Manager
                     return (int)((IAttrValueHandling)value).GetValue();
                 case enumSDKStdAttributeObserver.SDKStdAttributeObserverValueAvailability:
                     return (((IAttrValueHandling)value).GetValue() & eHandling.Read) != 0;
+                case enumSDKStdAttributeObserver.sdkobsVarType:
+                    // A variable's type: that of an enumeration; another's value the bridge takes by its own type.
+                    if (!(value is IAttrValueChartType))
+                    {
+                        return (value is IAttrValueEnum4) ? (object)(int)enumSDKVariableType.enumSDKVariableTypeEnum32 : null;
+                    }
+                    break;
                 case enumSDKStdAttributeObserver.sdkobsVarState:
                     return (int)(((IAttrValueBoolean)value).GetValue()
                         ? enumSDKObserverStatusType.enumSDKObserverStatusType_Valid : enumSDKObserverStatusType.enumSDKObserverStatusType_Obsolete);

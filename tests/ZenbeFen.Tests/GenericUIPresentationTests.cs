@@ -208,6 +208,18 @@ namespace ZenbeFen.Tests
             Assert.Equal(double.Parse(typed, System.Globalization.CultureInfo.InvariantCulture), DeviceValue("UPPER_RANGE"));
         }
 
+        [Fact]
+        public void AnEnumeratedRowShowsItsLabelsInAComboAndWritesTheChosenOnesValue()
+        {
+            Host("DTM.TELRALOR.SDKMODULE.EDDUI.ZENRELIX");
+            ProxyChainTests.WaitUntil(() => OnUi(() => { Control[] r = Row("Transfer function"); return r != null && r[3] is GuiEditorComboBox; }));
+            ComboBox combo = OnUi(() => All(Row("Transfer function")[3]).OfType<ComboBox>().Single());
+            Assert.Equal(new[] { "Linear", "Square root" }, OnUi(() => combo.Items.Cast<object>().Select(i => i.ToString()).ToArray()));
+            int chosen = DeviceValue("TRANSFER_FUNCTION") == 0 ? 1 : 0;
+            OnUi(() => { combo.Focus(); combo.SelectedIndex = chosen; });
+            ProxyChainTests.WaitUntil(() => DeviceValue("TRANSFER_FUNCTION") == chosen && OnUi(() => Convert.ToInt32(((GuiEditorComboBox)Row("Transfer function")[3]).Value) == chosen));
+        }
+
         /// <summary>The shown method dialog; null while none is shown.</summary>
         private static EddMetodForm MethodForm()
         {
