@@ -475,7 +475,8 @@ namespace DevExpress.XtraEditors
         private void SelectEditValue()
         {
             _Updating = true;
-            _ComboBox.SelectedIndex = Properties.Items.IndexOf(EditValue);
+            // The item itself, as the list holds it (a derived EditValue may give another form of it).
+            _ComboBox.SelectedIndex = Properties.Items.IndexOf(base.EditValue);
             _Updating = false;
         }
     }

@@ -217,7 +217,7 @@ namespace ZenbeFen.Tests
             Assert.Equal(new[] { "Linear", "Square root" }, OnUi(() => combo.Items.Cast<object>().Select(i => i.ToString()).ToArray()));
             int chosen = DeviceValue("TRANSFER_FUNCTION") == 0 ? 1 : 0;
             OnUi(() => { combo.Focus(); combo.SelectedIndex = chosen; });
-            ProxyChainTests.WaitUntil(() => DeviceValue("TRANSFER_FUNCTION") == chosen && OnUi(() => Convert.ToInt32(((GuiEditorComboBox)Row("Transfer function")[3]).Value) == chosen));
+            ProxyChainTests.WaitUntil(() => DeviceValue("TRANSFER_FUNCTION") == chosen && OnUi(() => Convert.ToInt32(((GuiEditorComboBox)Row("Transfer function")[3]).Value) == chosen && combo.SelectedIndex == chosen));
         }
 
         /// <summary>The shown method dialog; null while none is shown.</summary>
