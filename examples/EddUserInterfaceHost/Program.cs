@@ -3,8 +3,8 @@
 // through the device model manager (its settings are read from the registry like the other
 // programs') over the DD library beside this program (the sample device of stubs/DDInterpreter),
 // and the SDK manager stand-in over the proxy; it connects to the device unless told
-// "disconnected" (then the device cannot be reached), and opens the module named on its command line by its ProgId in a window of
-// its own until that window closes.
+// "disconnected" (then the device cannot be reached), and opens the module named on its command
+// line by its ProgId in a window of its own until that window closes.
 using System;
 using System.IO;
 using System.Reflection;
