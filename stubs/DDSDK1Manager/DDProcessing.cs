@@ -68,7 +68,7 @@ namespace XPComponent.DDSDK1Manager
             {
                 if (_methodDialog == null)
                 {
-                    _methodDialog = _manager.OpenModule(_manager.MethodDialogProgId, "MethodDialog", string.Empty);
+                    _methodDialog = _manager.OpenModule("MethodDialog", DDSDKManager.MethodDialogProgId, string.Empty);
                 }
                 _driver.MethodMenuItemExecute(_driver.GetTLOAttributeId(id, 0), Dataset(item),
                     delegate(eMethodExecStatus result) { Complete(status, result == eMethodExecStatus.cmpTRUE); });

@@ -29,7 +29,7 @@ namespace XPComponent.DDSDK1Manager
         /// The ProgId of the module that shows the method dialog while a method runs (the default
         /// ProgId of a class is its full name).
         /// </summary>
-        public string MethodDialogProgId = "ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkEddMethodModule";
+        internal const string MethodDialogProgId = "ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.SdkEddMethodModule";
 
         private readonly SynchronizationContext _context = SynchronizationContext.Current;
         private readonly Hashtable _modules = Hashtable.Synchronized(new Hashtable());
@@ -271,7 +271,7 @@ namespace XPComponent.DDSDK1Manager
         /// Creates the module of a ProgId (a class with that ProgId or full name in the loaded
         /// assemblies) on the calling thread and hosts it under the module id.
         /// </summary>
-        internal ISDKModule OpenModule(string progId, string moduleId, string initialization)
+        internal ISDKModule OpenModule(string moduleId, string progId, string initialization)
         {
             Type type = ModuleType(progId);
             if (type == null)
