@@ -559,6 +559,7 @@ namespace DeviceDriverHost
                 case TcpMessageType.ISDKManagerGetObjectID:
                 case TcpMessageType.ISDKManagerDDInformation:
                 case TcpMessageType.ISDKUserInteractionPrivateDialogEnabled:
+                case TcpMessageType.ISDKInteractionMessageMediatorSendMessage:
                     // These replies answer calls this host made to the manager. The waiting caller
                     // is released through the wait pool, and no reply is sent back.
                     _waitPool.Trigger(message);

@@ -1,3 +1,5 @@
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using SDKTYPELIBLib;
 using DeviceDriverAccess;
 using TcpCommunication;
@@ -6,10 +8,11 @@ using TcpCommunication.SDK;
 namespace DeviceDriverHost
 {
     /// <summary>
-    /// One proxy serves as the remote SDK manager, the online request and the user interaction
-    /// objects. Calls that return a value block until the remote side replies.
+    /// One proxy serves as the remote SDK manager, the online request, the user interaction and
+    /// the inter-module message mediator objects. Calls that return a value block until the remote
+    /// side replies.
     /// </summary>
-    public class SdkManagerProxy : ISDKManager, ISDKOnlineRequest, ISDKUserInteraction
+    public class SdkManagerProxy : ISDKManager, ISDKOnlineRequest, ISDKUserInteraction, ISDKInteractionMessageMediator
     {
         private readonly int RemoteObjectIdSDKManager = 0;
 
@@ -282,6 +285,60 @@ namespace DeviceDriverHost
             varResult = null;
 
             return default(enumSDKMessageBoxButton);
+        }
+        #endregion
+
+        #region Members of ISDKInteractionMessageMediator
+
+        /// <summary>
+        /// Hands the message to the remote manager and waits until its receivers are done: their
+        /// result and status are set on the message's status (failed when no answer comes).
+        /// </summary>
+        public void SendMessage(ISDKInteractionMessage message)
+        {
+            int waiterIndex = _host.Waiter.Alloc();
+
+            byte[][] messageData = new byte[][]
+            {
+                BaseConverter.SerializeMessageType(TcpMessageType.ISDKInteractionMessageMediatorSendMessage),
+                BaseConverter.SerializePriority(BaseConverter.Priority.Normal),
+                BaseConverter.SerializeReplyId(waiterIndex),
+                BaseConverter.SerializeInt32(RemoteObjectIdSDKManager),
+                BaseConverter.SerializeString(message.SenderModuleId),
+                BaseConverter.SerializeString(message.TargetModuleId),
+                BaseConverter.SerializeString(message.Name),
+                BaseConverter.SerializeString(message.Data),
+                BaseConverter.SerializeString(message.DataSerializationHint)
+            };
+
+            IDeviceDriverHost host = _host;
+            host.SendMessage(messageData);
+
+            byte[] resultData = _host.Waiter.WaitFinal(waiterIndex);
+            int dataIndex = 6;
+
+            if (null != message.AsyncStatus)
+            {
+                enumSDKAsyncStatus status = enumSDKAsyncStatus.SDKAsyncStatusFailed;
+                if (null != resultData)
+                {
+                    status = (enumSDKAsyncStatus)BaseConverter.DeserializeUInt8(resultData, ref dataIndex);
+                    byte[] result = (byte[])BaseConverter.DeserializeObject(resultData, ref dataIndex);
+                    message.AsyncStatus.Result = (null == result) ? null : new BinaryFormatter().Deserialize(new MemoryStream(result));
+                }
+                message.AsyncStatus.Status = status;
+            }
+        }
+
+        /// <summary>
+        /// The driver receives no messages.
+        /// </summary>
+        public void RegisterReceiver(string moduleId, ISDKInteractionMessageReceiver receiver)
+        {
+        }
+
+        public void UnregisterReceiver(string moduleId)
+        {
         }
         #endregion
     }

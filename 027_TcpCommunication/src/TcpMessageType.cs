@@ -229,11 +229,19 @@ namespace TcpCommunication
 
         #region Connection
         /// <summary>
-        /// Connect (119) and KeepAlive (120) come last, so any member added before them changes
-        /// their numbers too.
+        /// Connect (119) and KeepAlive (120) follow the members above, so any member added before
+        /// them changes their numbers too.
         /// </summary>
         Connect,
-        KeepAlive
+        KeepAlive,
+        #endregion
+
+        #region ISDKInteractionMessageMediator
+        /// <summary>
+        /// Appended (121), so that the numbers above stay. The reply carries the status and the
+        /// result that the message's receiver gave.
+        /// </summary>
+        ISDKInteractionMessageMediatorSendMessage
         #endregion
     };
 }

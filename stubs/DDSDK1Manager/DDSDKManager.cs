@@ -13,6 +13,8 @@ using System.Threading;
 using System.Windows.Forms;
 using DeviceDriverAccess;
 using SDKTYPELIBLib;
+using SDKTYPELIBLib.Extension.InterModuleCommunication;
+using SDKTYPELIBLib.Extension.Localization;
 
 namespace XPComponent.DDSDK1Manager
 {
@@ -56,12 +58,15 @@ namespace XPComponent.DDSDK1Manager
         public bool DeviceReachable { get; set; } = true;
 
         /// <summary>
-        /// Hands the manager the device driver it works over and the DTM's data path: the driver is
-        /// initialised as an SDK module with this manager (so its calls back reach it) and started,
-        /// and the DD information is taken from its device type from then on.
+        /// Hands the manager the device driver it works over and the DTM's data path: the DTM
+        /// dictionary answers lookups from then on, the driver is initialised as an SDK module with
+        /// this manager (so its calls back reach it) and started, and the DD information is taken
+        /// from its device type from then on.
         /// </summary>
         public void SetDeviceDriver(IDeviceDriver driver, string dataPath)
         {
+            RegisterReceiver(DDLocalizer.DictionaryLookupTargetModuleId,
+                new SDKInteractionController(DDLocalizer.DictionaryLookupTargetModuleId, new DtmDictionary()));
             _dataPath = dataPath;
             _driver = driver;
             _processing = new DDProcessing(driver, this);

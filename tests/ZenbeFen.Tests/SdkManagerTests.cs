@@ -20,11 +20,24 @@ namespace ZenbeFen.Tests
     {
         private readonly ProxyChainTests _chain = new ProxyChainTests();
         private readonly Server _server = new Server();
-        private readonly DDSDKManager _manager = new DDSDKManager();
+        private readonly RecordingManager _manager = new RecordingManager();
         private readonly DeviceDriver.CDeviceDriver _proxy;
         private readonly ArrayList _updates = ArrayList.Synchronized(new ArrayList());
         private readonly ArrayList _threads = ArrayList.Synchronized(new ArrayList());
         private readonly Hashtable _values = Hashtable.Synchronized(new Hashtable());
+
+        /// <summary>
+        /// The manager, whose user interaction records the error messages that it would show.
+        /// </summary>
+        private class RecordingManager : DDSDKManager, ISDKUserInteraction
+        {
+            public readonly ArrayList Errors = ArrayList.Synchronized(new ArrayList());
+
+            void ISDKUserInteraction.ErrorMessage(string moduleID, string bstrErrorText)
+            {
+                Errors.Add(bstrErrorText);
+            }
+        }
 
         public SdkManagerTests()
         {
@@ -151,6 +164,17 @@ namespace ZenbeFen.Tests
             Assert.Equal(enumSDKAsyncStatus.SDKAsyncStatusSuccess, Run(s => _manager.DDProcessing.ExitMenu(menu, s)));
             // It is no longer entered.
             Assert.Equal(enumSDKAsyncStatus.SDKAsyncStatusFailed, Run(s => _manager.DDProcessing.ExitMenu(menu, s)));
+        }
+
+        [Fact]
+        public void RefusedWriteIsToldInTheTextOfTheFramesDictionary()
+        {
+            // Out of the range (0..100): the driver in its host looks the message up through the proxy.
+            ISDKDDObjectID menu = Id(enumSDKAccessType.sdkaccessOfflineDD, "_DA_ROOT_MENU");
+            ISDKDDObjectID upperRange = Id(enumSDKAccessType.sdkaccessOfflineDD, "UPPER_RANGE");
+            Assert.Equal(enumSDKAsyncStatus.SDKAsyncStatusFailed, Run(s => _manager.DDProcessing.ExecuteMenuObject(menu, upperRange, 500.0, s)));
+            ProxyChainTests.WaitUntil(() => _manager.Errors.Count > 0);
+            Assert.Equal(new object[] { "The value is out of range and was not written." }, _manager.Errors.ToArray());
         }
 
         [Fact]

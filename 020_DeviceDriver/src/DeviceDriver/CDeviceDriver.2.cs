@@ -7,6 +7,7 @@ using Microsoft.Win32;
 using DeviceDriverConfiguration;
 using SDKTYPELIBLib;
 using SDKTYPELIBLib.Extension.Localization;
+using SDKTYPELIBLib.Extension.InterModuleCommunication;
 using CoDIA.Infrastructure.Logging;
 using ZenbeFen.DeviceDriver.UploadDownload;
 
@@ -195,6 +196,11 @@ namespace DeviceDriver
             _strModuleName = moduleID;
             _strInitialization = bstrInitialization;
             _pSDKManager = pSDKManager;
+            // The dictionary lookups (Dict) go through the manager's message mediator.
+            if (pSDKManager is ISDKInteractionMessageMediator)
+            {
+                _SDKInteractionController = new SDKInteractionController(moduleID, (ISDKInteractionMessageMediator)pSDKManager);
+            }
             OnLanguageIDChange(pSDKManager.DDInformation.LanguageIdentifier);
         }
 

@@ -754,6 +754,46 @@ namespace DeviceDriver
           this._waitPool.Trigger(message);
           break;
 
+        case TcpMessageType.ISDKInteractionMessageMediatorSendMessage:
+          {
+            SDKTYPELIBLib.ISDKInteractionMessageMediator mediator = GetLocalObject(
+              TcpCommunication.BaseConverter.DeserializeInt32(message, ref currPos)) as SDKTYPELIBLib.ISDKInteractionMessageMediator;
+
+            // The receivers answer on this thread, before the reply goes; a manager that is no
+            // mediator has none.
+            SDKTYPELIBLib.Extension.SdkCompletedAsyncStatus status = new SDKTYPELIBLib.Extension.SdkCompletedAsyncStatus();
+            SDKTYPELIBLib.Extension.InterModuleCommunication.SDKInteractionMessage forwarded =
+              new SDKTYPELIBLib.Extension.InterModuleCommunication.SDKInteractionMessage(
+              TcpCommunication.BaseConverter.DeserializeString(message, ref currPos),
+              TcpCommunication.BaseConverter.DeserializeString(message, ref currPos),
+              TcpCommunication.BaseConverter.DeserializeString(message, ref currPos),
+              TcpCommunication.BaseConverter.DeserializeString(message, ref currPos),
+              TcpCommunication.BaseConverter.DeserializeString(message, ref currPos),
+              status);
+
+            if (null != mediator)
+            {
+              mediator.SendMessage(forwarded);
+            }
+            else
+            {
+              status.Status = SDKTYPELIBLib.enumSDKAsyncStatus.SDKAsyncStatusFailed;
+            }
+
+            MemoryStream result = null;
+            if (null != status.Result)
+            {
+              result = new MemoryStream();
+              new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(result, status.Result);
+            }
+
+            SendMessageToHost(
+              TcpCommunication.BaseConverter.MessageHeader(message),
+              TcpCommunication.BaseConverter.SerializeUInt8((byte)status.Status),
+              TcpCommunication.BaseConverter.SerializeObject((null == result) ? null : result.ToArray()));
+          }
+          break;
+
         // ignored messages
         case TcpMessageType.Undefined:
           break;
