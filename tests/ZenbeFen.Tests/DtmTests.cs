@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using CWGenericBase;
 using DDFDTFrameWork;
@@ -9,6 +10,7 @@ using DeviceDriverAccess;
 using DeviceModelManager;
 using SDKTYPELIBLib;
 using Types;
+using XPComponent.DDSDK1Manager;
 using Xunit;
 using ZenbeFen.BaseDefinitions;
 using ZenbeFen.Communication;
@@ -197,6 +199,15 @@ namespace ZenbeFen.Tests
         }
 
         /// <summary>
+        /// The connection state that the DTM's SDK manager last told its modules.
+        /// </summary>
+        private enumSDKConnectionState FrameConnectionState()
+        {
+            return (enumSDKConnectionState)typeof(DDSDKManager).GetField("_connectionState", BindingFlags.Instance | BindingFlags.NonPublic)
+                .GetValue(_dtm.Components.GetComponent("SDKManager"));
+        }
+
+        /// <summary>
         /// Tells the driver that the frame has connected it to the device.
         /// </summary>
         private void ConnectDriver()
@@ -219,9 +230,12 @@ namespace ZenbeFen.Tests
             comm.GetDownloadTransactions("down", ref transactions, ref callback);
             ProxyChainTests.WaitUntil(() => _events.Contains("Download:down:True"));
 
-            // Without a connection the upload waits for it; cancelled, it is not reported, and the
-            // next one is.
+            // Without a connection the upload waits for it; cancelled once the driver has asked the
+            // frame for it (the driver's upload clears an earlier cancel), it is not reported, and
+            // the next one is.
+            ProxyChainTests.WaitUntil(() => FrameConnectionState() == enumSDKConnectionState.SDKConnectionStateDisconnected);
             comm.GetUploadTransactions("cancelled", ref transactions, ref callback);
+            ProxyChainTests.WaitUntil(() => FrameConnectionState() == enumSDKConnectionState.SDKConnectionStateConnected);
             Assert.True(_dtm.CancelAction("cancelled"));
             Thread.Sleep(2000);
             ConnectDriver();

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using DeviceModelManager;
@@ -9,6 +10,7 @@ using SDKTYPELIBLib;
 using SDKTYPELIBLib.Extension;
 using XPComponent.DDSDK1Manager;
 using Xunit;
+using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
 
 namespace ZenbeFen.Tests
 {
@@ -194,6 +196,12 @@ namespace ZenbeFen.Tests
                 Run(s => _manager.DDProcessing.ExecuteMenuObject(menu, ok, 2, s));
                 ProxyChainTests.WaitUntil(() => method.Status != SdkCompletedAsyncStatus.DefaultAsyncStatus);
                 Assert.Equal(enumSDKAsyncStatus.SDKAsyncStatusSuccess, method.Status);
+                // The method's end closes its dialog.
+                ProxyChainTests.WaitUntil(() =>
+                {
+                    Application.DoEvents();
+                    return !Application.OpenForms.OfType<EddMetodForm>().Any();
+                });
             });
         }
     }
