@@ -12,6 +12,8 @@ using XPComponent.DDSDK1Manager;
 using Xunit;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge;
 using ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo;
+using ZenbeFen.Frameworks.GenericUI.EddDataTypes;
+using ZenbeFen.Frameworks.GenericUI.Logic.EddEntities;
 using ZenbeFen.Frameworks.GenericUI.Presentation;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls;
 using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
@@ -163,6 +165,16 @@ namespace ZenbeFen.Tests
             typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { new KeyEventArgs(Keys.Enter) });
         }
 
+        /// <summary>
+        /// The state of the variable that the editor edits: a value typed while the last write is
+        /// still to be confirmed (Accepted) is not taken.
+        /// </summary>
+        private static EddEntityState EntityState(GuiVariableValueEditor editor)
+        {
+            object component = ((Delegate)typeof(GuiVariableValueEditor).GetField("AcceptValueChanges", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor)).Target;
+            return ((EddVariable)component.GetType().GetProperty("Entity", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(component)).EntityState;
+        }
+
         [Fact]
         public void EachPlugInIsFoundByItsProgIdAndShowsTheInitStringsRootMenuAndTheDevicesNameAndVendor()
         {
@@ -198,7 +210,8 @@ namespace ZenbeFen.Tests
 
             string typed = shown == "42.5" ? "43.5" : "42.5";
             OnUi(() => Type((GuiEditorTextBox)Row("Upper range value")[3], typed));
-            ProxyChainTests.WaitUntil(() => DeviceValue("UPPER_RANGE") == double.Parse(typed, System.Globalization.CultureInfo.InvariantCulture));
+            ProxyChainTests.WaitUntil(() => DeviceValue("UPPER_RANGE") == double.Parse(typed, System.Globalization.CultureInfo.InvariantCulture)
+                && OnUi(() => EntityState((GuiEditorTextBox)Row("Upper range value")[3])) == EddEntityState.Ok);
 
             // A value above the variable's maximum (100) is refused: the row keeps it and shows the
             // out-of-range state with the variable's range; the device keeps its value.
