@@ -582,13 +582,13 @@ namespace ZenbeFen.Frameworks.GenericUI.Data.EddDataTypes
 								formattedNumeric = double.Parse(PreParseFloatingPointSymbols(formattedValueText, NumberFormatInfo.CurrentInfo));
 								break;
 							case EddVariableTypeCode.VtKFloat:
-								formattedNumeric = GuiKFloat64.Parse(PreParseFloatingPointSymbols(formattedValueText, NumberFormatInfo.CurrentInfo));
+								formattedNumeric = GuiKFloat64.Parse(PreParseFloatingPointSymbols(formattedValueText, NumberFormatInfo.CurrentInfo)).Value;
 								break;
 							case EddVariableTypeCode.VtFloat:
 								formattedNumeric = float.Parse(PreParseFloatingPointSymbols(formattedValueText, NumberFormatInfo.CurrentInfo));
 								break;
 							case EddVariableTypeCode.VtKSingle:
-								formattedNumeric = GuiKFloat32.Parse(PreParseFloatingPointSymbols(formattedValueText, NumberFormatInfo.CurrentInfo));
+								formattedNumeric = GuiKFloat32.Parse(PreParseFloatingPointSymbols(formattedValueText, NumberFormatInfo.CurrentInfo)).Value;
 								break;
 							case EddVariableTypeCode.VtINT64:
 							case EddVariableTypeCode.VtINT32:
