@@ -69,6 +69,18 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Data
 		{
 			if(disposing)
 			{
+				if(_ConnectionStateObserver != null)
+				{
+					_ConnectionStateObserver.ValueChanged -= OnConnectionStateObserverValueChanged;
+				}
+				if(_DataSourceInfoObserver != null)
+				{
+					_DataSourceInfoObserver.ValueChanged -= OnDataSourceInfoObserverValueChanged;
+				}
+				if(_UserInfoObserver != null)
+				{
+					_UserInfoObserver.ValueChanged -= OnUserInfoObserverValueChanged;
+				}
 				// Observers come from the observer manager and may or may not be disposable, so
 				// each is checked before disposing.
 				if(_ConnectionStateObserver is IDisposable)
