@@ -559,6 +559,14 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
 						if (bItem is EddVectorItem)
 						{
 							((EddVectorItem)bItem).Release();
+
+							if (this._VectorItemLabelObservers != null)
+							{
+								foreach (EddVectorItemLabelObserver itemObserver in this._VectorItemLabelObservers.Values)
+								{
+									itemObserver.RemoveVectorItemLink((EddVectorItem)bItem);
+								}
+							}
 						}
 					}
 				}
