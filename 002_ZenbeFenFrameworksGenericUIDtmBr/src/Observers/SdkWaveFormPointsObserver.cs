@@ -77,9 +77,10 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo.Observers
                 try
                 {
                     // The previous YTData helper is released before anything else, so a new parse
-                    // never leaves an earlier helper subscribed. This also means a YTData native
-                    // value finds _YTData null here and yields an empty list.
-                    ReleaseLocalYTData();
+                    // of SDK data never leaves an earlier helper subscribed. A YTData native value
+                    // keeps the helper, because the points are regenerated from it.
+                    if (!(arguments.NativeValue is YTData))
+                        ReleaseLocalYTData();
                     points = new ArrayList();
                     
                     // A YTData native value is what OnLocalYTDataChanged passes to
