@@ -1312,7 +1312,7 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.GaldaVo
 
 					// A running timer is not restarted, so a stream of running statuses does not
 					// keep delaying the dialog.
-					if (_ShowGuiTimer.Enabled)
+					if (_ShowGuiTimer == null || _ShowGuiTimer.Enabled)
 						break;
 
 					_ShowGuiTimer.Enabled = true;
