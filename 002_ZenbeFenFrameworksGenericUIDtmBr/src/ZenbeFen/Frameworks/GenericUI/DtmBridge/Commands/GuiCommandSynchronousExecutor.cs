@@ -61,6 +61,12 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.Commands
 				// fields and the wait event below.
 				lock (this)
 				{
+					// A call made while messages are pumped on this thread re-enters the lock, so
+					// the state of the enclosing call is kept and put back afterwards.
+					IGuiCommand previousCommand = _ExecutingCommand;
+					GuiCommandFinishedEventArgs previousResult = _ExecutingCommandResult;
+					ManualResetEvent previousFinishedEvent = _ExecutingCommandFinishedEvent;
+
 					_ExecutingCommand = command;
 					// Subscribe before Execute so that a command finishing synchronously inside
 					// Execute still delivers its result.
@@ -76,13 +82,13 @@ namespace ZenbeFen.Frameworks.GenericUI.DtmBridge.Commands
 					result = _ExecutingCommandResult;
 					DbC.Ensure(this, result != null, "Command result cannot be null.");
 
-					// Unsubscribe and reset so the next Execute starts with a fresh event and no
-					// stale result.
+					// Unsubscribe and restore the enclosing call's state (none at the outermost level)
+					// so the next Execute starts with a fresh event and no stale result.
 					_ExecutingCommand.Finished -= OnExecutingCommandFinished;
-					_ExecutingCommand = null;
-					_ExecutingCommandResult = null;
+					_ExecutingCommand = previousCommand;
+					_ExecutingCommandResult = previousResult;
 					_ExecutingCommandFinishedEvent.Close();
-					_ExecutingCommandFinishedEvent = null;
+					_ExecutingCommandFinishedEvent = previousFinishedEvent;
 				}
 			}
 
