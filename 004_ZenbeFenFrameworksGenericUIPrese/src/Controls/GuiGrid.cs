@@ -478,9 +478,9 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
       if (columnIndex >= 0 && columnIndex < _Vectors.Length && rowIndex >= 0 && rowIndex < _Vectors[columnIndex].Items.Length)
       {
         EddVectorItem vectorItem = _Vectors[columnIndex].Items[rowIndex] as EddVectorItem;
-        // GetVisibility returns true for a null item, so the null check on Variable is still
-        // needed before the cast to IEddHandlingProperty.
-        if (GetVisibility(vectorItem) && vectorItem.Variable != null)
+        // GetVisibility returns true for a null item, so the null checks on the item and its
+        // Variable are still needed before the cast to IEddHandlingProperty.
+        if (vectorItem != null && GetVisibility(vectorItem) && vectorItem.Variable != null)
         {
           // Dynamic and write-only values are drawn without the highlight colour, so they appear
           // greyed out even when visible.
