@@ -324,12 +324,21 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls {
                 if(this.ArrangedElementImpl.AutoSize != value) {
                     this.ArrangedElementImpl.SuspendLayout();
                     this.ArrangedElementImpl.AutoSize = value;
-                    // The foreach casts each page to GuiTabPage, so a page of any other type
-                    // throws InvalidCastException here.
-                    foreach (GuiTabPage tabPage in this.TabPages) {
-                        tabPage.ArrangedElementImpl.SuspendLayout();
-                        tabPage.ArrangedElementImpl.AutoSize = value;
-                        tabPage.ArrangedElementImpl.ResumeLayout();
+                    // GuiTabPage pages are set through their arranged element. Other IGuiTabPage
+                    // pages get the value through the interface, as in the add handler.
+                    foreach (XtraTabPage page in this.TabPages) {
+                        GuiTabPage tabPage = page as GuiTabPage;
+                        if (tabPage != null) {
+                            tabPage.ArrangedElementImpl.SuspendLayout();
+                            tabPage.ArrangedElementImpl.AutoSize = value;
+                            tabPage.ArrangedElementImpl.ResumeLayout();
+                        }
+                        else {
+                            IGuiTabPage guiPage = page as IGuiTabPage;
+                            if (guiPage != null) {
+                                guiPage.AutoSize = value;
+                            }
+                        }
                     }
                     this.ArrangedElementImpl.ResumeLayout();
                 }
