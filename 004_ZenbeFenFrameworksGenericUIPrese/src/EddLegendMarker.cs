@@ -51,8 +51,8 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls {
         #region Object identity
 
         public override int GetHashCode() {
-            // LineStyle is left out of the hash, which still agrees with Equals, as Equals also
-            // ignores it.
+            // LineStyle is left out of the hash, which still agrees with Equals, as markers
+            // that compare equal always share colour and shape.
             return this._Color.GetHashCode() + 29 * this._Style.GetHashCode();
         }
 
@@ -60,10 +60,11 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls {
             if (ReferenceEquals(this, obj)) return true;
             if (!(obj is EddLegendMarker)) return false;
             EddLegendMarker marker = (EddLegendMarker)obj;
-            // Markers differing only in LineStyle compare equal, so a dash change alone does not
+            // Markers differing only in LineStyle compare unequal, so a dash change alone does
             // make two legends differ by value.
             if (!object.Equals(this._Color, marker._Color)) return false;
             if (!object.Equals(this._Style, marker._Style)) return false;
+            if (this._LineStyle != marker._LineStyle) return false;
             return true;
         }
 
