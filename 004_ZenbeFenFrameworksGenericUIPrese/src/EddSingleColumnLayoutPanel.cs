@@ -264,6 +264,7 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls
                     int nextFreeRowNumber = 1;
                     foreach (LayoutElement adapter in content)
                     {
+                        adapter.CanUpdateLayout = false;
                         adapter.Position = nextFreeRowNumber;
                         nextFreeRowNumber += (adapter.IsVariable ? maxRowSpan : 1);
                     }
