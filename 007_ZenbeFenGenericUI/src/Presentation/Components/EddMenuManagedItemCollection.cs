@@ -61,6 +61,12 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Components
 			base.OnRemoveComplete (index, value);
 		}
 	
+		protected override void OnClearComplete()
+		{
+			_modifiedSinceLastToArray = true;
+			base.OnClearComplete ();
+		}
+	
 		/// <summary>
 		/// Gets or sets an individual item from the collection.
 		/// </summary>
