@@ -47,13 +47,16 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls
         }
         private void Dispose(bool disposing)
         {
-            // This is set before anything else, so focus updates arriving during disposal are
-            // dropped by UpdateControlFocused.
+            // This is set right after the control events are unsubscribed, so focus updates
+            // arriving during the rest of disposal are dropped by UpdateControlFocused.
+            if (disposing)
+            {
+                UnsubscribeControlEvents(_Control);
+            }
             _Disposing = true;
 
             if (disposing)
             {
-                UnsubscribeControlEvents(_Control);
                 _LastFocused = null;
                 ControlFocusedChanged = null;
 
