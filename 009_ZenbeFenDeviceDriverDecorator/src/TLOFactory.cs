@@ -69,7 +69,7 @@ namespace ZenbeFen.DeviceDriverDecorator
             _CustomAttributeListOnline = new CustomTlo.CustomAttributeList();
             _CustomAttributeListOffline = new CustomTlo.CustomAttributeList();
 
-            ConfigurationParser parser = new ConfigurationParser(null, null, null);
+            ConfigurationParser parser = new ConfigurationParser(_Router, _CustomAttributeListOnline, _CustomAttributeListOffline);
 
             parser.Parse(_DeviceDriverDecoratorConfiguration);
 
