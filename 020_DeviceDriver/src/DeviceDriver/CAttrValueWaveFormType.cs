@@ -12,10 +12,19 @@ namespace DeviceDriver
       // member declaration
       private eWaveFormType _WaveFormType;
 
+		public CAttrValueWaveFormType() 
+		{
+		}
+
+		public CAttrValueWaveFormType( eWaveFormType waveFormType ) 
+		{
+			_WaveFormType = waveFormType;
+		}
+
 		#region "public methods / IAttrValueWaveFormType implementation"
 		/// <summary>
-		/// No constructor or setter assigns the field, so every instance reports the enum's default
-		/// value.
+		/// Returns the wave form type given at construction, or the enum's default value if none
+		/// was given.
 		/// </summary>
 		public virtual System.ValueType GetValueAnyType() 
 		{
