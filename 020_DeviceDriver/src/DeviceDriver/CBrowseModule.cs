@@ -160,8 +160,8 @@ namespace DeviceDriver
 								if ((enHandling & eHandling.Read) != 0)
 								{
 									// A readable variable counts as finished only when it is
-									// flagged as structure not loaded.
-									if (((int)pObserveContext.GetParamFlags() & (int)tParamFlags.ParamFlags_STRUCT_NOT_LOADED) == 0)
+									// no longer flagged as structure not loaded.
+									if (((int)pObserveContext.GetParamFlags() & (int)tParamFlags.ParamFlags_STRUCT_NOT_LOADED) != 0)
 									{
 										bResultAll = false;
 										break;
