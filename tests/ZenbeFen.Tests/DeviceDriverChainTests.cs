@@ -206,6 +206,16 @@ namespace ZenbeFen.Tests
             _proxy.StopObserve(0x10007, eOnOfflineIdx.Online, Observer);
             Thread.Sleep(300);
             Assert.Contains("RequestOnlineConnection:False", _sdk.Calls.ToArray());
+
+            // A finish with no request outstanding counts for nothing: the next request's finish ends the connection.
+            const string request = "__DDC_ADDONS.0.__DDC__REQUEST_DATASET_INITIALIZATION";
+            Set(request, eOnOfflineIdx.Offline, 2u);
+            _sdk.Calls.Clear();
+            Set(request, eOnOfflineIdx.Offline, 1u);
+            Set(request, eOnOfflineIdx.Offline, 2u);
+            Thread.Sleep(300);
+            Assert.Equal(new object[] { "RequestOnlineConnection:True", "RequestOnlineConnection:False" },
+                _sdk.Calls.ToArray().Where(call => ((string)call).StartsWith("RequestOnlineConnection")).ToArray());
         }
    
         [Fact]

@@ -558,7 +558,7 @@ namespace DeviceDriver
                 // count to zero releases the connection. For example, two requests followed by one
                 // finish leave the count at 1 and the connection online; the second finish drops
                 // it to 0 and releases it.
-                if (--_onlineRequestCounter == 0)
+                if (_onlineRequestCounter > 0 && --_onlineRequestCounter == 0)
                     _deviceDriver.RequestOnlineConnection(false);
             }
             else if ((requestDatasetInitialization & EDDI.eRequestDatasetInitialization.UpdateSource) != 0 ||
