@@ -30,14 +30,19 @@ namespace DeviceDriver
 
 		private AutoResetEvent _SyncSuspendEvent;
 
+		private readonly object _WaitResultLock = new object();
+
 		/// <summary>
 		/// Disables the timer first so a late elapse cannot overwrite a result set by a button.
 		/// </summary>
 		private void SetWaitResult(MethodDialogResult waitResult)
 		{
-			_Timer.Enabled = false;
-			_WaitResult = waitResult;
-			_DialogEvent.Set();
+			lock (_WaitResultLock)
+			{
+				_Timer.Enabled = false;
+				_WaitResult = waitResult;
+				_DialogEvent.Set();
+			}
 		}
 
 		/// <summary>
@@ -244,7 +249,13 @@ namespace DeviceDriver
 
 		public void TimerElapsed(object sender, ElapsedEventArgs e)
 		{
-			SetWaitResult(MethodDialogResult.Confirmed);
+			lock (_WaitResultLock)
+			{
+				if (_WaitResult == MethodDialogResult.Wait)
+				{
+					SetWaitResult(MethodDialogResult.Confirmed);
+				}
+			}
 		}
 
 		public void OnAttributeUpdateAbort(Types.IAttributeValueBase newValue, Types.tAttributeFlags byFlags, Types.tParamFlags enFlags, int shAttributeId, Types.eOnOfflineIdx byOnline)
