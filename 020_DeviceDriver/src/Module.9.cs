@@ -418,7 +418,9 @@ internal partial class Module {
         return (sbyte)(ListConstIteratorEqual(c, _Right) ? 0 : 1) != 0;
     }
     public static unsafe std.yu.iterator* NameMapBegin(std.yu* c, std.yu.iterator* e) {
-        InitNameMapIterator(e, (std.zm._Node*)*(int*)((nint)c + 4));
+        // The first entry is the leftmost node, held in the left link (offset 0) of the sentinel
+        // head; in an empty map that link points back at the head, so begin equals end.
+        InitNameMapIterator(e, *(std.zm._Node**)*(int*)((nint)c + 4));
         return e;
     }
     [SpecialName]
