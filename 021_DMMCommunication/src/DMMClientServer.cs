@@ -264,6 +264,11 @@ namespace DMMCommunication
         public bool Send(BaseCommand message, int connectionId)
         {
             bool sent = false;
+            ArrayList snapshot;
+            lock (_connectionLock)
+            {
+                snapshot = new ArrayList(_connections.Values);
+            }
             lock (_sendLock)
             {
                 if (Running == true)
@@ -273,7 +278,7 @@ namespace DMMCommunication
                         sent = true;
                         // A broadcast is reported as sent only if every connection succeeded. With
                         // no connections it still returns true.
-                        foreach (DMMConnection connection in _connections.Values)
+                        foreach (DMMConnection connection in snapshot)
                         {
                             if (connection != null)
                             {
