@@ -95,10 +95,11 @@ namespace DeviceDriverProxy
             {
                 // Assumes Connect received a DeviceDriverLoaded reply; _loadedCommand supplies the
                 // driver id and host URI for the confirmation.
-                _dmmClient.Send(new ConfirmDeviceDriverLoad(success, error, errorText, _loadedCommand.DdId, _loadedCommand.HostUri));
-
-                // Wait for a response to the confirm command
-                _waitForDmm.WaitOne();
+                if (!_disconnected && _dmmClient.Send(new ConfirmDeviceDriverLoad(success, error, errorText, _loadedCommand.DdId, _loadedCommand.HostUri)))
+                {
+                    // Wait for a response to the confirm command
+                    _waitForDmm.WaitOne();
+                }
             }
         }
 
