@@ -400,7 +400,7 @@ namespace DDFDTFrameWork
                 uFuncEntry = FuncInfo.GetFunctionEntry(iFuncId);
                 if (uFuncEntry != null)
                 {
-                    uFuncEntry.Status = default(STATUS);
+                    uFuncEntry.Status = STATUS.OPEN;
                     if ((uFuncEntry.Feature & FEATURE.CREATED) == FEATURE.CREATED)
                     {
                         uFuncEntry.Feature &= ~FEATURE.CREATED;
