@@ -487,7 +487,7 @@ namespace DeviceDriverHost
 					SdkManagerProxy sdkManagerProxy = new SdkManagerProxy(sdkManagerObjectId, this);
 					AddRemoteObject(sdkManagerObjectId, sdkManagerProxy);
 
-                    ((SDKTYPELIBLib.ISDKModule)_deviceDriver).Initialize(userDBName, langId, initialization, sdkManagerProxy);
+                    ((SDKTYPELIBLib.ISDKModule)_deviceDriver).Initialize(userDBName, langId, ExpandInitialization(initialization), sdkManagerProxy);
 
                     byte[][] data = { BaseConverter.MessageHeader(message) };
                     SendMessage(data);
@@ -605,7 +605,8 @@ namespace DeviceDriverHost
                         // The last field names a second local object that receives the same status
                         // value. The protocol object itself is looked up by the reply id.
                         SDKTYPELIBLib.ISDKAsyncStatus completeStatus = (SDKTYPELIBLib.ISDKAsyncStatus)GetLocalObject(completeStatusObjectId);
-                        completeStatus.Status = (SDKTYPELIBLib.enumSDKAsyncStatus)status;
+                        if( completeStatus != null )
+                            completeStatus.Status = (SDKTYPELIBLib.enumSDKAsyncStatus)status;
                     }
                 }
                     break;
