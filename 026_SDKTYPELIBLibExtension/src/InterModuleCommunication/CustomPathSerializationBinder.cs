@@ -145,6 +145,16 @@ namespace SDKTYPELIBLib.Extension.InterModuleCommunication
 			{
 				bResult = false;
 			}
+
+			byte[] filePublicKeyToken = tempAssemblyName.GetPublicKeyToken();
+			string strFileToken = "null";
+			if ((null != filePublicKeyToken) && (0 < filePublicKeyToken.Length))
+				strFileToken = BitConverter.ToString(filePublicKeyToken).Replace("-", string.Empty);
+
+			if (0 != string.Compare(strFileToken, assemblyPublicKeyToken.Trim(), true))
+			{
+				bResult = false;
+			}
             
 			return bResult;
 		}
