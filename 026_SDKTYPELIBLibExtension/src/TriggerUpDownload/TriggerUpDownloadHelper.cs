@@ -173,6 +173,8 @@ namespace SDKTYPELIBLib.Extension.TriggerUpDownload
 					_CancelUDLFinishedCallback(true, Convert.ToString(sender.Result));
 					break;
 				case enumSDKAsyncStatus.SDKAsyncStatusFailed:
+				case enumSDKAsyncStatus.SDKAsyncStatusCancelled:
+				case enumSDKAsyncStatus.SDKAsyncStatusTimeout:
 					// Failed
 					_CancelUDLFinishedCallback(false, sender.ErrorInformation);
 					break;
