@@ -131,9 +131,8 @@ namespace TcpCommunication.Attributes
                 rawByteArray[pos++] = BaseConverter.SerializeString(_name[ii]);
                 // Kind is narrowed to one byte; values above 255 lose their high bits.
                 rawByteArray[pos++] = BaseConverter.SerializeInt8((SByte)_kind[ii]);
-                // Flags keep only their low byte, sign-extended, so values from 128 up read back
-                // as large UInt32s.
-                rawByteArray[pos++] = BaseConverter.SerializeInt32((SByte)_itemFlags[ii]);
+                // Flags are written with all 32 bits.
+                rawByteArray[pos++] = BaseConverter.SerializeInt32((Int32)_itemFlags[ii]);
             }
             return BaseConverter.MergeByteArrays(rawByteArray);
         }
