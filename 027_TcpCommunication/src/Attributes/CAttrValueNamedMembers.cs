@@ -108,8 +108,8 @@ namespace TcpCommunication.Attributes
                 rawByteArray[pos++] = BaseConverter.SerializeString(_TLOName[ii]);    
                 // Kind is kept to one byte on the wire.
                 rawByteArray[pos++] = BaseConverter.SerializeInt8((SByte)_TLOKind[ii]);
-                // Flags keep only their low byte, sign-extended into four bytes.
-                rawByteArray[pos++] = BaseConverter.SerializeInt32((SByte)_itemFlags[ii]);
+                // Flags are written as their full four-byte value.
+                rawByteArray[pos++] = BaseConverter.SerializeInt32((Int32)_itemFlags[ii]);
 
                 rawByteArray[pos++] = BaseConverter.SerializeString(_ItemAttributeIdentifier[ii]);
                 rawByteArray[pos++] = BaseConverter.SerializeInt32(_ItemAttributeLabel[ii]);    
