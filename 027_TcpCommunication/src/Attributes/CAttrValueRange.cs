@@ -64,9 +64,8 @@ namespace TcpCommunication.Attributes
             {
                 raw[pos++] = BaseConverter.SerializeInt32(_minimumAttributeId[idx]);
                 raw[pos++] = BaseConverter.SerializeInt32(_maximumAttributeId[idx]);
-                // Flags are narrowed to sbyte before being widened to a 32-bit field, so only the
-                // low 8 bits of the flags survive.
-                raw[pos++] = BaseConverter.SerializeInt32((sbyte)_itemFlags[idx]);
+                // Flags are written as a full 32-bit field.
+                raw[pos++] = BaseConverter.SerializeInt32((int)_itemFlags[idx]);
             }
 
             return BaseConverter.MergeByteArrays(raw);
@@ -87,8 +86,7 @@ namespace TcpCommunication.Attributes
             {
                 minimumAttributeId[idx] = BaseConverter.DeserializeInt32(raw, ref position);
                 maximumAttributeId[idx] = BaseConverter.DeserializeInt32(raw, ref position);
-                // Reads the 32-bit flags field as unsigned; a flag value written from a negative
-                // sbyte comes back with its upper bits set.
+                // Reads the 32-bit flags field as unsigned, matching the bits written by SerializeRange.
                 itemFlags[idx] = (tListItemFlags)BaseConverter.DeserializeUInt32(raw, ref position);
             }
 
