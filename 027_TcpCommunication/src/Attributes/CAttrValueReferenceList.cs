@@ -66,9 +66,8 @@ namespace TcpCommunication.Attributes
                 raw[pos++] = BaseConverter.SerializeInt16(_TLOid[idx]);
                 raw[pos++] = BaseConverter.SerializeString(_TLOName[idx]);
                 raw[pos++] = BaseConverter.SerializeInt8((sbyte)_TLOKind[idx]);
-                // Flags are narrowed to sbyte, then written as 32 bits, so only the low 8 bits are
-                // kept.
-                raw[pos++] = BaseConverter.SerializeInt32((sbyte)_itemFlags[idx]);
+                // Flags are written as 32 bits.
+                raw[pos++] = BaseConverter.SerializeInt32((int)_itemFlags[idx]);
             }
 
             return BaseConverter.MergeByteArrays(raw);
@@ -89,7 +88,7 @@ namespace TcpCommunication.Attributes
                 // Kind was written as a signed byte but is read back unsigned, so a negative kind
                 // returns as 128 to 255.
                 tloKinds[idx] = (eTLOKind)BaseConverter.DeserializeUInt8(raw, ref position);
-                // A flag written from a negative sbyte comes back with its upper bits set.
+                // Flags are read back as the 32 bits that were written.
                 itemFlags[idx] = (tListItemFlags)BaseConverter.DeserializeUInt32(raw, ref position);
             }
 
