@@ -62,8 +62,8 @@ namespace TcpCommunication.Attributes
                 // Each item is written by the general value serializer, so items may be of any
                 // supported value kind.
                 raw[pos++] = CAttributeValueBase.Serialize(_values[idx], deviceDriver, _onOffline);
-                // Only the low 8 bits of the flags are kept.
-                raw[pos++] = BaseConverter.SerializeInt32((sbyte)_itemFlags[idx]);
+                // All 32 bits of the flags are kept.
+                raw[pos++] = BaseConverter.SerializeInt32((Int32)_itemFlags[idx]);
             }
 
             return BaseConverter.MergeByteArrays(raw);
