@@ -58,11 +58,14 @@ namespace TcpCommunication.Attributes
         }
 
         /// <summary>
-        /// The stored value is a DateTime, so this cast throws.
+        /// The bytes are day, month and years since 1900, in the order the driver's date value
+        /// gives them.
         /// </summary>
         public byte[] GetValueBytes()
         {
-            return (byte[])_value;
+            byte day, month, year;
+            GetValueParts(out day, out month, out year);
+            return new byte[] { day, month, year };
         }
 
         public void SetValueParts(byte dayOfMonth, byte month, byte yearsSince1900)
