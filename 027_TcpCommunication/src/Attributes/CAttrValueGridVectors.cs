@@ -77,9 +77,8 @@ namespace TcpCommunication.Attributes
 
             for (UInt16 ii = 0; ii < _itemCount; ii++)
             {
-                // Flags pass through SByte, keeping only the low byte, sign-extended into the
-                // Int32.
-                rawByteArray[pos++] = BaseConverter.SerializeInt32((SByte)_itemFlags[ii]);    
+                // Flags are written with all 32 bits.
+                rawByteArray[pos++] = BaseConverter.SerializeInt32((Int32)_itemFlags[ii]);    
                 // Nested values go through the base class serializer, which takes the driver and
                 // this grid's online/offline state.
                 rawByteArray[pos++] = CAttributeValueBase.Serialize(_valueReferences[ii], deviceDriver, _onOffline);
