@@ -131,7 +131,7 @@ public
 /// must not be used after a freeing call.
 /// </summary>
 public
-	static unsafe void* ios(hCRangeList *__this, uint __flag)
+	static unsafe void* DeleteRangeList(hCRangeList *__this, uint __flag)
 	{
 		ifj(__this);
 		if ((__flag & 1u) != 0) {
@@ -376,7 +376,7 @@ public
 /// Opens a transaction. A second call while one is open has no effect.
 /// </summary>
 public
-	static unsafe void iql(CDTMCommSupport *__this) {
+	static unsafe void OpenTransaction(CDTMCommSupport *__this) {
 		if (__this->_TransactionStarted == 0) {
 			__this->_TransactionStarted = 1;
 		}
@@ -387,7 +387,7 @@ public
 /// when no transaction is open, so the event is set at most once per open/close pair.
 /// </summary>
 public
-	static unsafe void iqm(CDTMCommSupport *__this) {
+	static unsafe void CloseTransaction(CDTMCommSupport *__this) {
 		if (__this->_TransactionStarted != 0) {
 			__this->_TransactionStarted = 0;
 
@@ -497,7 +497,7 @@ public
 	}
 
 	/// <summary>
-	/// Nonzero _TransactionStarted means iql was called without a matching iqm.
+	/// Nonzero _TransactionStarted means OpenTransaction was called without a matching CloseTransaction.
 	/// </summary>
 	public static unsafe bool irn(CDTMCommSupport *__this) {
 		return (__this->_TransactionStarted != 0);
@@ -534,7 +534,7 @@ public
 	}
 
 	/// <summary>
-	/// Casts the handle target. A null target gives null, which iqm checks before it uses the
+	/// Casts the handle target. A null target gives null, which CloseTransaction checks before it uses the
 	/// result.
 	/// </summary>
 	public static unsafe CSDKAsyncStatus irw(aag *__this) {

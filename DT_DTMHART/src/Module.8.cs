@@ -747,12 +747,12 @@ internal partial class Module
 		*(int*)((byte*)c + 844L) = qw;
 	}
 
-	public unsafe static void iys(hCddbDevice* c, int newMode)
+	public unsafe static void SetDeviceMode(hCddbDevice* c, int newMode)
 	{
 		*(int*)((byte*)c + 84L) = newMode;
 	}
 
-	public unsafe static int iyt(hCddbDevice* c, int dSt)
+	public unsafe static int SetDeviceState(hCddbDevice* c, int dSt)
 	{
 		// The new state is written and the previous one is returned, so callers can restore it
 		// later.
@@ -1033,7 +1033,7 @@ internal partial class Module
 	{
 		*(int*)((void*)c) = *(int*)((void*)mP);
 		*(int*)((byte*)c + 4L) = *(int*)((byte*)mP + 4L);
-		jwb((j*)((byte*)c + 8L), (j*)((byte*)mP + 8L));
+		AssignString((j*)((byte*)c + 8L), (j*)((byte*)mP + 8L));
 		hCmethodParam* result = c;
 		return result;
 	}

@@ -148,7 +148,7 @@ internal partial class Module {
     public static unsafe DOT_OP_ATTR* AssignDotOpAttr(DOT_OP_ATTR* c, DOT_OP_ATTR* e) {
         // The string part is assigned first, then the two integer fields at offsets 28 and 32 are
         // copied directly.
-        jwb((std.j*)c, (std.j*)e);
+        AssignString((std.j*)c, (std.j*)e);
         *(int*)((nint)c + 28) = *(int*)((nint)e + 28);
         *(int*)((nint)c + 32) = *(int*)((nint)e + 32);
         return c;
@@ -228,7 +228,7 @@ internal partial class Module {
         jvt((CValueVarient*)((nint)c + 8), (CValueVarient*)((nint)e + 8));
         *(int*)((nint)c + 144) = *(int*)((nint)e + 144);
         AssignMinMaxVector((std.ew*)((nint)c + 148), (std.ew*)((nint)e + 148));
-        jup((std.ar*)((nint)c + 164), (std.ar*)((nint)e + 164));
+        AssignWideString((std.ar*)((nint)c + 164), (std.ar*)((nint)e + 164));
         return c;
     }
     [return: MarshalAs(UnmanagedType.U1)]

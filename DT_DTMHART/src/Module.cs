@@ -181,8 +181,8 @@ using System.Runtime.InteropServices;
   public static unsafe EnumTriad_s* egk(EnumTriad_s* c, EnumTriad_s* s)
   {
     *(int*)c = *(int*)s;
-    jup((std.ar*)((nint)c + 4), (std.ar*)((nint)s + 4));
-    jup((std.ar*)((nint)c + 32), (std.ar*)((nint)s + 32));
+    AssignWideString((std.ar*)((nint)c + 4), (std.ar*)((nint)s + 4));
+    AssignWideString((std.ar*)((nint)c + 32), (std.ar*)((nint)s + 32));
     EnumTriad_s* e = c;
     return e;
   }
@@ -383,7 +383,7 @@ public static unsafe void eiw(hCcmdRespCodes* c)
 	  juy((hCreference*)((nint)((hCgroupItemDescriptor*)c) + 20), (hCreference*)((nint)((hCgroupItemDescriptor*)giD) + 20));
 	  dyq((hCddlString*)((nint)c + 368), (hCddlString*)((nint)giD + 368));
 	  dyq((hCddlString*)((nint)c + 464), (hCddlString*)((nint)giD + 464));
-	  jwb((std.j*)((nint)c + 340), jwa((std.j*)((nint)giD + 340)));
+	  AssignString((std.j*)((nint)c + 340), GetStringChars((std.j*)((nint)giD + 340)));
 	  hCgroupItemDescriptor* h = c;
 	  return h;
 	}
@@ -446,7 +446,7 @@ public static unsafe da* ejo(da* c, da* e)
 
 		public static unsafe hCframe* ejx(hCframe* c, hCframe* s)
 		{
-		  jwb((std.j*)((nint)c + 4), (std.j*)((nint)s + 4));
+		  AssignString((std.j*)((nint)c + 4), (std.j*)((nint)s + 4));
       *(int*)((nint)c + 32) = *(int*)((nint)s + 32);
       *(int*)((nint)c + 40) = *(int*)((nint)s + 40);
       *(int*)((nint)c + 36) = *(int*)((nint)s + 36);
@@ -470,7 +470,7 @@ public static unsafe da* ejo(da* c, da* e)
 
 		public static unsafe gridGroupDesc* eke(gridGroupDesc* c, gridGroupDesc* s)
 		{
-		  jup((std.ar*)((nint)c + 4), (std.ar*)((nint)s + 4));
+		  AssignWideString((std.ar*)((nint)c + 4), (std.ar*)((nint)s + 4));
       eno((std.ey*)((nint)c + 32), (std.ey*)((nint)s + 32));
       gridGroupDesc* e = c;
 		  return e;
@@ -635,7 +635,7 @@ public static unsafe void elx(Element* c)
 public static unsafe elemDescriptor_s* elz(elemDescriptor_s* c, elemDescriptor_s* ed)
 {
   *(int*)c = *(int*)ed;
-  jwb((std.j*)((nint)c + 4), jwa((std.j*)((nint)ed + 4)));
+  AssignString((std.j*)((nint)c + 4), GetStringChars((std.j*)((nint)ed + 4)));
   emk((std.ek*)((nint)c + 32), (std.ek*)((nint)ed + 32));
   elemDescriptor_s *e;
   unsafe { return e = c; }

@@ -57,7 +57,7 @@ internal sealed class DDItem
 /// </summary>
 internal sealed class DDDescription
 {
-    /// <summary>Item kinds as Module.dyc reports them.</summary>
+    /// <summary>Item kinds as Module.GetItemType reports them.</summary>
     public const int KindVariable = 1, KindMenu = 3, KindMethod = 5, KindChart = 20, KindGraph = 21, KindWaveForm = 23, KindGrid = 26;
 
     private static readonly string[] _KindNames = { "Variable", "Menu", "Method", "Chart", "Graph", "WaveForm", "Grid" };
@@ -245,7 +245,7 @@ internal sealed unsafe class DDDevice
                 item->_device = Native->_device;
                 item->_index = index;
                 item->_name = default(std.j);
-                Module.jwb(&item->_name, Description.Items[index].Name);
+                Module.AssignString(&item->_name, Description.Items[index].Name);
                 _items[index] = item;
             }
             return _items[index];
@@ -646,7 +646,7 @@ public struct hCRangeList
     internal double _max;
 
     /// <summary>Number of ranges in the list.</summary>
-    public uint fwd()
+    public uint GetRangeCount()
     {
         return 1;
     }
@@ -810,7 +810,7 @@ public struct CDTMCommSupport
 {
     internal bool _open;
 
-    /// <summary>True while a transaction is open (between Module.iql and Module.iqm).</summary>
+    /// <summary>True while a transaction is open (between Module.OpenTransaction and Module.CloseTransaction).</summary>
     public bool IsConnected()
     {
         return _open;
@@ -903,43 +903,43 @@ namespace std
 internal static unsafe class Module
 {
     /// <summary>The id of an item.</summary>
-    public static uint dyb(hCitemBase* item)
+    public static uint GetItemId(hCitemBase* item)
     {
         return item->Item.Id;
     }
 
     /// <summary>The item type of an item: 1 variable, 3 menu, 5 method, 20 chart, 21 graph, 23 waveform, 26 grid.</summary>
-    public static int dyc(hCitemBase* item)
+    public static int GetItemType(hCitemBase* item)
     {
         return item->Item.Kind;
     }
 
     /// <summary>The name of an item.</summary>
-    public static std.j* jwt(hCitemBase* item)
+    public static std.j* GetItemName(hCitemBase* item)
     {
         return &item->_name;
     }
 
     /// <summary>The characters of a narrow string.</summary>
-    public static sbyte* jwa(std.j* text)
+    public static sbyte* GetStringChars(std.j* text)
     {
         return (sbyte*)text->_text;
     }
 
     /// <summary>The characters of a wide string.</summary>
-    public static char* jvr(std.ar* text)
+    public static char* GetWideStringChars(std.ar* text)
     {
         return (char*)text->_text;
     }
 
     /// <summary>Assigns a zero-terminated narrow text to a string.</summary>
-    public static void jwb(std.j* text, sbyte* value)
+    public static void AssignString(std.j* text, sbyte* value)
     {
-        jwb(text, new string(value));
+        AssignString(text, new string(value));
     }
 
     /// <summary>Assigns a text to a narrow string.</summary>
-    internal static void jwb(std.j* text, string value)
+    internal static void AssignString(std.j* text, string value)
     {
         Marshal.FreeHGlobal(text->_text);
         text->_text = Marshal.StringToHGlobalAnsi(value);
@@ -947,7 +947,7 @@ internal static unsafe class Module
     }
 
     /// <summary>Assigns a zero-terminated wide text to a wide string.</summary>
-    public static void jup(std.ar* text, char* value)
+    public static void AssignWideString(std.ar* text, char* value)
     {
         string copy = new string(value);
         Marshal.FreeHGlobal(text->_text);
@@ -956,7 +956,7 @@ internal static unsafe class Module
     }
 
     /// <summary>Destroys a range list and, with flag 1, frees it.</summary>
-    public static void ios(hCRangeList* range, uint flags)
+    public static void DeleteRangeList(hCRangeList* range, uint flags)
     {
         if ((flags & 1) != 0)
         {
@@ -965,37 +965,37 @@ internal static unsafe class Module
     }
 
     /// <summary>Opens a communication transaction.</summary>
-    public static void iql(CDTMCommSupport* commSupport)
+    public static void OpenTransaction(CDTMCommSupport* commSupport)
     {
         commSupport->_open = true;
     }
 
     /// <summary>Closes the communication transaction.</summary>
-    public static void iqm(CDTMCommSupport* commSupport)
+    public static void CloseTransaction(CDTMCommSupport* commSupport)
     {
         commSupport->_open = false;
     }
 
     /// <summary>Sets the mode of a device.</summary>
-    public static void iys(hCddbDevice* device, int mode)
+    public static void SetDeviceMode(hCddbDevice* device, int mode)
     {
         DDDevice.Get(device->_device).Mode = mode;
     }
 
     /// <summary>Sets the state of a device.</summary>
-    public static void iyt(hCddbDevice* device, int state)
+    public static void SetDeviceState(hCddbDevice* device, int state)
     {
         DDDevice.Get(device->_device).State = state;
     }
 
     /// <summary>Activates the method support of a device.</summary>
-    public static void jqy(CDTMMethodSupportProxy* methodSupport)
+    public static void ActivateMethodSupport(CDTMMethodSupportProxy* methodSupport)
     {
         methodSupport->_active = true;
     }
 
     /// <summary>Deactivates the method support of a device.</summary>
-    public static void jqz(CDTMMethodSupportProxy* methodSupport)
+    public static void DeactivateMethodSupport(CDTMMethodSupportProxy* methodSupport)
     {
         methodSupport->_active = false;
     }
@@ -1004,7 +1004,7 @@ internal static unsafe class Module
     internal static uint UIthreadID;
 
     /// <summary>Stores the id of the UI thread.</summary>
-    public static void jtp(uint threadId)
+    public static void SetUIThreadId(uint threadId)
     {
         UIthreadID = threadId;
     }
@@ -1040,7 +1040,7 @@ internal static unsafe class Module
     }
 
     /// <summary>Invalidates all variables of a device: each must be read again.</summary>
-    public static void kdi(hCddbDevice* device)
+    public static void InvalidateDeviceVariables(hCddbDevice* device)
     {
         DDDevice instance = DDDevice.Get(device->_device);
         for (int i = 0; i < instance.Valid.Length; i++)

@@ -935,8 +935,8 @@ namespace DeviceDriver {
 
 		public unsafe CAttrValueRange(hCRangeList* rangeList, System.Int16 shTloID) {
 			_shTloID = shTloID;
-			// The item count is taken from the unmanaged list's fwd() result, truncated to Int32.
-			_nSize = (System.Int32)rangeList->fwd();
+			// The item count is taken from the unmanaged list's GetRangeCount() result, truncated to Int32.
+			_nSize = (System.Int32)rangeList->GetRangeCount();
 			_bLimits = true;
 		}
 

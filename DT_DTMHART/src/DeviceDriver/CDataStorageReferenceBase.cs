@@ -52,7 +52,7 @@ namespace DeviceDriver
             if (pIB != null)
             {
                 // AddId returns null for id 0, which the following check guards against.
-                pDataStorage = _pDataset.AddId((int)Module.dyb(pIB), new string(Module.jwa(Module.jwt(pIB))));
+                pDataStorage = _pDataset.AddId((int)Module.GetItemId(pIB), new string(Module.GetStringChars(Module.GetItemName(pIB))));
 
                 CAssertion.Assert(pDataStorage != null);
                 if (pDataStorage != null)

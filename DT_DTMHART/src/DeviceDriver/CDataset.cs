@@ -75,7 +75,7 @@ namespace DeviceDriver
             hCitemBase* pIB = GetDevice(enOnOffline)->GetItemByName(strTLOName);
             if (pIB != null)
             {
-                iTLOId = (int)Module.dyb(pIB);
+                iTLOId = (int)Module.GetItemId(pIB);
                 AddId(iTLOId, strTLOName);
             }
             else if ((strReference = GetDevice(enOnOffline)->GetMemberReference(strTLOName)) != null)
@@ -107,7 +107,7 @@ namespace DeviceDriver
         internal static Types.eTLOKind GetTLOKind(hCitemBase* pIB)
         {
             Types.eTLOKind enKind = Types.eTLOKind.Unknown;
-            switch ((int)Module.dyc(pIB))
+            switch ((int)Module.GetItemType(pIB))
             {
                 case 1:
                     enKind = Types.eTLOKind.eTLO_Variable;
@@ -150,7 +150,7 @@ namespace DeviceDriver
             hCitemBase* pIB = GetItem(shTLOId, Types.eOnOfflineIdx.Offline);
             if (pIB != null)
             {
-                strTLOName = new string(Module.jwa(Module.jwt(pIB)));
+                strTLOName = new string(Module.GetStringChars(Module.GetItemName(pIB)));
             }
             else if (AccessDataStorage(shTLOId, ref pDataStorage))
             {
@@ -167,7 +167,7 @@ namespace DeviceDriver
             ArrayList alTLOIds = new ArrayList();
             for (int i = 0; i < _pOfflineDev->GetItemCount(); i++)
             {
-                alTLOIds.Add((short)Module.dyb(_pOfflineDev->GetItem(i)));
+                alTLOIds.Add((short)Module.GetItemId(_pOfflineDev->GetItem(i)));
             }
             return alTLOIds;
         }
@@ -312,7 +312,7 @@ namespace DeviceDriver
             for (int i = 0; i < pDev->GetItemCount(); i++)
             {
                 hCitemBase* pIB = pDev->GetItem(i);
-                if ((int)Module.dyc(pIB) == 1)
+                if ((int)Module.GetItemType(pIB) == 1)
                 {
                     ((hCVar*)pIB)->Read();
                 }
@@ -380,9 +380,9 @@ namespace DeviceDriver
             for (int i = 0; i < _pOfflineDev->GetItemCount(); i++)
             {
                 hCitemBase* pIB = _pOfflineDev->GetItem(i);
-                if ((int)Module.dyc(pIB) == 1)
+                if ((int)Module.GetItemType(pIB) == 1)
                 {
-                    pWriter.Write(new string(Module.jwa(Module.jwt(pIB))));
+                    pWriter.Write(new string(Module.GetStringChars(Module.GetItemName(pIB))));
                     pWriter.Write(((hCVar*)pIB)->GetValue());
                 }
             }
@@ -400,7 +400,7 @@ namespace DeviceDriver
                 {
                     string strValue = pReader.ReadString();
                     hCitemBase* pIB = _pOfflineDev->GetItemByName(strName);
-                    if ((pIB != null) && ((int)Module.dyc(pIB) == 1))
+                    if ((pIB != null) && ((int)Module.GetItemType(pIB) == 1))
                     {
                         ((hCVar*)pIB)->SetValue(strValue);
                     }
@@ -442,7 +442,7 @@ namespace DeviceDriver
             hCitemBase* pIB = GetItem(shId, enOnOffline);
             if (pIB != null)
             {
-                pDataStorage = AddId(shId, new string(Module.jwa(Module.jwt(pIB))));
+                pDataStorage = AddId(shId, new string(Module.GetStringChars(Module.GetItemName(pIB))));
                 pObject = GetObjectByItemAttribute(shAttribute, enOnOffline, pIB, pDataStorage);
             }
             else if (AccessDataStorage(shId, ref pDataStorage) && (pDataStorage is CStaticTextReference)
@@ -451,7 +451,7 @@ namespace DeviceDriver
                 std.ar strLabel = new std.ar();
                 if (0 == pDataStorage.Label(&strLabel))
                 {
-                    pObject = new CAttrValueStringIdValue(new string(Module.jvr(&strLabel)));
+                    pObject = new CAttrValueStringIdValue(new string(Module.GetWideStringChars(&strLabel)));
                 }
             }
             return pObject;
@@ -465,7 +465,7 @@ namespace DeviceDriver
         private Types.IAttributeValueBase GetObjectByItemAttribute(short shAttribute, Types.eOnOfflineIdx enOnOffline, hCitemBase* pIB, CDataStorage pDataStorage)
         {
             Types.IAttributeValueBase pObject = null;
-            if ((int)Module.dyc(pIB) == 1)
+            if ((int)Module.GetItemType(pIB) == 1)
             {
                 pObject = GetObjectByVariableAttribute(shAttribute, enOnOffline, pIB, pDataStorage);
             }
@@ -544,7 +544,7 @@ namespace DeviceDriver
 
         private CAttrValueReference GetReference(hCitemBase* pIB)
         {
-            return new CAttrValueReference((short)Module.dyb(pIB), new string(Module.jwa(Module.jwt(pIB))), GetTLOKind(pIB));
+            return new CAttrValueReference((short)Module.GetItemId(pIB), new string(Module.GetStringChars(Module.GetItemName(pIB))), GetTLOKind(pIB));
         }
 
         /// <summary>
@@ -556,7 +556,7 @@ namespace DeviceDriver
         {
             Types.IAttributeValueBase pObject = null;
             hCVar* pVar = (hCVar*)pIB;
-            short shId = (short)Module.dyb(pIB);
+            short shId = (short)Module.GetItemId(pIB);
             switch ((Types.eTLOAttributes)shAttribute)
             {
                 case Types.eTLOAttributes.attrValue:
@@ -591,7 +591,7 @@ namespace DeviceDriver
                     {
                         double dblLimit = (shAttribute == 15) ? pRange->GetMinimum() : pRange->GetMaximum();
                         pObject = new CAttrValueDoubleValue(dblLimit, dblLimit.ToString("R", CultureInfo.InvariantCulture));
-                        Module.ios(pRange, 1u);
+                        Module.DeleteRangeList(pRange, 1u);
                     }
                     break;
             }
@@ -660,7 +660,7 @@ namespace DeviceDriver
                     if (pRange != null)
                     {
                         pObject = new CAttrValueRange(pRange, shId);
-                        Module.ios(pRange, 1u);
+                        Module.DeleteRangeList(pRange, 1u);
                     }
                     else
                     {
@@ -702,7 +702,7 @@ namespace DeviceDriver
         private hCitemBase* GetOnlineValueVariable(int iAttr, Types.eOnOfflineIdx enOnOffline)
         {
             hCitemBase* pIB = GetItem(GetDataStorageId(iAttr), enOnOffline);
-            return ((enOnOffline == Types.eOnOfflineIdx.Online) && (pIB != null) && ((int)Module.dyc(pIB) == 1)
+            return ((enOnOffline == Types.eOnOfflineIdx.Online) && (pIB != null) && ((int)Module.GetItemType(pIB) == 1)
                 && (GetAttributeType(iAttr) == (short)Types.eTLOAttributes.attrValue)) ? pIB : null;
         }
 
@@ -734,7 +734,7 @@ namespace DeviceDriver
         {
             hCitemBase* pIB = pSDKJobExecuteAction.GetItemBase();
             ((hCVar*)pIB)->Read();
-            ChangeValueHandler((int)Module.dyb(pIB), Types.eOnOfflineIdx.Online, Types.tParamFlags.DEFAULT);
+            ChangeValueHandler((int)Module.GetItemId(pIB), Types.eOnOfflineIdx.Online, Types.tParamFlags.DEFAULT);
             if (pSDKJobExecuteAction.GetCallback() != null)
             {
                 pSDKJobExecuteAction.GetCallback()(Types.eChangeScopeStatus.inScope);
@@ -778,14 +778,14 @@ namespace DeviceDriver
             foreach (short shAttribute in pDataStorage.GetObservedAttributes(enOnOffline))
             {
                 Types.tObserverCallBack pObserver = pDataStorage.GetObserverCallback(shAttribute, enOnOffline);
-                if ((int)Module.dyc(pIB) == 1)
+                if ((int)Module.GetItemType(pIB) == 1)
                 {
                     TriggerObserverForVariable(pObserver, enOnOffline, pIB, pDataStorage, shAttribute, entAddParamFlags);
                 }
                 else if (pObserver != null)
                 {
                     pObserver(GetObjectByItemAttribute(shAttribute, enOnOffline, pIB, pDataStorage), (Types.tAttributeFlags)48,
-                        entAddParamFlags, GetTLOAttributeId((short)Module.dyb(pIB), shAttribute), enOnOffline);
+                        entAddParamFlags, GetTLOAttributeId((short)Module.GetItemId(pIB), shAttribute), enOnOffline);
                 }
             }
         }
@@ -821,7 +821,7 @@ namespace DeviceDriver
         {
             short shId = GetDataStorageId(iAttr);
             hCitemBase* pIB = GetItem(shId, enOnOffline);
-            if ((pIB != null) && ((int)Module.dyc(pIB) == 1) && (GetAttributeType(iAttr) == (short)Types.eTLOAttributes.attrValue))
+            if ((pIB != null) && ((int)Module.GetItemType(pIB) == 1) && (GetAttributeType(iAttr) == (short)Types.eTLOAttributes.attrValue))
             {
                 hCVar* pVar = (hCVar*)pIB;
                 string strValue = null;
@@ -920,7 +920,7 @@ namespace DeviceDriver
                     }
                     if (pRange != null)
                     {
-                        Module.ios(pRange, 1u);
+                        Module.DeleteRangeList(pRange, 1u);
                     }
                 }
             }
@@ -973,8 +973,8 @@ namespace DeviceDriver
             for (int i = 0; i < pFrom->GetItemCount(); i++)
             {
                 hCitemBase* pIB = pFrom->GetItem(i);
-                int iId = (int)Module.dyb(pIB);
-                if (((int)Module.dyc(pIB) == 1) && ((tloIds == null) || tloIds.Contains((short)iId)))
+                int iId = (int)Module.GetItemId(pIB);
+                if (((int)Module.GetItemType(pIB) == 1) && ((tloIds == null) || tloIds.Contains((short)iId)))
                 {
                     ((hCVar*)pTo->GetItem(i))->SetValue(((hCVar*)pIB)->GetValue());
                     ChangeValueHandler(iId, enTo, Types.tParamFlags.DEFAULT);

@@ -239,7 +239,7 @@ namespace DeviceDriver
                     pDataStorage.AddObserverCallBack(GetAttributeType(iAttr), enOnOffline, pObserver);
                 }
                 hCitemBase* pIB = GetItem(GetDataStorageId(iAttr), enOnOffline);
-                if ((pIB != null) && ((int)Module.dyc(pIB) == 1))
+                if ((pIB != null) && ((int)Module.GetItemType(pIB) == 1))
                 {
                     // A variable that is not valid changes the flags reported to the
                     // observer.
@@ -555,7 +555,7 @@ namespace DeviceDriver
         private void TriggerObserverForVariable(Types.tObserverCallBack pObserverCallback, Types.eOnOfflineIdx enOnOffline, hCitemBase* pIB, CDataStorage pDataStorage, short shAttribute, Types.tParamFlags entAddParamFlags)
         {
             CAssertion.Assert(pIB != null);
-            CAssertion.Assert((int)Module.dyc(pIB) == 1);
+            CAssertion.Assert((int)Module.GetItemType(pIB) == 1);
             CAssertion.Assert(pDataStorage != null);
 
             if (pObserverCallback != null)
@@ -568,7 +568,7 @@ namespace DeviceDriver
                     // The status of the variable is merged into the flags that the caller passed
                     // in.
                     entAddParamFlags = (Types.tParamFlags)((int)entAddParamFlags | (int)InterpretStatus(pVar, enOnOffline));
-                    pObserverCallback(attributeValueBase, (Types.tAttributeFlags)48, entAddParamFlags, GetTLOAttributeId((short)Module.dyb((hCitemBase*)pVar), shAttribute), enOnOffline);
+                    pObserverCallback(attributeValueBase, (Types.tAttributeFlags)48, entAddParamFlags, GetTLOAttributeId((short)Module.GetItemId((hCitemBase*)pVar), shAttribute), enOnOffline);
                 }
             }
         }
@@ -672,7 +672,7 @@ namespace DeviceDriver
         {
             // The online device is invalidated first. The bump then makes the observed variables
             // read fresh values from the device.
-            Module.kdi(this._pOnlineDev);
+            Module.InvalidateDeviceVariables(this._pOnlineDev);
 
             BumpAllObservedVariables();
 

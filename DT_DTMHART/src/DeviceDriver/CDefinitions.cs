@@ -23,7 +23,7 @@ namespace DeviceDriver
             {
                 System.IntPtr dataptr = Marshal.StringToHGlobalAnsi(s);
                 datablock = (sbyte*)dataptr.ToPointer();
-                Module.jwb(os, datablock);
+                Module.AssignString(os, datablock);
             }
             finally
             {
@@ -38,7 +38,7 @@ namespace DeviceDriver
         /// </summary>
         public unsafe static string ConvertTokenizedStringToUnicode(std.ar* value)
         {
-            return new string(Module.jvr(value));
+            return new string(Module.GetWideStringChars(value));
         }
         /// <summary>
         /// Same as MarshalString, but with UTF-16 text for the wide stream.
@@ -50,7 +50,7 @@ namespace DeviceDriver
             {
                 System.IntPtr dataptr = Marshal.StringToHGlobalUni(s);
                 datablock = (char*)dataptr.ToPointer();
-                Module.jup(os, datablock);
+                Module.AssignWideString(os, datablock);
             }
             finally
             {

@@ -92,7 +92,7 @@ namespace DeviceDriver
             }
             else
             {
-                localizestringval = new string(Module.jvr(value));
+                localizestringval = new string(Module.GetWideStringChars(value));
             }
             string localstring = DDLocalizer.Localize(localizestringval, _strNormalizedLanguageId);
             return localstring;
@@ -961,17 +961,17 @@ namespace DeviceDriver
         {
             if(null!=_pOfflineDev)
             {
-                Module.iys(_pOfflineDev, 0);
+                Module.SetDeviceMode(_pOfflineDev, 0);
             }
         }
 
         private unsafe void StartOnlinePartOfDeviceDriver()
         {
-            Module.jqy(_pDTMMethodSupportOnline);
-            Module.iql(_pDTMCommSupport);
+            Module.ActivateMethodSupport(_pDTMMethodSupportOnline);
+            Module.OpenTransaction(_pDTMCommSupport);
             if( null!=_pOnlineDev) 
             {
-                Module.iys(_pOnlineDev, 0);
+                Module.SetDeviceMode(_pOnlineDev, 0);
             }
             // When critical parameters still have to be read, the initialisation event is left
             // unset. In that case SetOnlineDatasetInitializationComplete releases
@@ -987,14 +987,14 @@ namespace DeviceDriver
         private unsafe void StopOnlinePartOfDeviceDriver()
         {
             CAssertion.Assert(null!=_pDTMCommSupport);
-            Module.iqm(_pDTMCommSupport);
+            Module.CloseTransaction(_pDTMCommSupport);
 
             CAssertion.Assert(null!=_pDTMMethodSupportOnline);
-            Module.jqz(_pDTMMethodSupportOnline);
+            Module.DeactivateMethodSupport(_pDTMMethodSupportOnline);
 
             if(null!=_pOnlineDev)
             {
-                Module.iyt(_pOnlineDev, 3);
+                Module.SetDeviceState(_pOnlineDev, 3);
             }
 
             // Cached values are invalidated on disconnect, then online operation is blocked.
@@ -1094,7 +1094,7 @@ namespace DeviceDriver
         private void TimerEventDetermineUIThreadId(Object pObject, EventArgs pEventArgs)
         {
             System.Windows.Forms.Timer pTimer = null;
-            Module.jtp((UInt32)AppDomain.GetCurrentThreadId());
+            Module.SetUIThreadId((UInt32)AppDomain.GetCurrentThreadId());
             pTimer = pObject as System.Windows.Forms.Timer;
             if(null!=pTimer)
             {

@@ -10,7 +10,7 @@ namespace DeviceDriver
 			string sItemName = null;
 			if (pMenuItem != null && pMenuItem->pItem != null)
 			{
-				sItemName = new string(Module.jwa(Module.jwt(pMenuItem->pItem)));
+				sItemName = new string(Module.GetStringChars(Module.GetItemName(pMenuItem->pItem)));
 			}
 			return sItemName;
 		}

@@ -56,7 +56,7 @@ namespace DeviceDriver
                 hCRangeList* range = _NumericRanges;
                 if (range != null)
                 {
-                    Module.ios(range, 1u);
+                    Module.DeleteRangeList(range, 1u);
                 }
                 _NumericRanges = null;
             }
