@@ -1,5 +1,5 @@
 // Example SDK host: the part of a frame that hosts an SDK module (a UI plug-in or the NE107
-// control) and no more. It creates the device driver proxy (022), which loads the real driver
+// control) and no more. It creates the device driver proxy, which loads the real driver
 // through the device model manager (its settings are read from the registry like the other
 // programs') over the DD library beside this program (the sample device of stubs/DDInterpreter),
 // and the SDK manager stand-in over the proxy; it connects to the device unless told
@@ -18,7 +18,7 @@ namespace EddUserInterfaceHost
     internal static class Program
     {
         private const string ModuleId = "EddUserInterface";
-        /// <summary>The EDD user interface of part 019.</summary>
+        /// <summary>The EDD user interface ZENRELIX.</summary>
         private const string DefaultProgId = "DTM.TELRALOR.SDKMODULE.EDDUI.ZENRELIX";
         private const string Initialization = "RootMenu=_DA_ROOT_MENU|AcessType=Online|GuiLayout=Standard";
 

@@ -1,4 +1,4 @@
-// Example FDT frame: the part of a frame that the DTM (010) needs and no more. It creates the DTM,
+// Example FDT frame: the part of a frame that the DTM needs and no more. It creates the DTM,
 // asks its catalogue information, instantiates it for the first device type of the catalogue and
 // asks one function (About), printing what the DTM answers and tells. The licence server stand-in
 // refuses every licence, so the DTM takes its unlicensed path.

@@ -1,5 +1,6 @@
 // Stand-in for the DTM framework's base-interfaces COM type library (CWBASEINTERFACESLib), which is
-// not part of the repo. Written from its implementers, 002 SdkDtmBridge and 013 iDTMUserInterfaceBase.
+// not part of the repo. Written from its implementers, the bridge's SdkDtmBridge and the core's
+// iDTMUserInterfaceBase.
 namespace CWBASEINTERFACESLib
 {
     /// <summary>

@@ -1,6 +1,6 @@
 // Stand-in for the vendor's DTM framework definitions (ZenbeFen.BaseDefinitions), which are not
-// part of the repo: the enums under the member names the DTM (010) uses, the description of a
-// device type as the frame's catalogue holds it, and the DTM's function list. Only what 010 and
+// part of the repo: the enums under the member names the DTM uses, the description of a
+// device type as the frame's catalogue holds it, and the DTM's function list. Only what the DTM and
 // the framework stand-in (CWGenericBase) use.
 using System;
 using System.Collections;

@@ -1,5 +1,5 @@
 // Stand-in for the vendor's DTM framework (CWGenericBase: CWBaseDTM, DDDeviceDTM), which is not
-// part of the repo. A plain base of a device DTM written from the DTM (010) that derives from it:
+// part of the repo. A plain base of a device DTM written from the DTM that derives from it:
 // it takes the frame's calls (catalogue information, instantiation for a device type, parameters,
 // functions and their user interfaces, connect, upload, download, cancel, release), asks the DTM's
 // licence check before each of them and runs the DTM's overrides. The FDT COM interfaces are plain

@@ -1,7 +1,7 @@
 // Stand-in for the vendor's DTM framework (CWGenericBase: CWBaseDeviceComm and its companions),
 // which is not part of the repo. The communication module of a device DTM: it connects over the
 // frame's channel and validates the device through the DTM's transactions, starts upload and
-// download and hands on a cancel. Written from the DTM (010); only the members it uses.
+// download and hands on a cancel. Written from the DTM; only the members it uses.
 using System;
 using ZenbeFen.BaseDefinitions;
 using ZenbeFen.Communication;

@@ -1,7 +1,7 @@
 // Stand-in for the vendor's DTM framework communication (ZenbeFen.Communication and
 // ZenbeFen.Communication.Telralor), which is not part of the repo: transactions, their queue and
 // callback, and a communication channel in place of the frame's bus: it answers a device
-// description of the DD library as the device on the bus. Only what the DTM (010) and the
+// description of the DD library as the device on the bus. Only what the DTM and the
 // framework stand-in use.
 using System;
 using System.Collections;

@@ -1,5 +1,5 @@
 // Stand-in for the vendor's DTM framework job manager and tracer (ZenbeFen.JobManager,
-// ZenbeFen.Tracer), which are not part of the repo. Only what the DTM (010) and the framework
+// ZenbeFen.Tracer), which are not part of the repo. Only what the DTM and the framework
 // stand-in use.
 
 namespace ZenbeFen.JobManager

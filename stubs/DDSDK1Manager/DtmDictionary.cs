@@ -1,6 +1,7 @@
 // Part of the stand-in for the vendor's SDK manager component (see DDSDKManager.cs): the frame's
 // DTM dictionary, which gives the texts of the keys that modules look up through the mediator
-// (026 DDLocalizer.DictionaryLookup). Its texts are the entries of DtmDictionary.resx.
+// (SDKTYPELIBLib.Extension's DDLocalizer.DictionaryLookup). Its texts are the entries of
+// DtmDictionary.resx.
 using System.Resources;
 using SDKTYPELIBLib;
 using SDKTYPELIBLib.Extension.InterModuleCommunication;

@@ -1,6 +1,7 @@
 // Stand-in for the driver-access interfaces of the DeviceDriverAccess type library, which is not
-// part of the repo. Written from the implementers (022 and 020 CDeviceDriver, 027 DeviceType) and
-// the callers (010, 025); only the members they use or both drivers implement.
+// part of the repo. Written from the implementers (the proxy's and the real driver's CDeviceDriver,
+// TcpCommunication's DeviceType) and the callers (the DTM, the host); only the members they use or
+// both drivers implement.
 using System;
 using System.Collections;
 using Types;
@@ -8,7 +9,7 @@ using Types;
 namespace DeviceDriverAccess
 {
     /// <summary>
-    /// A device driver: the proxy (022) and the real driver (020) implement it; the host (025)
+    /// A device driver: the proxy and the real driver implement it; the host
     /// casts it to each of the interfaces below.
     /// </summary>
     public interface IDeviceDriver : ISimpleObserve, IControlManagement, IDriverManagement,

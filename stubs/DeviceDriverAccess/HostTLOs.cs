@@ -1,5 +1,6 @@
 // Stand-in for the host TLO enums of the DeviceDriverAccess type library, which is not part of the
-// repo. Written from their only user, 020 CDatasetExtension.cs, which combines them as bit flags.
+// repo. Written from their only user, the driver's CDatasetExtension.cs, which combines them as bit
+// flags.
 namespace DeviceDriverAccess.HostTLOs
 {
     /// <summary>

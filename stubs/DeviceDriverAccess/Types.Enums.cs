@@ -1,6 +1,7 @@
 // Stand-in for the enums and callback delegates of the DeviceDriverAccess type library's value
-// types, which are not part of the repo. Written from their users in 010, 020, 022, 025 and 027;
-// only the members they name. Numbers follow what the code implies (casts, flag tests, switches).
+// types, which are not part of the repo. Written from their users in the DTM, the driver, the
+// proxy, the host and TcpCommunication; only the members they name. Numbers follow what the code
+// implies (casts, flag tests, switches).
 using DeviceDriverAccess;
 
 namespace Types
@@ -94,7 +95,7 @@ namespace Types
 
     /// <summary>
     /// Kind of a TLO. Values run from 0 to 20; the menu kinds are 1-3, 6, 7 and 10-17 and the
-    /// image link kinds 2, 3 and 13 (020 CDefinitions).
+    /// image link kinds 2, 3 and 13 (the driver's CDefinitions).
     /// </summary>
     public enum eTLOKind
     {

@@ -1,6 +1,6 @@
 // Stand-in for the value interfaces of the DeviceDriverAccess type library, which are not part of
-// the repo. Written from their implementers (the 027 wire copies in TcpCommunication.Attributes and
-// the 020 driver values) and from the type tests in 027 CAttributeValueBase.Serialize, whose order
+// the repo. Written from their implementers (the wire copies in TcpCommunication.Attributes and
+// the driver's values) and from the type tests in CAttributeValueBase.Serialize, whose order
 // gives the inheritance. Members are those that callers use or that both implementers provide.
 using System;
 using DeviceDriverAccess;
@@ -291,7 +291,7 @@ namespace Types
     }
 
     /// <summary>
-    /// A relation between parameters (020 only).
+    /// A relation between parameters (the driver only).
     /// </summary>
     public interface IAttrValueRelationInfo : IAttrValueSingleValueBase
     {
@@ -303,7 +303,7 @@ namespace Types
     }
 
     /// <summary>
-    /// The last communication error (020 only).
+    /// The last communication error (the driver only).
     /// </summary>
     public interface IAttrValueErrorInfo : IAttributeValueBase
     {

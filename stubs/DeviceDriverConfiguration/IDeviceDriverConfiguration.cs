@@ -1,5 +1,5 @@
 // Stand-in for the DeviceDriverConfiguration COM type library, which is not part of the repo.
-// It declares only the interface that DMMCommunication (021) and the device driver (020) implement,
+// It declares only the interface that DMMCommunication and the device driver implement,
 // with the members they implement.
 namespace DeviceDriverConfiguration
 {

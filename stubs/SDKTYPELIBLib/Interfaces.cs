@@ -1,6 +1,7 @@
-// Stand-in for the SDK's COM type library (SDKTYPELIBLib), which is not part of the repo.
-// Plain interfaces written from the repo's implementers (002, 017, 020, 022, 025, 026, 027, 028)
-// and callers; only the members they implement or use.
+// Stand-in for the SDK's COM type library (SDKTYPELIBLib), which is not part of the repo. Plain
+// interfaces written from the repo's implementers (the GenericUI bridge and SDK module base, the
+// driver, the proxy, the host, SDKTYPELIBLib.Extension, TcpCommunication, the NE107 control) and
+// callers; only the members they implement or use.
 namespace SDKTYPELIBLib
 {
     /// <summary>

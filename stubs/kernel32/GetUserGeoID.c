@@ -1,6 +1,6 @@
 /*
  * Stand-in for the Windows API function GetUserGeoID of kernel32.dll, which Linux lacks; the DTM
- * (010) asks it for the user's nation. Built into libkernel32.so beside the DTM, whose
+ * asks it for the user's nation. Built into libkernel32.so beside the DTM, whose
  * DDFDTFrameWork.dll.config maps the call here under Mono. The nation is taken from the territory
  * of the user's locale (LC_ALL, else LANG): Japan (122) and the United States (244); any other
  * nation, or another geo class, is not available (-1).

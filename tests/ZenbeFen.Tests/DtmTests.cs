@@ -19,7 +19,7 @@ using ZenbeFen.Communication.Telralor;
 namespace ZenbeFen.Tests
 {
     /// <summary>
-    /// The DTM (010). The licence server stand-in refuses every licence, so the frame's calls end at
+    /// The DTM. The licence server stand-in refuses every licence, so the frame's calls end at
     /// the licence check; behind it the tests call the DTM's own steps that the base takes once
     /// licensed, over the proxy chain and the sample device (stubs/DDInterpreter/SampleDevice.xml).
     /// </summary>
@@ -141,7 +141,7 @@ namespace ZenbeFen.Tests
         [Fact]
         public void FunctionsOpenTheEddUserInterfaceAndAboutInItsOwnContainer()
         {
-            // The EDD user interface is part 019.
+            // The EDD user interface is ZENRELIX.
             Assert.Equal(GuiProgId, _dtm.GetGuiModuleHostProgID());
             FunctionInfo functions = _dtm.Functions();
             Assert.Equal(new[] { 1, 2, 3, 4, 20002 }, functions.Entries.Cast<FunctionEntry>().Select(f => f.Id));

@@ -20,8 +20,8 @@ using ZenbeFen.Frameworks.GenericUI.Presentation;
 namespace ZenbeFen.Tests
 {
     /// <summary>
-    /// An EDD user interface's bridge (002) hosted by the SDK manager stand-in over the real driver
-    /// (020, in-process) and the sample device description.
+    /// An EDD user interface's bridge hosted by the SDK manager stand-in over the real driver
+    /// (in-process) and the sample device description.
     /// </summary>
     public class GenericUIBridgeTests : IDisposable
     {

@@ -23,7 +23,7 @@ using ZenbeFen.Frameworks.GenericUI.Presentation.Controls;
 namespace ZenbeFen.Tests
 {
     /// <summary>
-    /// The EDD user interface's logic layer (003, 007) over a bridge hosted by the SDK manager
+    /// The EDD user interface's logic layer over a bridge hosted by the SDK manager
     /// stand-in and the real driver (in-process) with the sample device description.
     /// </summary>
     public class GenericUILogicTests : IDisposable

@@ -21,14 +21,15 @@ using ZenbeFen.Frameworks.GenericUI.Presentation.DxControls.Controls;
 namespace ZenbeFen.Tests
 {
     /// <summary>
-    /// The EDD user interface (004/008 controls on the DevExpress stand-in) in a window under Xvfb,
-    /// hosted by the SDK manager stand-in over the real driver (020, in-process) and the sample
-    /// device description.
+    /// The EDD user interface (the presentation layer's controls on the DevExpress stand-in) in a
+    /// window under Xvfb, hosted by the SDK manager stand-in over the real driver (in-process) and
+    /// the sample device description.
     /// </summary>
     [Collection("WinForms message loops")]
     public class GenericUIPresentationTests : IDisposable
     {
-        /// <summary>The UI plug-ins (011, 012, 018 old line; 016, 019 new line) by the ProgIds that hosts know.</summary>
+        /// <summary>The UI plug-ins (CALVANEX, VZL_ME_001, PRE_ME_001 old line; PF_ME_002, ZENRELIX
+        /// new line) by the ProgIds that hosts know.</summary>
         private static readonly string[] PlugInProgIds =
         {
             "iDTM.TELRALOR.SDKMODULE.EDDUI.CALVANEX", "DTM.TELRALOR.SDKMODULE.EDDUI.VZL_ME_001", "iDTM.TELRALOR.SDKMODULE.EDDUI.PRE_ME_001",

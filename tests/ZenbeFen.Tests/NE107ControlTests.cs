@@ -17,7 +17,7 @@ using Xunit;
 namespace ZenbeFen.Tests
 {
     /// <summary>
-    /// The NE107 status control (028) hosted by the SDK manager stand-in on the frame's thread, over
+    /// The NE107 status control hosted by the SDK manager stand-in on the frame's thread, over
     /// the real driver through the proxy chain.
     /// </summary>
     public class NE107ControlTests : IDisposable

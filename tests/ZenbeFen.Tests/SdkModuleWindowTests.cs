@@ -19,7 +19,7 @@ namespace ZenbeFen.Tests
     /// <summary>
     /// SDK modules that the SDK manager stand-in opens by ProgId in windows of their own, on the
     /// frame's thread (a window thread under Xvfb, set up as in GenericUIPresentationTests), over the
-    /// real driver (020, in-process) and the sample device description.
+    /// real driver (in-process) and the sample device description.
     /// </summary>
     [Collection("WinForms message loops")]
     public class SdkModuleWindowTests : IDisposable
@@ -65,7 +65,8 @@ namespace ZenbeFen.Tests
             return OnFrame(() => Application.OpenForms.Cast<Form>().SingleOrDefault(f => f.Text == title));
         }
 
-        /// <summary>Runs a menu entry's invoke data through DD processing, as 002's execute command does.</summary>
+        /// <summary>Runs a menu entry's invoke data through DD processing, as the bridge's execute
+        /// command does.</summary>
         private SdkCompletedAsyncStatus Execute(SdkMenuModuleInvokeData data)
         {
             SdkCompletedAsyncStatus status = new SdkCompletedAsyncStatus();
@@ -76,7 +77,7 @@ namespace ZenbeFen.Tests
         [Fact]
         public void DtmsUserInterfaceOpensFromAMenuEntryInAWindowThatItsCloseCommandCloses()
         {
-            // The DTM names its user interface (019) by ProgId.
+            // The DTM names its user interface (ZENRELIX) by ProgId.
             SynchronizationContext context = SynchronizationContext.Current;
             SynchronizationContext.SetSynchronizationContext(null);
             DDFDTFrameWorkMain dtm = new DDFDTFrameWorkMain();

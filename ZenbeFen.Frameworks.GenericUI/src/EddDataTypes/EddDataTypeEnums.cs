@@ -35,8 +35,8 @@ namespace ZenbeFen.Frameworks.GenericUI.EddDataTypes
     public enum EddWaveFormType { Unknown, Simple, EnumBitmapString, CommandBitmapString, ComplexBitmapString }
 
     /// <summary>
-    /// The named sizes of EDD, in the order of 001 EddSize's seven pixel entries (and of the SDK's
-    /// named sizes); Char, the size observer's initial value, is the default Medium.
+    /// The named sizes of EDD, in the order of the data layer's EddSize's seven pixel entries (and
+    /// of the SDK's named sizes); Char, the size observer's initial value, is the default Medium.
     /// </summary>
     public enum EddSizeType { ExtraSmall, Small, Medium, Standard, Large, ExtraLarge, ExtraExtraLarge, Char = Medium }
 

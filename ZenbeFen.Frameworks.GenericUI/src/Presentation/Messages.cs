@@ -25,10 +25,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.Messages
     }
 
     /// <summary>
-    /// What the method form shows. The module (002) writes what the device gives (bit masks of the
-    /// visible elements and buttons, the icon as a number), the form (004) reads it under its own
-    /// names; each enum carries both name sets with agreed values, and 0 (what an update leaves
-    /// unset) is Unspecified: the form keeps what it shows.
+    /// What the method form shows. The bridge's method module writes what the device gives (bit
+    /// masks of the visible elements and buttons, the icon as a number), the presentation layer's
+    /// form reads it under its own names; each enum carries both name sets with agreed values, and
+    /// 0 (what an update leaves unset) is Unspecified: the form keeps what it shows.
     /// </summary>
     public class GuiEddMethodUpdateFormMessage : IGuiMessage
     {

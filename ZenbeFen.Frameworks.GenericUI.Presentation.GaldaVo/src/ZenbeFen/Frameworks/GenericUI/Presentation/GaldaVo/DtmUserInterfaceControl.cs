@@ -10,10 +10,10 @@ namespace ZenbeFen.Frameworks.GenericUI.Presentation.GaldaVo
     using SDKTYPELIBLib;
 
     /// <summary>
-    /// The old-line DTM user interface (the UI plug-ins 011, 012 and 018 derive from it): an SDK
-    /// module over its own SDK bridge. Once the bridge is initialized it registers the resources,
-    /// initializes the user interface, shows the configured root menu and fills the identification
-    /// area with its content and logos.
+    /// The old-line DTM user interface (the UI plug-ins CALVANEX, VZL_ME_001 and PRE_ME_001 derive
+    /// from it): an SDK module over its own SDK bridge. Once the bridge is initialized it registers
+    /// the resources, initializes the user interface, shows the configured root menu and fills the
+    /// identification area with its content and logos.
     /// </summary>
     public abstract class DtmUserInterfaceControl : SdkDtmUserInterfaceBase
     {
