@@ -28,7 +28,7 @@ namespace DeviceDriver
 		/// <returns>signed 1-byte integer value</returns>
 		public virtual System.ValueType GetValueAnyType()
 		{
-			return (sbyte)_dwValue;
+			return _dwValue;
 		}
 
 		/// <summary>
@@ -46,7 +46,7 @@ namespace DeviceDriver
 		/// <returns>signed 1-byte integer value</returns>
 		public virtual sbyte GetValue()
 		{
-			return (sbyte)_dwValue;
+			return _dwValue;
 		}
 		
 		private string _strValue;

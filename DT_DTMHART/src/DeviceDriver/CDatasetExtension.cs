@@ -586,7 +586,7 @@ namespace DeviceDriver
                 (_MethodGUI_ValueRangeInfo.IsNumeric))
             {
                 // Numeric range
-                aRange = new CAttrValueRange(_MethodGUI_ValueRangeInfo.NumericRanges, (short)tloId);
+                aRange = new CAttrValueRange(_MethodGUI_ValueRangeInfo.NumericRanges, tloId);
             }
             else
             {
@@ -613,7 +613,7 @@ namespace DeviceDriver
                 (_MethodGUI_ValueRangeInfo.IsString))
             {
                 // String range
-                aRange = new CAttrValueRange(_MethodGUI_ValueRangeInfo.StringLength, (short)tloId);
+                aRange = new CAttrValueRange(_MethodGUI_ValueRangeInfo.StringLength, tloId);
             }
             else
             {

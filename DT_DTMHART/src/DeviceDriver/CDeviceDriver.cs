@@ -74,11 +74,7 @@ namespace DeviceDriver
         private int _UploadProgress;
         internal unsafe string Localize(char* value)
         {
-            string localizestringval;
-            localizestringval = new string(value);
-            string localstring = DDLocalizer.Localize(localizestringval, _strNormalizedLanguageId);
-
-            return localstring;
+            return DDLocalizer.Localize(new string(value), _strNormalizedLanguageId);
         }
 
         internal unsafe string Localize(std.ar* value)
@@ -94,8 +90,7 @@ namespace DeviceDriver
             {
                 localizestringval = new string(Module.GetWideStringChars(value));
             }
-            string localstring = DDLocalizer.Localize(localizestringval, _strNormalizedLanguageId);
-            return localstring;
+            return DDLocalizer.Localize(localizestringval, _strNormalizedLanguageId);
         }
 
         internal string CurrentLanguage
@@ -237,7 +232,6 @@ namespace DeviceDriver
 			get
 			{
 				string strUploadProgressString  = null;
-				strUploadProgressString  = null;
 				int iUploadProgress = _UploadProgress;
 
 				// Reduces the accumulated progress bits to the highest set bit, so the string
@@ -303,7 +297,6 @@ namespace DeviceDriver
 			get
 			{
 				string strDownloadProgressString  = null;
-				strDownloadProgressString  = null;
 				int iDownloadProgress = _DownloadProgress;
 
 				// Same highest-bit reduction as the upload string. For example, 1|2|4|8 = 15 maps
@@ -726,7 +719,6 @@ namespace DeviceDriver
         {
 			int iTlono = 0; 
             short shTLONo = 0;
-			iTlono = 0;
 			if(null!=_pDataset)
 			{
 				iTlono = _pDataset.GetTLOId(strTLOName);
@@ -773,7 +765,6 @@ namespace DeviceDriver
 		public virtual string GetTLOName(short  shTLO)
         {
 			string strTLOName = null;
-			strTLOName = null;
             if(null!=_pDatasetExtension && _pDatasetExtension.FoundId(shTLO))
             {
                 strTLOName = _pDatasetExtension.GetTLOName(shTLO);
@@ -1010,8 +1001,7 @@ namespace DeviceDriver
         {
             get
             {
-                string tempDataPath = null;
-                tempDataPath = string.Empty;
+                string tempDataPath = string.Empty;
                 // The data path from the SDK manager takes precedence once it is available. Before
                 // that, the path computed in the constructor is used.
                 if(null!=_pSDKManager)
@@ -1065,8 +1055,6 @@ namespace DeviceDriver
         {
 			string name = null;
             string customName = null;
-            name = null;
-            customName = null;
 
             name = Path.Combine(this._strZipLibLibraryPath, _cstrFileNameHCFZip);
             customName = Path.Combine(this._strZipLibLibraryPath,_cstrFileNameHCFZipCustom);

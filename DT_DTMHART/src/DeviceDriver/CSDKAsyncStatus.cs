@@ -104,8 +104,7 @@ namespace DeviceDriver
             }
             get
             {
-                System.Object __retVal = _oWorkerData;
-                return __retVal;
+                return _oWorkerData;
             }
         }
 
@@ -211,8 +210,7 @@ namespace DeviceDriver
         {
             get
             {
-                byte[] __retVal = _abRequestData;
-                return __retVal;
+                return _abRequestData;
             }
             set
             {
@@ -225,8 +223,7 @@ namespace DeviceDriver
         {
             get
             {
-                byte[] __retVal = _abReplyData;
-                return __retVal;
+                return _abReplyData;
             }
             set
             {

@@ -31,7 +31,7 @@ namespace DeviceDriver
                 // Enter critical section
                 Monitor.Enter(_shCurrentTLOIdLock);
                 // Get the current ID and increment it
-                shGenerated = (short)_shCurrentTLOId++;
+                shGenerated = _shCurrentTLOId++;
             }
             finally
             {

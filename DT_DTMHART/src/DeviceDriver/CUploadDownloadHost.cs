@@ -36,16 +36,12 @@ namespace DeviceDriver
         }
 
         /// <summary>
-        /// copyToOffline chooses the upload menu, false chooses the print menu. The chosen name is
-        /// not passed on; the manager reads the menu names back through the interface.
+        /// copyToOffline (true: the upload menu, false: the print menu) is passed on; the manager
+        /// reads the menu names back through the interface.
         /// </summary>
         public bool Upload(bool copyToOffline)
         {
             bool result = false;
-            string processingMenuName= null;
-
-            // copyToOffline == false => means that we upload to the printing menu
-            processingMenuName = (copyToOffline) ? (_UploadMenuName) : (_PrintMenuName);
 
             // Clear any earlier cancel so the online wait loop in OnlineRequest does not stop at
             // once.

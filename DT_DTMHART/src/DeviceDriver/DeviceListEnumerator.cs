@@ -64,9 +64,7 @@ namespace DeviceDriver
 		/// <returns>the related code</returns>
 		public static int GetClassificationId(String devtypeClassification)
 		{
-			int iRet;
-
-			iRet = -1;
+			int iRet = -1;
 
 			// Throws on a null argument. Leading and trailing spaces are trimmed and the case is
 			// ignored, so " flow meter" maps to FLOW.
@@ -75,31 +73,31 @@ namespace DeviceDriver
 			// prefixes keeps the -1 result.
 			if (partNameUpper.StartsWith("ANALYTICAL"))
 			{
-				iRet = (int)((int)ClassificationCode.ANALYTICAL);
+				iRet = (int)ClassificationCode.ANALYTICAL;
 			}
 			else if (partNameUpper.StartsWith("FLOW"))
 			{
-				iRet = (int)((int)ClassificationCode.FLOW);
+				iRet = (int)ClassificationCode.FLOW;
 			}
 			else if (partNameUpper.StartsWith("LEVEL"))
 			{
-				iRet = (int)((int)ClassificationCode.LEVEL);
+				iRet = (int)ClassificationCode.LEVEL;
 			}
 			else if (partNameUpper.StartsWith("PRESSURE"))
 			{
-				iRet = (int)((int)ClassificationCode.PRESSURE);
+				iRet = (int)ClassificationCode.PRESSURE;
 			}
 			else if (partNameUpper.StartsWith("TEMPERATURE"))
 			{
-				iRet = (int)((int)ClassificationCode.TEMPERATURE);
+				iRet = (int)ClassificationCode.TEMPERATURE;
 			}
 			else if (partNameUpper.StartsWith("VALVE"))
 			{
-				iRet = (int)((int)ClassificationCode.VALVE);
+				iRet = (int)ClassificationCode.VALVE;
 			}
 			else if (partNameUpper.StartsWith("POSITIONER"))
 			{
-				iRet = (int)((int)ClassificationCode.POSITIONER);
+				iRet = (int)ClassificationCode.POSITIONER;
 			}
 			else if (partNameUpper.StartsWith("INTEROPERABLE"))
 			{
@@ -110,11 +108,11 @@ namespace DeviceDriver
 				// against 'INTEROPERABLE' device type should be one of the optional behaviours.
 				// The compliance checking test for DD MGR has defensive behaviour if host fails to classify the returned
 				// device type properly for classification "INTEROPERABLE".
-				iRet = (int)((int)ClassificationCode.INTEROPERABLE);
+				iRet = (int)ClassificationCode.INTEROPERABLE;
 			}
 			else if (partNameUpper.StartsWith("SPECIALTY"))
 			{
-				iRet = (int)((int)ClassificationCode.SPECIALTY);
+				iRet = (int)ClassificationCode.SPECIALTY;
 			}
 
 			return iRet;

@@ -1029,11 +1029,11 @@ namespace ZenbeFen.Frameworks.GenericUI.Logic.Components
                             {
                                 // Unreadable bit-enumerated values show no bits checked (0).
                                 // Unreadable enumerated values use -1, so no item is selected.
-                                Editor.Value = (int)0;
+                                Editor.Value = 0;
                             }
                             else
                             {
-                                Editor.Value = (int)-1;
+                                Editor.Value = -1;
                             }
                         }
                         else
