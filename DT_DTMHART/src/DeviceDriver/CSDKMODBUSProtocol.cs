@@ -21,89 +21,86 @@ namespace DeviceDriver
         {
             return _commandType;
         }
-        public void set_CommandType(enumSDKModBusCommandType __unnamed000)
+        public void set_CommandType(enumSDKModBusCommandType value)
         {
-            _commandType = __unnamed000;
+            _commandType = value;
         }
         private object _errorCode;
         public object get_ErrorCode()
         {
-            System.Object result = _errorCode;
-            return result;
+            return _errorCode;
         }
-        public void set_ErrorCode(System.Object __unnamed000)
+        public void set_ErrorCode(System.Object value)
         {
-            _errorCode = __unnamed000;
+            _errorCode = value;
         }
         private enumSDKModBusFunctionCode _functionCode;
         public enumSDKModBusFunctionCode get_FunctionCode()
         {
             return _functionCode;
         }
-        public void set_FunctionCode(enumSDKModBusFunctionCode __unnamed000)
+        public void set_FunctionCode(enumSDKModBusFunctionCode value)
         {
-            _functionCode = __unnamed000;
+            _functionCode = value;
         }
         private sbyte _meiType;
         public sbyte get_MEIType()
         {
             return _meiType;
         }
-        public void set_MEIType(sbyte __unnamed000)
+        public void set_MEIType(sbyte value)
         {
-            _meiType = __unnamed000;
+            _meiType = value;
         }
         private ushort _registerQuantity;
         public int get_RegisterQuantity()
         {
-            int result = _registerQuantity;
-            return result;
+            return _registerQuantity;
         }
-        public void set_RegisterQuantity(int __unnamed000)
+        public void set_RegisterQuantity(int value)
         {
             // The value is narrowed to ushort, so values outside 0 to 65535 wrap around; for
             // example, 65536 is stored as 0.
-            _registerQuantity = (ushort)__unnamed000;
+            _registerQuantity = (ushort)value;
         }
         private ushort _registerStart;
         public int get_RegisterStart()
         {
             return _registerStart;
         }
-        public void set_RegisterStart(int __unnamed000)
+        public void set_RegisterStart(int value)
         {
             // The register start is narrowed the same way as the quantity.
-            _registerStart = (ushort)__unnamed000;
+            _registerStart = (ushort)value;
         }
         private byte[] _replyData;
         public System.Object get_ReplyData()
         {
-            System.Object result = _replyData;
-            return result;
+            return _replyData;
         }
-        public void set_ReplyData(System.Object __unnamed000)
+        public void set_ReplyData(System.Object value)
         {
             // If the value is not a byte array, the field becomes null and GetReplyDataLength then
             // reports 0.
-            _replyData = __unnamed000 as byte[];
+            _replyData = value as byte[];
         }
         private byte[] _requestData;
         public System.Object get_RequestData()
         {
             return _requestData;
         }
-        public void set_RequestData(System.Object __unnamed000)
+        public void set_RequestData(System.Object value)
         {
-            _requestData = __unnamed000 as byte[];
+            _requestData = value as byte[];
         }
         private int _status;
         public int get_Status()
         {
             return _status;
         }
-        public void set_Status(int __unnamed000)
+        public void set_Status(int value)
         {
-            _status = __unnamed000;
+            _status = value;
         }
         private int _subFunction;
         public int get_SubFunction()
@@ -112,9 +109,9 @@ namespace DeviceDriver
 
             return result;
         }
-        public void set_SubFunction(int __unnamed000)
+        public void set_SubFunction(int value)
         {
-            _subFunction = __unnamed000;
+            _subFunction = value;
         }
         #endregion
 

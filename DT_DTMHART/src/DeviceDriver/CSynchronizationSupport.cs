@@ -17,32 +17,32 @@ namespace DeviceDriver
 		/// </summary>
 		public static int CreateNewSynchronizationObject()
 		{
-			int num;
-			int num2 = -1;
+			int slot;
+			int index = -1;
 			CSynchronizationObject value = new CSynchronizationObject();
 			// One lock guards both lists, so a creation in either list waits for the other.
 			System.Threading.Monitor.Enter(_poSynchronizedAccessToCollection);
             try
             {
-                for (num = 0; num < _aSynchronizationObjects.Count; num++)
+                for (slot = 0; slot < _aSynchronizationObjects.Count; slot++)
                 {
-                    if (_aSynchronizationObjects[num] == null)
+                    if (_aSynchronizationObjects[slot] == null)
                     {
-                        _aSynchronizationObjects[num] = value;
-                        num2 = num;
+                        _aSynchronizationObjects[slot] = value;
+                        index = slot;
                         break;
                     }
                 }
-                if (num2 == -1)
+                if (index == -1)
                 {
-                    num2 = _aSynchronizationObjects.Add(value);
+                    index = _aSynchronizationObjects.Add(value);
                 }
             }
             finally
             {
                 System.Threading.Monitor.Exit(_poSynchronizedAccessToCollection);
             }
-			return num2;
+			return index;
 		}
 
 		/// <summary>
@@ -51,31 +51,31 @@ namespace DeviceDriver
 		/// </summary>
 		public static int CreateNewAutoResetEvent()
 		{
-			int num;
-			int num2 = -1;
+			int slot;
+			int index = -1;
 			AutoResetEvent value = new AutoResetEvent(false);
 			System.Threading.Monitor.Enter(_poSynchronizedAccessToCollection);
             try
             {
-                for (num = 0; num < _aAutoResetEvents.Count; num++)
+                for (slot = 0; slot < _aAutoResetEvents.Count; slot++)
                 {
-                    if (_aAutoResetEvents[num] == null)
+                    if (_aAutoResetEvents[slot] == null)
                     {
-                        _aAutoResetEvents[num] = value;
-                        num2 = num;
+                        _aAutoResetEvents[slot] = value;
+                        index = slot;
                         break;
                     }
                 }
-                if (num2 == -1)
+                if (index == -1)
                 {
-                    num2 = _aAutoResetEvents.Add(value);
+                    index = _aAutoResetEvents.Add(value);
                 }
             }
             finally
             {
                 System.Threading.Monitor.Exit(_poSynchronizedAccessToCollection);
             }
-			return num2;
+			return index;
 		}
 	}
 }
