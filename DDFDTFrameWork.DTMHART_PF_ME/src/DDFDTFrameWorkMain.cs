@@ -205,7 +205,7 @@ namespace DDFDTFrameWork
                 short hostLocaleId = ((IAttributeIDTable)DeviceDriver).GetTLOId(c_strLocaleVarName);
                 if (hostLocaleId != (short)0) 
                 {
-                    int hostLocaleAttr = ((IAttributeIDTable)DeviceDriver).GetTLOAttributeId(hostLocaleId, (short)7);
+                    int hostLocaleAttr = ((IAttributeIDTable)DeviceDriver).GetTLOAttributeId(hostLocaleId, (short)Types.eTLOAttributes.attrValue);
                     if(hostLocaleAttr != 0)
                     {
                         ((IControlManagement)DeviceDriver).ValueMenuItemSetValue(hostLocaleAttr, Types.eOnOfflineIdx.NOT_INFLUENCED, jp_host_locale, null);

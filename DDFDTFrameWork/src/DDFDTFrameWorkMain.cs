@@ -256,7 +256,7 @@ namespace DDFDTFrameWork
 				short TLOId = ((IAttributeIDTable)this.DeviceDriver).GetTLOId(c_strLocaleVarName);
 				if (TLOId != 0)
 				{
-					int VarIndex = ((IAttributeIDTable)this.DeviceDriver).GetTLOAttributeId(TLOId, (short)7);
+					int VarIndex = ((IAttributeIDTable)this.DeviceDriver).GetTLOAttributeId(TLOId, (short)Types.eTLOAttributes.attrValue);
 					if (VarIndex != 0)
 					{
 						((IControlManagement)this.DeviceDriver).ValueMenuItemSetValue(VarIndex, Types.eOnOfflineIdx.ON_OFRE_DEV_VAL, uiResult, null);

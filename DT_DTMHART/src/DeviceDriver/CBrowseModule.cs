@@ -144,10 +144,10 @@ namespace DeviceDriver
 						}
 						if (pObserveContext.GetTLOKind() == eTLOKind.eTLO_Variable)
 						{
-							// Attribute index 2 is read as the handling value; it is remembered
-							// for the index 7 entries that follow in the list. This relies on the
+							// The handling attribute's value is remembered for the value
+							// attribute entries that follow in the list. This relies on the
 							// list order.
-							if (pObserveContext.GetTLOAttributeIdx() == 2)
+							if (pObserveContext.GetTLOAttributeIdx() == (short)eTLOAttributes.attrHandling)
 							{
 								pAttrValueHandling = (pObserveContext.GetAttributeValueBase() as CAttrValueHandling);
 
@@ -155,7 +155,7 @@ namespace DeviceDriver
 
 								enHandling = pAttrValueHandling.GetValue();
 							}
-							else if (pObserveContext.GetTLOAttributeIdx() == 7)
+							else if (pObserveContext.GetTLOAttributeIdx() == (short)eTLOAttributes.attrValue)
 							{
 								if ((enHandling & eHandling.Read) != 0)
 								{

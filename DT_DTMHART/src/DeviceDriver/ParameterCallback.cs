@@ -54,16 +54,15 @@ namespace DeviceDriver
 			bool result = true;
 			if (_iAttributeButtonAbort == 0 || _iAttributeButtonOK == 0)
 			{
-				short num = 0;
-				num = _DeviceDriver.GetTLOId(CMethodGUIConsts._cstrVarName_MethodGUI_ButtonBarAbort);
-				if (num != 0)
+				short tloId = _DeviceDriver.GetTLOId(CMethodGUIConsts._cstrVarName_MethodGUI_ButtonBarAbort);
+				if (tloId != 0)
 				{
-					_iAttributeButtonAbort = _DeviceDriver.GetTLOAttributeId(num, 7);
+					_iAttributeButtonAbort = _DeviceDriver.GetTLOAttributeId(tloId, (short)Types.eTLOAttributes.attrValue);
 				}
-				num = _DeviceDriver.GetTLOId(CMethodGUIConsts._cstrVarName_MethodGUI_DialogButton1);
-				if (num != 0)
+				tloId = _DeviceDriver.GetTLOId(CMethodGUIConsts._cstrVarName_MethodGUI_DialogButton1);
+				if (tloId != 0)
 				{
-					_iAttributeButtonOK = _DeviceDriver.GetTLOAttributeId(num, 7);
+					_iAttributeButtonOK = _DeviceDriver.GetTLOAttributeId(tloId, (short)Types.eTLOAttributes.attrValue);
 				}
 				result = (_iAttributeButtonAbort != 0 && _iAttributeButtonOK != 0);
 			}
