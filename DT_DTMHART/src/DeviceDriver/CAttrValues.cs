@@ -82,8 +82,9 @@ namespace DeviceDriver {
 			int							nTLOId = 0;
 			CUnmanagedItemWrapper		pUMIW = null;
 
-			// An index that is not present, or a missing dataset, gives 0. The id comes from the dataset stored by the
-			// most recent AddItem, looked up by item name, and is truncated to Int16.
+			// An index that is not present, or a missing dataset, gives 0. The id comes from the
+			// dataset stored by the most recent AddItem, looked up by item name, and is truncated to
+			// Int16.
 			if(m_htItems.Contains(uIndex.ToString()) && null != m_pDataset) {
 				pUMIW = m_htItems[uIndex.ToString()] as CUnmanagedItemWrapper;
 				nTLOId = m_pDataset.GetTLOId(pUMIW.GetItemName());
