@@ -124,10 +124,11 @@ namespace SDKTYPELIBLib.Extension.InterModuleCommunication
 
 			if ((null != message.Data) && (0 < message.Data.Length))
 			{
-				// Deserialize the 'message.Data'.
+				// Deserialize the 'message.Data'; assemblies are loaded from this controller's own
+				// search paths only, not from the path that the message names.
 				BinaryFormatter formatter = new BinaryFormatter();
 				formatter.Binder = new CustomPathSerializationBinder(
-					message.DataSerializationHint, this.GetAssemblySearchPaths());
+					null, this.GetAssemblySearchPaths());
 
 				MemoryStream stream = new MemoryStream();
 
