@@ -555,14 +555,14 @@ internal partial class Module
 
     public static unsafe void SetLocalizedValue(DeviceDriver.CMethodGUIOperation* c, string strVarName, short idxAttr, char* oValue, [MarshalAs(UnmanagedType.U1)] bool localize)
     {
-        // With localize false the variable gets an empty string and oValue is never read.
-        string text = localize ? isc((aaf*)c).Localize(oValue) : string.Empty;
+        // With localize false the variable gets oValue as it is.
+        string text = localize ? isc((aaf*)c).Localize(oValue) : new string(oValue);
         jrq(c, strVarName, idxAttr, (object)text);
     }
 
     public static unsafe void SetLocalizedValue(DeviceDriver.CMethodGUIOperation* c, string strVarName, short idxAttr, std.ar* oValue, [MarshalAs(UnmanagedType.U1)] bool localize)
     {
-        string text = localize ? isc((aaf*)c).Localize(oValue) : string.Empty;
+        string text = localize ? isc((aaf*)c).Localize(oValue) : new string(GetWideStringChars(oValue));
         jrq(c, strVarName, idxAttr, (object)text);
     }
 
